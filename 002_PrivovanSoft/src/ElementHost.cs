@@ -1,0 +1,3 @@
+internal sealed partial class ElementHost : ElementBase,ElementInterface,DocumentInterface,IElement,IChildContainer,EventInterface,ElementTypeInterface,NodeInterface,TextInterface,CloneInterface,ContainerInterface
+{
+}

@@ -1,0 +1,3 @@
+internal sealed partial class ListParser
+{
+}

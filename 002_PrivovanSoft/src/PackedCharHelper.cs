@@ -1,0 +1,6 @@
+/// <summary>
+/// Static helper with no members.
+/// </summary>
+internal static class PackedCharHelper
+{
+}

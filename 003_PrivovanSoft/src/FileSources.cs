@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no members in this type.
+/// </summary>
+internal static class FileSources
+{
+}

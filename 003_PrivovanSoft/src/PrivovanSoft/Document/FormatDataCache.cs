@@ -1,0 +1,40 @@
+namespace PrivovanSoft.Document
+{
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// Interns format data by hash code alone. Two unequal values with the same hash would be
+	/// treated as one entry.
+	/// </summary>
+	internal sealed class FormatDataCache
+	{
+		private HashTable<FormatData> _cache;
+
+		public FormatData GetOrAdd(FormatData formatData)
+		{
+			int hashCode = formatData.GetHashCode();
+			FormatData cachedData;
+
+			// A cached hit is returned in place of the argument, so callers must use the returned
+			// instance.
+			if (_cache.TryGetValue(hashCode, out cachedData))
+				return cachedData;
+
+			formatData.Owner = this;
+			_cache[hashCode] = formatData;
+
+			return formatData;
+		}
+
+		public void Remove(FormatData formatData)
+		{
+			// Removes by hash, so this can remove another instance that has the same hash.
+			_cache.Remove(formatData.GetHashCode());
+		}
+
+		public FormatDataCache()
+		{
+			_cache = new HashTable<FormatData>();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using System.Drawing;
+namespace cyvera.Core.Escher {
+  /// <summary>
+  /// Turns a color index into a System.Drawing.Color value.
+  /// </summary>
+  public delegate Color MGetCustomColor(int ColorIndex);
+}

@@ -1,0 +1,17 @@
+using System.Drawing;
+
+namespace cyvera.HtmlToRtf
+{
+    public class RtfColor
+    {
+        public int num;
+        public int newNum;
+        public Color color;
+
+        /// <summary>
+        /// Defaults to opaque black, with num and newNum at 0.
+        /// </summary>
+        public RtfColor() { num = 0; newNum = 0; color = new Color(); color = Color.FromArgb(0, 0, 0); }
+    }
+    // end of RtfColor
+}

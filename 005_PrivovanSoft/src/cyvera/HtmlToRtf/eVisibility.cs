@@ -1,0 +1,10 @@
+namespace cyvera.HtmlToRtf {
+	public enum eVisibility {
+    /// <summary>
+    /// Visible is 0, so an unset visibility means visible.
+    /// </summary>
+    Visible,
+    Hidden,
+    Undefined
+  };
+}

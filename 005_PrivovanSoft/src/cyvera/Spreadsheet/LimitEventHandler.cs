@@ -1,0 +1,7 @@
+namespace cyvera.Spreadsheet 
+{
+	/// <summary>
+	/// Defines <see cref="LimitEventArgs"/> delegate.
+	/// </summary>
+	public delegate void LimitEventHandler(object sender, LimitEventArgs e);
+}

@@ -1,0 +1,11 @@
+namespace B9muTAyUq2vubEBJGDJ
+{
+    internal enum HashAlgorithm
+    {
+        None = 0,
+        Md5 = 1,
+        Sha1 = 2,
+        Sha224 = 3,
+        Sha256 = 4
+    }
+}

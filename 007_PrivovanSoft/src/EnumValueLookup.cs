@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+internal static class EnumValueLookup
+{
+    static EnumValueLookup()
+    {
+        // Built once in the static constructor. The initializer calls Add for each pair, so two
+        // entries that decode to the same name would throw and leave the whole type unusable
+        // (TypeInitializationException on first access). Names must therefore stay unique, but a
+        // handler kind may appear under more than one name.
+        _map = new Dictionary<string, HandlerFlags>
+    {
+        {EmbeddedStrings.GetString(-1352009178), HandlerFlags.AcroForm},
+        {EmbeddedStrings.GetString(-1351941668), HandlerFlags.Annot},
+        {EmbeddedStrings.GetString(-1351914342), HandlerFlags.Array},
+        {EmbeddedStrings.GetString(-1351941682), HandlerFlags.B},
+        {EmbeddedStrings.GetString(-1352018882), HandlerFlags.Boolean},
+        {EmbeddedStrings.GetString(-1351914429), HandlerFlags.C},
+        {EmbeddedStrings.GetString(-1351941633), HandlerFlags.CA},
+        {EmbeddedStrings.GetString(-1351941653), HandlerFlags.Catalog},
+        {EmbeddedStrings.GetString(-1351942117), HandlerFlags.Font},
+        {EmbeddedStrings.GetString(-1351942081), HandlerFlags.Length},
+        {EmbeddedStrings.GetString(-1351942098), HandlerFlags.License},
+        {EmbeddedStrings.GetString(-1351942112), HandlerFlags.ProcSet},
+        {EmbeddedStrings.GetString(-1351942061), HandlerFlags.Name},
+        {EmbeddedStrings.GetString(-1351942075), HandlerFlags.FontBBox},
+        {EmbeddedStrings.GetString(-1351942025), HandlerFlags.FontMatrix},
+        {EmbeddedStrings.GetString(-1351942041), HandlerFlags.Font3},
+        {EmbeddedStrings.GetString(-1351941989), HandlerFlags.EndText},
+        {EmbeddedStrings.GetString(-1351942001), HandlerFlags.FontType0},
+        {EmbeddedStrings.GetString(-1351942013), HandlerFlags.FontType1},
+        {EmbeddedStrings.GetString(-1351941961), HandlerFlags.FontType2},
+        {EmbeddedStrings.GetString(-1351941973), HandlerFlags.FontType3},
+        {EmbeddedStrings.GetString(-1351941924), HandlerFlags.ImageType1},
+        {EmbeddedStrings.GetString(-1351941935), HandlerFlags.ImageType2},
+        {EmbeddedStrings.GetString(-1351941950), HandlerFlags.ImageType3},
+        {EmbeddedStrings.GetString(-1351941897), HandlerFlags.ImageType4},
+        {EmbeddedStrings.GetString(-1351941912), HandlerFlags.F},
+        {EmbeddedStrings.GetString(-1351941352), HandlerFlags.ExtGState},
+        {EmbeddedStrings.GetString(-1351941367), HandlerFlags.FontType4},
+        {EmbeddedStrings.GetString(-1351941326), HandlerFlags.ImageType5},
+        {EmbeddedStrings.GetString(-1351941281), HandlerFlags.FontType5},
+        {EmbeddedStrings.GetString(-1351941301), HandlerFlags.FontType6},
+        {EmbeddedStrings.GetString(-1351941253), HandlerFlags.CIDSystemInfo},
+        {EmbeddedStrings.GetString(-1351941273), HandlerFlags.FontType7},
+        {EmbeddedStrings.GetString(-1351941229), HandlerFlags.Encoding},
+        {EmbeddedStrings.GetString(-1352012241), HandlerFlags.Filter},
+        {EmbeddedStrings.GetString(-1351941244), HandlerFlags.FontType8},
+        {EmbeddedStrings.GetString(-1351941193), HandlerFlags.ID},
+        {EmbeddedStrings.GetString(-1351941209), HandlerFlags.Index},
+        {EmbeddedStrings.GetString(-1351941159), HandlerFlags.FontType9},
+        {EmbeddedStrings.GetString(-1351941176), HandlerFlags.FontType10},
+        {EmbeddedStrings.GetString(-1351941122), HandlerFlags.XObject},
+        {EmbeddedStrings.GetString(-1351941135), HandlerFlags.N},
+        {EmbeddedStrings.GetString(-1351941147), HandlerFlags.P},
+        {EmbeddedStrings.GetString(-1351941611), HandlerFlags.FontType11},
+        {EmbeddedStrings.GetString(-1351941630), HandlerFlags.K},
+        {EmbeddedStrings.GetString(-1351941582), HandlerFlags.L},
+        {EmbeddedStrings.GetString(-1351941596), HandlerFlags.Lang},
+        {EmbeddedStrings.GetString(-1351941548), HandlerFlags.Length1},
+        {EmbeddedStrings.GetString(-1351941508), HandlerFlags.Length2},
+        {EmbeddedStrings.GetString(-1351941532), HandlerFlags.Subtype},
+        {EmbeddedStrings.GetString(-1351941486), HandlerFlags.R},
+        {EmbeddedStrings.GetString(-1351941441), HandlerFlags.S},
+        {EmbeddedStrings.GetString(-1351941459), HandlerFlags.Supplement},
+        {EmbeddedStrings.GetString(-1351941413), HandlerFlags.Loc},
+        {EmbeddedStrings.GetString(-1351941438), HandlerFlags.T},
+        {EmbeddedStrings.GetString(-1351941390), HandlerFlags.TR},
+        {EmbeddedStrings.GetString(-1351938787), HandlerFlags.TR2},
+        {EmbeddedStrings.GetString(-1351938811), HandlerFlags.Tz},
+        {EmbeddedStrings.GetString(-1351938770), HandlerFlags.V},
+        {EmbeddedStrings.GetString(-1351938727), HandlerFlags.W},
+        {EmbeddedStrings.GetString(-1351938691), HandlerFlags.XYZ},
+        {EmbeddedStrings.GetString(-1351938718), HandlerFlags.W2},
+        {EmbeddedStrings.GetString(-1351938675), HandlerFlags.MediaBox},
+        {EmbeddedStrings.GetString(-1351938627), HandlerFlags.Data},
+        {EmbeddedStrings.GetString(-1351938646), HandlerFlags.CropBox},
+        {EmbeddedStrings.GetString(-1351938602), HandlerFlags.FontType42},
+        {EmbeddedStrings.GetString(-1351938562), HandlerFlags.BitsPerComponent},
+        {EmbeddedStrings.GetString(-1351938589), HandlerFlags.Colors},
+        {EmbeddedStrings.GetString(-1351939062), HandlerFlags.Columns},
+        {EmbeddedStrings.GetString(-1351939020), HandlerFlags.DecodeParms},
+        {EmbeddedStrings.GetString(-1351939040), HandlerFlags.DP},
+        {EmbeddedStrings.GetString(-1351938998), HandlerFlags.FontFamily},
+        {EmbeddedStrings.GetString(-1351938952), HandlerFlags.Checked},
+        {EmbeddedStrings.GetString(-1351938961), HandlerFlags.CCITTFaxDecode},
+        {EmbeddedStrings.GetString(-1351938971), HandlerFlags.CCF},
+        {EmbeddedStrings.GetString(-1351938927), HandlerFlags.CPKCS7},
+        {EmbeddedStrings.GetString(-1351938939), HandlerFlags.CPKCS7_1},
+        {EmbeddedStrings.GetString(-1351938885), HandlerFlags.CPKCS7_2},
+        {EmbeddedStrings.GetString(-1351938898), HandlerFlags.SigDetection},
+        {EmbeddedStrings.GetString(-1351938849), HandlerFlags.CICC},
+        {EmbeddedStrings.GetString(-1351938872), HandlerFlags.CLab},
+        {EmbeddedStrings.GetString(-1351938827), HandlerFlags.CDCT},
+        {EmbeddedStrings.GetString(-1352009412), HandlerFlags.BBox},
+        {EmbeddedStrings.GetString(-1352030748), HandlerFlags.DCT},
+        {EmbeddedStrings.GetString(-1351938848), HandlerFlags.DCTDecode},
+        {EmbeddedStrings.GetString(-1351938288), HandlerFlags.StyleChanged},
+        {EmbeddedStrings.GetString(-1351938299), HandlerFlags.ColorSpaceChanged},
+        {EmbeddedStrings.GetString(-1351938254), HandlerFlags.CosChanged},
+        {EmbeddedStrings.GetString(-1351919991), HandlerFlags.BDC},
+        {EmbeddedStrings.GetString(-1351938266), HandlerFlags.DCTEncode},
+        {EmbeddedStrings.GetString(-1351938220), HandlerFlags.StemStem},
+        {EmbeddedStrings.GetString(-1351938237), HandlerFlags.FlateDecode},
+        {EmbeddedStrings.GetString(-1351938189), HandlerFlags.LZWDecode},
+        {EmbeddedStrings.GetString(-1351938208), HandlerFlags.DevicePixel},
+        {EmbeddedStrings.GetString(-1351938162), HandlerFlags.DevicePixelMap},
+        {EmbeddedStrings.GetString(-1351938114), HandlerFlags.INLINEMatrix},
+        {EmbeddedStrings.GetString(-1351938137), HandlerFlags.INLINEData},
+        {EmbeddedStrings.GetString(-1351938096), HandlerFlags.INLINEBitsPerComponent},
+        {EmbeddedStrings.GetString(-1351938051), HandlerFlags.AnnotState},
+        {EmbeddedStrings.GetString(-1351938074), HandlerFlags.INLINECDCT},
+        {EmbeddedStrings.GetString(-1351938541), HandlerFlags.CurvepswlineCurveLine},
+        {EmbeddedStrings.GetString(-1351938502), HandlerFlags.CurveStem},
+        {EmbeddedStrings.GetString(-1351938523), HandlerFlags.shHeightWeight},
+        {EmbeddedStrings.GetString(-1351938484), HandlerFlags.shHSBW},
+        {EmbeddedStrings.GetString(-1351938441), HandlerFlags.shPostScriptName},
+        {EmbeddedStrings.GetString(-1351938458), HandlerFlags.shSVD},
+        {EmbeddedStrings.GetString(-1351938407), HandlerFlags.shXYLine},
+        {EmbeddedStrings.GetString(-1351938424), HandlerFlags.XYPointAdd},
+        {EmbeddedStrings.GetString(-1351938379), HandlerFlags.StrikeOut},
+        {EmbeddedStrings.GetString(-1351938338), HandlerFlags.AdobeInfo2},
+        {EmbeddedStrings.GetString(-1351938357), HandlerFlags.CCMapped},
+        {EmbeddedStrings.GetString(-1351938316), HandlerFlags.CTypecode},
+        {EmbeddedStrings.GetString(-1351938335), HandlerFlags.HalftoneTypeLinesVerticalFound},
+        {EmbeddedStrings.GetString(-1351939830), HandlerFlags.Value},
+        {EmbeddedStrings.GetString(-1351939791), HandlerFlags.Version},
+        {EmbeddedStrings.GetString(-1351939756), HandlerFlags.EncodingDifference},
+        {EmbeddedStrings.GetString(-1351939717), HandlerFlags.DifferenceArrayNameStart},
+        {EmbeddedStrings.GetString(-1351939742), HandlerFlags.EncodingStandard},
+        {EmbeddedStrings.GetString(-1351939706), HandlerFlags.DifferenceArrayNumberStart},
+        {EmbeddedStrings.GetString(-1351939668), HandlerFlags.InvaliddigitglyphsOrVarWidthFont},
+        {EmbeddedStrings.GetString(-1351939621), HandlerFlags.FontMustbeEmbedded},
+        {EmbeddedStrings.GetString(-1351939633), HandlerFlags.offset},
+        {EmbeddedStrings.GetString(-1351939648), HandlerFlags.length},
+        {EmbeddedStrings.GetString(-1351939598), HandlerFlags.InvalidBinaryHeader},
+        {EmbeddedStrings.GetString(-1351940066), HandlerFlags.InvalidAnnot},
+        {EmbeddedStrings.GetString(-1351940085), HandlerFlags.offset},
+        {EmbeddedStrings.GetString(-1351940043), HandlerFlags.MacRomanEncoding},
+        {EmbeddedStrings.GetString(-1351940002), HandlerFlags.DevicePixelScale},
+        {EmbeddedStrings.GetString(-1351910407), HandlerFlags.M},
+        {EmbeddedStrings.GetString(-1351910912), HandlerFlags.SubtractiveMixingHelperDelayed},
+        {EmbeddedStrings.GetString(-1351940023), HandlerFlags.encoding},
+        {EmbeddedStrings.GetString(-1351939972), HandlerFlags.InvalidDifferenceArrayNumber},
+        {EmbeddedStrings.GetString(-1351939993), HandlerFlags.InvalidDifferenceValueType},
+        {EmbeddedStrings.GetString(-1351939953), HandlerFlags.InvalidDifferenceArrayNumberStart},
+        {EmbeddedStrings.GetString(-1351939918), HandlerFlags.MissingDifferenceArrayNumberStart},
+        {EmbeddedStrings.GetString(-1351939885), HandlerFlags.UnexpectedDifferenceValue},
+        {EmbeddedStrings.GetString(-1351939854), HandlerFlags.UnknownencodingelementValue},
+        {EmbeddedStrings.GetString(-1351939302), HandlerFlags.Ascender},
+        {EmbeddedStrings.GetString(-1351939265), HandlerFlags.AscentOverride},
+        {EmbeddedStrings.GetString(-1351939291), HandlerFlags.CapHeight},
+        {EmbeddedStrings.GetString(-1351939256), HandlerFlags.Descender},
+        {EmbeddedStrings.GetString(-1351939217), HandlerFlags.descent},
+        {EmbeddedStrings.GetString(-1351939186), HandlerFlags.FirstChar},
+        {EmbeddedStrings.GetString(-1351939145), HandlerFlags.FontDescriptor},
+        {EmbeddedStrings.GetString(-1351939110), HandlerFlags.Leading},
+        {EmbeddedStrings.GetString(-1351939135), HandlerFlags.LastChar},
+        {EmbeddedStrings.GetString(-1351939104), HandlerFlags.LineGap},
+        {EmbeddedStrings.GetString(-1351939570), HandlerFlags.MissingWidth},
+        {EmbeddedStrings.GetString(-1351939527), HandlerFlags.PascentOverride},
+        {EmbeddedStrings.GetString(-1351939547), HandlerFlags.PdescentOverride},
+        {EmbeddedStrings.GetString(-1351939508), HandlerFlags.PlineGap},
+        {EmbeddedStrings.GetString(-1351939463), HandlerFlags.StemH},
+        {EmbeddedStrings.GetString(-1351939429), HandlerFlags.StemV},
+        {EmbeddedStrings.GetString(-1351939396), HandlerFlags.TextHeight},
+        {EmbeddedStrings.GetString(-1351939424), HandlerFlags.XHeight},
+        {EmbeddedStrings.GetString(-1351939388), HandlerFlags.TextGridHeight},
+        {EmbeddedStrings.GetString(-1351939352), HandlerFlags.UnitsPerEm},
+        {EmbeddedStrings.GetString(-1351944941), HandlerFlags.PrintColorUsedLength},
+        {EmbeddedStrings.GetString(-1351944900), HandlerFlags.NoRotationSupport},
+        {EmbeddedStrings.GetString(-1351944868), HandlerFlags.NoXImageSupport},
+        {EmbeddedStrings.GetString(-1351944836), HandlerFlags.ApproximationsNotSupported},
+        {EmbeddedStrings.GetString(-1351944860), HandlerFlags.ImageMask},
+        {EmbeddedStrings.GetString(-1351944817), HandlerFlags.MultipleResourceDicitionaries},
+        {EmbeddedStrings.GetString(-1351944778), HandlerFlags.MissingRelationshipsInDrawingPart},
+        {EmbeddedStrings.GetString(-1351944744), HandlerFlags.RelationBasedRasterOverlayException},
+        {EmbeddedStrings.GetString(-1351944710), HandlerFlags.LayoutBindingException},
+        {EmbeddedStrings.GetString(-1351945187), HandlerFlags.RecoveredInlineSoftMaskDictionaryOrImage},
+        {EmbeddedStrings.GetString(-1351945209), HandlerFlags.RemovedImageMaskAppearanceState},
+        {EmbeddedStrings.GetString(-1351945173), HandlerFlags.RemovedBorderColorAppearanceState},
+        {EmbeddedStrings.GetString(-1351945136), HandlerFlags.FontEncodingAdded},
+        {EmbeddedStrings.GetString(-1351945097), HandlerFlags.SoftMaskRemovedResValIsNull},
+        {EmbeddedStrings.GetString(-1351945057), HandlerFlags.RendererBitmapInitException},
+        {EmbeddedStrings.GetString(-1351945081), HandlerFlags.RemovedNOPConstraintInXObject},
+        {EmbeddedStrings.GetString(-1351945029), HandlerFlags.RemovedNOPConstraintInObjRefDictionary},
+        {EmbeddedStrings.GetString(-1351945041), HandlerFlags.RemovedNOPConstraintInNoteContent},
+        {EmbeddedStrings.GetString(-1351945056), HandlerFlags.RemovedNOPConstraintInTransformStack},
+        {EmbeddedStrings.GetString(-1351945005), HandlerFlags.UnrecognizedImageFormatFlate},
+        {EmbeddedStrings.GetString(-1351945021), HandlerFlags.UnrecognizedImageFormatBitmap},
+        {EmbeddedStrings.GetString(-1351944978), HandlerFlags.UnrecognizedImageFormatMonuvieurJpeg2000Component},
+        {EmbeddedStrings.GetString(-1351944417), HandlerFlags.DeviceRGB},
+        {EmbeddedStrings.GetString(-1351944433), HandlerFlags.SoftMaskDictionaryImage},
+        {EmbeddedStrings.GetString(-1351944390), HandlerFlags.RemovedInlineBackdropOperator},
+        {EmbeddedStrings.GetString(-1351944405), HandlerFlags.RecoveredInlineCIEDictionaryOrImage},
+        {EmbeddedStrings.GetString(-1351944360), HandlerFlags.RemovedInlineSoftMaskOperatorImage},
+        {EmbeddedStrings.GetString(-1351944375), HandlerFlags.UnrecognizedImageFormatFlateJpeg},
+        {EmbeddedStrings.GetString(-1351944326), HandlerFlags.DisabledXObjectsImageExtractor},
+        {EmbeddedStrings.GetString(-1351944342), HandlerFlags.UnrecognizedImageFormatRaw}
+    };
+    }
+    /// <summary>
+    /// Looks up a handler kind by its exact, case-sensitive name. It returns null rather than
+    /// throwing when the name is unknown, so callers can tell "not mapped" apart from any real enum
+    /// value, including zero. A null name throws ArgumentNullException from the dictionary.
+    /// </summary>
+    public static HandlerFlags? FindValue(string name)
+    {
+        // TryGetValue keeps this to a single hash lookup, and a miss never throws.
+        return _map.TryGetValue(name, out var value) ? value : null;
+    }
+    /// <summary>
+    /// Reverse lookup from handler kind to name. This is a linear scan over every entry, so it
+    /// costs O(n) per call, unlike FindValue.
+    /// </summary>
+    public static string FindKey(HandlerFlags value)
+    {
+        // When no entry holds the value, FirstOrDefault yields a default pair, so the method
+        // returns null instead of throwing. A kind mapped under several names returns whichever
+        // matching entry the enumeration reaches first.
+        var pair = _map.FirstOrDefault(x => x.Value == value);
+        return pair.Key;
+    }
+    /// <summary>
+    /// Written only by the static constructor and read-only afterwards. Lookups do not lock, so any
+    /// later mutation would break concurrent readers.
+    /// </summary>
+    private static Dictionary<string, HandlerFlags> _map;
+}

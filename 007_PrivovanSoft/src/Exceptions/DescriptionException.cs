@@ -1,0 +1,11 @@
+using System;
+
+namespace Exceptions
+{
+	internal class DescriptionException : Exception
+	{
+		public DescriptionException(string description) : base(description)
+		{
+		}
+	}
+}

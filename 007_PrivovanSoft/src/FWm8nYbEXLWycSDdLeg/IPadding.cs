@@ -1,0 +1,10 @@
+namespace FWm8nYbEXLWycSDdLeg
+{
+	internal interface IPadding
+		: fpF9HnbOqblbf0E3ivX.nu
+	{
+		string GetPadName();
+
+		void Reset();
+	}
+}

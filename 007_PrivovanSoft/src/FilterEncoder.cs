@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+
+internal sealed class FilterEncoder
+{
+    private byte[][] table;
+
+    private byte[] data;
+
+    private Stream output;
+
+    private int nextCode;
+
+    private int position;
+
+    private int bitBuffer;
+
+    private int bitCount;
+
+    private int codeLength = 9;
+
+    internal int[] codeMasks = new int[]
+    {
+        511,
+        1023,
+        2047,
+        4095
+    };
+
+    public void Decompress(byte[] array, Stream stream)
+    {
+        // Input whose first two bytes are 0 then 1 is rejected before anything is written to the
+        // stream.
+        bool flag = array.Length >= 2 && array[0] == 0 && array[1] == 1;
+        if (flag)
+        {
+            throw new IOException(EmbeddedStrings.GetString(-1351749739));
+        }
+        // Every call starts from a fresh dictionary and bit state, so one instance can decode
+        // several arrays in turn.
+        this.ResetDictionary();
+        this.data = array;
+        this.output = stream;
+        this.position = 0;
+        this.bitBuffer = 0;
+        this.bitCount = 0;
+        int num = 0;
+        int num3;
+        // Code 257 ends decoding; ReadCode also returns it when the input runs out, so truncated
+        // data stops without an error.
+        while ((num3 = this.ReadCode()) != 257)
+        {
+            // Code 256 clears the dictionary, and the next code must then be a single-byte
+            // literal.
+            bool flag2 = num3 == 256;
+            if (flag2)
+            {
+                this.ResetDictionary();
+                num3 = this.ReadCode();
+                bool flag3 = num3 == 257;
+                if (flag3)
+                {
+                    break;
+                }
+                if (num3 > 255)
+                {
+                    throw new IOException("Invalid LZW code.");
+                }
+                this.WriteBytes(this.table[num3]);
+                num = num3;
+            }
+            else
+            {
+                bool flag4 = num3 < this.nextCode;
+                if (flag4)
+                {
+                    byte[] array2 = this.table[num3];
+                    this.WriteBytes(array2);
+                    // The new entry is the previous string plus the first byte of the current one.
+                    this.AddEntry(this.table[num], array2[0]);
+                    num = num3;
+                }
+                else
+                {
+                    // A code equal to nextCode is not yet in the table; its string is the previous
+                    // string plus that string's first byte.
+                    if (num3 > this.nextCode)
+                    {
+                        throw new IOException("Invalid LZW code.");
+                    }
+                    byte[] array3 = this.table[num];
+                    array3 = this.AppendByte(array3, array3[0]);
+                    this.WriteBytes(array3);
+                    // The array that was just written is stored as is, with no copy made.
+                    this.AddReference(array3);
+                    num = num3;
+                }
+            }
+        }
+    }
+
+    public void ResetDictionary()
+    {
+        this.table = new byte[8192][];
+        for (int i = 0; i < 256; i++)
+        {
+            this.table[i] = new byte[1];
+            this.table[i][0] = (byte)i;
+        }
+        // Codes 256 and 257 are reserved, so new entries start at 258.
+        this.nextCode = 258;
+        this.codeLength = 9;
+    }
+
+    public void WriteBytes(byte[] array)
+    {
+        this.output.Write(array, 0, array.Length);
+    }
+
+    public void AddEntry(byte[] array, byte value)
+    {
+        // Once the table is full, further entries are dropped and the code width stays as it is.
+        if (this.nextCode >= this.table.Length)
+        {
+            return;
+        }
+        int num = array.Length;
+        byte[] array2 = new byte[num + 1];
+        Array.Copy(array, 0, array2, 0, num);
+        array2[num] = value;
+        this.table[this.nextCode++] = array2;
+        // The width grows one code early: once nextCode reaches 511, the next read uses 10 bits.
+        bool flag = this.nextCode == 511;
+        if (flag)
+        {
+            this.codeLength = 10;
+        }
+        else
+        {
+            bool flag2 = this.nextCode == 1023;
+            if (flag2)
+            {
+                this.codeLength = 11;
+            }
+            else
+            {
+                bool flag3 = this.nextCode == 2047;
+                if (flag3)
+                {
+                    this.codeLength = 12;
+                }
+            }
+        }
+    }
+
+    public void AddReference(byte[] array)
+    {
+        if (this.nextCode >= this.table.Length)
+        {
+            return;
+        }
+        this.table[this.nextCode++] = array;
+        bool flag = this.nextCode == 511;
+        if (flag)
+        {
+            this.codeLength = 10;
+        }
+        else
+        {
+            bool flag2 = this.nextCode == 1023;
+            if (flag2)
+            {
+                this.codeLength = 11;
+            }
+            else
+            {
+                bool flag3 = this.nextCode == 2047;
+                if (flag3)
+                {
+                    this.codeLength = 12;
+                }
+            }
+        }
+    }
+
+    public byte[] AppendByte(byte[] array, byte value)
+    {
+        int num = array.Length;
+        byte[] array2 = new byte[num + 1];
+        Array.Copy(array, 0, array2, 0, num);
+        array2[num] = value;
+        return array2;
+    }
+
+    public int ReadCode()
+    {
+        int result;
+        try
+        {
+            this.bitBuffer = (this.bitBuffer << 8 | (int)(this.data[this.position++] & byte.MaxValue));
+            this.bitCount += 8;
+            bool flag = this.bitCount < this.codeLength;
+            if (flag)
+            {
+                this.bitBuffer = (this.bitBuffer << 8 | (int)(this.data[this.position++] & byte.MaxValue));
+                this.bitCount += 8;
+            }
+            // With 16 buffered bits and a 9-bit width, the shift is 7 and the mask is 511, leaving
+            // 7 bits for the next call.
+            int num = this.bitBuffer >> this.bitCount - this.codeLength & this.codeMasks[this.codeLength - 9];
+            this.bitCount -= this.codeLength;
+            result = num;
+        }
+        catch
+        {
+            // Any failure, such as reading past the array, is treated as the end code.
+            result = 257;
+        }
+        return result;
+    }
+}

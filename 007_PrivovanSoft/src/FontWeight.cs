@@ -1,0 +1,15 @@
+/// <summary>
+/// Weights are multiples of 100, from 100 to 900.
+/// </summary>
+internal enum FontWeight
+{
+	Thin = 100,
+	ExtraLight = 200,
+	Light = 300,
+	Normal = 400,
+	Medium = 500,
+	SemiBold = 600,
+	Bold = 700,
+	ExtraBold = 800,
+	Black = 900
+}

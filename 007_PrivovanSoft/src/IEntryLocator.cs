@@ -1,0 +1,6 @@
+/// <summary>
+/// Finds a command by name within the given Config.
+/// </summary>
+internal interface IEntryLocator {
+ CommandBase Locate(Config config, string name);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Font requests return an asynchronous operation.
+/// </summary>
+internal interface IFontResolver : IRequestHandler
+{
+	AsyncOperation ResolveFont(MessageBuilder request);
+}

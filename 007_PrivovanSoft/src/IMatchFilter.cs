@@ -1,0 +1,6 @@
+/// <summary>
+/// Tests a box by its metrics, and extends IWritable.
+/// </summary>
+internal interface IMatchFilter : IWritable {
+ bool Matches(IBoxMetrics box);
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Enumerates style rules and also exposes their metrics.
+/// </summary>
+internal interface IRuleCollection : IEnumerable<ICssStyleRule>
+{
+	IBoxMetrics GetRules();
+}

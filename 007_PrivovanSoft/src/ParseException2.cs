@@ -1,0 +1,9 @@
+using System;
+
+internal sealed class ParseException2 : Exception
+{
+	public ParseException2(string message)
+		: base(message)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+internal sealed class PlaceholderNode : ServiceConfig
+{
+    #region Constructors
+    public PlaceholderNode()
+    {
+
+    }
+
+    #endregion Constructors
+}

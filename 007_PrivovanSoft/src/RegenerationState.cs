@@ -1,0 +1,9 @@
+/// <summary>
+/// CLEAN is 0, so it is the default state.
+/// </summary>
+internal enum RegenerationState
+{
+	CLEAN,
+	REGENERATED,
+	UNCLEAN
+}

@@ -1,0 +1,7 @@
+internal sealed class RenderException : System.Exception
+{
+    public RenderException(string message)
+      : base(message)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SUHqJHczAqJuDWvYS1l
+{
+    internal enum SignatureAlgorithm
+    {
+        Anonymous = 0,
+        Rsa = 1,
+        Dsa = 2
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class ValueRecord : NodeBase3
+{
+	public ValueRecord(DocumentContext context, string path, string name = null)
+		: base(context, path, name, ElementFlags2.Inline)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace cyvera.Core
+{
+	/// <summary>
+	/// Maps an internal index to the index used when saving.
+	/// </summary>
+	interface IXFList
+	{
+		int GetSaveIndex(int exIndex);
+	}
+}

@@ -1,0 +1,9 @@
+namespace hI8qaIVe7CUYjjHiRmn
+{
+    internal enum ProtocolVersion
+    {
+        Ssl30 = 0,
+        Tls10 = 1,
+        Tls11 = 2
+    }
+}

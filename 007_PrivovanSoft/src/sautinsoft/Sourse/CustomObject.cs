@@ -1,0 +1,9 @@
+namespace sautinsoft.Sourse
+{
+    public class CustomObject
+    {
+        public CustomObject()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace uuwP4e96rcugJ4I6cWZ
+{
+    internal enum BlockMode
+    {
+        Ecb = 0,
+        Cbc = 1,
+        Cfb = 2,
+        Ofb = 3,
+        Ctr = 4
+    }
+}

@@ -1,0 +1,552 @@
+using System;
+using System.Collections;
+
+namespace PrivovanSoft.Excel;
+
+/// <summary>
+/// Provides access to modify cell formatting.
+/// </summary>
+public sealed class CellStyle
+{
+	/// <summary>
+	/// Setters call EnsureOwnStyle before writing. That clones data while data.isl() holds, so a
+	/// write never lands in the record held at that moment.
+	/// </summary>
+	private CellFormatInfo data;
+
+	/// <summary>
+	/// Records which properties were set explicitly on this style. MergeFrom copies a field from
+	/// the other style only while its flag here is clear.
+	/// </summary>
+	internal CellFormatInfo.ahe changedFlags;
+
+	internal CellFormatInfo GetStyleData()
+	{
+		return data;
+	}
+
+	/// <summary>
+	/// Compares by reference, so an equal-valued copy of the default record does not count as
+	/// default.
+	/// </summary>
+	public bool IsDefault => data == data.Z().Z();
+
+	internal CellStyle(Gq styles)
+	{
+		data = (CellFormatInfo)((WorkbookStyles)styles).Z();
+	}
+
+	/// <summary>
+	/// Keeps the source's record only when isl() holds and it belongs to the same WorkbookStyles.
+	/// Otherwise the record is cloned into the target workbook and queued.
+	/// </summary>
+	internal CellStyle(CellStyle source, WorkbookStyles styles)
+	{
+		data = source.data;
+		if (!data.isl() || data.Z() != styles)
+		{
+			this.CloneData(styles);
+			this.RegisterInQueue();
+		}
+		changedFlags = source.changedFlags;
+	}
+
+	public CellStyle()
+	{
+		// Not bound to any workbook. The size is in twips, as in the document constructor below,
+		// so 200 twips is 10 pt.
+		data = new CellFormatInfo(null, false, StringTable.Z(401685439), 200);
+	}
+
+	internal CellStyle(ExcelDocument document)
+	{
+		data = new CellFormatInfo(null, false, document.DefaultFontName, document.defaultFontSizeTwips);
+	}
+
+	internal void EnsureOwnStyle()
+	{
+		if (data.isl())
+		{
+			CloneData(data.Z());
+			RegisterInQueue();
+		}
+	}
+
+	private void CloneData(WorkbookStyles styles)
+	{
+		data = (CellFormatInfo)data.KqFgZ(styles);
+	}
+
+	/// <summary>
+	/// The queue holds at most styles.U entries. When it is full, the oldest queued style is
+	/// compacted before this one is added.
+	/// </summary>
+	private void RegisterInQueue()
+	{
+		WorkbookStyles styles = data.Z();
+		Queue queue = styles.jfn();
+		if (queue.Count >= styles.U)
+		{
+			((CellStyle)queue.Dequeue()).CompactStyle();
+		}
+		queue.Enqueue(this);
+	}
+
+	/// <summary>
+	/// Fills only the fields this style has not set itself, so its own values win. Side borders 0
+	/// to 3 are guarded by their own bits in x, and entry 4 by the Diagonal bit. Afterwards both
+	/// the mask and the flags take the other style's bits, so a later merge cannot overwrite values
+	/// taken here.
+	/// </summary>
+	internal void MergeFrom(CellStyle other)
+	{
+		// Clones first so merged values are not written into a record that isl() marks.
+		EnsureOwnStyle();
+		CellFormatInfo tq = data;
+		CellFormatInfo tq2 = other.data;
+		if ((changedFlags & CellFormatInfo.ahe.HorizontalAlignment) == 0)
+		{
+			tq.u = tq2.u;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.VerticalAlignment) == 0)
+		{
+			tq.C = tq2.C;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FillPattern) == 0)
+		{
+			tq.y = tq2.y;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FillPatternForeground) == 0)
+		{
+			tq.U = tq2.U;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FillPatternBackground) == 0)
+		{
+			tq.b = tq2.b;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.Indentation) == 0)
+		{
+			tq.D = tq2.D;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.Rotation) == 0)
+		{
+			tq.t = tq2.t;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.Locked) == 0)
+		{
+			tq.M = tq2.M;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.Hidden) == 0)
+		{
+			tq.e = tq2.e;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.WrapText) == 0)
+		{
+			tq.m = tq2.m;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.AdjustToSize) == 0)
+		{
+			tq.k = tq2.k;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.NumberFormat) == 0)
+		{
+			tq.p = tq2.p;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontName) == 0)
+		{
+			tq.O.u = tq2.O.u;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontSize) == 0)
+		{
+			tq.O.y = tq2.O.y;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontColor) == 0)
+		{
+			tq.O.U = tq2.O.U;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontWeight) == 0)
+		{
+			tq.O.C = tq2.O.C;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontItalic) == 0)
+		{
+			tq.O.b = tq2.O.b;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontStrikeout) == 0)
+		{
+			tq.O.D = tq2.O.D;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontUnderline) == 0)
+		{
+			tq.O.t = tq2.O.t;
+		}
+		if ((changedFlags & CellFormatInfo.ahe.FontScript) == 0)
+		{
+			tq.O.M = tq2.O.M;
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			if ((tq.x & CellBorder.Z((SingleBorder)i)) == 0)
+			{
+				tq.I[i] = tq2.I[i];
+				tq.d[i] = tq2.d[i];
+			}
+		}
+		if ((tq.x & MultipleBorders.Diagonal) == 0)
+		{
+			tq.I[4] = tq2.I[4];
+			tq.d[4] = tq2.d[4];
+		}
+		tq.x |= tq2.x;
+		changedFlags |= other.changedFlags;
+	}
+
+	internal void CompactStyle()
+	{
+		try
+		{
+			// Any failure is swallowed and the current record is kept.
+			data = (CellFormatInfo)data.ism();
+		}
+		catch
+		{
+		}
+	}
+
+	/// <summary>
+	/// Horizontal alignment of the content of the cell.
+	/// </summary>
+	public HorizontalAlignmentStyle HorizontalAlignment
+	{
+		get
+		{
+			return data.u;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			data.u = value;
+			changedFlags |= CellFormatInfo.ahe.HorizontalAlignment;
+		}
+	}
+
+	/// <summary>
+	/// Returns or sets vertical alignment of the content of the cell.
+	/// </summary>
+	public VerticalAlignmentStyle VerticalAlignment
+	{
+		get
+		{
+			return data.C;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			data.C = value;
+			changedFlags |= CellFormatInfo.ahe.VerticalAlignment;
+		}
+	}
+
+	/// <summary>
+	/// Returns background fill of the cell.
+	/// </summary>
+	public ExcelFill Fill
+	{
+		get
+		{
+			return new ExcelFill(this);
+		}
+		set
+		{
+			EnsureOwnStyle();
+			value.Z(this);
+		}
+	}
+
+	/// <summary>
+	/// Gets or sets the number of 3-space characters of padding added to the edge of the cell. Available only if HorizontalAlignment = Left/Right.
+	/// </summary>
+	public int Indentation
+	{
+		get
+		{
+			return data.D;
+		}
+		set
+		{
+			// Checked before EnsureOwnStyle, so a rejected value leaves the record uncloned and
+			// unflagged.
+			if (value < 0)
+			{
+				throw new ArgumentOutOfRangeException(StringTable.Z(401762065), value, StringTable.Z(401762076));
+			}
+			EnsureOwnStyle();
+			data.D = value;
+			changedFlags |= CellFormatInfo.ahe.Indentation;
+		}
+	}
+
+	/// <summary>
+	/// Rotation of the text within the cell. Can be set to any value within  -90 .. 90. If IsTextVertical then Rotation equals 0.
+	/// </summary>
+	public int Rotation
+	{
+		get
+		{
+			if (IsTextVertical)
+			{
+				return 0;
+			}
+			return data.t;
+		}
+		set
+		{
+			// Setting the current value returns without cloning or flagging.
+			if (value == data.t)
+			{
+				return;
+			}
+			// The field also holds 255 as the vertical-text marker. This range check keeps that
+			// value out of reach of Rotation.
+			if (value < -90 || value > 90)
+			{
+				throw new ArgumentOutOfRangeException(StringTable.Z(401762248), value, StringTable.Z(401762263));
+			}
+			EnsureOwnStyle();
+			data.t = value;
+			changedFlags |= CellFormatInfo.ahe.Rotation;
+		}
+	}
+
+	/// <summary>
+	/// Text rotation is vertical. This corresponds to -Rotation == 90.
+	/// </summary>
+	public bool IsTextVertical
+	{
+		get
+		{
+			return data.t == 255;
+		}
+		set
+		{
+			if (IsTextVertical)
+			{
+				if (!value)
+				{
+					// Clearing goes through Rotation, so it reuses that setter's cloning and
+					// flagging. 0 differs from the stored 255, so the setter does not return
+					// early.
+					Rotation = 0;
+				}
+			}
+			else if (value)
+			{
+				EnsureOwnStyle();
+				data.t = byte.MaxValue;
+				changedFlags |= CellFormatInfo.ahe.Rotation;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Is the cell locked.
+	/// </summary>
+	public bool Locked
+	{
+		get
+		{
+			return data.M;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			data.M = value;
+			changedFlags |= CellFormatInfo.ahe.Locked;
+		}
+	}
+
+	internal bool GetHidden()
+	{
+		return data.e;
+	}
+
+	internal void SetHidden(bool hidden)
+	{
+		EnsureOwnStyle();
+		data.e = hidden;
+		changedFlags |= CellFormatInfo.ahe.Hidden;
+	}
+
+	/// <summary>
+	/// Does the text in the cell wrap across multiple rows.
+	/// </summary>
+	public bool WrapText
+	{
+		get
+		{
+			return data.m;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			data.m = value;
+			changedFlags |= CellFormatInfo.ahe.WrapText;
+		}
+	}
+
+	/// <summary>
+	/// If text is too long, font can be shrinked to accommodate all the text within cell.
+	/// </summary>
+	public bool AdjustToSize
+	{
+		get
+		{
+			return data.k;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			data.k = value;
+			changedFlags |= CellFormatInfo.ahe.AdjustToSize;
+		}
+	}
+
+	/// <summary>
+	/// This is the string representation of the number format used by the cell. Number format determines how the numbers are displayed to the users.
+	/// </summary>
+	public string NumberFormat
+	{
+		get
+		{
+			return data.p;
+		}
+		set
+		{
+			EnsureOwnStyle();
+			// Null is stored as an empty string, so the getter returns "" after a null was
+			// assigned.
+			if (value == null)
+			{
+				value = string.Empty;
+			}
+			data.p = value;
+			changedFlags |= CellFormatInfo.ahe.NumberFormat;
+		}
+	}
+
+	/// <summary>
+	/// Format of the cell text.
+	/// </summary>
+	public ExcelFont Font
+	{
+		get
+		{
+			return new ExcelFont(this);
+		}
+		set
+		{
+			EnsureOwnStyle();
+			value.Z(this);
+		}
+	}
+
+	/// <summary>
+	/// Borders of the cell.
+	/// </summary>
+	public CellBorders Borders
+	{
+		get
+		{
+			return new CellBorders(this);
+		}
+		set
+		{
+			EnsureOwnStyle();
+			value.CopyBordersTo(this);
+		}
+	}
+
+	/// <summary>
+	/// Row and column styles are merged in only when range is null. The priority decides which of
+	/// the two wins, and the cell's own style wins over both.
+	/// </summary>
+	internal static CellStyle ResolveStyle(JJ priority, ExcelRow row, ExcelColumn column, CellRange2 range, CellStyle style)
+	{
+		if (range == null)
+		{
+			CellStyle obj = (row.IsStyleDefault ? null : row.Style);
+			CellStyle cellStyle = (column.IsStyleDefault ? null : column.Style);
+			CellStyle cellStyle2 = ((priority == JJ.Row) ? Combine(obj, cellStyle) : Combine(cellStyle, obj));
+			style = Combine(style, cellStyle2);
+		}
+		return style;
+	}
+
+	private static CellStyle Combine(CellStyle first, CellStyle second)
+	{
+		if (first == null)
+		{
+			return second;
+		}
+		if (second == null)
+		{
+			return first;
+		}
+		// A record marked by isl() is merged into a new copy, so first keeps its record. Otherwise
+		// first itself is changed and returned.
+		CellStyle cellStyle = (first.GetStyleData().isl() ? new CellStyle(first, first.GetStyleData().Z()) : first);
+		cellStyle.MergeFrom(second);
+		return cellStyle;
+	}
+
+	internal static CellStyle ResolveCellStyle(ExcelWorksheet worksheet, int rowIndex, int columnIndex, CellRange2 range, object value, CellStyle style)
+	{
+		ExcelDocument document = worksheet.jly();
+		style = CellStyle.ResolveStyle(document.GetExternalState(), worksheet.Rows[rowIndex], worksheet.Columns[columnIndex], range, style);
+		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
+		if (style != null && !style.GetStyleData().isl())
+		{
+			document.GetCalcEngine().Z();
+		}
+		return style;
+	}
+
+	private static void ApplyDefaultDateFormat(object value, ref CellStyle style, ExcelDocument document)
+	{
+		// A DateTime with no number format gets a default one. A missing style is created, and one
+		// whose record isl() marks is copied before the format is set.
+		if (value is DateTime && (style == null || style.NumberFormat == null || style.NumberFormat.Length == 0))
+		{
+			if (style == null)
+			{
+				style = new CellStyle(document.GetCalcEngine());
+			}
+			else if (style.GetStyleData().isl())
+			{
+				style = new CellStyle(style, style.GetStyleData().Z());
+			}
+			style.NumberFormat = StringTable.Z(401762178);
+		}
+	}
+
+	internal static object ConvertNumericDate(object value, CellStyle style, bool use1904)
+	{
+		if (style != null && (value is double || value is int))
+		{
+			int formatId = style.GetStyleData().dqo.b;
+			// Built-in format ids 14 to 22, or a format string the importer takes as a date, turn
+			// the number into a DateTime.
+			if ((formatId >= 14 && formatId <= 22) || SpreadsheetImporter.IsDateFormat(style.GetStyleData().p))
+			{
+				// A boxed int cannot be unboxed straight to double (that throws
+				// InvalidCastException), so it is widened first.
+				if (value is int)
+				{
+					value = (double)(int)value;
+				}
+				value = ExcelCell.ConvertNumberToDateTime((double)value, use1904);
+			}
+		}
+		return value;
+	}
+}
