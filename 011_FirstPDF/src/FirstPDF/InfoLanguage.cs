@@ -84,8 +84,6 @@ namespace FirstPDF
             tByteClass.AddLine("TabTitle2="+ TabTitle2);
             tByteClass.AddLine("File="+ File);
             tByteClass.AddLine("Exit=" + Exit);
-            // Settings must be written before ChangeSettings. Lookup takes the first match of a
-            // key anywhere in the bytes, and "Settings=" also matches inside "ChangeSettings=".
             tByteClass.AddLine("Settings="+ Settings);
             tByteClass.AddLine("SelectLanguage="+ SelectLanguage);
             tByteClass.AddLine("ChangeSettings=" + ChangeSettings);
@@ -115,9 +113,8 @@ namespace FirstPDF
 
         /// <summary>
         /// Overwrites a text only when its key is found with a non-empty value. A missing or empty
-        /// key keeps the current text, which is English by default. Keys are found by raw
-        /// substring, so line order does not matter except where one key ends another. A value that
-        /// contains another key followed by '=' can also be picked up. Always returns 0.
+        /// key keeps the current text, which is English by default. Keys are found at the start of
+        /// a line, so line order does not matter. Always returns 0.
         /// </summary>
         public int LanguageFromBytes(byte[] tBytes)
         {

@@ -54,11 +54,12 @@ namespace FirstPDF
             }
         }
         /// <summary>
-        /// Returns the text after the first occurrence of field, up to the next CR or LF, decoded
-        /// with the system default ANSI code page. Returns "" when the key is absent. Key bytes are
-        /// compared with chars, so keys must be ASCII. A value counts only when a line break
-        /// follows it; otherwise the search goes on and can end with "". Example: "Help=Hilfe\r\n"
-        /// with "Help=" gives "Hilfe", from a 5-byte ar.
+        /// Returns the text after the first occurrence of field at the start of a line, up to the
+        /// next CR or LF, decoded with the system default ANSI code page. Returns "" when the key
+        /// is absent. A key that only ends another key ("Settings=" in "ChangeSettings=") does
+        /// not count. Key bytes are compared with chars, so keys must be ASCII. A value counts only
+        /// when a line break follows it; otherwise the search goes on and can end with "".
+        /// Example: "Help=Hilfe\r\n" with "Help=" gives "Hilfe", from a 5-byte ar.
         /// </summary>
         public static string ReadStringFromByte(string field, byte[] data)
         {
@@ -72,7 +73,7 @@ namespace FirstPDF
                         FLAG = false;
                     }
                 }
-                if (FLAG==true)
+                if ((FLAG==true) && ((i == 0) || (data[i-1] == 10) || (data[i-1] == 13)))
                 {
 
                     int dl = 0;
