@@ -71,7 +71,7 @@ namespace PrivovanSoft.Excel
                 // Null skips validation and clears plain content.
                 if (value != null)
                 {
-                    ExcelDocument.ValidateValue(value);
+                    ExcelDocument.ValidateValueType(value);
                 }
 
                 object valueOrFormula = GetContent();

@@ -849,7 +849,7 @@ namespace PrivovanSoft.Excel
             using (compoundFile)
             {
                 root = compoundFile.jie();
-                root.Z("CompObj", DateConverter.Z(records));
+                root.Z("Workbook", DateConverter.Z(records));
                 if (this.packageEncryptionInfo != null)
                 {
                     // Only the length is given here. The bytes are fetched later through
@@ -1295,7 +1295,7 @@ namespace PrivovanSoft.Excel
         }
 
         /// <summary>
-        /// Reads the compound file and returns the parsed records from the CompObj or
+        /// Reads the compound file and returns the parsed records from the Workbook or
         /// EncryptionInfo stream. The optional verifier and key streams are copied into the ref
         /// arguments only when their flags ask for them.
         /// </summary>
@@ -1315,9 +1315,9 @@ namespace PrivovanSoft.Excel
                     if (stream != null)
                     {
                         name = ((Fa)stream).Z();
-                        // If both CompObj and EncryptionInfo are present, the one enumerated last
+                        // If both Workbook and EncryptionInfo are present, the one enumerated last
                         // is used.
-                        if (name == "CompObj" || name == "EncryptionInfo")
+                        if (name == "Workbook" || name == "EncryptionInfo")
                         {
                             // The bytes are copied into memory so that the compound file can be
                             // disposed before the records are parsed.
@@ -1620,7 +1620,7 @@ namespace PrivovanSoft.Excel
                 // back as 10.5. The value is also pushed into the calc engine's default cell
                 // format.
                 this.defaultFontSizeTwips = (int)(value * 20d);
-                ((CellFormatInfo)(object)((WorkbookStyles)this.calcEngine).Z()).O.C = (int)(value * 20d);
+                ((CellFormatInfo)(object)((WorkbookStyles)this.calcEngine).Z()).O.y = (int)(value * 20d);
             }
         }
 

@@ -1,0 +1,18 @@
+/// <summary>
+/// Arguments of ObjectEventHandler: a related file, its kind and where it points.
+/// </summary>
+internal sealed class JV : System.EventArgs
+{
+    internal JV(string name, KV kind, string target)
+    {
+        Name = name;
+        Kind = kind;
+        Target = target;
+    }
+
+    internal string Name { get; }
+
+    internal KV Kind { get; }
+
+    internal string Target { get; set; }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of a file related to the document being read.
+/// </summary>
+internal enum KV
+{
+    None,
+    External,
+    Image
+}

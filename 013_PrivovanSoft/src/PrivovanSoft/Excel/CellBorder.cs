@@ -1,0 +1,63 @@
+using SkiaSharp;
+
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// One border of a cell style. The two diagonals share one colour and one line style.
+    /// </summary>
+    public sealed class CellBorder
+    {
+        private CellStyle style;
+        private SingleBorder border;
+        private int slot;
+
+        internal CellBorder(CellStyle style, SingleBorder border)
+        {
+            this.style = style;
+            this.border = border;
+            slot = border >= SingleBorder.DiagonalUp ? 4 : (int)border;
+        }
+
+        public LineStyle LineStyle
+        {
+            get
+            {
+                // A diagonal shows only where its own direction was set.
+                if ((style.GetStyleData().x & Z(border)) == 0 && slot == 4)
+                {
+                    return LineStyle.None;
+                }
+                return style.GetStyleData().d[slot];
+            }
+        }
+
+        public SKColor LineColor
+        {
+            get { return style.GetStyleData().I[slot]; }
+        }
+
+        internal void Z(SKColor lineColor, LineStyle lineStyle)
+        {
+            style.EnsureOwnStyle();
+            CellFormatInfo data = style.GetStyleData();
+            data.I[slot] = lineColor;
+            data.d[slot] = lineStyle;
+            if (lineStyle == LineStyle.None)
+            {
+                data.x &= ~Z(border);
+            }
+            else
+            {
+                data.x |= Z(border);
+            }
+        }
+
+        /// <summary>
+        /// The MultipleBorders bit of a single border.
+        /// </summary>
+        internal static MultipleBorders Z(SingleBorder border)
+        {
+            return (MultipleBorders)(1 << (int)border);
+        }
+    }
+}

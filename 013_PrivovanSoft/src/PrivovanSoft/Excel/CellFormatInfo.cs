@@ -1,0 +1,168 @@
+using System;
+using SkiaSharp;
+
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// One cell format record: alignment, fill, protection, number format, font and borders. A
+    /// shared record (isl()) sits in the workbook's style table and may be used by many cells, so
+    /// it is cloned before a change.
+    /// </summary>
+    internal sealed class CellFormatInfo
+    {
+        /// <summary>
+        /// Which properties a style has set itself.
+        /// </summary>
+        [Flags]
+        internal enum ahe
+        {
+            None = 0,
+            HorizontalAlignment = 1 << 0,
+            VerticalAlignment = 1 << 1,
+            FillPattern = 1 << 2,
+            FillPatternForeground = 1 << 3,
+            FillPatternBackground = 1 << 4,
+            Indentation = 1 << 5,
+            Rotation = 1 << 6,
+            Locked = 1 << 7,
+            Hidden = 1 << 8,
+            WrapText = 1 << 9,
+            AdjustToSize = 1 << 10,
+            NumberFormat = 1 << 11,
+            FontName = 1 << 12,
+            FontSize = 1 << 13,
+            FontColor = 1 << 14,
+            FontWeight = 1 << 15,
+            FontItalic = 1 << 16,
+            FontStrikeout = 1 << 17,
+            FontUnderline = 1 << 18,
+            FontScript = 1 << 19
+        }
+
+        /// <summary>
+        /// Font part of the record. Sizes are in twips (twentieths of a point).
+        /// </summary>
+        internal sealed class FontInfo
+        {
+            internal string u;
+            internal int y;
+            internal SKColor U = SKColors.Black;
+            internal int C = 400;
+            internal bool b;
+            internal bool D;
+            internal UnderlineStyle t;
+            internal int M;
+
+            internal FontInfo Clone()
+            {
+                return (FontInfo)MemberwiseClone();
+            }
+
+            internal bool SameAs(FontInfo other)
+            {
+                return u == other.u && y == other.y && U == other.U && C == other.C && b == other.b && D == other.D && t == other.t && M == other.M;
+            }
+        }
+
+        /// <summary>
+        /// Built-in number format id; 0 is General.
+        /// </summary>
+        internal sealed class FormatId
+        {
+            internal int b;
+        }
+
+        private WorkbookStyles owner;
+        private bool shared;
+
+        internal HorizontalAlignmentStyle u;
+        internal VerticalAlignmentStyle C = VerticalAlignmentStyle.Bottom;
+        internal FillPattern y;
+        internal SKColor U = SKColors.White;
+        internal SKColor b = SKColors.White;
+        internal int D;
+        internal int t;
+        internal bool M = true;
+        internal bool e;
+        internal bool m;
+        internal bool k;
+        internal string p = string.Empty;
+        internal FontInfo O = new FontInfo();
+        internal FormatId dqo = new FormatId();
+        /// <summary>Border colours: top, bottom, left, right, diagonal.</summary>
+        internal SKColor[] I = new SKColor[] { SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black };
+        /// <summary>Border line styles, in the order of I.</summary>
+        internal LineStyle[] d = new LineStyle[5];
+        /// <summary>Borders set on this record.</summary>
+        internal MultipleBorders x;
+
+        internal CellFormatInfo(WorkbookStyles owner, bool shared, string fontName, int fontSizeTwips)
+        {
+            this.owner = owner;
+            this.shared = shared;
+            O.u = fontName;
+            O.y = fontSizeTwips;
+        }
+
+        internal WorkbookStyles Z()
+        {
+            return owner;
+        }
+
+        internal bool isl()
+        {
+            return shared;
+        }
+
+        /// <summary>
+        /// An unshared copy that belongs to styles.
+        /// </summary>
+        internal CellFormatInfo KqFgZ(WorkbookStyles styles)
+        {
+            CellFormatInfo copy = (CellFormatInfo)MemberwiseClone();
+            copy.owner = styles;
+            copy.shared = false;
+            copy.O = O.Clone();
+            copy.dqo = new FormatId { b = dqo.b };
+            copy.I = (SKColor[])I.Clone();
+            copy.d = (LineStyle[])d.Clone();
+            return copy;
+        }
+
+        /// <summary>
+        /// The shared record of the style table equal to this one.
+        /// </summary>
+        internal CellFormatInfo ism()
+        {
+            if (shared || owner == null)
+            {
+                return this;
+            }
+            return owner.Intern(this);
+        }
+
+        internal CellFormatInfo MakeShared()
+        {
+            CellFormatInfo copy = KqFgZ(owner);
+            copy.shared = true;
+            return copy;
+        }
+
+        internal bool SameAs(CellFormatInfo other)
+        {
+            if (u != other.u || C != other.C || y != other.y || U != other.U || b != other.b || D != other.D || t != other.t
+                || M != other.M || e != other.e || m != other.m || k != other.k || p != other.p || dqo.b != other.dqo.b || x != other.x || !O.SameAs(other.O))
+            {
+                return false;
+            }
+            for (int i = 0; i < d.Length; i++)
+            {
+                if (d[i] != other.d[i] || I[i] != other.I[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

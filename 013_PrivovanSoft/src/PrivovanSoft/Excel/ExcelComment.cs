@@ -1,0 +1,32 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Note attached to a cell.
+    /// </summary>
+    public sealed class ExcelComment
+    {
+        internal string _text;
+        private CellBase anchor;
+
+        internal ExcelComment(string text)
+        {
+            _text = text;
+        }
+
+        public string Text
+        {
+            get { return _text; }
+            set { _text = value; }
+        }
+
+        internal CellBase GetAnchor()
+        {
+            return anchor;
+        }
+
+        internal void SetAnchor(CellBase anchor)
+        {
+            this.anchor = anchor;
+        }
+    }
+}

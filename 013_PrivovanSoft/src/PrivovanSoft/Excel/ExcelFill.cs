@@ -1,0 +1,56 @@
+using SkiaSharp;
+
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Background fill of a cell style: a pattern drawn in the foreground colour over the
+    /// background colour. A solid fill shows the foreground colour only.
+    /// </summary>
+    public sealed class ExcelFill
+    {
+        private CellStyle style;
+
+        internal ExcelFill(CellStyle style)
+        {
+            this.style = style;
+        }
+
+        private CellFormatInfo Change(CellFormatInfo.ahe flag)
+        {
+            style.EnsureOwnStyle();
+            style.changedFlags |= flag;
+            return style.GetStyleData();
+        }
+
+        public FillPattern FillStyle
+        {
+            get { return style.GetStyleData().y; }
+            set { Change(CellFormatInfo.ahe.FillPattern).y = value; }
+        }
+
+        public SKColor ForegroundColor
+        {
+            get { return style.GetStyleData().U; }
+            set { Change(CellFormatInfo.ahe.FillPatternForeground).U = value; }
+        }
+
+        public SKColor BackgroundColor
+        {
+            get { return style.GetStyleData().b; }
+            set { Change(CellFormatInfo.ahe.FillPatternBackground).b = value; }
+        }
+
+        /// <summary>
+        /// Copies this fill into target.
+        /// </summary>
+        internal void Z(CellStyle target)
+        {
+            CellFormatInfo source = style.GetStyleData();
+            CellFormatInfo data = target.GetStyleData();
+            data.y = source.y;
+            data.U = source.U;
+            data.b = source.b;
+            target.changedFlags |= CellFormatInfo.ahe.FillPattern | CellFormatInfo.ahe.FillPatternForeground | CellFormatInfo.ahe.FillPatternBackground;
+        }
+    }
+}

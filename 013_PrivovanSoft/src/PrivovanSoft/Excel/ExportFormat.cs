@@ -1,0 +1,10 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Extra output written beside a saved package.
+    /// </summary>
+    internal enum ExportFormat
+    {
+        None
+    }
+}

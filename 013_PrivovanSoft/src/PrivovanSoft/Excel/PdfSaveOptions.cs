@@ -1,0 +1,13 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Options for saving a workbook as a PDF document.
+    /// </summary>
+    public class PdfSaveOptions : SaveOptions
+    {
+        public PdfSaveOptions()
+        {
+            OutputFormat = eOutputFormat.Pdf;
+        }
+    }
+}

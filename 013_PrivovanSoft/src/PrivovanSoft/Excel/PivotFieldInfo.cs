@@ -1,0 +1,9 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Field of a pivot table kept with the document.
+    /// </summary>
+    internal sealed class PivotFieldInfo
+    {
+    }
+}

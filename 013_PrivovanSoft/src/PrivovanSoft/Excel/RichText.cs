@@ -1,0 +1,25 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Formatted text value of a cell; as plain text it is its characters.
+    /// </summary>
+    public sealed class RichText
+    {
+        private string text;
+
+        public RichText(string text)
+        {
+            this.text = text ?? string.Empty;
+        }
+
+        public string Text
+        {
+            get { return text; }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Globalization;
+using SkiaSharp;
+using PrivovanSoft.Document;
+
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Base of the options for saving a document; the subclass chooses the format.
+    /// </summary>
+    public abstract class SaveOptions
+    {
+        internal eOutputFormat OutputFormat;
+
+        internal CSheet Sheets = new CSheet();
+
+        internal PageSettings PageStyle = new PageSettings();
+
+        internal ConversionSettings Options = new ConversionSettings();
+
+        /// <summary>
+        /// Columns converted per sheet when saving to a document format; 0 converts all.
+        /// </summary>
+        internal int ColumnsToConvertLimit;
+
+        /// <summary>
+        /// Page layout used when a workbook becomes a document.
+        /// </summary>
+        internal sealed class PageSettings
+        {
+            internal IntSetting PageScale = new IntSetting { Z = 100 };
+            /// <summary>1 portrait, -1 landscape, 0 none.</summary>
+            internal IntSetting PageOrientation = new IntSetting { Z = 1 };
+            /// <summary>Width u and height Z in points; negative gives letter paper.</summary>
+            internal SizeSetting PageSize = new SizeSetting { u = -1f, Z = -1f };
+            internal MarginSetting PageMarginTop = new MarginSetting();
+            internal MarginSetting PageMarginBottom = new MarginSetting();
+            internal MarginSetting PageMarginLeft = new MarginSetting();
+            internal MarginSetting PageMarginRight = new MarginSetting();
+            internal PageNumberSetting PageNumFormat = new PageNumberSetting();
+        }
+
+        internal sealed class IntSetting
+        {
+            internal int Z;
+        }
+
+        internal sealed class SizeSetting
+        {
+            internal float u;
+            internal float Z;
+        }
+
+        internal sealed class MarginSetting
+        {
+            internal float C;
+        }
+
+        /// <summary>
+        /// Page number text, with [{pageOn}] and [{numPages}] for the fields; empty prints none.
+        /// </summary>
+        internal sealed class PageNumberSetting
+        {
+            internal string Text = string.Empty;
+            internal string FontFace = "Arial";
+            internal float FontSize = 10f;
+            internal SKColor FontColor = SKColors.Black;
+        }
+
+        internal sealed class ConversionSettings
+        {
+            internal CultureInfo CultureInfo;
+            internal PdfSecuritySetting PdfSecurity = new PdfSecuritySetting();
+            internal PdfCompliance PdfVersion = PdfCompliance.PDF_12;
+        }
+
+        internal sealed class PdfSecuritySetting
+        {
+            internal PdfPermissions Permissions;
+            internal PdfEncryptionAlgorithm EncryptionAlgorithm;
+            internal string OwnerPassword = string.Empty;
+            internal string UserPassword = string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// Output formats of a save.
+    /// </summary>
+    internal enum eOutputFormat
+    {
+        Xlsx,
+        Xls,
+        Csv,
+        Docx,
+        Rtf,
+        Pdf,
+        Html
+    }
+
+    /// <summary>
+    /// Sheets to save (null: all) and print areas by sheet index.
+    /// </summary>
+    internal sealed class CSheet
+    {
+        internal int[] Z;
+
+        internal PrintedArea PrintArea = new PrintedArea();
+
+        internal sealed class PrintedArea
+        {
+            internal List<agp> dli = new List<agp>();
+
+            /// <summary>
+            /// Print area U of a sheet: rows Z to C, columns u to y.
+            /// </summary>
+            internal sealed class agp
+            {
+                internal int U;
+                internal int Z;
+                internal int u;
+                internal int C;
+                internal int y;
+            }
+        }
+    }
+}

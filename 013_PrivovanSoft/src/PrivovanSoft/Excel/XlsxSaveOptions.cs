@@ -1,0 +1,13 @@
+namespace PrivovanSoft.Excel
+{
+    /// <summary>
+    /// Options for saving a workbook as XLSX.
+    /// </summary>
+    public class XlsxSaveOptions : SaveOptions
+    {
+        public XlsxSaveOptions()
+        {
+            OutputFormat = eOutputFormat.Xlsx;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the options of the XML export of a cell range (CellRange.Z(range, path, options,
+// indent)); the XML templates it needs are not in any part, so the export is not produced.
+using System;
+using System.Xml;
+using PrivovanSoft.Excel;
+
+internal sealed class vV
+{
+    internal static void Export(CellRange range, string path, vV options, bool indent)
+    {
+        throw new NotSupportedException("The XML export of a cell range is not produced in this build.");
+    }
+
+    internal static void Export(CellRange range, XmlTextWriter writer, vV options, bool asDocument)
+    {
+        throw new NotSupportedException("The XML export of a cell range is not produced in this build.");
+    }
+}
