@@ -148,8 +148,12 @@ internal static class NpoiWorkbookBridge
         style.WrapText = source.WrapText;
         style.Indentation = source.Indention;
         style.Locked = source.IsLocked;
-        style.NumberFormat = source.GetDataFormatString();
-        style.GetStyleData().dqo.b = source.DataFormat;
+        // Format 0 is General, which the document keeps as no format.
+        if (source.DataFormat != 0)
+        {
+            style.NumberFormat = source.GetDataFormatString();
+            style.GetStyleData().dqo.b = source.DataFormat;
+        }
         if (source.FillPattern != NPOI.SS.UserModel.FillPattern.NoFill)
         {
             style.Fill.FillStyle = (FillPattern)(int)source.FillPattern;
@@ -169,7 +173,8 @@ internal static class NpoiWorkbookBridge
         SetBorder(workbook, style, SingleBorder.Bottom, source.BorderBottom, source.BottomBorderColor, BorderColor(source, NPOI.XSSF.UserModel.Extensions.BorderSide.BOTTOM));
         SetBorder(workbook, style, SingleBorder.Left, source.BorderLeft, source.LeftBorderColor, BorderColor(source, NPOI.XSSF.UserModel.Extensions.BorderSide.LEFT));
         SetBorder(workbook, style, SingleBorder.Right, source.BorderRight, source.RightBorderColor, BorderColor(source, NPOI.XSSF.UserModel.Extensions.BorderSide.RIGHT));
-        // Folded into the table, so every cell with this style shares one record.
+        // Folded into the table, so every cell with this style shares one record, and a style
+        // equal to the default (as XLS gives cells without a style of their own) is the default.
         style.CompactStyle();
         return style;
     }
