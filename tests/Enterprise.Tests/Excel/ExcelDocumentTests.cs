@@ -216,11 +216,13 @@ namespace Enterprise.Tests.Excel
         /// <summary>
         /// Without a licence the save adds the notice sheet; everything else comes back as it was.
         /// </summary>
-        [Fact]
-        public void SavesXlsxAndLoadsItBack()
+        [Theory]
+        [InlineData("saved.xlsx")]
+        [InlineData("saved.xls")]
+        public void SavesWorkbookAndLoadsItBack(string name)
         {
             ExcelDocument document = ExcelDocument.Load(MakeWorkbook(new XSSFWorkbook(), "made.xlsx"));
-            string path = Path.Combine(folder, "saved.xlsx");
+            string path = Path.Combine(folder, name);
 
             document.Save(path);
             ExcelDocument loaded = ExcelDocument.Load(path);
