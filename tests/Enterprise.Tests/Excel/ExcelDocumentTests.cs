@@ -232,6 +232,23 @@ namespace Enterprise.Tests.Excel
             Assert.IsType<string>(loaded.Worksheets[2].Cells[0, 0].Value);
         }
 
+        /// <summary>
+        /// Cells share a loaded style's record, so changing one cell's style must leave the others.
+        /// </summary>
+        [Fact]
+        public void ChangingSharedStyleLeavesOtherCells()
+        {
+            ExcelDocument document = ExcelDocument.Load(MakeWorkbook(new XSSFWorkbook(), "made.xlsx"));
+            ExcelWorksheet sheet = document.Worksheets.ActiveWorksheet;
+            sheet.Cells[5, 5].Style = sheet.Cells[0, 0].Style;
+
+            sheet.Cells[5, 5].Style.Font.Italic = false;
+
+            Assert.True(sheet.Cells[0, 0].Style.Font.Italic);
+            Assert.False(sheet.Cells[5, 5].Style.Font.Italic);
+            Assert.Equal("Courier New", sheet.Cells[5, 5].Style.Font.Name);
+        }
+
         [Theory]
         [InlineData("broken.xlsx")]
         [InlineData("broken.xls")]

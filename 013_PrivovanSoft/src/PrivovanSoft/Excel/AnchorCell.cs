@@ -8,7 +8,7 @@ namespace PrivovanSoft.Excel
         private ExcelColumn column;
         private ExcelRow row;
 
-        public AnchorCell(ExcelColumn column, ExcelRow row, double columnOffset, double rowOffset)
+        internal AnchorCell(ExcelColumn column, ExcelRow row, double columnOffset, double rowOffset)
         {
             this.column = column;
             this.row = row;

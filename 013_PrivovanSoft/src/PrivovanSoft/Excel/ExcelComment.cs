@@ -13,12 +13,6 @@ namespace PrivovanSoft.Excel
             _text = text;
         }
 
-        public string Text
-        {
-            get { return _text; }
-            set { _text = value; }
-        }
-
         internal CellBase GetAnchor()
         {
             return anchor;

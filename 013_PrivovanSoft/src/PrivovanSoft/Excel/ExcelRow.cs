@@ -68,14 +68,9 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// The row as a range of cells, from the first column to the last.
         /// </summary>
-        public CellRange Cells
-        {
-            get { return new CellRange(worksheet, index, 0, index, ExcelDocument.maxColumns - 1); }
-        }
-
         internal CellRange Z()
         {
-            return Cells;
+            return new CellRange(worksheet, index, 0, index, ExcelDocument.maxColumns - 1);
         }
 
         /// <summary>

@@ -31,7 +31,6 @@ namespace PrivovanSoft.Excel
         public string Name
         {
             get { return name; }
-            set { name = value; }
         }
 
         /// <summary>

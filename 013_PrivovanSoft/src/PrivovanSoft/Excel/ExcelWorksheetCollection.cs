@@ -30,24 +30,6 @@ namespace PrivovanSoft.Excel
         }
 
         /// <summary>
-        /// Sheet by name, compared without regard to case; null when there is none.
-        /// </summary>
-        public ExcelWorksheet this[string name]
-        {
-            get
-            {
-                foreach (ExcelWorksheet sheet in items)
-                {
-                    if (string.Equals(sheet.Name, name, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return sheet;
-                    }
-                }
-                return null;
-            }
-        }
-
-        /// <summary>
         /// The sheet shown when the document opens; null for a document without sheets.
         /// </summary>
         public ExcelWorksheet ActiveWorksheet

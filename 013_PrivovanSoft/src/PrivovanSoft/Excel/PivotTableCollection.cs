@@ -1,29 +1,15 @@
-using System.Collections;
-using System.Collections.Generic;
-
 namespace PrivovanSoft.Excel
 {
     /// <summary>
-    /// Pivot tables of a document.
+    /// Pivot tables of a document; none are read or written in this build.
     /// </summary>
-    public sealed class PivotTableCollection : IEnumerable
+    public sealed class PivotTableCollection
     {
         private ExcelDocument document;
-        private ArrayList items = new ArrayList();
 
         internal PivotTableCollection(ExcelDocument document)
         {
             this.document = document;
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 }

@@ -12,11 +12,6 @@ namespace PrivovanSoft.Excel
             this.text = text ?? string.Empty;
         }
 
-        public string Text
-        {
-            get { return text; }
-        }
-
         public override string ToString()
         {
             return text;
