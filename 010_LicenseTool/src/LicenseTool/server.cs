@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Configuration;
 
 using Newtonsoft.Json;  // wrapper library
 using Newtonsoft.Json.Linq; // used when use newtonsoft library
@@ -10,7 +11,8 @@ namespace LicenseTool
 {
     class server
     {
-        static string serverAddr = "https://licensing.example";
+        // The App.config setting serverAddr may point at another licensing server.
+        static string serverAddr = ConfigurationManager.AppSettings["serverAddr"] ?? "https://licensing.example";
         /// <summary>
         /// Indexed by apiPath, so the entries must stay in the same order as the enum.
         /// </summary>

@@ -40,6 +40,18 @@ namespace progressCell
             ValueType = typeof(System.Int32);
         }
 
+        /// <summary>
+        /// The grid's new row starts at 0 % rather than with the image cell's default picture,
+        /// which Mono gives whatever the value type.
+        /// </summary>
+        public override object DefaultNewRowValue
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
             return emptyImage;
@@ -118,7 +130,7 @@ namespace progressCell
             // The bar starts 2 px inside the cell and is 5 px shorter than the cell. Its width is
             // the fraction times the cell width times 0.96, so 100 on a 200 px cell gives 192 px.
             // Values above 100 draw wider, while the text stays "100%".
-            if (percentage >= 100.0f) // complete
+            if (percentage >= 1.0f) // complete
             {
                 g.FillRectangle(new SolidBrush(_ProgressBarColor), cellBounds.X + 2, cellBounds.Y + 2, Convert.ToInt32((percentage * cellBounds.Width * (0.96))), (cellBounds.Height / 1) - 5);
                 g.DrawString("100%", cellStyle.Font, foreColorBrush, x, y);
