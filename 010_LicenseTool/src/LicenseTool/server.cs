@@ -36,10 +36,12 @@ namespace LicenseTool
 
             try
             {
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-                if (resp.StatusCode != HttpStatusCode.OK)
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                 {
-                    throw new WebException();
+                    if (resp.StatusCode != HttpStatusCode.OK)
+                    {
+                        throw new WebException();
+                    }
                 }
             }
             catch (WebException error)

@@ -37,6 +37,7 @@ namespace Enterprise.Net48.Tests.Part010
             }
         }
 
+        /// <summary>Activate pressed a second time in the same window gets the same answer.</summary>
         [Fact]
         public void ActivateEndsInTheServersRefusal()
         {
@@ -45,7 +46,7 @@ namespace Enterprise.Net48.Tests.Part010
             using (LicensingServerStub srv = new LicensingServerStub(serverAddr.Port))
             using (MainForm form = new MainForm())
             {
-                DataGridViewRow row = run(form, cam.Address, "admin", "secret", "KEY-1", "Read", "Activate");
+                DataGridViewRow row = run(form, cam.Address, "admin", "secret", "KEY-1", "Read", "Activate", "Activate");
 
                 // The server's error_string and negative error, for the GUID without its quotes.
                 Assert.Equal(-1, row.Cells["progress"].Value);

@@ -233,6 +233,24 @@ namespace Enterprise.Tests.Excel
         }
 
         /// <summary>
+        /// A document saved a second time keeps one notice sheet.
+        /// </summary>
+        [Fact]
+        public void SavesWorkbookTwiceAndLoadsItBack()
+        {
+            ExcelDocument document = ExcelDocument.Load(MakeWorkbook(new XSSFWorkbook(), "made.xlsx"));
+            string path = Path.Combine(folder, "saved.xlsx");
+
+            document.Save(path);
+            document.Save(path);
+            ExcelDocument loaded = ExcelDocument.Load(path);
+
+            AssertReadsLikeViewer(loaded);
+            Assert.Equal(new[] { "Data", "Summary", "Free_Version" }, loaded.Worksheets.Select(sheet => sheet.Name).ToArray());
+            Assert.IsType<string>(loaded.Worksheets[2].Cells[0, 0].Value);
+        }
+
+        /// <summary>
         /// Cells share a loaded style's record, so changing one cell's style must leave the others.
         /// </summary>
         [Fact]

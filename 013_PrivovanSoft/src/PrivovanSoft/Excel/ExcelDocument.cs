@@ -434,7 +434,7 @@ namespace PrivovanSoft.Excel
 
             if (rows != null)
             {
-                // Each call adds a new sheet with this fixed name.
+                // The first call adds the sheet with this fixed name; later calls write to it again.
                 ExcelWorksheet sheet = document.Worksheets.Add("Free_Version");
                 sheet.Rows[0].Z().Z(0).Value = rows[0];
                 sheet.Rows[1].Z().Z(1).Value = rows[1];

@@ -49,13 +49,19 @@ namespace PrivovanSoft.Excel
         }
 
         /// <summary>
-        /// Adds an empty sheet at the end.
+        /// Adds an empty sheet at the end. A workbook holds one sheet of a name (in any case), so
+        /// a name the document already holds gives that sheet.
         /// </summary>
         public ExcelWorksheet Add(string name)
         {
             if (string.IsNullOrEmpty(name))
             {
                 throw new ArgumentException("A worksheet needs a name.", "name");
+            }
+            ExcelWorksheet held = items.Find(item => string.Equals(item.Name, name, StringComparison.OrdinalIgnoreCase));
+            if (held != null)
+            {
+                return held;
             }
             ExcelWorksheet sheet = new ExcelWorksheet(this, name);
             items.Add(sheet);
