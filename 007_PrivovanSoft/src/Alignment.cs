@@ -1,4 +1,5 @@
 using System;
+using PrivovanSoft.Excel;
 
 internal struct Alignment : IEquatable<Alignment>
 {

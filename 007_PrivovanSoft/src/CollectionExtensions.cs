@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using PrivovanSoft.PdfFocus;
 internal static class CollectionExtensions
 {
     /// <summary>

@@ -14,6 +14,11 @@ static class HashCombiner
 		return num;
 	}
 
+	public static int Z(params int[] values)
+	{
+		return Combine(values);
+	}
+
 	public static int Combine(int[] values)
 	{
 		int num = 5381;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// A chained hash map from int to int. The key is its own hash. A missing key reads as 0, so use
 /// TryGetValue to tell 0 apart from absent.
 /// </summary>
-internal sealed class IntKeyHashMap
+internal sealed partial class IntKeyHashMap
 {
     #region Fields
 

@@ -1,4 +1,5 @@
 using SkiaSharp;
+using PrivovanSoft.Excel;
 
 /// <summary>
 /// Sparse set of rendering overrides. A null value, or an opacity of -1, means no override. isClean

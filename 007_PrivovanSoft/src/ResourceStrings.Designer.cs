@@ -5,7 +5,7 @@ using System.Resources;
 
 [DebuggerNonUserCode]
 [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
-internal sealed class ResourceStrings
+internal sealed partial class ResourceStrings
 {
 	private static ResourceManager resourceManager;
 

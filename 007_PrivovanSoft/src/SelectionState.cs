@@ -1,3 +1,4 @@
+using cyvera;
 /// <summary>
 /// Holds the current object type selection, or null when nothing is selected.
 /// </summary>

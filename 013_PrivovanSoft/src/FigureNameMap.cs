@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PrivovanSoft.Excel.Drawing;
+using PrivovanSoft.Document.Drawing;
 
 /// <summary>
 /// Two-way map between preset shape names and Figure values; keys are matched exactly, with case

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ICSharpCode.SharpZipLib.Zip.Compression;
+using PrivovanSoft.Excel;
 
 
 namespace cyvera
@@ -75,7 +76,7 @@ namespace cyvera
                     }
                 case "LZWDecode":
                     {
-                        LZWDecoder lzw = new LZWDecoder();
+                        LzwDecoder lzw = new LzwDecoder();
                         MemoryStream im = new MemoryStream(10000);
                         lzw.Decode(inbuf, im);
                         b = new byte[im.Length];

@@ -2,7 +2,7 @@ using System;
 
 namespace cyvera.Encryption
 {
-	public class DecrypterXOR : Decrypter
+	internal class DecrypterXOR : Decrypter
 	{
 		private uint m_offset;
 		private string m_password;

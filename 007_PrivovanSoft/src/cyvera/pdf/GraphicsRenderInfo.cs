@@ -22,7 +22,7 @@ namespace cyvera.pdf
 		}
 
 		/** Returns the <code>GraphicsState</code> to effect while rendering the operation.*/
-		public GraphicsState GetGraphicsState()
+		internal GraphicsState GetGraphicsState()
 		{
 			return m_gs;
 		}

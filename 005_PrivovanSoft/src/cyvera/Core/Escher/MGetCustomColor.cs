@@ -3,5 +3,5 @@ namespace cyvera.Core.Escher {
   /// <summary>
   /// Turns a color index into a System.Drawing.Color value.
   /// </summary>
-  public delegate Color MGetCustomColor(int ColorIndex);
+  public delegate System.Drawing.Color MGetCustomColor(int ColorIndex);
 }

@@ -1,3 +1,4 @@
+using PrivovanSoft.Document.Drawing;
 namespace PrivovanSoft.Excel.Drawing
 {
     /// <summary>
@@ -6,7 +7,7 @@ namespace PrivovanSoft.Excel.Drawing
     /// </summary>
     public abstract class PathElement
     {
-        public abstract PathElementType ElementType { get; }
+        internal abstract PathElementType ElementType { get; }
 
         internal abstract PathElement CloneElement();
 
