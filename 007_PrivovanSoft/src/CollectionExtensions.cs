@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
-using PrivovanSoft.PdfFocus;
 internal static class CollectionExtensions
 {
     /// <summary>

@@ -21,13 +21,13 @@ internal static class PageImageWriter
         string extension = format == PrivovanSoft.PdfFocus.CImageOptions.ImageFormats.Jpeg ? "jpg"
             : format == PrivovanSoft.PdfFocus.CImageOptions.ImageFormats.Tiff ? "tif" : "png";
         List<string> files = new List<string>();
-        IList<SizeF> sizes = Conversion.GetPageSizes(pdf, null);
+        IList<SizeF> sizes = PDFtoImage.Conversion.GetPageSizes(pdf, null);
         for (int page = 0; page < sizes.Count; page++)
         {
             // Sized as PageRenderer sizes its bitmap: points to pixels, truncated (612 pt at 150 dpi
             // is 1275 px); PDFium's own sizing can fall a pixel short.
-            RenderOptions options = new RenderOptions(Dpi: dpi, Width: (int)(sizes[page].Width / 72f * dpi), Height: (int)(sizes[page].Height / 72f * dpi));
-            using (SKBitmap bitmap = Conversion.ToImage(pdf, page, null, options))
+            PDFtoImage.RenderOptions options = new PDFtoImage.RenderOptions(Dpi: dpi, Width: (int)(sizes[page].Width / 72f * dpi), Height: (int)(sizes[page].Height / 72f * dpi));
+            using (SKBitmap bitmap = PDFtoImage.Conversion.ToImage(pdf, page, null, options))
             {
                 string file = Path.Combine(dir, baseName + (page + 1) + "." + extension);
                 if (format == PrivovanSoft.PdfFocus.CImageOptions.ImageFormats.Tiff)
