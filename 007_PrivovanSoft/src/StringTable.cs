@@ -1,7 +1,7 @@
 /// <summary>
 /// Each field holds a decoded text constant, read once when the class is first used.
 /// </summary>
-internal static class StringTable
+internal static partial class StringTable
 {
     /// <summary>
     /// Every field calls EmbeddedStrings.GetString with its own integer key at type initialisation,

@@ -6,6 +6,9 @@ using System.Text;
 
 namespace PelneRo
 {
+    // 013's stand-in PageMargins (global namespace) would otherwise win over the document's own.
+    using PageMargins = PrivovanSoft.Document.PageMargins;
+
     /// <summary>
     /// Shared helper that renders HTML to a landscape PDF with fixed margins; both public methods
     /// apply identical page settings, so a change to one should be mirrored in the other.

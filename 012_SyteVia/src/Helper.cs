@@ -272,39 +272,39 @@ namespace SyteVia
 
                 // Defaults to plain PDF 1.7 when the value names no known PDF/A level, so an
                 // unknown value still yields a PDF rather than an error.
-                var conversionMode = PrivovanSoft.Document.PdfCompliance.Pdf17;
+                var conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_17;
 
                 if (validationMode == "pdfa1a")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA1a;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A1a;
                 }
                 if (validationMode == "pdfa1b")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA1b;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A1b;
                 }
                 if (validationMode == "pdfa2a")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA2a;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A2a;
                 }
                 if (validationMode == "pdfa2b")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA2b;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A2b;
                 }
                 if (validationMode == "pdfa2u")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA2u;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A2u;
                 }
                 if (validationMode == "pdfa3a")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA3a;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A3a;
                 }
                 if (validationMode == "pdfa3b")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA3b;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A3b;
                 }
                 if (validationMode == "pdfa3u")
                 {
-                    conversionMode = PrivovanSoft.Document.PdfCompliance.PdfA3u;
+                    conversionMode = PrivovanSoft.Document.PdfCompliance.PDF_A3u;
                 }
 
                 // Set option for conversion to PDF/A mode

@@ -5,7 +5,7 @@ namespace PrivovanSoft.Document
 	/// <summary>
 	/// Represents collection of <see cref="Block">Block</see>.
 	/// </summary>
-	public sealed class BlockCollection : ElementCollection<Block>
+	internal sealed class BlockCollection : ElementCollection<Block>
 	{
 		static ElementType[] defaultElementTypes = new ElementType[] { ElementType.Paragraph, ElementType.Table, ElementType.TableOfEntries };
 

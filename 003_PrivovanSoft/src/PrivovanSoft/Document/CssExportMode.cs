@@ -14,6 +14,6 @@ namespace PrivovanSoft.Document
 		/// Save as an embedded stylesheet, where the CSS styles are contained within the 
 		/// HTML file inside the head tag.
 		/// </summary>
-		Internal
+		Inline
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Concurrent;
 
 namespace PrivovanSoft.Document
 {
-    internal class FontCollection
+    internal partial class FontCollection
     {
         /// <summary>
         /// Four caches indexed by style: 0 regular, 1 italic, 2 bold, 3 bold italic.
@@ -37,6 +37,18 @@ namespace PrivovanSoft.Document
             var name = font.FontFamily.ToLowerInvariant();
             // Keys are lower-cased family names, so families differing only in case share one
             // entry.
+            if (!replaceIfExists && collection.ContainsKey(name)) return;
+            collection[name] = font;
+        }
+
+        /// <summary>
+        /// Adds the font in the cache of the given style, which may differ from the font's own
+        /// (a regular face standing in for bold italic).
+        /// </summary>
+        public void Add(DocumentFont font, bool bold, bool italic, bool replaceIfExists)
+        {
+            var collection = GetCache(bold, italic);
+            var name = font.FontFamily.ToLowerInvariant();
             if (!replaceIfExists && collection.ContainsKey(name)) return;
             collection[name] = font;
         }
@@ -162,11 +174,14 @@ namespace PrivovanSoft.Document
             return dFont;
         }
 
-        public DocumentFont FindOrDefault(string fontFamily, bool bold, bool italic, bool allowPartialSearch, bool allowUseRegular, DocumentFont[] defaults)
+        public DocumentFont FindOrDefault(string fontFamily, bool bold, bool italic, bool allowPartialSearch, bool allowUseRegular, DocumentFont[] defaults, Func<DocumentFont, bool> filter = null)
         {
             try
             {
                 DocumentFont font = Find(fontFamily, bold, italic, allowPartialSearch);
+                // A font the filter rejects counts as not found.
+                if (font != null && filter != null && !filter(font))
+                    font = null;
                 if (font == null)
                 {
                     // Falls back to the regular style of the same family before using the

@@ -3,7 +3,7 @@ namespace PrivovanSoft.Document
 	/// <summary>
 	/// Represents a collection of sections in the document, based on the Section elements.
 	/// </summary>
-	public sealed class SectionCollection : ElementCollection<Section>
+	internal sealed class SectionCollection : ElementCollection<Section>
 	{
 		internal SectionCollection(Element owner) : base(owner, new ElementType[]
 		{
@@ -17,11 +17,11 @@ namespace PrivovanSoft.Document
 		/// a new section in its document and goes at that section's start. Anything else goes to
 		/// the owner.
 		/// </summary>
-		internal override ContentRange EnsureContentRange(Element element, ContentPosition location)
+		internal override ContentRange InsertElement(Element element, ContentPosition location)
 		{
 			if (this.Count > 0)
 			{
-				return base.EnsureContentRange(element, location);
+				return base.InsertElement(element, location);
 			}
 			Section item;
 			if ((item = (element as Section)) != null)
@@ -33,9 +33,9 @@ namespace PrivovanSoft.Document
 			{
 				Section section = new Section(element.Document);
 				base.Add(section);
-				return section.AddContent(element, section.Content.Start);
+				return section.InsertElement(element, section.Content.Start);
 			}
-			return this.GetOwner().AddContent(element, location);
+			return this.Parent.InsertElement(element, location);
 		}
 	}
 }

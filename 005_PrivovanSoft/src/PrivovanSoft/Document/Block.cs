@@ -43,7 +43,7 @@ namespace PrivovanSoft.Document
         /// <remarks>This property can return <c>null</c> if the current instance is a cell of the first row of a deleted table.</remarks>
         public BlockCollection ParentCollection
         {
-            get { return this.ParentElementCollection as BlockCollection; }
+            get { return base.ParentCollection as BlockCollection; }
         }
 
         #endregion

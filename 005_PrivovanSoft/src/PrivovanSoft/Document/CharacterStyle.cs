@@ -123,7 +123,7 @@ namespace PrivovanSoft.Document
 			Style style = Clone();
 			// The style is added before its base is assigned and before it is recorded in the
 			// mapping.
-			session.DestinationDocument.Styles.AddInternal(style, runEvents: true);
+			session.DestinationDocument.Styles.AddInternal(style, true);
 			style.BaseStyle = baseStyle;
 			session.Mapping[this] = style;
 			return style;

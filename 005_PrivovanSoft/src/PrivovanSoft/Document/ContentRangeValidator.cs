@@ -64,6 +64,7 @@ namespace PrivovanSoft.Document
         private sealed partial class ElementCollectionIndex
         {
             public int index;
+            public ElementCollection collection;
         }
     }
 }

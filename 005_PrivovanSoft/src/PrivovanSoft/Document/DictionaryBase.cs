@@ -13,7 +13,7 @@ namespace PrivovanSoft.Document
         private bool isReadOnly;
         private Dictionary<TKey, TValue> innerDictionary;
 
-        protected DictionaryBase(bool isReadOnly, IEqualityComparer<TKey> comparer)
+        protected DictionaryBase(bool isReadOnly, IEqualityComparer<TKey> comparer = null)
         {
             this.innerDictionary = new Dictionary<TKey, TValue>(comparer);
             this.isReadOnly = isReadOnly;
@@ -23,7 +23,7 @@ namespace PrivovanSoft.Document
         /// Maps every key to the same value; this bypasses the read-only and validation checks, and
         /// a duplicate key throws.
         /// </summary>
-        protected DictionaryBase(bool isReadOnly, TKey[] keys, TValue value, IEqualityComparer<TKey> comparer)
+        protected DictionaryBase(bool isReadOnly, TKey[] keys, TValue value, IEqualityComparer<TKey> comparer = null)
             : this(isReadOnly, comparer)
         {
             foreach (var key in keys)

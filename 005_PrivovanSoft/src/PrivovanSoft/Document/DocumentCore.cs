@@ -2,12 +2,10 @@ using System.IO;
 using PrivovanSoft.Document.MailMerging;
 using System.Collections.Generic;
 using System.Text;
-using PrivovanSoft.Document.Fields;
 using PrivovanSoft.Document.Drawing;
 using PrivovanSoft.Document.Tables;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
-using PrivovanSoft.Document.Tools;
 using System.Linq;
 using System;
 
@@ -354,6 +352,15 @@ namespace PrivovanSoft.Document
         }
 
         /// <summary>
+        /// "name version" of this library, as the DOCX writer records it as the application.
+        /// </summary>
+        internal static string GetExecutingAssemblyAndVersion()
+        {
+            LicensingV23.GetAssemblyNameAndVersion(out string assemName, out string assemVersion, out string appName);
+            return assemName + " " + assemVersion;
+        }
+
+        /// <summary>
         /// licType 0 adds the trial notice. licType 1 adds the expired-key notice, and any other
         /// value adds the invalid-key notice. Giving XmlSaveOptions appends the text as table cells
         /// instead of adding a floating shape.
@@ -387,7 +394,7 @@ namespace PrivovanSoft.Document
                     licIcon = (int)lastSection.PageSetup.PageWidth / 100 + 1;
 
                     // Add Shape.
-                    licenseShape = new Shape(this, Layout.Floating(new HorizontalPosition(lastSection.PageSetup.PageWidth - 77 * licIcon,
+                    licenseShape = new Shape(this, Drawing.Layout.Floating(new HorizontalPosition(lastSection.PageSetup.PageWidth - 77 * licIcon,
                                 LengthUnit.Point, HorizontalPositionAnchor.Page),
                             new VerticalPosition(lastSection.PageSetup.PageHeight - 8 * licIcon,
                                 LengthUnit.Point, VerticalPositionAnchor.Page),
@@ -469,7 +476,7 @@ namespace PrivovanSoft.Document
                 licIcon = (int)lastSection.PageSetup.PageWidth / 100 + 1;
 
                 // Add Shape.
-                licenseShape = new Shape(this, Layout.Floating(new HorizontalPosition(lastSection.PageSetup.PageWidth - 50 * licIcon - licIcon,
+                licenseShape = new Shape(this, Drawing.Layout.Floating(new HorizontalPosition(lastSection.PageSetup.PageWidth - 50 * licIcon - licIcon,
                             LengthUnit.Point, HorizontalPositionAnchor.Page),
                         new VerticalPosition(lastSection.PageSetup.PageHeight - 10 * licIcon - licIcon,
                             LengthUnit.Point, VerticalPositionAnchor.Page),

@@ -118,6 +118,11 @@ namespace PrivovanSoft.Document
         /// <summary>
         /// View setting. Gets or sets the magnification method.
         /// </summary>
+        /// <summary>
+        /// Settings that only the paginator reads.
+        /// </summary>
+        public PaginatorSettings Paginator { get; } = new PaginatorSettings();
+
         public ZoomType ZoomType
         {
             get { return this.zoomType; }

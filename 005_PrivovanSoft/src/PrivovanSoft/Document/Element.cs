@@ -13,8 +13,17 @@ namespace PrivovanSoft.Document
         DocumentCore document;
         Element previousSibling;
         Element nextSibling;
+        internal ElementCollection _parentCollection;
 
         public abstract ElementType ElementType { get; }
+
+        /// <summary>
+        /// Whether the element stands among blocks or inside a paragraph.
+        /// </summary>
+        internal ElementNesting Nesting
+        {
+            get { return this is Block ? ElementNesting.Block : this is Inline ? ElementNesting.Inline : ElementNesting.None; }
+        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Element"/> class.
@@ -290,6 +299,26 @@ namespace PrivovanSoft.Document
             }
             return list;
         }
+        /// <summary>
+        /// Adds the elements of the element's content collections to list, each followed by its
+        /// own descendants when recursive is true.
+        /// </summary>
+        private static void GetChildElements(Element element, bool recursive, List<Element> list)
+        {
+            IContentElement content = element as IContentElement;
+            if (content == null)
+                return;
+            foreach (ElementCollection collection in content.Content)
+            {
+                foreach (Element child in collection)
+                {
+                    list.Add(child);
+                    if (recursive)
+                        GetChildElements(child, true, list);
+                }
+            }
+        }
+
         /// <exception cref="ArgumentNullException"><paramref name="types"/> for GetChildElements is null.</exception>
         public IEnumerable<Element> GetChildElements(bool recursive, params ElementType[] types)
         {

@@ -21,6 +21,11 @@ namespace PrivovanSoft.Document
         internal Element Parent
         { get; private set; }
 
+        /// <summary>
+        /// The list that holds the elements; each typed collection gives its own.
+        /// </summary>
+        protected abstract IList EC { get; }
+
         public IEnumerable<ElementType> SupportedElementTypes { get; }
 
         public Element this[int index]
@@ -101,6 +106,26 @@ namespace PrivovanSoft.Document
         void IList.RemoveAt(int index)
         {
             this.RemoveItem(index);
+        }
+
+        /// <summary>
+        /// Index of the element in the collection, or -1.
+        /// </summary>
+        public int IndexOf(Element value)
+        {
+            return EC.IndexOf(value);
+        }
+
+        /// <summary>
+        /// Returns false, and changes nothing, when the element is not in the collection.
+        /// </summary>
+        public bool Remove(Element value)
+        {
+            var index = EC.IndexOf(value);
+            if (index < 0)
+                return false;
+            this.RemoveItem(index);
+            return true;
         }
 
         void IList.Remove(object value)

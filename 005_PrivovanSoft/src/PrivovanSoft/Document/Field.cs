@@ -21,6 +21,8 @@ namespace PrivovanSoft.Document
         FormFieldData formData;
         bool isDirty;
         bool isLocked;
+        InlineCollection instructionInlines;
+        InlineCollection resultInlines;
 
         /// <summary>
         /// Initializes a new instance of <see cref="Field"/>.

@@ -27,25 +27,5 @@ namespace PrivovanSoft.Document
             foreach (KeyValuePair<string, DocumentFont> keyValuePair in GetCache(bold, italic))
                 yield return keyValuePair.Value;
         }
-
-        /// <summary>
-        /// Yields up to four fonts with this name, one per style, in the same order as GetFonts().
-        /// Styles that are not found are skipped.
-        /// </summary>
-        public IEnumerable<DocumentFont> GetFonts(string fontName)
-        {
-            DocumentFont font = FindFont(fontName, false, false, false, null);
-            if (font != null)
-                yield return font;
-            font = FindFont(fontName, true, false, false, null);
-            if (font != null)
-                yield return font;
-            font = FindFont(fontName, false, true, false, null);
-            if (font != null)
-                yield return font;
-            font = FindFont(fontName, true, true, false, null);
-            if (font != null)
-                yield return font;
-        }
     }
 }

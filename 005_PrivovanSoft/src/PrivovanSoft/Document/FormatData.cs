@@ -2,6 +2,13 @@ namespace PrivovanSoft.Document
 {
     internal sealed partial class FormatCache
     {
+        private readonly FormatDataCache character;
+        private readonly FormatDataCache paragraph;
+        private readonly FormatDataCache listLevel;
+        private readonly FormatDataCache tableCell;
+        private readonly FormatDataCache tableRow;
+        private readonly FormatDataCache table;
+
         public FormatCache()
         {
             this.character = new FormatDataCache();

@@ -15,6 +15,7 @@ namespace PrivovanSoft.Document
         private string description;
         private string guid;
         private ParagraphStyle parStyle;
+        private BlockCollection blocks;
 
         public GlossaryDocumentPart(DocumentCore document)
         {
@@ -139,19 +140,19 @@ namespace PrivovanSoft.Document
                         {
                             var par = item.Blocks[0] as Paragraph;
 
-                            if (par != null && par.Content.Count == 1)
+                            if (par != null && par.Inlines.Count == 1)
                             {
                                 Run run;
                                 // For a lone special character, the run is taken from before the
                                 // content end. Anything other than a Run there gives null and no
                                 // match.
-                                if (par.Content[0] is SpecialCharacter)
+                                if (par.Inlines[0] is SpecialCharacter)
                                 {
-                                    run = par.Content.End.PreviousSiblingOrSelf as Run;
+                                    run = par.Inlines.LastOrDefault() as Run;
                                 }
-                                else if (par.Content[0] is Run)
+                                else if (par.Inlines[0] is Run)
                                 {
-                                    run = par.Content[0] as Run;
+                                    run = par.Inlines[0] as Run;
                                     
                                 }
                                 else return false;

@@ -1,11 +1,7 @@
 using PrivovanSoft.Document.Drawing;
-using PrivovanSoft.Document.Shapes2D;
-using PrivovanSoft.Document.Shapes3D;
 using PrivovanSoft.Document.Tables;
 using System;
 using System.IO.Compression;
-using PrivovanSoft.Document.MsDoc.Escher;
-using PrivovanSoft.Document.MsDoc.Word.Model;
 
 namespace PrivovanSoft.Document
 {

@@ -150,9 +150,9 @@ namespace PrivovanSoft.Document
             // The display text gets the usual link look: blue text with a single blue underline.
             // Other constructors keep whatever formatting their inlines already have.
             var run = new Run(Document, displayText);
-            run.CharacterFormat.FontColor = System.Drawing.Color.Blue;
+            run.CharacterFormat.FontColor = Color.Blue;
             run.CharacterFormat.UnderlineStyle = UnderlineType.Single;
-            run.CharacterFormat.UnderlineColor = System.Drawing.Color.Blue;
+            run.CharacterFormat.UnderlineColor = Color.Blue;
             this.DisplayInlines.Add(run);
         }
 
@@ -233,8 +233,8 @@ namespace PrivovanSoft.Document
                 format.Size = 12;
                 format.Bold = false;
                 format.FontName = "Times New Roman";
-                format.FontColor = System.Drawing.Color.Black;
-                format.UnderlineColor = System.Drawing.Color.Black;
+                format.FontColor = Color.Black;
+                format.UnderlineColor = Color.Black;
             }
 
             // The address is copied first. For a bookmark link it is replaced below when the

@@ -7,7 +7,7 @@ namespace PrivovanSoft.Document
 	/// Base class for run-level elements. Character formatting resolves from the run's style, then
 	/// the enclosing paragraph, then the document defaults.
 	/// </summary>
-	internal abstract class Inline : Element, IFormatResolving
+	internal abstract partial class Inline : Element, IFormatResolving
 	{
 		#region private fields
 
@@ -40,6 +40,7 @@ namespace PrivovanSoft.Document
 		public InlineCollection ParentCollection
 		{
 			get { return this._parentCollection as InlineCollection; }
+			internal set { this._parentCollection = value; }
 		}
 		#endregion
 

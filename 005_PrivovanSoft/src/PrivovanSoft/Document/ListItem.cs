@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PrivovanSoft.Document.Utils;
 
 namespace PrivovanSoft.Document
 {
@@ -106,6 +105,14 @@ namespace PrivovanSoft.Document
         /// <summary>
         /// Gets a corresponding paragraph.
         /// </summary>
+        /// <summary>
+        /// The list style of the item's paragraph.
+        /// </summary>
+        public ListStyle Style
+        {
+            get { return this.Paragraph.ListFormat.Style; }
+        }
+
         public Paragraph Paragraph
         {
             get { return this.paragraph; }
@@ -286,9 +293,9 @@ namespace PrivovanSoft.Document
 
                     for (int i = 0; i <= MaxListLevelNumber; i++)
                         if (levelFormat.NumberStyle == NumberStyle.LowerRoman)
-                            text[i] = ListNumeralizer.ToLowerRoman(levelNumbers[i]);
+                            text[i] = NumeralConverter.ToLowerRoman(levelNumbers[i]);
                         else
-                            text[i] = ListNumeralizer.ToUpperRoman(levelNumbers[i]);
+                            text[i] = NumeralConverter.ToUpperRoman(levelNumbers[i]);
 
                     String runText = FormatListText(levelFormat.NumberFormat, text);
 
@@ -304,7 +311,7 @@ namespace PrivovanSoft.Document
 
                     String[] text = new String[MaxListLevelNumber + 1];
                     for (int i = 0; i <= MaxListLevelNumber; i++)
-                        text[i] = ListNumeralizer.ToOrdinal(levelNumbers[i]);
+                        text[i] = NumeralConverter.ToOrdinalSuffix(levelNumbers[i]);
 
                     String runText = FormatListText(levelFormat.NumberFormat, text);
 
@@ -320,7 +327,7 @@ namespace PrivovanSoft.Document
 
                     String[] text = new String[MaxListLevelNumber + 1];
                     for (int i = 0; i <= MaxListLevelNumber; i++)
-                        text[i] = ListNumeralizer.ToOrdinalText(levelNumbers[i]);
+                        text[i] = NumeralConverter.ToOrdinalWords(levelNumbers[i]);
 
                     String runText = FormatListText(levelFormat.NumberFormat, text);
 
@@ -337,7 +344,7 @@ namespace PrivovanSoft.Document
 
                     String[] text = new String[MaxListLevelNumber + 1];
                     for (int i = 0; i <= MaxListLevelNumber; i++)
-                        text[i] = ListNumeralizer.ToCardinalText(levelNumbers[i]);
+                        text[i] = NumeralConverter.ToCardinalWords(levelNumbers[i]);
 
                     String runText = FormatListText(levelFormat.NumberFormat, text);
 

@@ -528,6 +528,14 @@ namespace PrivovanSoft.Document
 
         public ListLevelFormatCollection ListLevelFormats { get { return listLevelFormats; } }
 
+        /// <summary>
+        /// Bullet when the first level shows a bullet, else Number.
+        /// </summary>
+        public ListType ListType
+        {
+            get { return this.ListLevelFormats[0].NumberStyle == NumberStyle.Bullet ? ListType.Bullet : ListType.Number; }
+        }
+
 
         /// <summary>
         /// Equality covers the nine level formats and the base-style chain only. The name is not

@@ -1,6 +1,4 @@
 using PrivovanSoft.Document.Pagination;
-using PrivovanSoft.Document.Settings;
-using PrivovanSoft.Document.Fonts;
 
 namespace PrivovanSoft.Document
 {

@@ -17,6 +17,7 @@ namespace PrivovanSoft.Document
         private ListItem listItem;
         private TextFrameFormat frameFormat;
         private Revision revision;
+        private InlineCollection inlines;
 
         #region Constructors
 
@@ -150,6 +151,16 @@ namespace PrivovanSoft.Document
             }
         }
         
+        /// <summary>
+        /// Whether the paragraph is in a list, so that it gets a list item. ListItemCollection
+        /// passes whether its current item is numbered (not bulleted); the answer does not depend
+        /// on it.
+        /// </summary>
+        internal bool HasListItem(bool numbered)
+        {
+            return this.ListFormat.IsList && !this.ListFormat.IsDisabled;
+        }
+
         public ListItem ListItem
         {
             get

@@ -56,6 +56,22 @@ namespace PrivovanSoft.Document
 
         #region public Properties
 
+        /// <summary>
+        /// Width in points of the run's text in the given format: each character's advance
+        /// (thousandths of the em) times the horizontal scale of its metrics.
+        /// </summary>
+        internal static double CalcPrefferedWidth(Run run, CharacterFormatData format)
+        {
+            double width = 0;
+            string text = run.Text;
+            for (int i = 0; i < text.Length; i++)
+            {
+                CharMetrics metrics = format.GetMetrics(text[i]);
+                width += metrics.Font.GetWidth(text[i]) / 1000.0 * metrics.HScale;
+            }
+            return width;
+        }
+
         public string Text
         {
             get { return this.value.ToString(); }

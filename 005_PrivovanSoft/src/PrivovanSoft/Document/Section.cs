@@ -14,6 +14,8 @@ namespace PrivovanSoft.Document
         private PageSetup pageSetup;
         private NoteSettings endnoteSettings;
         private NoteSettings footnoteSettings;
+        private BlockCollection blocks;
+        private HeaderFooterCollection headersFooters;
 
         /// <summary>
         /// The note settings are cloned from the document settings, so editing them here leaves the

@@ -10,6 +10,7 @@ namespace PrivovanSoft.Document
 
         private SpecialCharacterType characterType;
         private CharacterFormat characterFormat;
+        private InlineCollection displayInlines;
 
         #endregion
 

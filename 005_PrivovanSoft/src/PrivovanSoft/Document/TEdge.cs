@@ -17,7 +17,7 @@ namespace PrivovanSoft.Document
         /// </summary>
         public double dx;
         public long tmpX;
-        public PrivovanSoft.Document.PolyType polyType;
+        public ClipperLib.PolyType polyType;
         public PrivovanSoft.Document.EdgeSide side;
         public int windDelta;
         public int windCnt;

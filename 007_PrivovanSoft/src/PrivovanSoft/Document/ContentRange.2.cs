@@ -11,7 +11,7 @@ namespace PrivovanSoft.Document
         /// Lazily yields pairs of text and the position it starts at. Text inside drawings, notes
         /// and headers/footers is yielded after the body text it belongs to, using the same flags.
         /// </summary>
-        private IEnumerable<object[]> GetTextualContent(string paragraphMark, bool ignoreHeadersFooters, bool ignoreDrawings, bool ignoreNotes, bool ignoreSpecialCharacters)
+        internal IEnumerable<object[]> GetTextualContent(string paragraphMark, bool ignoreHeadersFooters, bool ignoreDrawings, bool ignoreNotes, bool ignoreSpecialCharacters)
         {
             Element first = GetFirstElement();
             Element last = GetLastElement();

@@ -1,5 +1,3 @@
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Bitmap font data
     /// </summary>
@@ -59,4 +57,3 @@ namespace PrivovanSoft.PdfFocus
                  "PitchesLength: ";
         }
     }
-}

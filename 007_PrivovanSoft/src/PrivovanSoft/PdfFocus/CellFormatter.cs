@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus;
 
 using System;
 using System.Collections.Generic;

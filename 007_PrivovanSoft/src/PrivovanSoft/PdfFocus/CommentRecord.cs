@@ -1,6 +1,5 @@
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 [RecordAttribute(y = RecordType.EMR_COMMENT, b = true)]
 internal sealed class CommentRecord : RecordBase5

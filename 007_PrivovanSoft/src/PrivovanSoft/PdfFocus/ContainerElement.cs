@@ -1,6 +1,5 @@
 using System.Linq;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Floating drawing object positioned against a page, margin, column, paragraph or line anchor; its

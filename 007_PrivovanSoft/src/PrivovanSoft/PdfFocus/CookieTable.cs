@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Text;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// ROD TOC.

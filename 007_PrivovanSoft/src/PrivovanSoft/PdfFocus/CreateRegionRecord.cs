@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 
-namespace PrivovanSoft.PdfFocus;
 
 [RecordAttribute2(RecordType = MetaRecordType.META_CREATEREGION, IsCompact = true)]
 internal sealed class CreateRegionRecord : BinaryRecord6

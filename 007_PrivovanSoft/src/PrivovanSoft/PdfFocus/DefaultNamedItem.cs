@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class DefaultNamedItem : NodeBase3, FU, StyledNode, IMeasurable, CompletionOption, EventTarget, ITextSerializer, IParentNode, IVersioned, IAnchor, IDescribed
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Length with a unit; equality compares value and unit, while ordering compares converted point

@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Text;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Record whose payload starts with a 16-bit flags word; bit 15 chooses between a name block
     /// and two raw bytes.
@@ -83,4 +81,3 @@ namespace PrivovanSoft.PdfFocus
             return _result.ToString();
         }
     }
-}

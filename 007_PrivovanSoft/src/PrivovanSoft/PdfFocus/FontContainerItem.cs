@@ -1,6 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class FontContainerItem : StyledObject2
 {

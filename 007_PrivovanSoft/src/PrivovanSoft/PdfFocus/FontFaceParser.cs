@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Font util.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Font fallback lookups built lazily and once across threads: a family catalog, a Unicode-block

@@ -1,6 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class FontSettingsProvider : DeferredBase
 {

@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Named group container; the parameterless-name form uses an empty name.

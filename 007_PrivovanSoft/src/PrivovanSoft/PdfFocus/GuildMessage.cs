@@ -1,6 +1,5 @@
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Record bound to a fixed descriptor looked up by name; the reader constructor ignores the record

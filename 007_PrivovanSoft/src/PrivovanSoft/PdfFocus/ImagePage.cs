@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Page item that draws one image XObject in the unit square, mapped by its format matrix.
     /// </summary>
@@ -248,4 +246,3 @@ namespace PrivovanSoft.PdfFocus
             return result;
         }
     }
-}

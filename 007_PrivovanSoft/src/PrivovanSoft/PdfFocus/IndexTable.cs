@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class IndexTable : GridBase2
 {

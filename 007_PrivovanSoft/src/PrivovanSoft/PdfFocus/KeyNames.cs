@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Name strings for PDF form fields and annotations, plus lookup sets built from them. Several
     /// names share a string value, for example MkD and AaD are both "D", and membership is by
@@ -925,4 +923,3 @@ namespace PrivovanSoft.PdfFocus
         /// </summary>
         internal static readonly System.Collections.Generic.HashSet<string> NoBorderKeys = new System.Collections.Generic.HashSet<string>() { Blue, Yellow, Fl };
     }
-}

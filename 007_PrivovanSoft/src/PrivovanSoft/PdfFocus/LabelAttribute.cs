@@ -1,7 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Can be applied several times to a single target and is not inherited by derived types.
     /// </summary>
@@ -28,4 +26,3 @@ namespace PrivovanSoft.PdfFocus
             _derivedClassName = value;
         }
     }
-}

@@ -1,6 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class LabelledNode : Node, Fd, StyledNode, IMeasurable, CompletionOption, EventTarget, ITextSerializer, IParentNode, IVersioned, IAnchor, IDescribed, IFormValidity
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class LayoutCell : LayoutItem2
 {

@@ -1,6 +1,5 @@
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Reads an EMR_MASKBLT record: destination rectangle, raster operation, source transform and

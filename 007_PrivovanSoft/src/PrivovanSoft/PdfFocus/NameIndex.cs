@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class NameIndex : IEnumerable<Binding>, IEnumerable
 {

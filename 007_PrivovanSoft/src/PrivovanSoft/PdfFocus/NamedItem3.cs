@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus;
 
 internal abstract class NamedItem3
 {

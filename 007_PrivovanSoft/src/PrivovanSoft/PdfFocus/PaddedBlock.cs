@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class PaddedBlock : FlaggedRecord
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Resolves fonts by turning the message into a request and passing it to the base redirecting

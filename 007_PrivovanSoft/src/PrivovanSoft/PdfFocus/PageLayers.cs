@@ -1,5 +1,3 @@
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Snapshot of a PDF stream: its dictionary, length and filters are read once at construction.
     /// The two lazy resources give decoded and raw access to the same stream.
@@ -74,4 +72,3 @@ namespace PrivovanSoft.PdfFocus
             return _secondLayer;
         }
     }
-}

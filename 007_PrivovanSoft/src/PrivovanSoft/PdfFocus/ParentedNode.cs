@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Leaf node: it always reports no children.

@@ -1,6 +1,5 @@
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class PayloadRecord3 : BiffRecord
 {

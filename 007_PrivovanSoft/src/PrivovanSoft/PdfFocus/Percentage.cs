@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus;
 
 internal struct Percentage
 {

@@ -1,6 +1,5 @@
 using System.IO;
 
-namespace PrivovanSoft.PdfFocus;
 
 [RecordAttribute(y = RecordType.EMR_POLYPOLYGON16, b = true)]
 internal sealed class PolyPolygonRecord : RecordBase5

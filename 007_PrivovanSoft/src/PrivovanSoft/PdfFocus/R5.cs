@@ -1,6 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus;
 
 // Widget annotation.
 internal sealed class R5 : vX {

@@ -1,7 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Slider-like field stored under the Squiggly subtype. The value and maximum are kept as
     /// invariant-culture strings in the property store.
@@ -100,4 +98,3 @@ namespace PrivovanSoft.PdfFocus
                 return Math.Max(Math.Min(this.GetValue() / this.GetMaximum(), 1), 0);
         }
     }
-}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Maps bindings and nodes from a source document to a distinct target document while content is

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Handle over a shared format entry. The entry is copied on first write (MakeWritable), so handles

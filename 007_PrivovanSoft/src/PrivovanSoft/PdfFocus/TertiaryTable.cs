@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-namespace PrivovanSoft.PdfFocus;
 
 internal sealed class TertiaryTable : ObjectFactoryBase
 {

@@ -15,8 +15,6 @@ using Org.BouncyCastle.Utilities;
 using System.Linq;
 using Org.BouncyCastle.Utilities.Collections;
 
-namespace PrivovanSoft.PdfFocus
-{
     /// <summary>
     /// Client for RFC 3161 timestamps over HTTP POST. The endpoint is fixed at construction; the
     /// other settings are read each time a request is built, so a setter affects only later
@@ -240,4 +238,3 @@ namespace PrivovanSoft.PdfFocus
             return token.GetEncoded();
         }
     }
-}

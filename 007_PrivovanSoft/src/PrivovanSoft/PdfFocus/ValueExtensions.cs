@@ -1,6 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus;
 
 /// <summary>
 /// Adapters for get type.

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace PrivovanSoft.PdfFocus
-{
 	/// <summary>
 	/// Script-visible window over one document. Timers are tracked as token sources on the
 	/// document, not on the window.
@@ -1229,4 +1227,3 @@ namespace PrivovanSoft.PdfFocus
 			return ToKeyString().GetHashCode();
 		}
 	}
-}

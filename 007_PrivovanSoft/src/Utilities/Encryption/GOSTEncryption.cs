@@ -30,7 +30,7 @@ namespace Utilities.Encryption
             var password_ = new PasswordDeriveBytes(password, saltValueBytes, hashAlgorithm, passwordIterations);
             var keyBytes = password_.GetBytes(keySize / 8);
             var symmetricKey = new Gost28147Managed();
-            symmetricKey.Mode = CipherMode.CBC;
+            symmetricKey.Mode = System.Security.Cryptography.CipherMode.CBC;
 
             byte[] cipherTextBytes = null;
 
@@ -73,7 +73,7 @@ namespace Utilities.Encryption
             var password_ = new PasswordDeriveBytes(password, saltValueBytes, hashAlgorithm, passwordIterations);
             var keyBytes = password_.GetBytes(keySize / 8);
             var symmetricKey = new Gost28147Managed();
-            symmetricKey.Mode = CipherMode.CBC;
+            symmetricKey.Mode = System.Security.Cryptography.CipherMode.CBC;
             var plainTextBytes = new byte[cipherTextBytes.Length];
             var byteCount = 0;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using PrivovanSoft.Document.Drawing;
-using PrivovanSoft.Document.Fields;
 
 namespace PrivovanSoft.Document.DocX
 {

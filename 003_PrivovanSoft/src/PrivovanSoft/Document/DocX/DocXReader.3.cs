@@ -778,7 +778,7 @@ namespace PrivovanSoft.Document.DocX
                 }
             }
 
-            foreach (var child in ParseVMLGraphics(node, childOffset))
+            foreach (var child in GetShape(node, childOffset))
             {
                 group.ChildShapes.Add(child);
             }
@@ -802,49 +802,49 @@ namespace PrivovanSoft.Document.DocX
                     case "line":
                         {
                             var shape = ParseVMLShape(element, false, childOffs);
-                            shape.SetSpDef(PresetShapeType.Line);
+                            shape.Geometry.SetPreset(Figure.Line);
                             yield return shape;
                             continue;
                         }
                     case "oval":
                         {
                             var shape = ParseVMLShape(element, true, childOffs);
-                            shape.SetSpDef(PresetShapeType.Ellipse);
+                            shape.Geometry.SetPreset(Figure.Ellipse);
                             yield return shape;
                             continue;
                         }
                     case "rect":
                         {
                             var shape = ParseVMLShape(element, true, childOffs);
-                            shape.SetSpDef(PresetShapeType.Rectangle);
+                            shape.Geometry.SetPreset(Figure.Rectangle);
                             yield return shape;
                             continue;
                         }
                     case "arc":
                         {
                             var shape = ParseVMLShape(element, false, childOffs);
-                            shape.SetSpDef(PresetShapeType.Arc);
+                            shape.Geometry.SetPreset(Figure.Arc);
                             yield return shape;
                             continue;
                         }
                     case "polyline":
                         {
                             var shape = ParseVMLShape(element, false, childOffs);
-                            shape.SetSpDef(PresetShapeType.Polyline);
+                            shape.Geometry.SetCustom();
                             yield return shape;
                             continue;
                         }
                     case "curve":
                         {
                             var shape = ParseVMLShape(element, false, childOffs);
-                            shape.SetSpDef(PresetShapeType.Curve);
+                            shape.Geometry.SetPreset(Figure.Rectangle);
                             yield return shape;
                             continue;
                         }
                     case "roundrect":
                         {
                             var shape = ParseVMLShape(element, true, childOffs);
-                            shape.SetSpDef(PresetShapeType.RoundRectangle);
+                            shape.Geometry.SetPreset(Figure.RoundRectangle);
                             yield return shape;
                             continue;
                         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Xml.Linq;
 using PrivovanSoft.Document.Tables;
-using PrivovanSoft.Document.Fields;
 using System.Drawing.Imaging;
 using System.Linq;
 using PrivovanSoft.Document.Drawing;

@@ -10,7 +10,6 @@ namespace PrivovanSoft.Document.DocX
     using System.Xml.Linq;
     using Drawing;
     using Tables;
-    using TextBoxes;
 
     internal partial class DocXReader : IDocumentReader
     {
@@ -243,7 +242,7 @@ namespace PrivovanSoft.Document.DocX
                         CharacterFormat f;
                         ListFormat l;
                         SectionProperties s;
-                        XParagraphFormat(el, ps.ParagraphFormat, out f, out l, out s);
+                        XParagraphFormat(el, ps.ParagraphFormat, out f, out l, out s, null, null);
                         if (l != null)
                         {
                             ps.ListFormat = l;
@@ -273,7 +272,7 @@ namespace PrivovanSoft.Document.DocX
                         baseOn = DocXProperty.GetValAttr<string>(el, xmlns.w);
                         break;
                     case "tblPr":
-                        XTableFormat(el, ts.TableFormat);
+                        XTableFormat(el, ts.TableFormat, null);
                         break;
                     case "tcPr":
                         TableCellProperties cs = new TableCellProperties();
@@ -494,7 +493,7 @@ namespace PrivovanSoft.Document.DocX
             if (_currentPart != null && _currentPart.RelationshipExists(rId))
             {
                 PackageRelationship relation = _currentPart.GetRelationship(rId);
-                LoadOptions loadOptions = LoadOptions.GetOptionsByExtension(relation.TargetUri.OriginalString);
+                PrivovanSoft.Document.LoadOptions loadOptions = PrivovanSoft.Document.LoadOptions.GetOptionsByExtension(relation.TargetUri.OriginalString, null);
                 if (loadOptions != null)
                 {
                     if (relation.TargetMode == TargetMode.Internal)
@@ -550,7 +549,7 @@ namespace PrivovanSoft.Document.DocX
         private void EnsureFieldType(Field field)
         {
             // MS Word processor doesn't save a field type, so we must determine it manually
-            if (field.FieldType != FieldType.None || field.InstructionInlines.Count == 0)
+            if (field.FieldType != FieldType.Unknown || field.InstructionInlines.Count == 0)
             {
                 return;
             }
@@ -806,7 +805,7 @@ namespace PrivovanSoft.Document.DocX
                 return ParseDMLDrawing(element);
             }
 
-            return ParseVMLGraphics(node, null).FirstOrDefault();
+            return GetShape(node, null).FirstOrDefault();
         }
 
         #endregion

@@ -237,7 +237,7 @@ namespace PrivovanSoft.Document.DocX
                             break;
                         case "pict":
                             // Only the first shape produced from the VML is kept.
-                            inline = ParseVMLGraphics(node).FirstOrDefault() as ShapeBase;
+                            inline = GetShape(node).FirstOrDefault() as ShapeBase;
                             if (inline is ShapeBase)
                             {
                                 ((ShapeBase)inline).CharacterFormat = iter.CharacterFormat.Clone();
@@ -617,9 +617,9 @@ namespace PrivovanSoft.Document.DocX
 
                 // Header and footer kinds this section does not define are copied from the
                 // previous section. This relies on the previous sibling being a Section.
-                if (section.PreviuosSibling != null)
+                if (section.PreviousSibling != null)
                 {
-                    foreach (HeaderFooter hf in ((Section)section.PreviuosSibling).HeadersFooters)
+                    foreach (HeaderFooter hf in ((Section)section.PreviousSibling).HeadersFooters)
                     {
                         if (section.HeadersFooters[hf.HeaderFooterType] == null)
                         {

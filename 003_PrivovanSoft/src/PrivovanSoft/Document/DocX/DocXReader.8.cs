@@ -316,7 +316,7 @@ namespace PrivovanSoft.Document.DocX
 
 			// The input is copied to a MemoryStream because the package is then opened read-write
 			// and edited, and the caller's stream is left untouched.
-			if (options.PreserveUnsupportedFeatures)
+			if (_options.PreserveUnsupportedFeatures)
 			{
 				using (var memoryStream = new MemoryStream())
 				{
@@ -478,7 +478,7 @@ namespace PrivovanSoft.Document.DocX
 			{
 				for (int i = startIndex; i < _geo.Count; i++)
 				{
-					_geo[i].FillMode = noFill ? PathFillMode.None : PathFillMode.Norm;
+					_geo[i].FillMode = noFill ? PathFillMode.None : PathFillMode.Normal;
 					_geo[i].Stroke = !noStroke;
 				}
 			}

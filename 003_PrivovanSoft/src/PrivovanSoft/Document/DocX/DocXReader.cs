@@ -1,9 +1,4 @@
-using PrivovanSoft.Document.Assets;
 using PrivovanSoft.Document.Drawing;
-using PrivovanSoft.Document.Events;
-using PrivovanSoft.Document.Fields;
-using PrivovanSoft.Document.Layouting;
-using PrivovanSoft.Document.Lists;
 using PrivovanSoft.Document.Tables;
 using System;
 using System.Collections;
@@ -187,7 +182,7 @@ namespace PrivovanSoft.Document.DocX
 
 			if (imageData != null)
 			{
-				if (imageData.Format == PictureFormat.Undefined)
+				if (imageData.Format == PictureFormat.Unknown)
 					return null;
 				else
 					imageData.FillMode = fillMode;

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using System.Globalization;
 using PrivovanSoft.Document.Drawing;
 using PrivovanSoft.Document.Tables;
-using PrivovanSoft.Document.Tables.OpenXML;
 
 namespace PrivovanSoft.Document.DocX
 {
@@ -2050,7 +2049,7 @@ namespace PrivovanSoft.Document.DocX
             // The field type name, in upper case, begins the instruction. A first instruction run
             // is joined to it, so type PAGE with run "\* MERGEFORMAT" gives " PAGE \*
             // MERGEFORMAT".
-            if (field.FieldType != FieldType.FieldNone)
+            if (field.FieldType != FieldType.Unknown)
             {
                 instructions = " " + Enum.GetName(typeof(FieldType), field.FieldType).ToUpperInvariant();
             }

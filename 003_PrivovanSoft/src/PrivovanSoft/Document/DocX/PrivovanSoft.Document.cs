@@ -5,10 +5,6 @@ using System.Globalization;
 using System.Data;
 using System.Xml.Linq;
 using System.Drawing;
-using System.Windows.Shapes;
-using System.Windows;
-using System.Windows.Media;
-using System.Windows.Controls;
 using PrivovanSoft.Document.Tables;
 
 
@@ -208,7 +204,7 @@ namespace PrivovanSoft.Document.DocX
 		/// gives null, while "auto" gives Color.Auto. The attribute is looked up before the reader
 		/// table, so a missing attribute never throws, even when T is not registered.
 		/// </summary>
-		public static T GetAttr<T>(XElement element, XNamespace ns, string attribute)
+		public static T GetAttr<T>(this XElement element, XNamespace ns, string attribute)
 		{
 			Delegate method;
 			XAttribute xAttribute = element.Attribute(XName.Get(attribute, ns.NamespaceName));
@@ -224,7 +220,7 @@ namespace PrivovanSoft.Document.DocX
 		/// <summary>
 		/// Same as the overload above, but for an attribute with no namespace.
 		/// </summary>
-		public static T GetAttr<T>(XElement element, string attribute)
+		public static T GetAttr<T>(this XElement element, string attribute)
 		{
 			Delegate method;
 			XAttribute xAttribute = element.Attribute(XName.Get(attribute));
@@ -240,7 +236,7 @@ namespace PrivovanSoft.Document.DocX
 		/// <summary>
 		/// Shortcut for the "val" attribute, which carries most single-value properties.
 		/// </summary>
-		public static T GetValAttr<T>(XElement element, XNamespace ns)
+		public static T GetValAttr<T>(this XElement element, XNamespace ns)
 		{
 			Delegate method;
 			XAttribute xAttribute = element.Attribute(XName.Get("val", ns.NamespaceName));
@@ -253,7 +249,7 @@ namespace PrivovanSoft.Document.DocX
 			return ((StringToXValue<T>)method)(xAttribute.Value);
 		}
 
-		public static T GetValAttr<T>(XElement element)
+		public static T GetValAttr<T>(this XElement element)
 		{
 			Delegate method;
 			XAttribute xAttribute = element.Attribute(XName.Get("val"));
@@ -430,7 +426,7 @@ namespace PrivovanSoft.Document.DocX
 		/// Values outside both the true and the false lists give null, so a caller can tell an
 		/// unknown value from an explicit false.
 		/// </summary>
-		private static bool? ST_NullableBool_R(string value)
+		internal static bool? ST_NullableBool_R(string value)
 		{
 			if (value == "1" || value == "true" || value == "on")
 				return true;

@@ -401,9 +401,9 @@ namespace PrivovanSoft.Document.Pagination
                     // previous section's orientation.
                     if ((HasChildren) && (sectionToRendering.PageSetup.SectionStart != SectionStart.Continuous ||
                                           ((sectionToRendering.PageSetup.SectionStart == SectionStart.Continuous) &&
-                                               (sectionToRendering.PreviuosSibling != null &&
-                                                (sectionToRendering.PreviuosSibling is Section) &&
-                                                ((sectionToRendering.PreviuosSibling as Section).PageSetup.Orientation !=
+                                               (sectionToRendering.PreviousSibling != null &&
+                                                (sectionToRendering.PreviousSibling is Section) &&
+                                                ((sectionToRendering.PreviousSibling as Section).PageSetup.Orientation !=
                                                  sectionToRendering.PageSetup.Orientation))))) break;
                     var frame = state2.CurrentElement.CreateFrame(this, state2);
                     AddChild(frame);
@@ -599,7 +599,7 @@ namespace PrivovanSoft.Document.Pagination
             if (_header != null)
             {
                 var state2 = state.Clone();
-                state2.Section = (_header.ParentElement as HeaderFooter).Parent;
+                state2.Section = (_header.ParentElement as HeaderFooter).Parent as Section;
 
                 RenderHeaderOrFooterFloatings(renderer, state2, tm, _header, true);
                 _header.Render(renderer, state2, tm);
@@ -608,7 +608,7 @@ namespace PrivovanSoft.Document.Pagination
             if (_footer != null)
             {
                 var state2 = state.Clone();
-                state2.Section = (_footer.ParentElement as HeaderFooter).Parent;
+                state2.Section = (_footer.ParentElement as HeaderFooter).Parent as Section;
 
                 RenderHeaderOrFooterFloatings(renderer, state2, tm, _footer, true);
                 _footer.Render(renderer, state2, tm);
@@ -671,6 +671,44 @@ namespace PrivovanSoft.Document.Pagination
             _document = document;
             _header = _footer = null;
             _pageSetup = null;
+        }
+
+        /// <summary>
+        /// One ElementFrame for each element of the given types (every type when none is given)
+        /// that has frames on this page, in the order its first frame appears. The bounds join the
+        /// element's frames on this page, relative to the page; the content is the element's whole
+        /// content range, also for an element that goes on to other pages.
+        /// </summary>
+        internal IEnumerable<ElementFrame> GetElementFramesInternal(params ElementType[] types)
+        {
+            int pageIndex = 0;
+            for (FrameBase page = Previous; page != null; page = page.Previous)
+                pageIndex++;
+
+            var order = new List<Element>();
+            var bounds = new Dictionary<Element, Drawing.Rectangle>();
+            foreach (FrameBase frame in Descendants(false))
+            {
+                Element element = frame.ParentElement;
+                if (element == null || element == _document || (types.Length > 0 && !types.Contains(element.ElementType)))
+                    continue;
+
+                Drawing.Rectangle r = frame.GetRelativeBounds(p => p is Page);
+                Drawing.Rectangle joined;
+                if (bounds.TryGetValue(element, out joined))
+                {
+                    double left = Math.Min(joined.Left, r.Left), top = Math.Min(joined.Top, r.Top);
+                    r = new Drawing.Rectangle(left, top, Math.Max(joined.Right, r.Right) - left, Math.Max(joined.Bottom, r.Bottom) - top);
+                }
+                else
+                {
+                    order.Add(element);
+                }
+                bounds[element] = r;
+            }
+
+            foreach (Element element in order)
+                yield return new ElementFrame(pageIndex, element, element.Content, bounds[element]);
         }
     }
 }

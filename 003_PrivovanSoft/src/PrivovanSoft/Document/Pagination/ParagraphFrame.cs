@@ -145,7 +145,7 @@ namespace PrivovanSoft.Document.Pagination
 
                             // Only Unbound footnotes move to Fixed. Any other state is kept as it
                             // is.
-                            if (footnoteItem.State == AnchorState.Unbound)
+                            if (footnoteItem.State == AnchorState.None)
                             {
                                 footnoteItem.State = AnchorState.Fixed;
                             }
@@ -271,7 +271,7 @@ namespace PrivovanSoft.Document.Pagination
                     // 14 or 5 is the fixed auto spacing value, chosen by the document setting.
                     double autoSpacing = _paragraph.Document.Settings.UseHtmlParagraphAutoSpacing ? 14 : 5;
 
-                    Block nextBlock = _paragraph.GetNextBlock(false);
+                    Block nextBlock = _paragraph.NextRenderableBlock(false);
 
                     if (nextBlock != null)
                     {
@@ -312,7 +312,7 @@ namespace PrivovanSoft.Document.Pagination
 
                 // This holds the previous block, despite its name. When it is a table, or there is
                 // no previous block, nothing is collapsed against a previous paragraph.
-                Block nextBlock = _paragraph.GetPreviousBlock(false);
+                Block nextBlock = _paragraph.PreviousRenderableBlock(false);
                 double autoSpacing = _paragraph.Document.Settings.UseHtmlParagraphAutoSpacing ? 14 : 5;
 
                 if (nextBlock == null || nextBlock is Tables.Table)
@@ -385,9 +385,9 @@ namespace PrivovanSoft.Document.Pagination
             {
                 // Consecutive paragraphs with identical borders and indents form one bordered box.
                 // The top border between them is dropped, and the join is recorded for rendering.
-                if (_paragraph.PreviuosSibling is Paragraph)
+                if (_paragraph.PreviousSibling is Paragraph)
                 {
-                    var prev = (Paragraph)_paragraph.PreviuosSibling;
+                    var prev = (Paragraph)_paragraph.PreviousSibling;
 
                     if (HasSameBorders(prev) && HasSameIdentation(prev))
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using PrivovanSoft.Document.Tables;
 using PrivovanSoft.Document.Drawing;
-using PrivovanSoft.Document.DocumentModel;
 
 namespace PrivovanSoft.Document.Pagination
 {
@@ -15,6 +14,14 @@ namespace PrivovanSoft.Document.Pagination
         private readonly TableRow _row;
         private readonly TableRowFormatData _rowFormat;
         public TableRowFormatData RowFormat { get { return _rowFormat; } }
+
+        /// <summary>
+        /// True when any cell of the row shows content.
+        /// </summary>
+        public bool IsVisible
+        {
+            get { return ChildFrames.Cast<TableCellFrame>().Any(cell => cell.IsVisible); }
+        }
 
         public override Element ParentElement
         {
@@ -217,9 +224,9 @@ namespace PrivovanSoft.Document.Pagination
                 Table table = (this.Parent as TableFrame).ParentElement as Table;
                 // Column widths are used only if they have already been computed. If not, every
                 // cell gets zero width.
-                if (table.CachedColumnWidths.IsValueCreated)
+                if (table.CachedColumnWidths != null)
                 {
-                    columnWidths = table.CachedColumnWidths.Value;
+                    columnWidths = table.CachedColumnWidths;
                 }
                 int column = 0;
                 // GridBefore columns move the first cell to the right by the widths of the skipped

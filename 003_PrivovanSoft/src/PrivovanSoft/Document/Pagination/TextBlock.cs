@@ -1,5 +1,4 @@
 using System.Linq;
-using PrivovanSoft.Document.DocumentModel;
 
 namespace PrivovanSoft.Document.Pagination
 {

@@ -1,4 +1,3 @@
-using PrivovanSoft.Document.DocumentModel;
 using PrivovanSoft.Document.Drawing;
 
 namespace PrivovanSoft.Document.Pagination

@@ -120,7 +120,7 @@ namespace PrivovanSoft.Document.Pagination
             if (!this.HasFollowFragment)
             {
                 ParagraphFrame frame = (ParagraphFrame)this.Parent;
-                bottomPadding = state.TableCell == null ? frame.Borders[FormatBorderDirection.Bottom].RenderedWidth + frame.Borders[FormatBorderDirection.Bottom].Spacing : frame.Margins.Bottom;
+                bottomPadding = state.TableCell == null ? frame.Borders[(int)SingleBorderType.Bottom].RenderedWidth + frame.Borders[(int)SingleBorderType.Bottom].Spacing : frame.Margins.Bottom;
             }
 
             TextBlock textBlock = (TextBlock)this.Ancestors(false).First(c => c is TextBlock);

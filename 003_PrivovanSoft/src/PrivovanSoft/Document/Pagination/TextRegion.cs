@@ -73,10 +73,10 @@ namespace PrivovanSoft.Document.Pagination
                     AutoUpdateFields.UpdateNumericField(field, state.Page.PageNumber, state.Page == null ? NumberStyle.Decimal : state.Page.PageSetup.PageNumberStyle);
                     break;
                 case FieldType.Date:
-                    AutoUpdateFields.UpdateDateTimeField(field, DateTime.Now);
+                    AutoUpdateFields.UpdateDateTimeField(field, DateTime.Now, true);
                     break;
                 case FieldType.Time:
-                    AutoUpdateFields.UpdateDateTimeField(field, DateTime.Now);
+                    AutoUpdateFields.UpdateDateTimeField(field, DateTime.Now, false);
                     break;
                 case FieldType.Section:
                     {
@@ -506,10 +506,10 @@ namespace PrivovanSoft.Document.Pagination
                                 FormatCurrentElement(state);
                                 // If nothing renderable follows the page break, a paragraph mark
                                 // frame is added here so the paragraph still ends on this page.
-                                if (!schar.InlinesAfter(false, false).Any(e => e.IsRenderable))
+                                if (!schar.RenderableInlinesAfter(false, false).Any(e => e.IsRenderable))
                                 {//Content after break is invisible - add invisible paragraph.
                                     Paragraph p = (Paragraph)schar.Ancestors(false).First(e => e is Paragraph);
-                                    ParagraphMarkFrame pframe = new ParagraphMarkFrame(this, p);
+                                    ParagraphMarkFrame pframe = new ParagraphMarkFrame(this, p, state);
                                     AddChild(pframe);
                                     pframe.Format(state);
                                 }
@@ -598,14 +598,14 @@ namespace PrivovanSoft.Document.Pagination
                         UpdateField(state);
                     }
                     Field field = (Field)state.CurrentElement;
-                    if (state.Options.FormatFormFields
+                    if (state.Options.CreateFormFields
                         && (field.FieldType == FieldType.FormCheckBox || field.FieldType == FieldType.FormDropDown || field.FieldType == FieldType.FormText))
                     {
                         if (isSpace && !isBlank)
                         {
                             break;
                         }
-                        FrameBase frame = new FormFieldFrame(this, field.FormData);
+                        FrameBase frame = new FormFieldFrame(this, field.FormData, state);
                         AddChild(frame);
                         if (frame.Format(state) == FormatResult.OutOfBounds)
                         {
@@ -636,7 +636,7 @@ namespace PrivovanSoft.Document.Pagination
                         BookmarkStart bs = (BookmarkStart)state.CurrentElement;
                         // Stores the page of every bookmark start so PageRef fields can look up
                         // their page when the region is re-rendered.
-                        state.AutoUpdateFields.Bookmarks[bs.Name] = state.Page.PageNumber;
+                        state.AutoUpdateFields.Bookmarks[bs.Name] = state.Page;
                     }
                     #endregion
                     state.CurrentElement = state.CurrentElement.NextSibling;
@@ -681,7 +681,7 @@ namespace PrivovanSoft.Document.Pagination
                     }
                     else if(element is Paragraph)
                     {
-                        ParagraphMarkFrame frame = new ParagraphMarkFrame(this, (Paragraph)element);
+                        ParagraphMarkFrame frame = new ParagraphMarkFrame(this, (Paragraph)element, state);
                         AddChild(frame);
                         frame.Format(state);
                         return FormatResult.Done;
@@ -989,7 +989,7 @@ namespace PrivovanSoft.Document.Pagination
             if (frame.ParentElement is AbsolutePositionTabCharacter)
             {
                 AbsolutePositionTabCharacter absTabPos = (AbsolutePositionTabCharacter)frame.ParentElement;
-                Rectangle tabParentBounds = absTabPos.RelativeTo == AbsolutePositionTabRelativeTo.Margin 
+                Rectangle tabParentBounds = absTabPos.RelativeTo == AbsolutePositionTabAnchor.Margin 
                     ? ((TextLine)Ancestors(false).First(f => f is TextLine)).GetRelativeBounds(relativeTo => relativeTo is TextBlock)
                     : new Rectangle(0, 0, ((TextBlock)Ancestors(false).First(f => f is TextBlock)).Bounds.Width, 0);
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Paths = System.Collections.Generic.List<System.Collections.Generic.List<ClipperLib.IntPoint>>;
+using Paths = System.Collections.Generic.List<System.Collections.Generic.List<PrivovanSoft.Document.IntPoint>>;
 
 using PrivovanSoft.Document.Tables;
 using PrivovanSoft.Document.Drawing;
@@ -340,6 +340,34 @@ namespace PrivovanSoft.Document.Pagination
 				}
 				return WrapResult.Updated;
 			}
+		}
+
+		/// <summary>
+		/// Moves the table down below the lowest floating table above it that it overlaps; the
+		/// overlap test grows that table's band by its distance from text. Tables nested in other
+		/// tables are ignored. Returns true when the table was moved and must be laid out again.
+		/// </summary>
+		public bool WrapTable(TableFrame tableFrame)
+		{
+			double shift = 0;
+			Rectangle bounds = tableFrame.GetRelativeBounds(parent => parent is Page);
+			foreach (KeyValuePair<IWraping, TextWrapItem> item in this)
+			{
+				Table table = item.Key as Table;
+				if (item.Value.State == AnchorState.Rejected || table == null || table.Ancestors(false).Any(e => e is Table))
+					continue;
+
+				double top = bounds.Top - item.Key.DistanceFromText.Bottom;
+				double bottom = bounds.Bottom + item.Key.DistanceFromText.Top;
+				Rectangle wrap = item.Value.WrapBounds;
+				if (wrap.Top <= bottom && wrap.Bottom >= top && wrap.Left <= bounds.Right && wrap.Right >= bounds.Left)
+					shift = Math.Max(shift, wrap.Bottom - top);
+			}
+			if (shift <= 0)
+				return false;
+
+			tableFrame.Bounds = new Rectangle(tableFrame.Bounds.Left, tableFrame.Bounds.Top + shift, tableFrame.Bounds.Width, tableFrame.Bounds.Height);
+			return true;
 		}
 
 		public void AddFrom(TextWrapping source)

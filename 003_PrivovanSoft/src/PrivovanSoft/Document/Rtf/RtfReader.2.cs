@@ -130,6 +130,18 @@ namespace PrivovanSoft.Document.Rtf
             {
                 public int Border;
                 public SingleBorderType BorderType;
+
+                /// <summary>
+                /// Values of Border: what the border keywords that follow apply to.
+                /// </summary>
+                public static class BorderObjects
+                {
+                    public const int None = 0;
+                    public const int Character = 1;
+                    public const int Paragraph = 2;
+                    public const int Cell = 3;
+                    public const int Page = 4;
+                }
             }
 
 

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using PrivovanSoft.Document;
-using PrivovanSoft.Document.Framesets;
-using PrivovanSoft.Document.Shapes;
 using PrivovanSoft.Document.Tables;
 using PrivovanSoft.Utils;
 #pragma warning disable 67
@@ -103,14 +101,14 @@ namespace PrivovanSoft.Document.Rtf
             private static void kw_tbllknorowband(BlockCollector bc, int? p)
             {
                 var data = bc.Reader.GS.TableData;
-                // These remove the no-banding flag, so the look-flag turns banding back on.
-                data.StyleOptions = data.StyleOptions == null ? null : data.StyleOptions & ~TableStyleOptions.NoRowBand;
+                // These clear the banding flag: the writer writes them when banding is off.
+                data.StyleOptions = data.StyleOptions == null ? null : data.StyleOptions & ~TableStyleOptions.BandedRows;
             }
 
             private static void kw_tbllknocolband(BlockCollector bc, int? p)
             {
                 var data = bc.Reader.GS.TableData;
-                data.StyleOptions = data.StyleOptions == null ? null : data.StyleOptions & ~TableStyleOptions.NoColumnBand;
+                data.StyleOptions = data.StyleOptions == null ? null : data.StyleOptions & ~TableStyleOptions.BandedColumns;
             }
 
             private static void kw_tscbandsh(BlockCollector bc, int? p)

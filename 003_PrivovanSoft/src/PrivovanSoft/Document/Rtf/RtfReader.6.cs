@@ -5,10 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Windows;
-using System.Windows.Media;
 using PrivovanSoft.Document.Rtf;
-using WpfDrawing = System.Windows.Media;
 
 namespace PrivovanSoft.Document.Rtf
 {
@@ -392,7 +389,7 @@ namespace PrivovanSoft.Document.Rtf
                 // so that every level gets them.
                 LevelFormat.CharacterFormat = Reader.GS.GetCharacterFormat(true);
                 // A level's number text takes no highlight or border from the surrounding state.
-                LevelFormat.CharacterFormat.BackgroundColor = System.Drawing.Color.Empty;
+                LevelFormat.CharacterFormat.BackgroundColor = Color.Empty;
                 LevelFormat.CharacterFormat.Border = SingleBorder.None;
                 LevelFormat.ParagraphFormat = Reader.GS.GetParagraphFormat(true);
 

@@ -570,7 +570,7 @@ namespace PrivovanSoft.Document.Rtf
                     // An explicit behind-document property overrides the shpwr wrap keyword.
                     bool? fBehindDocument = _props.GetBool("fBehindDocument");
                     if (fBehindDocument != null)
-                        layout.WrappingStyle = fBehindDocument.Value ? Drawing.WrappingStyle.Behind : Drawing.WrappingStyle.InFrontOfText;
+                        layout.WrappingStyle = fBehindDocument.Value ? Drawing.WrappingStyle.BehindText : Drawing.WrappingStyle.InFrontOfText;
                     else
                     {
                         // A missing shpwr is treated as 3, which falls to in-front-of-text, as do

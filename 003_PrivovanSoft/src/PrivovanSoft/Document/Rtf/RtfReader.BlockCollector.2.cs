@@ -4,8 +4,6 @@ namespace PrivovanSoft.Document.Rtf
     using System.Linq;
     using System.Collections.Generic;
     using System.Globalization;
-    using PrivovanSoft.Document.Lists;
-    using PrivovanSoft.Document.Math;
     using PrivovanSoft.Document.Tables;
 
     internal partial class RtfReader
@@ -334,7 +332,7 @@ namespace PrivovanSoft.Document.Rtf
                 gs.TableData = new TableFormatData();
                 gs.TableData.Alignment = HorizontalAlignment.Left;
                 gs.TableData.AutomaticallyResizeToFitContents = false;
-                gs.TableData.BackgroundColor = System.Drawing.Color.Empty;
+                gs.TableData.BackgroundColor = Color.Empty;
                 gs.TableData.DefaultCellPadding = new Padding(0.0);
                 gs.TableData.IndentFromLeft = 0;
                 gs.TableData.PreferredWidth = new TableWidth(0, TableWidthUnit.Auto);
@@ -358,7 +356,7 @@ namespace PrivovanSoft.Document.Rtf
                 gs.ParagraphData.AfterAutospacing = false;
                 gs.ParagraphData.BeforeAutospacing = false;
                 gs.ParagraphData.Alignment = HorizontalAlignment.Left;
-                gs.ParagraphData.BackgroundColor = System.Drawing.Color.Empty;
+                gs.ParagraphData.BackgroundColor = Color.Empty;
                 gs.ParagraphData.KeepLinesTogether = false;
                 gs.ParagraphData.KeepWithNext = false;
                 gs.ParagraphData.LeftIndentation = 0;
@@ -409,7 +407,7 @@ namespace PrivovanSoft.Document.Rtf
                 gs.CharacterData.FontNameEastAsian = bc.Reader._defaultEastAsianFont.Name;
                 gs.CharacterData.FontNameHighANSI = bc.Reader._defaultHighANSIFont.Name;
                 gs.CharacterData.Hidden = false;
-                gs.CharacterData.HighlightColor = System.Drawing.Color.Empty;
+                gs.CharacterData.HighlightColor = Color.Empty;
                 gs.CharacterData.Italic = false;
                 gs.CharacterData.Kerning = 0;
                 // If no default language was recognised, the language is set to an empty string.
@@ -424,7 +422,7 @@ namespace PrivovanSoft.Document.Rtf
                 gs.CharacterData.Strikethrough = false;
                 gs.CharacterData.Subscript = false;
                 gs.CharacterData.Superscript = false;
-                gs.CharacterData.UnderlineColor = System.Drawing.Color.Empty;
+                gs.CharacterData.UnderlineColor = Color.Empty;
                 gs.CharacterData.UnderlineStyle = UnderlineType.None;
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using PrivovanSoft.Document;
-using PrivovanSoft.Document.Lists;
 using PrivovanSoft.Document.Tables;
 using PrivovanSoft.Document.Drawing;
 using DrawingColor = System.Drawing.Color;
@@ -158,7 +157,7 @@ namespace PrivovanSoft.Document.Rtf
             /// Clears the cell's background color, overriding any color set earlier for the same
             /// cell.
             /// </summary>
-            private static void kw_clshdrawnil(RtfReader.BlockCollector bc, int? p) { bc.Reader.GS.CellX.CellData.BackgroundColor = DrawingColor.Empty; }
+            private static void kw_clshdrawnil(RtfReader.BlockCollector bc, int? p) { bc.Reader.GS.CellX.CellData.BackgroundColor = Color.Empty; }
             private static void kw_clFitText(RtfReader.BlockCollector bc, int? p) { bc.Reader.GS.CellX.CellData.FitText = true; }
             private static void kw_clvertalt(RtfReader.BlockCollector bc, int? p) { bc.Reader.GS.CellX.CellData.VerticalAlignment = VerticalAlignment.Top; }
             private static void kw_clvertalc(RtfReader.BlockCollector bc, int? p) { bc.Reader.GS.CellX.CellData.VerticalAlignment = VerticalAlignment.Center; }

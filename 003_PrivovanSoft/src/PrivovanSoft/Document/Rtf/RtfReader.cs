@@ -837,7 +837,7 @@ namespace PrivovanSoft.Document.Rtf
             /// Null arguments keep the existing value, and an empty existing color becomes
             /// automatic. With no target, nothing changes.
             /// </summary>
-            public void SetBorder(BorderStyle? bs, Color? color, double? width, double? spacing)
+            public void SetBorder(BorderStyle? bs = null, Color? color = null, double? width = null, double? space = null)
             {
                 if (Border.Border == BorderState.BorderObjects.None)
                 {
@@ -850,7 +850,7 @@ namespace PrivovanSoft.Document.Rtf
                         CharacterData.Border = new SingleBorder(bs ?? currentBrdrChar.Style,
                             color ?? (currentBrdrChar.Color.IsEmpty ? Color.Auto : currentBrdrChar.Color),
                             width ?? currentBrdrChar.Width,
-                            spacing ?? currentBrdrChar.Spacing);
+                            space ?? currentBrdrChar.Spacing);
                         break;
                     case BorderState.BorderObjects.Paragraph:
                         var currentBrdrPar = ParagraphBorders.GetCustomBorder(Border.BorderType).GetValueOrDefault();
@@ -860,7 +860,7 @@ namespace PrivovanSoft.Document.Rtf
                             bs ?? currentBrdrPar.Style,
                             color ?? (currentBrdrPar.Color.IsEmpty ? Color.Auto : currentBrdrPar.Color),
                             width ?? currentBrdrPar.Width,
-                            spacing ?? currentBrdrPar.Spacing);
+                            space ?? currentBrdrPar.Spacing);
                         break;
                     case BorderState.BorderObjects.Cell:
                         var currentBrdrCell = CellX.CellBorders.GetCustomBorder(Border.BorderType).GetValueOrDefault();
@@ -868,7 +868,7 @@ namespace PrivovanSoft.Document.Rtf
                             bs ?? currentBrdrCell.Style,
                             color ?? (currentBrdrCell.Color.IsEmpty ? Color.Auto : currentBrdrCell.Color),
                             width ?? currentBrdrCell.Width,
-                            spacing ?? currentBrdrCell.Spacing);
+                            space ?? currentBrdrCell.Spacing);
                         break;
                     case BorderState.BorderObjects.Page:
                         var currentBrdrPage = PageSetup.Borders.GetCustomBorder(Border.BorderType).GetValueOrDefault();
@@ -876,7 +876,7 @@ namespace PrivovanSoft.Document.Rtf
                             bs ?? currentBrdrPage.Style,
                             color ?? (currentBrdrPage.Color.IsEmpty ? Color.Auto : currentBrdrPage.Color),
                             width ?? currentBrdrPage.Width,
-                            spacing ?? currentBrdrPage.Spacing);
+                            space ?? currentBrdrPage.Spacing);
                         break;
                     default:
                         break;

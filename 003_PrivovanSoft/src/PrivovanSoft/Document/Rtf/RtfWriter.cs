@@ -376,7 +376,7 @@ namespace PrivovanSoft.Document.Rtf
             }
 
             // default cell spacing
-            double spacing = format.DefaultCellSpacing;
+            double spacing = format.DefaultCellSpacing ?? 0;
             if (spacing != 0)
             {
                 Write("trspdfl", 3);
@@ -455,7 +455,7 @@ namespace PrivovanSoft.Document.Rtf
                             break;
                     }
 
-                    if (floatTabPos.HorizontalPosition.PositionType == HorizontalPositionType.Value)
+                    if (floatTabPos.HorizontalPosition.PositionType == HorizontalPositionType.Absolute)
                     {
                         // Negative offsets use the separate "neg" keyword with a positive value.
                         if (floatTabPos.HorizontalPosition.Value < 0)
@@ -496,7 +496,7 @@ namespace PrivovanSoft.Document.Rtf
                             break;
                     }
 
-                    if (floatTabPos.VerticalPosition.PositionType == VerticalPositionType.Value)
+                    if (floatTabPos.VerticalPosition.PositionType == VerticalPositionType.Absolute)
                     {
                         if (floatTabPos.VerticalPosition.Value < 0)
                             Write("tposnegy", -floatTabPos.VerticalPosition.Value, LengthUnit.Point);
@@ -936,7 +936,7 @@ namespace PrivovanSoft.Document.Rtf
                         break;
                 }
 
-                if (frm.HorizontalPosition.PositionType == HorizontalPositionType.Value)
+                if (frm.HorizontalPosition.PositionType == HorizontalPositionType.Absolute)
                 {
                     if (frm.HorizontalPosition.Value < 0)
                         Write("posnegx", -frm.HorizontalPosition.Value, LengthUnit.Point);
@@ -975,7 +975,7 @@ namespace PrivovanSoft.Document.Rtf
                         break;
                 }
 
-                if (frm.VerticalPosition.PositionType == VerticalPositionType.Value)
+                if (frm.VerticalPosition.PositionType == VerticalPositionType.Absolute)
                 {
                     if (frm.VerticalPosition.Value < 0)
                         Write("posnegy", -frm.VerticalPosition.Value, LengthUnit.Point);
@@ -1816,8 +1816,8 @@ namespace PrivovanSoft.Document.Rtf
                         var fl = (Drawing.FloatingLayout)sb.Layout;
                         // Aligned positions such as centred or left have no offset here, so 0 is
                         // written for the bounds and the alignment goes in posh/posv below.
-                        double posx = (fl.HorizontalPosition.PositionType == HorizontalPositionType.Value) ? fl.HorizontalPosition.Value : 0.0;
-                        double posy = (fl.VerticalPosition.PositionType == VerticalPositionType.Value) ? fl.VerticalPosition.Value : 0.0;
+                        double posx = (fl.HorizontalPosition.PositionType == HorizontalPositionType.Absolute) ? fl.HorizontalPosition.Value : 0.0;
+                        double posy = (fl.VerticalPosition.PositionType == VerticalPositionType.Absolute) ? fl.VerticalPosition.Value : 0.0;
                         pos = new Drawing.Point(posx, posy);
                     }
                     else
@@ -1923,11 +1923,11 @@ namespace PrivovanSoft.Document.Rtf
                         Write("shpz", fl.ZOrder);
 
                         // advanced layout
-                        if (fl.HorizontalPosition.PositionType != HorizontalPositionType.Value)
+                        if (fl.HorizontalPosition.PositionType != HorizontalPositionType.Absolute)
                             WriteShapeProperty("posh", (int)fl.HorizontalPosition.PositionType);
                         if (fl.HorizontalPosition.RelativeTo != HorizontalPositionAnchor.Column)
                             WriteShapeProperty("posrelh", (int)fl.HorizontalPosition.RelativeTo);
-                        if (fl.VerticalPosition.PositionType != VerticalPositionType.Value)
+                        if (fl.VerticalPosition.PositionType != VerticalPositionType.Absolute)
                             WriteShapeProperty("posv", (int)fl.VerticalPosition.PositionType);
                         if (fl.VerticalPosition.RelativeTo != VerticalPositionAnchor.Paragraph)
                             WriteShapeProperty("posrelv", (int)fl.VerticalPosition.RelativeTo);
@@ -3120,7 +3120,7 @@ namespace PrivovanSoft.Document.Rtf
                 Write("margmirror");
             Write("deftab", (int)LengthUnitConverter.Convert(_document.Settings.DefaultTabStop, LengthUnit.Point, LengthUnit.Twip));
 
-            if (_document.Settings.CharacterSpacingControl == CharacterSpacingControlType.CompressPunctuation)
+            if (_document.Settings.CharacterSpacingControl == CharacterSpacingControl.CompressPunctuation)
                 Write("jexpand");
 
             if (_document.Settings.UseIndentAsNumberingTabStop)
@@ -3141,7 +3141,7 @@ namespace PrivovanSoft.Document.Rtf
 
             // view
             Write("viewscale", _document.Settings.ZoomPercentage);
-            if (_document.Settings.ZoomType != ViewZoomType.FullPage)
+            if (_document.Settings.ZoomType != ZoomType.FullPage)
                 Write("viewzk", (int)_document.Settings.ZoomType);
 
             // footnote and endnote settings

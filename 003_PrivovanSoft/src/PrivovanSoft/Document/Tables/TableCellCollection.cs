@@ -1,6 +1,6 @@
 namespace PrivovanSoft.Document.Tables
 {
-    public sealed class TableCellCollection : ElementCollection<TableCell>
+    internal sealed class TableCellCollection : ElementCollection<TableCell>
     {
         internal TableCellCollection(
             Element owner)
@@ -14,10 +14,10 @@ namespace PrivovanSoft.Document.Tables
         /// A non-empty collection uses the base behavior. The rules below apply only while the
         /// collection has no cells.
         /// </summary>
-        internal override ContentRange InsertContentRange(Element where, ContentPosition pos)
+        internal override ContentRange InsertElement(Element where, ContentPosition pos)
         {
             if (Count > 0)
-                return base.InsertContentRange(where, pos);
+                return base.InsertElement(where, pos);
 
             TableCell TableCell = where as TableCell;
 
@@ -25,7 +25,7 @@ namespace PrivovanSoft.Document.Tables
             // never sits in two collections.
             if (TableCell != null)
             {
-                where.Z((ElementCollection)null);
+                where.ParentCollection = null;
                 Add(TableCell);
                 return where.Content;
             }
@@ -34,11 +34,11 @@ namespace PrivovanSoft.Document.Tables
             if (where is Inline || where is Block || where is TableRow)
             {
                 Add(TableCell = new TableCell(where.Document));
-                return TableCell.r7sup7ne4lbjhl7y9w84td3haqbahxxjFgZ(where, TableCell.Content.Start);
+                return TableCell.InsertElement(where, TableCell.Content.Start);
             }
 
-            // Any other element type is handed to Z() of this collection.
-            return this.Z().r7sup7ne4lbjhl7y9w84td3haqbahxxjFgZ(where, pos);
+            // Any other element type is handed to the parent of this collection.
+            return Parent.InsertElement(where, pos);
 
         }
     }

@@ -1,6 +1,6 @@
 namespace PrivovanSoft.Document.Tables
 {
-    public sealed class TableRowCollection : ElementCollection<TableRow>
+    internal sealed class TableRowCollection : ElementCollection<TableRow>
     {
         internal TableRowCollection(
             Element owner)
@@ -14,10 +14,10 @@ namespace PrivovanSoft.Document.Tables
         /// A non-empty collection uses the base behavior. The rules below apply only while the
         /// collection has no rows.
         /// </summary>
-        internal override ContentRange InsertContentRange(Element where, ContentPosition pos)
+        internal override ContentRange InsertElement(Element where, ContentPosition pos)
         {
             if (Count > 0)
-                return base.InsertContentRange(where, pos);
+                return base.InsertElement(where, pos);
 
             TableRow TableRow = where as TableRow;
 
@@ -25,7 +25,7 @@ namespace PrivovanSoft.Document.Tables
             // never sits in two collections.
             if (TableRow != null)
             {
-                where.Z((ElementCollection)null);
+                where.ParentCollection = null;
                 Add(TableRow);
                 return where.Content;
             }
@@ -34,11 +34,11 @@ namespace PrivovanSoft.Document.Tables
             if (where is Inline || where is Block || where is TableCell)
             {
                 Add(TableRow = new TableRow(where.Document));
-                return TableRow.r7sup7ne4lbjhl7y9w84td3haqbahxxjFgZ(where, TableRow.Content.Start);
+                return TableRow.InsertElement(where, TableRow.Content.Start);
             }
 
-            // Any other element type is handed to Z() of this collection.
-            return this.Z().r7sup7ne4lbjhl7y9w84td3haqbahxxjFgZ(where, pos);
+            // Any other element type is handed to the parent of this collection.
+            return Parent.InsertElement(where, pos);
 
         }
     }

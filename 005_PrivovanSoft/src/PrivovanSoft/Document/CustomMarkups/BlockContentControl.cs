@@ -9,6 +9,7 @@ namespace PrivovanSoft.Document.CustomMarkups
     {
         private ContentControlType contentControlType;
         private ContentControlProperties controlProperties;
+        private BlockCollection content;
 
         public BlockContentControl(DocumentCore doc, ContentControlType type) : base(doc)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PrivovanSoft.Document;
 using System.Text.RegularExpressions;
-using PrivovanSoft.Document.Utils;
 using System.Globalization;
 using System.Linq;
 using PrivovanSoft.Document.Drawing;
@@ -116,31 +115,31 @@ namespace PrivovanSoft.Document.Pagination
 
 				case NumberStyle.LowerRoman:
 				{
-					str = ListNumeralizer.ToLowerRoman(number);
+					str = NumeralConverter.ToLowerRoman(number);
 					break;
 				}
 
 				case NumberStyle.UpperRoman:
 				{
-					str = ListNumeralizer.ToUpperRoman(number);
+					str = NumeralConverter.ToUpperRoman(number);
 					break;
 				}
 
 				case NumberStyle.Ordinal:
 				{
-					str = ListNumeralizer.ToOrdinal(number);
+					str = NumeralConverter.ToOrdinalSuffix(number);
 					break;
 				}
 
 				case NumberStyle.OrdinalText:
 				{
-					str = ListNumeralizer.ToOrdinalText(number);
+					str = NumeralConverter.ToOrdinalWords(number);
 					break;
 				}
 
 				case NumberStyle.CardinalText:
 				{
-					str = ListNumeralizer.ToCardinalText(number);
+					str = NumeralConverter.ToCardinalWords(number);
 					break;
 				}
 
@@ -486,12 +485,12 @@ namespace PrivovanSoft.Document.Pagination
 						// Counts from the section's first page through each following page that
 						// still holds a frame of that section. The count stops at the first gap
 						// and is 0 if the section has no page.
-						section = paginator.Pages.FirstOrDefault<Page>((Page p) => p.Section == value);
+						section = paginator.Pages.FirstOrDefault<Page>((Page p) => p.ChildFrames.Any((FrameBase f) => f.ParentElement == value));
 						if (section != null)
 						{
 							sectionPages++;
 							section = section.NextSibling as Page;
-							while (section != null && section.ChildFrames.FirstOrDefault<FrameBase>((FrameBase p) => p.Section == value) != null)
+							while (section != null && section.ChildFrames.FirstOrDefault<FrameBase>((FrameBase p) => p.ParentElement == value) != null)
 							{
 								sectionPages++;
 								section = section.NextSibling as Page;

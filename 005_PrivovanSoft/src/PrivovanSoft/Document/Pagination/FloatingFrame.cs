@@ -86,7 +86,7 @@ namespace PrivovanSoft.Document.Pagination
                 case HorizontalPositionAnchor.Character:
                     // Character-relative positions use the left edge of the nearest preceding
                     // non-floating sibling, or this frame if there is none.
-                    var prev = SiblingsBefore(false).FirstOrDefault(p => !p.IsFloating);
+                    var prev = SiblingsBefore(false).FirstOrDefault(p => !(p is InlineFrame && ((InlineFrame)p).IsFloating));
                     if (prev == null)
                         prev = this;
                     r = prev.GetRelativeBounds(p => p is FramesContainer);
@@ -95,7 +95,7 @@ namespace PrivovanSoft.Document.Pagination
                 //Column.
                 case HorizontalPositionAnchor.Column:
                     // Throws when no PageColumn ancestor exists.
-                    baseRect = Ancestors(false).First(p => p is PageColumn).GetRelativeBounds(p => p is FramesContainer);
+                    baseRect = Ancestors(false).First(p => p is TextColumn).GetRelativeBounds(p => p is FramesContainer);
                     break;
                 //Margin.
                 case HorizontalPositionAnchor.Margin:

@@ -27,7 +27,7 @@ namespace PrivovanSoft.Document.Pagination
 			// The x position starts at the previous non-break sibling's right edge, or at the
 			// border width when the frame is first in its line.
 			double left = 0.0;
-			FrameBase previous = SiblingsBefore(false).FirstOrDefault(f => !(f is BreakFrame));
+			FrameBase previous = SiblingsBefore(false).FirstOrDefault(f => !(f is SpecialCharacterFrame && ((SpecialCharacterFrame)f).IsTermination));
 
 			if (previous != null)
 			{

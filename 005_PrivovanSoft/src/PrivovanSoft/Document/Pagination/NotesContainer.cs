@@ -40,7 +40,7 @@ namespace PrivovanSoft.Document.Pagination
             {
                 if (child is NotesColumn)
                 {
-                    foreach (FrameBase ch in ((NotesColumn)child).Children.GetChildrenInternal(reverse))
+                    foreach (FrameBase ch in (reverse ? ((NotesColumn)child).ChildFrames.Reverse() : ((NotesColumn)child).ChildFrames))
                     {
                         if (ch is NoteText)
                         {
@@ -112,7 +112,7 @@ namespace PrivovanSoft.Document.Pagination
                 else
                 {
                     x = 0;
-                    foreach (TextColumn col in columns)
+                    foreach (PrivovanSoft.Document.TextColumn col in columns)
                     {
                         NotesColumn column = new NotesColumn(this);
                         AddChild(column);

@@ -36,7 +36,7 @@ namespace PrivovanSoft.Document.Pagination
 
         public override bool IsTermination
         {
-            get { return _element.CharacterType == SpecialCharacterType.Break || _element.CharacterType == SpecialCharacterType.ColumnBreak || _element.CharacterType == SpecialCharacterType.PageBreak; }
+            get { return _element.CharacterType == SpecialCharacterType.LineBreak || _element.CharacterType == SpecialCharacterType.ColumnBreak || _element.CharacterType == SpecialCharacterType.PageBreak; }
         }
 
         public TabStop Tab
@@ -49,7 +49,7 @@ namespace PrivovanSoft.Document.Pagination
         {
             // Line breaks are skipped when looking back, so that positioning follows the last real
             // preceding frame.
-            FrameBase previousFrame = SiblingsBefore(false).FirstOrDefault(f => f is not SpecialCharacterFrame || ((SpecialCharacterFrame)f).CharacterType != SpecialCharacterType.Break);
+            FrameBase previousFrame = SiblingsBefore(false).FirstOrDefault(f => f is not SpecialCharacterFrame || ((SpecialCharacterFrame)f).CharacterType != SpecialCharacterType.LineBreak);
 
             double offsetX = 0; double width = 0;
             if (IsTab)

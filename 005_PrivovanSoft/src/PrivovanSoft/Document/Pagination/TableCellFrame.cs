@@ -38,7 +38,7 @@ namespace PrivovanSoft.Document.Pagination
             var row = (ParentElement as TableCell).Parent;
             // Absolute grid column: skipped grid columns before the row plus the spans of earlier
             // cells. With GridBefore 1 and earlier spans of 2 and 1, the index is 4.
-            _cellIndex = row.RowFormat.GridBefore + row.Cells.TakeWhile(a => a != cell).Sum(a => a.GridSpan);
+            _cellIndex = row.RowFormat.GridBefore + row.Cells.TakeWhile(a => a != cell).Sum(a => a.ColumnSpan);
         }
 
         public override Element ParentElement { get => _tableCell; }

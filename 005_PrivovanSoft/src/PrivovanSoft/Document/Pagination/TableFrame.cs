@@ -1134,6 +1134,32 @@ namespace PrivovanSoft.Document.Pagination
 				return ChildFrames.Cast<TableRowFrame>().Any(cr => cr.IsVisible);
 			}
 		}
+
+		/// <summary>
+		/// True when this fragment holds no row frames.
+		/// </summary>
+		public bool IsEmpty
+		{
+			get { return !HasChildren; }
+		}
+
+		/// <summary>
+		/// The row frame drawn as repeated header at the top of this fragment, under the same rule
+		/// Render uses: a later fragment of a non-floating table whose first row repeats on each
+		/// page. Null otherwise.
+		/// </summary>
+		public TableRowFrame HeaderFrame
+		{
+			get
+			{
+				Tables.Table table = ParentElement as Tables.Table;
+				if (table == null || table.Positioning.IsFloating || table.Rows.Count == 0 ||
+					table.Rows[0].RowFormat.RepeatOnEachPage != true ||
+					PreviousFragment == null || !((TableFrame)PreviousFragment).HasChildren)
+					return null;
+				return ((TableFrame)FragmentsBefore(true).FirstOrDefault(k => k is TableFrame)).FirstChild as TableRowFrame;
+			}
+		}
 		#endregion
 
 		#region FormatTable
@@ -1599,7 +1625,7 @@ namespace PrivovanSoft.Document.Pagination
 							while (i < count || ((Tables.Table)ParentElement).Rows[i].RowFormat.RepeatOnEachPage == true)
 							{
 								row1 = ((Tables.Table)ParentElement).Rows[i] as Tables.TableRow;
-								count = Math.Max(count, (i + row1.Cells.Max(q => q.VerticalMergeNeedSpan)));
+								count = Math.Max(count, (i + row1.Cells.Max(q => q.RowSpan)));
 								row.Render(renderer, state, matrix);
 								row = row.NextSibling as TableRowFrame;
 								if (row == null)
@@ -1648,7 +1674,7 @@ namespace PrivovanSoft.Document.Pagination
 								while (j < countRows || ((Tables.Table)ParentElement).Rows[j].RowFormat.RepeatOnEachPage == true)
 								{
 									row1 = ((Tables.Table)ParentElement).Rows[j] as Tables.TableRow;
-									countRows = Math.Max(countRows, j + row1.Cells.Max(q => q.VerticalMergeNeedSpan));
+									countRows = Math.Max(countRows, j + row1.Cells.Max(q => q.RowSpan));
 									row = row.NextSibling as TableRowFrame;
 									if (row == null)
 										break;
@@ -1932,7 +1958,7 @@ namespace PrivovanSoft.Document.Pagination
 							while (j0 < countRows || ((Tables.Table)ParentElement).Rows[j0].RowFormat.RepeatOnEachPage == true)
 							{
 								row1_0 = ((Tables.Table)ParentElement).Rows[j0] as Tables.TableRow;
-								countRows = Math.Max(countRows, j0 + row1_0.Cells.Max(q => q.VerticalMergeNeedSpan));
+								countRows = Math.Max(countRows, j0 + row1_0.Cells.Max(q => q.RowSpan));
 								headerRow = headerRow.NextSibling as TableRowFrame;
 								if (headerRow == null)
 									break;

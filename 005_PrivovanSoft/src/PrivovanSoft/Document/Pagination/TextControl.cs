@@ -337,7 +337,7 @@ namespace PrivovanSoft.Document.Pagination
     public override void Render(IRenderer renderer, RenderState state, Drawing.Matrix matrix)
     {
       renderer.BeginElement(this.ParentElement);
-      float baseline = ((TextRegion) this.Parent).Baseline;
+      float baseline = (float)((TextRegion) this.Parent).Baseline;
       // Spacing is taken back off the width, so the rendered region covers just the field and not
       // the gap after it.
       Drawing.Rectangle region = new Drawing.Rectangle(this.Bounds.Left, baseline - this.CharacterFormat.Position.Value - this.Bounds.Top, this.Bounds.Width - this.CharacterFormat.Spacing.Value, this.Bounds.Height);
@@ -764,7 +764,7 @@ namespace PrivovanSoft.Document.Pagination
       }
     }
 
-    public IEnumerable<FrameBase> GetChildFrames(bool includeEmptyFragments)
+    public IEnumerable<FrameBase> GetChildFrames(bool includeEmptyFragments = false)
     {
       FrameBase frame = this._firstChild;
       // Iteration follows the global chain and stops at the first frame with another parent.
@@ -859,7 +859,7 @@ namespace PrivovanSoft.Document.Pagination
                 Element parentElement = frame.ParentElement;
                 // Table frames are skipped when empty tables are hidden, unless they have a header
                 // frame or continue the table just seen.
-                if (parentElement != null && (!(parentElement is Table) || (parentElement.Document.Settings.Paginator.EmptyTableDisplayMode == EmptyTableDisplayMode.Visible || (frame as TableFrame).HeaderFrame != null || !(lastTable == null || lastTable.ParentElement != parentElement))))
+                if (parentElement != null && (!(parentElement is Tables.Table) || (parentElement.Document.Settings.Paginator.EmptyTableDisplayMode == EmptyTableDisplayMode.Visible || (frame as TableFrame).HeaderFrame != null || !(lastTable == null || lastTable.ParentElement != parentElement))))
                 {
                     if (hash.Count == 1 || includeEmptyFragments || !(frame is TableFrame tableFrame) || !tableFrame.IsEmpty)
                     {

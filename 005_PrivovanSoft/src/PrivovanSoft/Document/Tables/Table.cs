@@ -243,6 +243,7 @@ namespace PrivovanSoft.Document.Tables
             return false;
         }
 
+        private TableRowCollection _rows;
         private TableColumnCollection _columns;
         private ThreadLocal<double[]> _cachedcolumnwidths;
         internal double[] CachedColumnWidths;

@@ -39,7 +39,7 @@ namespace PrivovanSoft.Document.Tables
         /// </summary>
         internal Table ParentTable => (this.Parent != null && this.Parent.Parent != null ? this.Parent.Parent : null);
 
-        public new TableCellCollection ParentCollection => (TableCellCollection)_parentCollection;
+        public new TableCellCollection ParentCollection => (TableCellCollection)base.ParentCollection;
 
         public BlockCollection Blocks => (_blocks);
 
@@ -166,6 +166,7 @@ namespace PrivovanSoft.Document.Tables
             return ((IFormatResolving)this).TryResolve(format, method, args);
         }
 
+        private BlockCollection _blocks;
         private TableCellFormat _cellformat;
         private int _columnspan;
         private int _rowspan;

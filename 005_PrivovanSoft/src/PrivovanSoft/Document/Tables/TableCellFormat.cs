@@ -96,7 +96,7 @@ namespace PrivovanSoft.Document.Tables
         /// </summary>
         public Color BackgroundColor
         {
-            get => (GetProperty(_resolvingBackgroundColor, new object[] { false }) ?? Color.Empty);
+            get => (GetProperty<Color?>(_resolvingBackgroundColor, new object[] { false }) ?? Color.Empty);
             set
             {
                 // When the data lives in a shared cache, it is copied, changed, and then swapped
@@ -165,7 +165,7 @@ namespace PrivovanSoft.Document.Tables
             get
             {
                 Object[] args = new Object[] { new Padding() };
-                Padding value = this.GetProperty(_resolvingPadding, args);
+                Padding value = this.GetProperty<Padding>(_resolvingPadding, args);
                 // Sides still unset fall back to the table's default cell padding, first directly
                 // and then through conditional style formatting.
                 if (!value.HasInheritedValues)
@@ -177,7 +177,7 @@ namespace PrivovanSoft.Document.Tables
                     TableCell thisCell = (TableCell)this.Resolving;
                     TableRow row = thisCell.Parent;
                     Table table = row.Parent;
-                    value = table.TableFormat.GetProperty(TableFormat.GetDefaultCellPadding, args);
+                    value = table.TableFormat.GetProperty<Padding>(TableFormat.GetDefaultCellPadding, args);
                     if (!value.HasInheritedValues)
                         return value;
                     else if (table.TryResolveRC(table.TableFormat, TableFormat.GetDefaultCellPadding, row, thisCell, out value, args))
@@ -214,7 +214,7 @@ namespace PrivovanSoft.Document.Tables
         /// </summary>
         public TableWidth PreferredWidth
         {
-            get => (GetProperty(_resolvingPreferredWidth, new object[] { false }) ?? TableWidth.Auto);
+            get => (GetProperty<TableWidth?>(_resolvingPreferredWidth, new object[] { false }) ?? TableWidth.Auto);
             set
             {
                 FormatData cachedData = this._directdata;
@@ -242,7 +242,7 @@ namespace PrivovanSoft.Document.Tables
         /// </summary>
         public TextDirection TextDirection
         {
-            get => (GetProperty(_resolvingTextDirection, new object[] { false }) ?? TextDirection.LeftToRight);
+            get => (GetProperty<TextDirection?>(_resolvingTextDirection, new object[] { false }) ?? TextDirection.LeftToRight);
             set
             {
                 FormatData cachedData = this._directdata;
@@ -270,7 +270,7 @@ namespace PrivovanSoft.Document.Tables
         /// </summary>
         public VerticalAlignment VerticalAlignment
         {
-            get => (GetProperty(_resolvingVerticalAlignment, new object[] { false }) ?? VerticalAlignment.Top);
+            get => (GetProperty<VerticalAlignment?>(_resolvingVerticalAlignment, new object[] { false }) ?? VerticalAlignment.Top);
             set
             {
                 FormatData cachedData = this._directdata;
@@ -401,8 +401,8 @@ namespace PrivovanSoft.Document.Tables
         /// <summary>
         /// Bits in position mark the cell as first column (1), first row (2), last column (4) and
         /// last row (8). An outer side uses the table's edge border; an inner side uses the inside
-        /// border. Example: position 3 (top-left cell) maps Right to VerticalInside and Bottom to
-        /// HorizontalInside.
+        /// border. Example: position 3 (top-left cell) maps Right to InsideVertical and Bottom to
+        /// InsideHorizontal.
         /// </summary>
         private static bool _resolvingCustomBorders(Format format, out SingleBorder? value, object[] args)
         {
@@ -414,16 +414,16 @@ namespace PrivovanSoft.Document.Tables
             switch (borderType)
             {
                 case SingleBorderType.Left:
-                    resolvingBorderType = (position & 1) > 0 ? SingleBorderType.Left : SingleBorderType.VerticalInside;
+                    resolvingBorderType = (position & 1) > 0 ? SingleBorderType.Left : SingleBorderType.InsideVertical;
                     break;
                 case SingleBorderType.Top:
-                    resolvingBorderType = (position & 2) > 0 ? SingleBorderType.Top : SingleBorderType.HorizontalInside;
+                    resolvingBorderType = (position & 2) > 0 ? SingleBorderType.Top : SingleBorderType.InsideHorizontal;
                     break;
                 case SingleBorderType.Right:
-                    resolvingBorderType = (position & 4) > 0 ? SingleBorderType.Right : SingleBorderType.VerticalInside;
+                    resolvingBorderType = (position & 4) > 0 ? SingleBorderType.Right : SingleBorderType.InsideVertical;
                     break;
                 case SingleBorderType.Bottom:
-                    resolvingBorderType = (position & 8) > 0 ? SingleBorderType.Bottom : SingleBorderType.HorizontalInside;
+                    resolvingBorderType = (position & 8) > 0 ? SingleBorderType.Bottom : SingleBorderType.InsideHorizontal;
                     break;
                 default:
                     resolvingBorderType = borderType;
@@ -437,7 +437,7 @@ namespace PrivovanSoft.Document.Tables
         {
             // Position 255 sets every bit, so the cell's own borders always resolve to the plain
             // side names.
-            SingleBorder? value = this.GetProperty(_resolvingCustomBorders, new object[] { type, 255 });
+            SingleBorder? value = this.GetProperty<SingleBorder?>(_resolvingCustomBorders, new object[] { type, 255 });
             if (value.HasValue)
                 return value.Value;
             // resolving defined only with table
@@ -457,7 +457,7 @@ namespace PrivovanSoft.Document.Tables
                 position += rowIndex == 0 ? 2 : 0;
                 position += cellIndex == lastCellIndex ? 4 : 0;
                 position += rowIndex == lastRowIndex ? 8 : 0;
-                value = table.TableFormat.GetProperty(_resolvingCustomBorders, new object[] { type, position });
+                value = table.TableFormat.GetProperty<SingleBorder?>(_resolvingCustomBorders, new object[] { type, position });
                 if (value.HasValue)
                     return value.Value;
             }

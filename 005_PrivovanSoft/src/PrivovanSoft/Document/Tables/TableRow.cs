@@ -68,7 +68,7 @@ namespace PrivovanSoft.Document.Tables
 
         public TableRowCollection ParentCollection
         {
-            get { return (TableRowCollection)_parentCollection; }
+            get { return (TableRowCollection)base.ParentCollection; }
         }
 
 

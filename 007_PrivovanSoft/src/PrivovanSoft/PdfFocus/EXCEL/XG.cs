@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-namespace PrivovanSoft.PdfFocus.EXCEL;
 
 /// <summary>
 /// Represents a color in a particular color space.

@@ -1,7 +1,5 @@
 using System;
 
-namespace PrivovanSoft.PdfFocus.Structure
-{
     /// <summary>
     /// Represents a PDF String object.
     /// </summary>
@@ -63,4 +61,3 @@ namespace PrivovanSoft.PdfFocus.Structure
             return Z(b);
         }
     }
-}

@@ -22,6 +22,15 @@ namespace PrivovanSoft.Document.Drawing
         Bmp,
 
         /// <summary>Picture in SVG format.</summary>
-        Svg
+        Svg,
+
+        Wmf,
+
+        Emf,
+
+        /// <summary>
+        /// Picture data whose format was not recognised (Unknown: no picture yet).
+        /// </summary>
+        Undefined
     }
 }

@@ -1,4 +1,3 @@
-namespace PrivovanSoft.PdfFocus.Converter.Html;
 
 using System.Collections.Generic;
 

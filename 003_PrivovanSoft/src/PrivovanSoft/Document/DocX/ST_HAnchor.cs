@@ -1,0 +1,9 @@
+namespace PrivovanSoft.Document.DocX
+{
+    internal enum ST_HAnchor
+    {
+        Margin,
+        Page,
+        Text
+    }
+}

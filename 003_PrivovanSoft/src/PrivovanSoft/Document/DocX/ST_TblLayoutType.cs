@@ -1,0 +1,8 @@
+namespace PrivovanSoft.Document.DocX
+{
+    internal enum ST_TblLayoutType
+    {
+        Fixed,
+        Autofit
+    }
+}

@@ -1,0 +1,12 @@
+namespace PrivovanSoft.Document.DocX
+{
+    internal enum ST_TextDirection
+    {
+        LeftToRight,
+        TopToBottom,
+        LeftToRightRotated,
+        RightToLeft,
+        RightToLeftRotated,
+        TopToBottomRotated
+    }
+}

@@ -1,0 +1,10 @@
+namespace PrivovanSoft.Document.DocX
+{
+    internal enum ST_VerticalJc
+    {
+        Top,
+        Center,
+        Both,
+        Bottom
+    }
+}

@@ -1,0 +1,9 @@
+namespace PrivovanSoft.Document
+{
+    internal enum AbsolutePositionTabAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

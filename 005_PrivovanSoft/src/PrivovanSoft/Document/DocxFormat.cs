@@ -1,0 +1,10 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// Package kind written by the DOCX writer.
+    /// </summary>
+    internal enum DocxFormat
+    {
+        Docx
+    }
+}

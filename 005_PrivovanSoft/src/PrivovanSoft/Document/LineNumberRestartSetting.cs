@@ -1,0 +1,13 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// When line numbering restarts.
+    /// </summary>
+    internal enum LineNumberRestartSetting
+    {
+        None,
+        NewPage,
+        NewSection,
+        Continuous
+    }
+}

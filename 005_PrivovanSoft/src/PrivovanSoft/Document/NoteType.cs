@@ -1,0 +1,11 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// Kind of a note: footnote or endnote.
+    /// </summary>
+    internal enum NoteType
+    {
+        Footnote,
+        Endnote
+    }
+}

@@ -1,0 +1,11 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// Page orientation.
+    /// </summary>
+    internal enum Orientation
+    {
+        Portrait,
+        Landscape
+    }
+}

@@ -1,0 +1,13 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// Kind of a tracked revision.
+    /// </summary>
+    internal enum RevisionType
+    {
+        Insertion,
+        Deletion,
+        MovedFrom,
+        MovedTo
+    }
+}

@@ -1,0 +1,14 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// How a section starts.
+    /// </summary>
+    internal enum SectionStart
+    {
+        Continuous,
+        NewColumn,
+        NewPage,
+        EvenPage,
+        OddPage
+    }
+}

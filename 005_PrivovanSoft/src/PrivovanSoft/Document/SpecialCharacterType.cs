@@ -1,0 +1,14 @@
+namespace PrivovanSoft.Document
+{
+    internal enum SpecialCharacterType
+    {
+        LineBreak,
+        ColumnBreak,
+        PageBreak,
+        Tab,
+        AbsoluteTab,
+        NoteMark,
+        NoteSeparator,
+        NoteContinuationSeparator
+    }
+}

@@ -1,0 +1,14 @@
+namespace PrivovanSoft.Document
+{
+    /// <summary>
+    /// Kind of a style.
+    /// </summary>
+    internal enum StyleType
+    {
+        Paragraph,
+        Character,
+        Table,
+        List,
+        User
+    }
+}

@@ -1,0 +1,8 @@
+namespace PrivovanSoft.Document
+{
+    internal enum SubSuperScript
+    {
+        Subscript,
+        Superscript
+    }
+}

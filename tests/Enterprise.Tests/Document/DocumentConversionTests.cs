@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using NPOI.XWPF.UserModel;
+using PelneRo;
+using SyteVia;
+using Xunit;
+
+namespace Enterprise.Tests.Document
+{
+    /// <summary>
+    /// 008's HTML to PDF and 012's Document conversions, through the library's DocumentCore, on a
+    /// .docx made here. The library has no HTML reader and no PDF writer in this build (stand-ins
+    /// that throw), and the save format is picked by hidden extension strings, so a ".pdf" target
+    /// gets the DOCX writer.
+    /// </summary>
+    public class DocumentConversionTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "document-tests-" + Guid.NewGuid().ToString("N"));
+
+        public DocumentConversionTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        private string MakeDocx(string name)
+        {
+            string path = Path.Combine(folder, name);
+            using (var document = new XWPFDocument())
+            {
+                document.CreateParagraph().CreateRun().SetText("Quarterly report");
+                XWPFRun run = document.CreateParagraph().CreateRun();
+                run.SetText("Revenue grew in every region.");
+                run.IsBold = true;
+                using (var stream = File.Create(path))
+                    document.Write(stream);
+            }
+            return path;
+        }
+
+        private string Target()
+        {
+            return Path.Combine(folder, "out") + Path.DirectorySeparatorChar;
+        }
+
+        [Fact]
+        public void HtmlStringToPdfStopsAtTheMissingHtmlReaderAndWritesNoFile()
+        {
+            string pdf = Path.Combine(folder, "report.pdf");
+
+            var error = Assert.Throws<NotSupportedException>(() =>
+                new VELLABEXHtmlToPdf().ConvertHtmlStringToPDFFile("<html><body><p>Report</p></body></html>", pdf));
+
+            Assert.Equal("The Document HTML reader is not in the build.", error.Message);
+            Assert.False(File.Exists(pdf));
+        }
+
+        [Fact]
+        public void WordToPdfWritesTheDocxFormatUnderThePdfName()
+        {
+            string source = MakeDocx("report.docx");
+            Directory.CreateDirectory(Target());
+
+            object result = Helper.WordToPdf(source, Target(), new Dictionary<string, object>());
+
+            Assert.Equal(0, result);
+            string written = Path.Combine(Target(), "report.pdf");
+            // A DOCX package, not "%PDF": .pdf is not recognised without the hidden strings.
+            using (var stream = File.OpenRead(written))
+            {
+                var document = new XWPFDocument(stream);
+                Assert.Equal("Quarterly report", document.Paragraphs[0].Text);
+            }
+            // No licence key is valid, so the save adds the trial notice.
+            using (var package = ZipFile.OpenRead(written))
+            using (var reader = new StreamReader(package.GetEntry("word/document.xml").Open()))
+                Assert.Contains("Demo version", reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void WordToPdfPicksAFreeNameWhenTheTargetExists()
+        {
+            string source = MakeDocx("report.docx");
+            Directory.CreateDirectory(Target());
+            File.WriteAllText(Path.Combine(Target(), "report.pdf"), "older");
+
+            Assert.Equal(0, Helper.WordToPdf(source, Target(), new Dictionary<string, object>()));
+
+            Assert.Equal("older", File.ReadAllText(Path.Combine(Target(), "report.pdf")));
+            Assert.True(File.Exists(Path.Combine(Target(), "report (1).pdf")));
+        }
+
+        [Fact]
+        public void CompressPdfFailsInThePdfWriterAndLeavesAnEmptyFile()
+        {
+            string source = MakeDocx("report.docx");
+            Directory.CreateDirectory(Target());
+
+            object result = Helper.CompressPdf(source, Target(), new Dictionary<string, object>());
+
+            Assert.Equal(1337, result);
+            Assert.Equal(0, new FileInfo(Path.Combine(Target(), "report.pdf")).Length);
+        }
+
+        [Fact]
+        public void PdfToPdfaFailsInThePdfWriter()
+        {
+            string source = MakeDocx("report.docx");
+            Directory.CreateDirectory(Target());
+
+            object result = Helper.PDFtoPDFA(source, Target(), new Dictionary<string, object> { ["pdfa_validation"] = "pdfa2b" });
+
+            Assert.Equal(1337, result);
+        }
+
+        [Fact]
+        public void PdfToPdfaNeedsTheValidationModeBeforeItStarts()
+        {
+            string source = MakeDocx("report.docx");
+
+            Assert.Throws<KeyNotFoundException>(() => Helper.PDFtoPDFA(source, Target(), new Dictionary<string, object>()));
+        }
+
+        [Fact]
+        public void ProtectPdfFailsInThePdfWriter()
+        {
+            string source = MakeDocx("report.docx");
+            Directory.CreateDirectory(Target());
+
+            object result = Helper.ProtectPDF(source, Target(),
+                new Dictionary<string, object> { ["user_password"] = "open", ["owner_password"] = "" });
+
+            Assert.Equal(1337, result);
+        }
+    }
+}
