@@ -39,7 +39,7 @@ namespace ClipperLib
             solution.Clear();
             Paths64 result = new Paths64();
             Clipper2Lib.ClipType type = clipType == ClipType.ctUnion ? Clipper2Lib.ClipType.Union : Clipper2Lib.ClipType.Intersection;
-            if (!_clipper.Execute(type, FillRule.EvenOdd, result))
+            if (!_clipper.Execute(type, Clipper2Lib.FillRule.EvenOdd, result))
                 return false;
 
             foreach (Path64 path in result)

@@ -2,6 +2,8 @@ using System.Drawing.Imaging;
 
 namespace PrivovanSoft.Document
 {
+    using ImageFormat = System.Drawing.Imaging.ImageFormat;
+
     /// <summary>
     /// Options for saving the pages of a document as pictures: a TIFF holds the chosen pages, any
     /// other format the first of them.

@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace PrivovanSoft.Document
 {
+	using ImageFormat = System.Drawing.Imaging.ImageFormat;
+
 	/// <summary>
 	/// Writes pages as raster images: only the first page is produced for non-TIFF formats, while
 	/// TIFF receives every requested page as frames of one file.

@@ -4,6 +4,8 @@ using System.Drawing.Imaging;
 
 namespace PrivovanSoft.Document
 {
+    using ImageFormat = System.Drawing.Imaging.ImageFormat;
+
 
     internal abstract class SaveOptions
     {
