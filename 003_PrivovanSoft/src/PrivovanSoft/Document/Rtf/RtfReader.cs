@@ -120,6 +120,9 @@ namespace PrivovanSoft.Document.Rtf
                 _cultures[cultureInfo.LCID] = cultureInfo;
             }
             _supportedCodePages = new Dictionary<int, EncodingInfo>();
+            // The code pages provider makes the ANSI and OEM code pages show up in GetEncodings;
+            // the reader is created before any DocumentCore registers it.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // Code pages available on this machine; used to check whether a charset's code page
             // can be decoded.
             foreach (EncodingInfo encodingInfo in Encoding.GetEncodings())
