@@ -1,3 +1,6 @@
+// Replacement for the outside polygon-clipping library ClipperLib (its Clipper class), which the paginator
+// calls to wrap text around floating objects and which is in no part: it hands the work on to the Clipper2
+// package (MIT), with only the members its callers use.
 using System.Collections.Generic;
 using Clipper2Lib;
 using IntPoint = PrivovanSoft.Document.IntPoint;
