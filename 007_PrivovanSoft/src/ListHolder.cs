@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using PrivovanSoft.Document;
 
 /// <summary>
 /// A plain list holder; nothing here ties Capacity, Used and Version to the list.

@@ -38,7 +38,7 @@ namespace PrivovanSoft.Document
 		/// <summary>
 		///  Gets the document instance being saved.
 		/// </summary>
-		public DocumentCore Document => document;
+		internal DocumentCore Document => document;
 
 		/// <summary>
 		/// Gets or sets the output stream into which the font must be saved.

@@ -3,7 +3,7 @@ using PrivovanSoft.Document.Tables;
 
 namespace PrivovanSoft.Document
 {
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         #region LightShading-Accent4
 

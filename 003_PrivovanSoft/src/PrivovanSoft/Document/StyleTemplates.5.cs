@@ -9,7 +9,7 @@ namespace PrivovanSoft.Document
     /// the same layout and differs only in its colour values, so a change to one accent usually
     /// belongs in all six.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
    
 

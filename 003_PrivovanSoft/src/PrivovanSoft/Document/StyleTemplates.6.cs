@@ -1,6 +1,6 @@
 namespace PrivovanSoft.Document
 {
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         /// <summary>
         /// Builds the plain variant of this table style. The four builders here differ only in the

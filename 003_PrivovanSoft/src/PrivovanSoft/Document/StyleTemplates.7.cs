@@ -5,7 +5,7 @@ namespace PrivovanSoft.Document
     /// document's style collection. Because every template shares that name, a caller that
     /// registers more than one must rename or otherwise tell them apart.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         private static Style MediumShading2Accent4(DocumentCore document)
         {

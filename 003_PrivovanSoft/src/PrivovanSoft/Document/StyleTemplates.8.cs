@@ -5,7 +5,7 @@ using PrivovanSoft.Document.Tables;
 
 namespace PrivovanSoft.Document
 {
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         /// <summary>
         /// Document template "Medium List 1 - Accent 2".

@@ -1,4 +1,5 @@
 using System;
+using PrivovanSoft.Document.Drawing;
 
 namespace PrivovanSoft.Document;
 

@@ -11,7 +11,7 @@ namespace PrivovanSoft.Document
     /// name, so calling one twice gives two separate objects with the same name. The returned style
     /// is not added to dc.Styles here; the caller must do that.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         /// <summary>
         /// Each step builds on the base style. Conditional formats then override it for the header,

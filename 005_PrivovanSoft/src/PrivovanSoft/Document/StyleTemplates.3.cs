@@ -4,7 +4,7 @@ namespace PrivovanSoft.Document
     /// Each handler builds a fresh table style for one colour on every call. Only the base style
     /// lookup touches dc; the result is returned without being added to dc.Styles.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         private static Style TableGridLight_Handler(DocumentCore dc)
         {

@@ -12,7 +12,7 @@ namespace PrivovanSoft.Document
     /// whole table, one for header, total and edge columns, and one shared by the odd banded rows
     /// and columns.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         #region GridTabel3_Accent2
         /// <summary>
