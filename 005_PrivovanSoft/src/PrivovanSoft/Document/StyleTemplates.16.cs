@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PrivovanSoft.Document.Framework;
 using PrivovanSoft.Document.Tables;
 using PrivovanSoft.Document;
 using System.Drawing;
