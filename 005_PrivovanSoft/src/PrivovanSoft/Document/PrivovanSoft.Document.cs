@@ -175,6 +175,11 @@ namespace PrivovanSoft.Document
 			SetBorders(types, style, color, width, 0.0);
 		}
 
+		public void SetBorders(MultipleBorderTypes types, BorderStyle style, Color color)
+		{
+			SetBorders(types, style, color, 0.0);
+		}
+
 		/// <summary>
 		/// Keeps only the sides whose single-bit flag is set in the mask, in enum value order.
 		/// </summary>

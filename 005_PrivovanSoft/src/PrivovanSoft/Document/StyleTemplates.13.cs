@@ -8,7 +8,7 @@ namespace PrivovanSoft.Document
     /// share one layout: white text, bold header, a white separator on one side of each edge
     /// region, and a fill on the body and each region.
     /// </summary>
-    internal static class StyleTemplates
+    internal static partial class StyleTemplates
     {
         #region GridTable1Light.Accent1
         /// <summary>

@@ -21,6 +21,14 @@ namespace PrivovanSoft.Document.Tables
 
         #region constructors
 
+        /// <summary>
+        /// A table style named after the built-in template.
+        /// </summary>
+        public TableStyle(StyleTemplateType templateType)
+            : this(StyleTemplates.Names[templateType])
+        {
+        }
+
         public TableStyle(string name)
         {
             // The collection is created first with this style as owner, so conditional formats
