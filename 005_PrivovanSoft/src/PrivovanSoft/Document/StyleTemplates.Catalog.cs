@@ -36,6 +36,14 @@ namespace PrivovanSoft.Document
             return new ParagraphStyle(name);
         }
 
+        /// <summary>
+        /// The Word name of the template's style.
+        /// </summary>
+        internal static string GetStyleName(this StyleTemplateType templateType)
+        {
+            return Names[templateType];
+        }
+
         private static bool IsTableTemplate(StyleTemplateType templateType)
         {
             string id = templateType.ToString();
