@@ -1,6 +1,5 @@
 using System;
 using PrivovanSoft.Document.Tables;
-using t = PrivovanSoft.Document.t;
 
 namespace PrivovanSoft.Document
 {
