@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using PrivovanSoft.Document.Drawing;
-using PrivovanSoft.Document.Fields;
 using PrivovanSoft.Document.Tables;
-using Borders = PrivovanSoft.Document.Tables.Borders;
 
 namespace PrivovanSoft.Document
 {
