@@ -8,8 +8,8 @@ namespace PrivovanSoft.Document
     /// <summary>
     /// The built-in styles by template: their names ("Heading 1", "Table Grid",
     /// "Grid Table 1 Light - Accent 1", ...) and a new style of the right kind for each. The
-    /// StyleTemplates.*.cs files that give each template its formatting are not in this build
-    /// (their names are hidden strings), so a template style comes without formatting of its own.
+    /// StyleTemplates.*.cs methods that give each template its formatting are not called (their
+    /// dispatch is not built), so a template style comes without formatting of its own.
     /// </summary>
     internal static partial class StyleTemplates
     {
