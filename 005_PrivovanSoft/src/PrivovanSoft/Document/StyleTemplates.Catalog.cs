@@ -8,8 +8,8 @@ namespace PrivovanSoft.Document
     /// <summary>
     /// The built-in styles by template: their names ("Heading 1", "Table Grid",
     /// "Grid Table 1 Light - Accent 1", ...) and a new style of the right kind for each. The
-    /// StyleTemplates.*.cs files that give each template its formatting are not in this build
-    /// (their names are hidden strings), so a template style comes without formatting of its own.
+    /// StyleTemplates.*.cs methods that give each template its formatting are not called (their
+    /// dispatch is not built), so a template style comes without formatting of its own.
     /// </summary>
     internal static partial class StyleTemplates
     {
@@ -34,6 +34,14 @@ namespace PrivovanSoft.Document
             if (IsTableTemplate(templateType))
                 return new Tables.TableStyle(name);
             return new ParagraphStyle(name);
+        }
+
+        /// <summary>
+        /// The Word name of the template's style.
+        /// </summary>
+        internal static string GetStyleName(this StyleTemplateType templateType)
+        {
+            return Names[templateType];
         }
 
         private static bool IsTableTemplate(StyleTemplateType templateType)
