@@ -138,5 +138,32 @@ namespace Enterprise.Tests.Document
 
             Assert.Equal(1337, result);
         }
+
+        [Fact]
+        public void RtfReaderLoadsParagraphsRunsAndTableCells()
+        {
+            // The RTF reader is the load step of 008's HTML path (HTML is turned into RTF first).
+            string rtf = @"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0 Arial;}}\pard\b Hello\b0  world\par" +
+                @"\trowd\cellx2000\cellx4000 A1\cell B1\cell\row\trowd\cellx2000\cellx4000 A2\cell B2\cell\row\pard End\par}";
+
+            var document = PrivovanSoft.Document.DocumentCore.Load(
+                new MemoryStream(System.Text.Encoding.ASCII.GetBytes(rtf)), PrivovanSoft.Document.LoadOptions.RtfDefault);
+
+            var blocks = new List<PrivovanSoft.Document.Block>(document.Sections[0].Blocks);
+            var first = (PrivovanSoft.Document.Paragraph)blocks[0];
+            var runs = new List<PrivovanSoft.Document.Run>();
+            foreach (var inline in first.Inlines)
+                if (inline is PrivovanSoft.Document.Run run)
+                    runs.Add(run);
+            Assert.Equal("Hello", runs[0].Text);
+            Assert.True(runs[0].CharacterFormat.Bold);
+            Assert.False(runs[1].CharacterFormat.Bold);
+            var table = (PrivovanSoft.Document.Tables.Table)blocks[1];
+            var cells = new List<string>();
+            foreach (PrivovanSoft.Document.Tables.TableRow row in table.Rows)
+                foreach (PrivovanSoft.Document.Tables.TableCell cell in row.Cells)
+                    cells.Add(cell.Content.ToString().Trim());
+            Assert.Equal(new[] { "A1", "B1", "A2", "B2" }, cells);
+        }
     }
 }
