@@ -165,5 +165,21 @@ namespace Enterprise.Tests.Document
                     cells.Add(cell.Content.ToString().Trim());
             Assert.Equal(new[] { "A1", "B1", "A2", "B2" }, cells);
         }
+
+        [Fact]
+        public void CloneKeepsOneCopyOfACommentItsMarkersPointAt()
+        {
+            var document = new PrivovanSoft.Document.DocumentCore();
+            var comment = new PrivovanSoft.Document.Comment(document) { Author = "ana" };
+            document.Comments.Add(comment);
+            var section = new PrivovanSoft.Document.Section(document);
+            document.Sections.Add(section);
+            section.Blocks.Add(new PrivovanSoft.Document.Paragraph(document, new PrivovanSoft.Document.CommentStart(document, comment),
+                new PrivovanSoft.Document.Run(document, "text"), new PrivovanSoft.Document.CommentEnd(document, comment)));
+
+            var copy = document.Clone(true);
+
+            Assert.Single(copy.Comments);
+        }
     }
 }

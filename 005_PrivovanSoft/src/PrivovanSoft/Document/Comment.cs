@@ -70,12 +70,28 @@ namespace PrivovanSoft.Document
         internal override Element Export(ImportSession session, bool cloneBlocks)
         {
             Comment comment = new Comment(session.DestinationDocument) { Author = this.Author, Initials = this.Initials, Date = this.Date, Resolved = this.Resolved };
+            // Known to the session, so its markers and DocumentCore's import map to this one copy.
+            session.Comments[this] = comment;
             if (cloneBlocks)
             {
                 foreach (Block block in this.blocks)
                     comment.Blocks.Add((Block)block.Export(session, true));
             }
             return comment;
+        }
+
+        /// <summary>
+        /// The copy of this comment in the session's destination document: the one the session
+        /// already holds, else a new one, added to that document's comments.
+        /// </summary>
+        internal Comment ExportOnce(ImportSession session)
+        {
+            if (!session.Comments.TryGetValue(this, out Comment destination))
+            {
+                destination = (Comment)this.Export(session, true);
+                session.DestinationDocument.Comments.Add(destination);
+            }
+            return destination;
         }
     }
 }

@@ -36,14 +36,7 @@ namespace PrivovanSoft.Document
 
         internal override Element Export(ImportSession session, bool keepSourceStyles)
         {
-            Comment destination = null;
-            if (this.comment != null && !session.Comments.TryGetValue(this.comment, out destination))
-            {
-                destination = (Comment)this.comment.Export(session, true);
-                session.Comments[this.comment] = destination;
-                session.DestinationDocument.Comments.Add(destination);
-            }
-            return new CommentEnd(session.DestinationDocument, destination);
+            return new CommentEnd(session.DestinationDocument, this.comment?.ExportOnce(session));
         }
     }
 }
