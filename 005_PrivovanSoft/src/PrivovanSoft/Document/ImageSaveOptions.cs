@@ -1,5 +1,3 @@
-using System.Drawing.Imaging;
-
 namespace PrivovanSoft.Document
 {
     using ImageFormat = System.Drawing.Imaging.ImageFormat;
