@@ -11,8 +11,8 @@ namespace Enterprise.Tests.Document
 {
     /// <summary>
     /// 008's HTML to PDF and 012's Document conversions, through the library's DocumentCore, on a
-    /// .docx made here. The library has no HTML reader and no PDF writer in this build (stand-ins
-    /// that throw), and the save format is picked by hidden extension strings, so a ".pdf" target
+    /// .docx made here. The library has no PDF writer in this build (a stand-in that throws), and the
+    /// save format is picked by hidden extension strings, so a ".pdf" target
     /// gets the DOCX writer.
     /// </summary>
     public class DocumentConversionTests : IDisposable
@@ -50,14 +50,16 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void HtmlStringToPdfStopsAtTheMissingHtmlReaderAndWritesNoFile()
+        public void HtmlStringToPdfLoadsTheHtmlThenStopsAtTheMissingPdfWriterAndWritesNoFile()
         {
             string pdf = Path.Combine(folder, "report.pdf");
 
-            var error = Assert.Throws<NotSupportedException>(() =>
+            // DocumentCore.Save wraps the writer's failure in an IOException.
+            var error = Assert.Throws<IOException>(() =>
                 new VELLABEXHtmlToPdf().ConvertHtmlStringToPDFFile("<html><body><p>Report</p></body></html>", pdf));
 
-            Assert.Equal("The Document HTML reader is not in the build.", error.Message);
+            Assert.IsType<NotImplementedException>(error.InnerException);
+            Assert.Equal("The Document PDF writer is not in the build.", error.Message);
             Assert.False(File.Exists(pdf));
         }
 

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using Sautinsoft;
-using Sautinsoft.HtmlToRtfNet;
 using PrivovanSoft.Document.Html;
 
 namespace PrivovanSoft.Document.Html
@@ -41,7 +39,7 @@ namespace PrivovanSoft.Document.Html
             string assembly = string.Empty;
             string version = string.Empty;
             string sn = string.Empty;
-            Licensing.GetAssemblyNameAndVersion(out assembly, out version, out sn);
+            LicensingV23.GetAssemblyNameAndVersion(out assembly, out version, out sn);
 
             // Each call makes a fresh converter configured from the load options.
             PrivovanSoft.HtmlToRtf h = new PrivovanSoft.HtmlToRtf(DocumentCore.Serial);
@@ -88,104 +86,104 @@ namespace PrivovanSoft.Document.Html
             // matching preset. Any type not listed leaves the converter's default size.
             switch (lo.PageSetup.PaperType)
             {
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.Custom:
+                case PrivovanSoft.Document.PaperType.Custom:
                     h.PageStyle.PageSize.Height._value = lo.PageSetup.PageHeight;
                     h.PageStyle.PageSize.Width._value = lo.PageSetup.PageWidth;
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A0:
+                case PrivovanSoft.Document.PaperType.A0:
                     h.PageStyle.PageSize.A0();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A1:
+                case PrivovanSoft.Document.PaperType.A1:
                     h.PageStyle.PageSize.A1();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A2:
+                case PrivovanSoft.Document.PaperType.A2:
                     h.PageStyle.PageSize.A2();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A3:
+                case PrivovanSoft.Document.PaperType.A3:
                     h.PageStyle.PageSize.A3();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A4:
+                case PrivovanSoft.Document.PaperType.A4:
                     h.PageStyle.PageSize.A4();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A5:
+                case PrivovanSoft.Document.PaperType.A5:
                     h.PageStyle.PageSize.A5();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A6:
+                case PrivovanSoft.Document.PaperType.A6:
                     h.PageStyle.PageSize.A6();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.A7:
+                case PrivovanSoft.Document.PaperType.A7:
                     h.PageStyle.PageSize.A7();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B0:
+                case PrivovanSoft.Document.PaperType.B0:
                     h.PageStyle.PageSize.B0();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B1:
+                case PrivovanSoft.Document.PaperType.B1:
                     h.PageStyle.PageSize.B1();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B2:
+                case PrivovanSoft.Document.PaperType.B2:
                     h.PageStyle.PageSize.B2();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B3:
+                case PrivovanSoft.Document.PaperType.B3:
                     h.PageStyle.PageSize.B3();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B4:
+                case PrivovanSoft.Document.PaperType.B4:
                     h.PageStyle.PageSize.B4();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B5:
+                case PrivovanSoft.Document.PaperType.B5:
                     h.PageStyle.PageSize.B5();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B6:
+                case PrivovanSoft.Document.PaperType.B6:
                     h.PageStyle.PageSize.B6();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.B7:
+                case PrivovanSoft.Document.PaperType.B7:
                     h.PageStyle.PageSize.B7();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C0:
+                case PrivovanSoft.Document.PaperType.C0:
                     h.PageStyle.PageSize.C0();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C1:
+                case PrivovanSoft.Document.PaperType.C1:
                     h.PageStyle.PageSize.C1();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C2:
+                case PrivovanSoft.Document.PaperType.C2:
                     h.PageStyle.PageSize.C2();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C3:
+                case PrivovanSoft.Document.PaperType.C3:
                     h.PageStyle.PageSize.C3();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C4:
+                case PrivovanSoft.Document.PaperType.C4:
                     h.PageStyle.PageSize.C4();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C5:
+                case PrivovanSoft.Document.PaperType.C5:
                     h.PageStyle.PageSize.C5();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C6:
+                case PrivovanSoft.Document.PaperType.C6:
                     h.PageStyle.PageSize.C6();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.C7:
+                case PrivovanSoft.Document.PaperType.C7:
                     h.PageStyle.PageSize.C7();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.EnvelopeC5:
+                case PrivovanSoft.Document.PaperType.EnvelopeC5:
                     h.PageStyle.PageSize.EnvelopeC5();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.EnvelopeC6:
+                case PrivovanSoft.Document.PaperType.EnvelopeC6:
                     h.PageStyle.PageSize.EnvelopeC6();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.EnvelopeDL:
+                case PrivovanSoft.Document.PaperType.EnvelopeDL:
                     h.PageStyle.PageSize.EnvelopeDL();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.Executive:
+                case PrivovanSoft.Document.PaperType.Executive:
                     h.PageStyle.PageSize.Executive();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.LedgerTabloid:
+                case PrivovanSoft.Document.PaperType.LedgerTabloid:
                     h.PageStyle.PageSize.LedgerTabloid();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.Legal:
+                case PrivovanSoft.Document.PaperType.Legal:
                     h.PageStyle.PageSize.Legal();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.Letter:
+                case PrivovanSoft.Document.PaperType.Letter:
                     h.PageStyle.PageSize.Letter();
                     break;
-                case PrivovanSoft.Document.Pdf.Reader.PaperType.Paper11x17:
+                case PrivovanSoft.Document.PaperType.Paper11x17:
                     h.PageStyle.PageSize.Paper11x17();
                     break;
             }
@@ -196,7 +194,7 @@ namespace PrivovanSoft.Document.Html
             h.PageStyle.PageMarginBottom._value = lo.PageSetup.PageMargins.Bottom;
             h.PageStyle.PageMarginLeft._value = lo.PageSetup.PageMargins.Left;
             // Any orientation other than Portrait is treated as landscape.
-            if (lo.PageSetup.Orientation == PrivovanSoft.Document.Pdf.Reader.PageOrientation.Portrait)
+            if (lo.PageSetup.Orientation == PrivovanSoft.Document.Orientation.Portrait)
                 h.PageStyle.PageOrientation.Portrait();
             else
                 h.PageStyle.PageOrientation.Landscape();
