@@ -124,6 +124,7 @@ namespace PrivovanSoft.Document
                 else
                     return string.Empty;
             }
+            set { _fontFamily = value; }
         }
 
         /// <summary>
@@ -425,9 +426,11 @@ namespace PrivovanSoft.Document
         /// <param name="raf">File</param>
         /// <param name="length">String length in bytes</param>
         /// <returns>String from file</returns>
-        private string ReadStandardString(RandomAccessFileOrArray raf, int length)
+        private static string ReadStandardString(RandomAccessFileOrArray raf, int length)
         {
-            return raf.ReadString(length, Encoding.ASCII.EncodingName);
+            byte[] bytes = new byte[length];
+            raf.ReadFully(bytes);
+            return Encoding.ASCII.GetString(bytes);
         }
 
         /// <summary>
@@ -1326,7 +1329,7 @@ namespace PrivovanSoft.Document
                 new RandomAccessFileOrArray(fileName, !fastLoad);
             try
             {
-                if (!raf.ReadString(4, Encoding.ASCII.EncodingName).ToLower().Equals("ttcf"))
+                if (!ReadStandardString(raf, 4).ToLower().Equals("ttcf"))
                     yield break;
                 raf.SkipBytes(4);
                 int numDirs = raf.ReadInt();

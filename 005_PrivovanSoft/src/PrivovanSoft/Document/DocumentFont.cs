@@ -155,6 +155,11 @@ namespace PrivovanSoft.Document
             get { return 0.0; }
         }
 
+        public virtual string PostscriptName
+        {
+            get { return string.Empty; }
+        }
+
         public virtual PrivovanSoft.Document.Drawing.Rectangle FontBBox
         {
             get { return default(PrivovanSoft.Document.Drawing.Rectangle); }
