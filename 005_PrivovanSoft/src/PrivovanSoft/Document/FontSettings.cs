@@ -15,13 +15,14 @@ namespace PrivovanSoft.Document
 
         /// <summary>
         /// Substitutes by lower-case family name: when "arial" is not installed, the first of
-        /// Arimo and Liberation Sans that is takes its place.
+        /// Arimo, Liberation Sans and DejaVu Sans that is takes its place. DejaVu comes last: it is
+        /// not metric-compatible, but it is a TrueType (glyf) font, which the PDF writer embeds.
         /// </summary>
         public static readonly Dictionary<string, string[]> FontSubstitutes = new Dictionary<string, string[]>
         {
-            { "arial", new[] { "Arimo", "Liberation Sans" } },
-            { "times new roman", new[] { "Tinos", "Liberation Serif" } },
-            { "courier new", new[] { "Cousine", "Liberation Mono" } }
+            { "arial", new[] { "Arimo", "Liberation Sans", "DejaVu Sans" } },
+            { "times new roman", new[] { "Tinos", "Liberation Serif", "DejaVu Serif" } },
+            { "courier new", new[] { "Cousine", "Liberation Mono", "DejaVu Sans Mono" } }
         };
 
         /// <summary>

@@ -28,6 +28,10 @@ namespace PrivovanSoft.Document
 		{
 			this.LoadUserFonts();
 			bool flag = !this.LoadThemeIndependentFonts();
+			// Four caches, one for each bold/italic combination, indexed 0 to 3. The substitutes go
+			// in before the default font is looked up, so a substitute can serve as the default.
+			for (int index = 0; index < 4; ++index)
+				this.CheckAndAddFontSubstitutes(this._cache[index]);
 			// Built-in font loading is attempted only for the regular face. Italic, bold and
 			// bold-italic fall back to the regular entry, which may itself be null.
 			DocumentFont font = this.FindOrDefault(InstalledFonts.DefaultFontFamily, false, false, false, false, null, null);
@@ -49,9 +53,6 @@ namespace PrivovanSoft.Document
 			};
 			if (flag && !InstalledFonts.IsLinux())
 				this.LoadWindowsFonts();
-			// Four caches, one for each bold/italic combination, indexed 0 to 3.
-			for (int index = 0; index < 4; ++index)
-				this.CheckAndAddFontSubstitutes(this._cache[index]);
 		}
 
 		/// <summary>

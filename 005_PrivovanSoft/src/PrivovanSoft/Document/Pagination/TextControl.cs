@@ -869,7 +869,8 @@ namespace PrivovanSoft.Document.Pagination
                         lastTable = table;
                     if (frame is FramesContainer framesContainer && framesContainer.HasChildren)
                     {
-                        foreach (FrameBase item in framesContainer.GetChildFrames(!(frame is Page) && lastTable != null))
+                        // Reversed as above, so nested children come in document order too.
+                        foreach (FrameBase item in Enumerable.Reverse(framesContainer.GetChildFrames(!(frame is Page) && lastTable != null)))
                         {
                             stack.Push(item);
                         }
