@@ -36,5 +36,22 @@ namespace Enterprise.Tests.Document
                 .ToLookup(c => ((Run)c.ParentElement).CharacterFormat.Bold, c => c.Bounds.Width);
             Assert.True(widths[true].Min() > widths[false].Max());
         }
+
+        [Fact]
+        public void FontSubsetKeepsTheOutlinesOfTheUsedGlyphsOnly()
+        {
+            string path = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+            var full = PrivateFont.Load(path, false, false);
+            var glyphs = new HashSet<int> { full.GetMetrics('A')[0], full.GetMetrics('B')[0] };
+
+            byte[] subset = new TrueTypeFontSubSet(new iTextSharp.text.pdf.RandomAccessFileOrArray(File.ReadAllBytes(path)), glyphs, 0, true, true).Process();
+
+            var font = PrivateFont.Load(new MemoryStream(subset));
+            Assert.True(subset.Length < new FileInfo(path).Length / 10);
+            Assert.Equal(full.GetMetrics('B'), font.GetMetrics('B'));
+            Assert.Equal(full.GetCharBBox('A'), font.GetCharBBox('A'));
+            Assert.Null(font.GetCharBBox('C'));
+            Assert.NotNull(full.GetCharBBox('C'));
+        }
     }
 }
