@@ -9,6 +9,7 @@ namespace PrivovanSoft.Document
         {
             this.UserPassword = string.Empty;
             this.OwnerPassword = string.Empty;
+            this.Permissions = PdfPermissions.AllowAll;
         }
 
         /// <summary>
@@ -20,5 +21,15 @@ namespace PrivovanSoft.Document
         /// Password needed to change the permissions of the PDF; empty means none.
         /// </summary>
         public string OwnerPassword { get; set; }
+
+        /// <summary>
+        /// RC4 with 40 or 128 bits; 40 unless set.
+        /// </summary>
+        public PdfEncryptionAlgorithm EncryptionAlgorithm { get; set; }
+
+        /// <summary>
+        /// What a user who opens the PDF with the user password may do; everything by default.
+        /// </summary>
+        public PdfPermissions Permissions { get; set; }
     }
 }

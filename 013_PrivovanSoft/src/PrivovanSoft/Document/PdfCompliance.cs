@@ -99,5 +99,10 @@ namespace PrivovanSoft.Document
         /// Generate PDF as exact copy of each page and save the conformance PDF/A-4f (the preferred workflow that presents the complete visual appearance in a continuous manner)
         /// </summary>
         PDF_A4f,
+
+        /// <summary>
+        /// The PDF/A the Document PDF writer makes (its metadata says part 3, conformance A).
+        /// </summary>
+        PDF_A = PDF_A3a,
     }
 }

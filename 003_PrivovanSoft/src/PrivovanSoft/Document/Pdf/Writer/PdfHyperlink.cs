@@ -38,7 +38,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
             {
                 if (writer.Pages.Count > 0)
                 {
-                    int pageNumber = Math.Min(writer.Pages.Count, Math.Max(1, _hyperlink.PageNumber));
+                    int pageNumber = Math.Min(writer.Pages.Count, Math.Max(1, _hyperlink.PageIndex));
                     writer.WriteLine("/Dest [ " + writer.Pages[pageNumber - 1].ToString() + " 0 R /XYZ null null 0 ]");
                 }
             }

@@ -21,7 +21,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
             RenderState state = new RenderState();
             state.Options = new PaginatorOptions();
             state.Options.UpdateFields = true;
-            state.Options.FormatFormFields = writer.Options.PreserveFormFields;
+            state.Options.CreateFormFields = writer.Options.PreserveFormFields;
             state.Document = _page.ParentElement as DocumentCore;
             state.Page = _page;
 

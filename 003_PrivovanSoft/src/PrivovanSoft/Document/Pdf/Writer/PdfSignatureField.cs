@@ -208,7 +208,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 
             using (MemoryStream bOut = new MemoryStream())
             {
-                Asn1OutputStream ident = new Asn1OutputStream(bOut);
+                Asn1OutputStream ident = Asn1OutputStream.Create(bOut);
                 ident.WriteObject(new DerSequence(whole));
                 ident.Close();
 
@@ -246,14 +246,16 @@ namespace PrivovanSoft.Document.Pdf.Writer
             {
                 using (Stream stream = new FileStream(options.CertificatePath, FileMode.Open, FileAccess.Read))
                 {
-                    p12 = new Pkcs12Store(stream, options.CertificatePassword.ToCharArray());
+                    p12 = new Pkcs12StoreBuilder().Build();
+                    p12.Load(stream, options.CertificatePassword.ToCharArray());
                 }
             }
             else
             {
                 using (Stream stream = new MemoryStream(options.CertificateBytes))
                 {
-                    p12 = new Pkcs12Store(stream, options.CertificatePassword.ToCharArray());
+                    p12 = new Pkcs12StoreBuilder().Build();
+                    p12.Load(stream, options.CertificatePassword.ToCharArray());
                 }
             }
 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Resources;
 using System.Globalization;
 using System.Reflection;
-using PrivovanSoft.Document.Minutes;
 
 namespace PrivovanSoft.Document.Pdf.Writer
 {
@@ -843,7 +842,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
                 }
                 PaginatorOptions paginatorOptions = new PaginatorOptions();
                 if (_options.PreserveFormFields)
-                    paginatorOptions.FormatFormFields = true;
+                    paginatorOptions.CreateFormFields = true;
                 // Pagination stops at endPageIndex, so the loop bound Pages.Count is capped by the
                 // requested range.
                 DocumentPaginator documentPaginator = new DocumentPaginator(document, paginatorOptions, endPageIndex);
