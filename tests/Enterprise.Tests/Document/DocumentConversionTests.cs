@@ -2,18 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Text;
 using NPOI.XWPF.UserModel;
 using PelneRo;
 using SyteVia;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Exceptions;
 using Xunit;
 
 namespace Enterprise.Tests.Document
 {
     /// <summary>
     /// 008's HTML to PDF and 012's Document conversions, through the library's DocumentCore, on a
-    /// .docx made here. The library has no HTML reader and no PDF writer in this build (stand-ins
-    /// that throw), and the save format is picked by hidden extension strings, so a ".pdf" target
-    /// gets the DOCX writer.
+    /// .docx made here. The library has no HTML reader in this build (a stand-in that throws), and
+    /// the save format is picked by hidden extension strings, so a ".pdf" target gets the DOCX
+    /// writer unless PdfSaveOptions are given.
     /// </summary>
     public class DocumentConversionTests : IDisposable
     {
@@ -97,26 +100,46 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void CompressPdfFailsInThePdfWriterAndLeavesAnEmptyFile()
+        public void CompressPdfWritesAPdfWithDeflatedPageContent()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
 
             object result = Helper.CompressPdf(source, Target(), new Dictionary<string, object>());
 
-            Assert.Equal(1337, result);
-            Assert.Equal(0, new FileInfo(Path.Combine(Target(), "report.pdf")).Length);
+            Assert.Equal(0, result);
+            byte[] pdf = File.ReadAllBytes(Path.Combine(Target(), "report.pdf"));
+            Assert.Contains("/Filter /FlateDecode", Encoding.Latin1.GetString(pdf));
+            using (var document = PdfDocument.Open(pdf))
+                Assert.Contains("Quarterly report", document.GetPage(1).Text);
         }
 
         [Fact]
-        public void PdfToPdfaFailsInThePdfWriter()
+        public void CompressPdfOfAPdfSourceFailsInTheLoad()
+        {
+            string source = Path.Combine(folder, "report.pdf");
+            var stream = new MemoryStream();
+            PrivovanSoft.Document.DocumentCore.Load(MakeDocx("report.docx")).Save(stream, new PrivovanSoft.Document.PdfSaveOptions());
+            File.WriteAllBytes(source, stream.ToArray());
+            Directory.CreateDirectory(Target());
+
+            // The reader is picked by hidden extension strings, so the PDF goes to the DOCX reader.
+            Assert.Equal(1337, Helper.CompressPdf(source, Target(), new Dictionary<string, object>()));
+        }
+
+        [Fact]
+        public void PdfToPdfaOfALevelTheWriterDoesNotMakeGivesAPlainPdf()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
 
             object result = Helper.PDFtoPDFA(source, Target(), new Dictionary<string, object> { ["pdfa_validation"] = "pdfa2b" });
 
-            Assert.Equal(1337, result);
+            Assert.Equal(0, result);
+            // The writer makes PDF/A-3a only; PDF/A-2b is written as plain PDF 1.7.
+            string pdf = File.ReadAllText(Path.Combine(Target(), "report.pdf"), Encoding.Latin1);
+            Assert.StartsWith("%PDF-1.7", pdf);
+            Assert.DoesNotContain("/OutputIntents", pdf);
         }
 
         [Fact]
@@ -128,7 +151,7 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void ProtectPdfFailsInThePdfWriter()
+        public void ProtectPdfWritesAPdfThatOpensOnlyWithTheUserPassword()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
@@ -136,7 +159,11 @@ namespace Enterprise.Tests.Document
             object result = Helper.ProtectPDF(source, Target(),
                 new Dictionary<string, object> { ["user_password"] = "open", ["owner_password"] = "" });
 
-            Assert.Equal(1337, result);
+            Assert.Equal(0, result);
+            byte[] pdf = File.ReadAllBytes(Path.Combine(Target(), "report.pdf"));
+            Assert.Throws<PdfDocumentEncryptedException>(() => PdfDocument.Open(pdf));
+            using (var document = PdfDocument.Open(pdf, new ParsingOptions { Password = "open" }))
+                Assert.Contains("Quarterly report", document.GetPage(1).Text);
         }
 
         [Fact]

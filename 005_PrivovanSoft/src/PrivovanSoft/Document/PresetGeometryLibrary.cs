@@ -61,6 +61,10 @@ namespace PrivovanSoft.Document
 			var figures = new ConcurrentDictionary<Figure, XElement>();
 			using (Stream resourceStream = Resources.GetStream(KjsdaFfai.WZj4PkUfdzip))
 			{
+				// Resources.GetStream gives null for a missing resource: no figures then, and
+				// TryReadGeometry refuses every one.
+				if (resourceStream == null)
+					return figures;
 				using (MemoryStream ms = new MemoryStream())
 				{
 					using (GZipStream str = new GZipStream(resourceStream, CompressionMode.Decompress))

@@ -103,5 +103,19 @@ namespace PrivovanSoft.Document.Drawing
         {
             return new Matrix(_elements[0], _elements[1], _elements[2], _elements[3], _elements[4], _elements[5]);
         }
+
+        /// <summary>
+        /// Equal when all six elements are (renderers compare the text matrix to skip repeating it).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            Matrix other = obj as Matrix;
+            return other != null && System.Linq.Enumerable.SequenceEqual(_elements, other._elements);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(_elements[0], _elements[1], _elements[2], _elements[3], _elements[4], _elements[5]);
+        }
     }
 }

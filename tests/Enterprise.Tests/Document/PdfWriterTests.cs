@@ -1,0 +1,58 @@
+using System.IO;
+using System.Text;
+using PrivovanSoft.Document;
+using UglyToad.PdfPig;
+using Xunit;
+
+namespace Enterprise.Tests.Document
+{
+    /// <summary>
+    /// 003's PDF writer through DocumentCore.Save: a document loaded from RTF (the last steps of
+    /// 008's HTML to PDF path), read back with PdfPig.
+    /// </summary>
+    public class PdfWriterTests
+    {
+        private static byte[] Save(PdfSaveOptions options)
+        {
+            string rtf = @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\paperw15840\paperh12240\landscape" +
+                @"\pard\b\fs36 Quarterly report\b0\fs24\par\pard Revenue grew in \b every\b0  region.\par" +
+                @"\trowd\cellx3000\cellx6000 North\cell South\cell\row\trowd\cellx3000\cellx6000 East\cell West\cell\row\pard\par}";
+            var stream = new MemoryStream();
+            DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault).Save(stream, options);
+            return stream.ToArray();
+        }
+
+        [Fact]
+        public void SavesTheTextOnAPageOfTheSectionsSize()
+        {
+            using (var document = PdfDocument.Open(Save(new PdfSaveOptions())))
+            {
+                var page = document.GetPage(1);
+                Assert.Equal(792, page.Width, 1);
+                Assert.Equal(612, page.Height, 1);
+                Assert.Contains("Quarterly report", page.Text);
+                Assert.Contains("Revenue grew in every region.", page.Text);
+                Assert.Contains("NorthSouthEastWest", page.Text.Replace(" ", ""));
+            }
+        }
+
+        [Fact]
+        public void PdfAGetsItsOutputIntentAndMetadataEmbedsTheFontsAndIsNeverEncrypted()
+        {
+            var options = new PdfSaveOptions { Compliance = PdfCompliance.PDF_A3a };
+            options.EncryptionDetails.UserPassword = "open";
+
+            byte[] pdf = Save(options);
+
+            string raw = Encoding.Latin1.GetString(pdf);
+            Assert.Contains("/S /GTS_PDFA1", raw);
+            Assert.Contains("/FontFile2", raw);
+            using (var document = PdfDocument.Open(pdf))
+            {
+                Assert.True(document.TryGetXmpMetadata(out var xmp));
+                Assert.Contains("<pdfaid:part>3</pdfaid:part>", Encoding.Latin1.GetString(xmp.GetXmlBytes().ToArray()));
+                Assert.Contains("Quarterly report", document.GetPage(1).Text);
+            }
+        }
+    }
+}
