@@ -2,18 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Text;
 using NPOI.XWPF.UserModel;
 using PelneRo;
 using SyteVia;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Exceptions;
 using Xunit;
 
 namespace Enterprise.Tests.Document
 {
     /// <summary>
     /// 008's HTML to PDF and 012's Document conversions, through the library's DocumentCore, on a
-    /// .docx made here. The library has no PDF writer in this build (a stand-in that throws), and the
-    /// save format is picked by hidden extension strings, so a ".pdf" target
-    /// gets the DOCX writer.
+    /// .docx and HTML made here. The save format is picked by hidden extension strings, so a ".pdf"
+    /// target gets the DOCX writer unless PdfSaveOptions are given.
     /// </summary>
     public class DocumentConversionTests : IDisposable
     {
@@ -49,18 +53,44 @@ namespace Enterprise.Tests.Document
             return Path.Combine(folder, "out") + Path.DirectorySeparatorChar;
         }
 
+        private const string ReportHtml = "<html><body><h1>Quarterly report</h1><p>Revenue <b>grew</b> everywhere.</p>"
+            + "<table><tr><td>North</td><td>South</td></tr><tr><td>East</td><td>West</td></tr></table></body></html>";
+
+        private static void AssertLandscapeReport(string pdf)
+        {
+            using (PdfDocument document = PdfDocument.Open(pdf))
+            {
+                var text = new StringBuilder();
+                foreach (Page page in document.GetPages())
+                {
+                    Assert.True(page.Width > page.Height);
+                    text.Append(string.Join(" ", page.GetWords().Select(w => w.Text))).Append(' ');
+                }
+                foreach (string expected in new[] { "Quarterly report", "Revenue grew everywhere.", "North", "South", "East", "West" })
+                    Assert.Contains(expected, text.ToString());
+            }
+        }
+
         [Fact]
-        public void HtmlStringToPdfLoadsTheHtmlThenStopsAtTheMissingPdfWriterAndWritesNoFile()
+        public void HtmlStringToPdfWritesLandscapePagesWithTheHeadingParagraphAndCells()
         {
             string pdf = Path.Combine(folder, "report.pdf");
 
-            // DocumentCore.Save wraps the writer's failure in an IOException.
-            var error = Assert.Throws<IOException>(() =>
-                new VELLABEXHtmlToPdf().ConvertHtmlStringToPDFFile("<html><body><p>Report</p></body></html>", pdf));
+            Assert.True(new VELLABEXHtmlToPdf().ConvertHtmlStringToPDFFile(ReportHtml, pdf));
 
-            Assert.IsType<NotImplementedException>(error.InnerException);
-            Assert.Equal("The Document PDF writer is not in the build.", error.Message);
-            Assert.False(File.Exists(pdf));
+            AssertLandscapeReport(pdf);
+        }
+
+        [Fact]
+        public void HtmlFileToPdfWritesLandscapePagesWithTheHeadingParagraphAndCells()
+        {
+            string html = Path.Combine(folder, "report.html");
+            File.WriteAllText(html, ReportHtml);
+            string pdf = Path.Combine(folder, "report.pdf");
+
+            Assert.True(new VELLABEXHtmlToPdf().ConvertHtmlFileToPDFFile(html, pdf));
+
+            AssertLandscapeReport(pdf);
         }
 
         [Fact]
@@ -99,26 +129,46 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void CompressPdfFailsInThePdfWriterAndLeavesAnEmptyFile()
+        public void CompressPdfWritesAPdfWithDeflatedPageContent()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
 
             object result = Helper.CompressPdf(source, Target(), new Dictionary<string, object>());
 
-            Assert.Equal(1337, result);
-            Assert.Equal(0, new FileInfo(Path.Combine(Target(), "report.pdf")).Length);
+            Assert.Equal(0, result);
+            byte[] pdf = File.ReadAllBytes(Path.Combine(Target(), "report.pdf"));
+            Assert.Contains("/Filter /FlateDecode", Encoding.Latin1.GetString(pdf));
+            using (var document = PdfDocument.Open(pdf))
+                Assert.Contains("Quarterly report", document.GetPage(1).Text);
         }
 
         [Fact]
-        public void PdfToPdfaFailsInThePdfWriter()
+        public void CompressPdfOfAPdfSourceFailsInTheLoad()
+        {
+            string source = Path.Combine(folder, "report.pdf");
+            var stream = new MemoryStream();
+            PrivovanSoft.Document.DocumentCore.Load(MakeDocx("report.docx")).Save(stream, new PrivovanSoft.Document.PdfSaveOptions());
+            File.WriteAllBytes(source, stream.ToArray());
+            Directory.CreateDirectory(Target());
+
+            // The reader is picked by hidden extension strings, so the PDF goes to the DOCX reader.
+            Assert.Equal(1337, Helper.CompressPdf(source, Target(), new Dictionary<string, object>()));
+        }
+
+        [Fact]
+        public void PdfToPdfaOfALevelTheWriterDoesNotMakeGivesAPlainPdf()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
 
             object result = Helper.PDFtoPDFA(source, Target(), new Dictionary<string, object> { ["pdfa_validation"] = "pdfa2b" });
 
-            Assert.Equal(1337, result);
+            Assert.Equal(0, result);
+            // The writer makes PDF/A-3a only; PDF/A-2b is written as plain PDF 1.7.
+            string pdf = File.ReadAllText(Path.Combine(Target(), "report.pdf"), Encoding.Latin1);
+            Assert.StartsWith("%PDF-1.7", pdf);
+            Assert.DoesNotContain("/OutputIntents", pdf);
         }
 
         [Fact]
@@ -130,7 +180,7 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void ProtectPdfFailsInThePdfWriter()
+        public void ProtectPdfWritesAPdfThatOpensOnlyWithTheUserPassword()
         {
             string source = MakeDocx("report.docx");
             Directory.CreateDirectory(Target());
@@ -138,7 +188,11 @@ namespace Enterprise.Tests.Document
             object result = Helper.ProtectPDF(source, Target(),
                 new Dictionary<string, object> { ["user_password"] = "open", ["owner_password"] = "" });
 
-            Assert.Equal(1337, result);
+            Assert.Equal(0, result);
+            byte[] pdf = File.ReadAllBytes(Path.Combine(Target(), "report.pdf"));
+            Assert.Throws<PdfDocumentEncryptedException>(() => PdfDocument.Open(pdf));
+            using (var document = PdfDocument.Open(pdf, new ParsingOptions { Password = "open" }))
+                Assert.Contains("Quarterly report", document.GetPage(1).Text);
         }
 
         [Fact]
