@@ -8,7 +8,7 @@ namespace Enterprise.Tests.Document
 {
     /// <summary>
     /// 003's PDF writer through DocumentCore.Save: a document loaded from RTF (the last steps of
-    /// 008's HTML to PDF path), read back with PdfPig.
+    /// 008's HTML to PDF path, which DocumentConversionTests runs whole), read back with PdfPig.
     /// </summary>
     public class PdfWriterTests
     {
@@ -20,20 +20,6 @@ namespace Enterprise.Tests.Document
             var stream = new MemoryStream();
             DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault).Save(stream, options);
             return stream.ToArray();
-        }
-
-        [Fact]
-        public void SavesTheTextOnAPageOfTheSectionsSize()
-        {
-            using (var document = PdfDocument.Open(Save(new PdfSaveOptions())))
-            {
-                var page = document.GetPage(1);
-                Assert.Equal(792, page.Width, 1);
-                Assert.Equal(612, page.Height, 1);
-                Assert.Contains("Quarterly report", page.Text);
-                Assert.Contains("Revenue grew in every region.", page.Text);
-                Assert.Contains("NorthSouthEastWest", page.Text.Replace(" ", ""));
-            }
         }
 
         [Fact]
