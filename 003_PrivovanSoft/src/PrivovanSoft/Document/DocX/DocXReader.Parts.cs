@@ -54,94 +54,58 @@ namespace PrivovanSoft.Document.DocX
 
 		#region Document properties
 
+		// Elements of docProps/core.xml and docProps/app.xml, by local name, and the property each fills.
+		private static readonly Dictionary<string, BuiltInDocumentProperty> CoreProperties = new Dictionary<string, BuiltInDocumentProperty>
+		{
+			{ "title", BuiltInDocumentProperty.Title },
+			{ "subject", BuiltInDocumentProperty.Subject },
+			{ "creator", BuiltInDocumentProperty.Author },
+			{ "keywords", BuiltInDocumentProperty.Keywords },
+			{ "description", BuiltInDocumentProperty.Comments },
+			{ "lastModifiedBy", BuiltInDocumentProperty.LastSavedBy },
+			{ "created", BuiltInDocumentProperty.DateContentCreated },
+			{ "modified", BuiltInDocumentProperty.DateLastSaved },
+			{ "category", BuiltInDocumentProperty.Category },
+			{ "contentStatus", BuiltInDocumentProperty.Status }
+		};
+
+		private static readonly Dictionary<string, BuiltInDocumentProperty> AppProperties = new Dictionary<string, BuiltInDocumentProperty>
+		{
+			{ "Manager", BuiltInDocumentProperty.Manager },
+			{ "Company", BuiltInDocumentProperty.Company },
+			{ "HyperlinkBase", BuiltInDocumentProperty.HyperlinkBase },
+			{ "Pages", BuiltInDocumentProperty.Pages },
+			{ "Words", BuiltInDocumentProperty.Words },
+			{ "Characters", BuiltInDocumentProperty.Characters },
+			{ "CharactersWithSpaces", BuiltInDocumentProperty.CharactersWithSpaces },
+			{ "Lines", BuiltInDocumentProperty.Lines },
+			{ "Paragraphs", BuiltInDocumentProperty.Paragraphs }
+		};
+
 		private void ParseCoreProperties(XDocument doc)
 		{
-			if (doc.Root == null)
-				return;
-
-			BuiltInDocumentPropertiesDictionary builtIn = _document.Properties.BuiltIn;
-			foreach (XElement e in doc.Root.Elements())
-			{
-				if (string.IsNullOrEmpty(e.Value))
-					continue;
-
-				switch (e.Name.LocalName)
-				{
-					case "title":
-						builtIn[BuiltInDocumentProperty.Title] = e.Value;
-						break;
-					case "subject":
-						builtIn[BuiltInDocumentProperty.Subject] = e.Value;
-						break;
-					case "creator":
-						builtIn[BuiltInDocumentProperty.Author] = e.Value;
-						break;
-					case "keywords":
-						builtIn[BuiltInDocumentProperty.Keywords] = e.Value;
-						break;
-					case "description":
-						builtIn[BuiltInDocumentProperty.Comments] = e.Value;
-						break;
-					case "lastModifiedBy":
-						builtIn[BuiltInDocumentProperty.LastSavedBy] = e.Value;
-						break;
-					case "created":
-						builtIn[BuiltInDocumentProperty.DateContentCreated] = e.Value;
-						break;
-					case "modified":
-						builtIn[BuiltInDocumentProperty.DateLastSaved] = e.Value;
-						break;
-					case "category":
-						builtIn[BuiltInDocumentProperty.Category] = e.Value;
-						break;
-					case "contentStatus":
-						builtIn[BuiltInDocumentProperty.Status] = e.Value;
-						break;
-				}
-			}
+			ParseBuiltInProperties(doc, CoreProperties);
 		}
 
 		private void ParseAppProperties(XDocument doc)
 		{
+			ParseBuiltInProperties(doc, AppProperties);
+		}
+
+		/// <summary>
+		/// Fills the built-in property each named element stands for; empty elements are skipped.
+		/// </summary>
+		private void ParseBuiltInProperties(XDocument doc, Dictionary<string, BuiltInDocumentProperty> names)
+		{
 			if (doc.Root == null)
 				return;
 
 			BuiltInDocumentPropertiesDictionary builtIn = _document.Properties.BuiltIn;
 			foreach (XElement e in doc.Root.Elements())
 			{
-				if (string.IsNullOrEmpty(e.Value))
-					continue;
-
-				switch (e.Name.LocalName)
-				{
-					case "Manager":
-						builtIn[BuiltInDocumentProperty.Manager] = e.Value;
-						break;
-					case "Company":
-						builtIn[BuiltInDocumentProperty.Company] = e.Value;
-						break;
-					case "HyperlinkBase":
-						builtIn[BuiltInDocumentProperty.HyperlinkBase] = e.Value;
-						break;
-					case "Pages":
-						builtIn[BuiltInDocumentProperty.Pages] = e.Value;
-						break;
-					case "Words":
-						builtIn[BuiltInDocumentProperty.Words] = e.Value;
-						break;
-					case "Characters":
-						builtIn[BuiltInDocumentProperty.Characters] = e.Value;
-						break;
-					case "CharactersWithSpaces":
-						builtIn[BuiltInDocumentProperty.CharactersWithSpaces] = e.Value;
-						break;
-					case "Lines":
-						builtIn[BuiltInDocumentProperty.Lines] = e.Value;
-						break;
-					case "Paragraphs":
-						builtIn[BuiltInDocumentProperty.Paragraphs] = e.Value;
-						break;
-				}
+				BuiltInDocumentProperty property;
+				if (!string.IsNullOrEmpty(e.Value) && names.TryGetValue(e.Name.LocalName, out property))
+					builtIn[property] = e.Value;
 			}
 		}
 
