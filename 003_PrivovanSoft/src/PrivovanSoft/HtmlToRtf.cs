@@ -224,10 +224,12 @@ namespace PrivovanSoft
             Break();
 
             int[] widths = new int[cols];
-            foreach (IHtmlTableRowElement row in table.Rows)
-                for (int i = 0; i < row.Cells.Length; i++)
-                    widths[i] = TableFitWidthByPage ? this._textWidth / cols
-                        : Math.Max(widths[i], 216 + 120 * string.Join(" ", row.Cells[i].TextContent.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Length);
+            if (TableFitWidthByPage)
+                Array.Fill(widths, this._textWidth / cols);
+            else
+                foreach (IHtmlTableRowElement row in table.Rows)
+                    for (int i = 0; i < row.Cells.Length; i++)
+                        widths[i] = Math.Max(widths[i], 216 + 120 * string.Join(" ", row.Cells[i].TextContent.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Length);
             string border = table.GetAttribute("border");
             border = border != null && border.Trim() != "0" ? @"\clbrdrt\brdrs\brdrw10\clbrdrl\brdrs\brdrw10\clbrdrb\brdrs\brdrw10\clbrdrr\brdrs\brdrw10" : "";
 
