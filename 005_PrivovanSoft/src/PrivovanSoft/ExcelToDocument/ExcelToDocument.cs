@@ -259,13 +259,9 @@ namespace PrivovanSoft.ExcelToDocument
       }
 
       var outputdoc = new DocumentCore();
-      // EPPlus needs a license context set before an ExcelPackage is created; this sets it for the
-      // whole process.
-      OfficeOpenXml.ExcelPackage.LicenseContext = LicenseContext.Commercial;
       // The package is never disposed here and the caller's stream is left open.
       var xlsxDocument = new OfficeOpenXml.ExcelPackage(xlsxStream);
 
-      ColorsHelper.Init(xlsxDocument.Workbook.ThemeManager);
       // Assigns the value to itself; the limit already lives in the options.
       this._options.ColumnsToConvertLimit = this.ColumnsToConvertLimit;
       

@@ -436,7 +436,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             return format;
         }
 
-        public static PrivovanSoft.Document.Color ExcelDrawingFillToDocumentColor(OfficeOpenXml.Drawing.ExcelDrawingFillBasic fill)
+        public static PrivovanSoft.Document.Color ExcelDrawingFillToDocumentColor(OfficeOpenXml.Drawing.ExcelDrawingFill fill)
         {
             // A plain Color on the fill takes priority over the solid fill settings, and its alpha
             // is dropped.

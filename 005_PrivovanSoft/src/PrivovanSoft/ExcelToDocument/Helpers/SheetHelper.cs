@@ -38,7 +38,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
         /// points. Example with MaxFontWidth 7 and width 8.43: (2158.08 + 18) / 256 * 7 gives 59.5,
         /// truncated to 59 px. MaxFontWidth must be set and non-zero before this is called.
         /// </summary>
-        public static double GetColumnWidth(ExcelRangeColumn column, double scale = 1)
+        public static double GetColumnWidth(ExcelColumn column, double scale = 1)
         {
             var maxFontSize = Convert.ToDouble(MaxFontWidth);
             var result = LengthUnitConverter.Convert(Math.Truncate(

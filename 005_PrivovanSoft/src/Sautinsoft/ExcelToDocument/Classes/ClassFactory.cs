@@ -29,7 +29,7 @@ namespace Sautinsoft.ExcelToDocument.Classes
         }
 
         /// <summary>
-        /// Every accepted scale type except ScaleValue uses OnePage; an unlisted value throws.
+        /// Every accepted scale type except ScaleValue uses ConvertXlsxToDocumentCore; an unlisted value throws.
         /// </summary>
         internal IConvert GetConversionClass()
         {
@@ -41,7 +41,7 @@ namespace Sautinsoft.ExcelToDocument.Classes
                     break;                
                 case PrivovanSoft.ScaleTypeEnum.NoScale:
                 case PrivovanSoft.ScaleTypeEnum.Raw:
-                    ret = new OnePage();
+                    ret = new ConvertXlsxToDocumentCore();
                     break;
                 case PrivovanSoft.ScaleTypeEnum.ScaleToOnePage:       
                 case PrivovanSoft.ScaleTypeEnum.FitByWidth:
@@ -49,7 +49,7 @@ namespace Sautinsoft.ExcelToDocument.Classes
                 case PrivovanSoft.ScaleTypeEnum.FitByHeight:
                 case PrivovanSoft.ScaleTypeEnum.ScaleByHeight:
                 case PrivovanSoft.ScaleTypeEnum.ScaleByPageBreak:
-                    ret = new OnePage();
+                    ret = new ConvertXlsxToDocumentCore();
                     break;
 
 

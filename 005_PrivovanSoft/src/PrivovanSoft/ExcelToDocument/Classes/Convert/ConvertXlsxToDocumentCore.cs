@@ -3,8 +3,6 @@ using Sautinsoft.ExcelToDocument.Classes;
 using Sautinsoft.ExcelToDocument.Models;
 using PrivovanSoft.Document;
 using PrivovanSoft.ExcelToDocument.Classes.CellConvert;
-using PrivovanSoft.ExcelToDocument.Classes.GraphicsConverter;
-using PrivovanSoft.ExcelToDocument.Classes.IterablePageCreators;
 using PrivovanSoft.ExcelToDocument.Classes.PreparePages;
 using PrivovanSoft.ExcelToDocument.Helpers;
 using System.Linq;

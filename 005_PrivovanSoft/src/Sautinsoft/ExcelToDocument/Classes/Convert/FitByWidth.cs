@@ -6,9 +6,9 @@ using OfficeOpenXml;
 namespace Sautinsoft.ExcelToDocument.Classes.Convert
 {
     /// <summary>
-    /// Adds no behaviour of its own; conversion is entirely OnePage's.
+    /// Adds no behaviour of its own; conversion is entirely ConvertXlsxToDocumentCore's.
     /// </summary>
-    internal class FitByWidth : OnePage
+    internal class FitByWidth : ConvertXlsxToDocumentCore
     {
         public FitByWidth() : base() { }
 
