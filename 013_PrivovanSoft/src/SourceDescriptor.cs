@@ -1,6 +1,8 @@
+using PrivovanSoft.Document;
+
 internal sealed class SourceDescriptor
 {
-	private readonly DocumentContext owner;
+	private readonly DocumentCore owner;
 
 	private string name;
 
@@ -8,7 +10,7 @@ internal sealed class SourceDescriptor
 
 	private bool enabled;
 
-	internal DocumentContext GetOwner()
+	internal DocumentCore GetOwner()
 	{
 		return owner;
 	}
@@ -17,7 +19,7 @@ internal sealed class SourceDescriptor
 	/// Starts with an empty name, no stream and disabled. Nothing in this class disposes the
 	/// stream; whoever sets it must.
 	/// </summary>
-	internal SourceDescriptor(DocumentContext owner)
+	internal SourceDescriptor(DocumentCore owner)
 	{
 		this.owner = owner;
 		SetName(string.Empty);

@@ -406,7 +406,7 @@ namespace PrivovanSoft.Excel
 
         private void AddLicenseInfoSheet(ExcelDocument document)
         {
-            DocumentContext.Z(ExcelDocument.licenseKey);
+            DocumentCore.SetLicense(ExcelDocument.licenseKey);
 
             wa.C level = wa.Z(ExcelDocument.licenseKey);
             wa.u owner = wa.mfo(ExcelDocument.licenseKey);
@@ -491,7 +491,7 @@ namespace PrivovanSoft.Excel
                 }
                 version = string.Empty;
             }
-            else if (typeof(DocumentContext).GetTypeInfo().Assembly.GetName().Name.ToLower().IndexOf("bridgebyactivedocs") > -1)
+            else if (typeof(DocumentCore).GetTypeInfo().Assembly.GetName().Name.ToLower().IndexOf("bridgebyactivedocs") > -1)
             {
                 vendor = "ActiveReports";
             }
@@ -566,114 +566,110 @@ namespace PrivovanSoft.Excel
         private void ConvertToDocument(Stream output, SaveOptions options)
         {
             Da layout = new Da();
-            layout.Z(Jf.Z(options.PageStyle.PageScale.Z));
-            if (layout.ifg() == bf.INT)
+            layout.ScaleType = Jf.Z(options.PageStyle.PageScale.Z);
+            if (layout.ScaleType == ScaleTypeEnum.ScaleValue)
             {
-                layout.C(options.PageStyle.PageScale.Z);
+                layout.Scale = options.PageStyle.PageScale.Z / 100.0;
             }
             if (options.Options.CultureInfo != null)
             {
-                layout.Z(options.Options.CultureInfo);
+                layout.CultureInfo = options.Options.CultureInfo;
             }
-            layout.Z(Jf.Z(options.PageStyle.PageOrientation.Z));
-            // -1 selects landscape, 1 selects portrait, and any other value selects no
-            // orientation.
+            layout.ScaleType = Jf.Z(options.PageStyle.PageOrientation.Z);
+            // -1 selects landscape, 1 selects portrait, and any other value keeps the layout's
+            // default, portrait.
             if (options.PageStyle.PageOrientation.Z == -1)
             {
-                layout.Z(SZ.Landscape);
+                layout.Orientation = Orientation.Landscape;
             }
             else
             {
                 if (options.PageStyle.PageOrientation.Z == 1)
                 {
-                    layout.Z(SZ.Portrait);
-                }
-                else
-                {
-                    layout.Z(SZ.None);
+                    layout.Orientation = Orientation.Portrait;
                 }
             }
-            layout.Z(aQ.Custom);
+            layout.PaperType = PaperType.Custom;
             // A negative width or height falls back to letter paper. Otherwise both dimensions are
             // set, with their order depending on whether the page size type is A4.
             if (options.PageStyle.PageSize.u < 0f || options.PageStyle.PageSize.Z < 0f)
             {
-                layout.Z(aQ.LetterPaper);
+                layout.PaperType = PaperType.Letter;
             }
             else
             {
-                layout.u((double)((layout.ifl() == PageSizeType.A4) ? options.PageStyle.PageSize.u : options.PageStyle.PageSize.Z));
-                layout.Z((double)((layout.ifl() == PageSizeType.A4) ? options.PageStyle.PageSize.Z : options.PageStyle.PageSize.u));
+                layout.PageWidth = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.u : options.PageStyle.PageSize.Z);
+                layout.PageHeight = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Z : options.PageStyle.PageSize.u);
             }
-            layout.ifk().D((double)options.PageStyle.PageMarginTop.C);
-            layout.ifk().Z((double)options.PageStyle.PageMarginBottom.C);
-            layout.ifk().U((double)options.PageStyle.PageMarginLeft.C);
-            layout.ifk().b((double)options.PageStyle.PageMarginRight.C);
-            layout.Z(options.ColumnsToConvertLimit);
+            layout.PageMargins.Top = (double)options.PageStyle.PageMarginTop.C;
+            layout.PageMargins.Bottom = (double)options.PageStyle.PageMarginBottom.C;
+            layout.PageMargins.Left = (double)options.PageStyle.PageMarginLeft.C;
+            layout.PageMargins.Right = (double)options.PageStyle.PageMarginRight.C;
+            layout.ColumnsToConvertLimit = options.ColumnsToConvertLimit;
             if (options.Sheets.Z != null)
             {
-                layout.Z(new List<int>(options.Sheets.Z));
+                layout.Sheets = new List<int>(options.Sheets.Z);
             }
             else
             {
-                layout.Z(new List<int>());
+                layout.Sheets = new List<int>();
             }
             foreach (CSheet.PrintedArea.agp area in options.Sheets.PrintArea.dli)
             {
                 // Print areas with the same key replace one another, so the last one in the list
                 // wins.
-                if (layout.ifo().ContainsKey(area.U))
+                if (layout.ConvertArea.ContainsKey(area.U))
                 {
-                    layout.ifo().Remove(area.U);
-                    layout.ifo().Add(area.U, new MappingOptions.ast(area.Z, area.u, area.C, area.y));
+                    layout.ConvertArea.Remove(area.U);
+                    layout.ConvertArea.Add(area.U, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.Z, area.u, area.C, area.y));
                 }
                 else
                 {
-                    layout.ifo().Add(area.U, new MappingOptions.ast(area.Z, area.u, area.C, area.y));
+                    layout.ConvertArea.Add(area.U, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.Z, area.u, area.C, area.y));
                 }
             }
-            Mk writerOptions;
+            PrivovanSoft.Document.SaveOptions writerOptions;
             if (options is PdfSaveOptions)
             {
-                Mc pdfOptions = Mk.ixf();
+                PrivovanSoft.Document.PdfSaveOptions pdfOptions = new PrivovanSoft.Document.PdfSaveOptions();
                 // Each enum is converted by name into the document library's enum. Enum.Parse
                 // throws ArgumentException when a name has no match; only the compliance level
                 // below falls back, to PDF_12.
-                pdfOptions.iwa().Z((PrivovanSoft.Document.PdfPermissions)Enum.Parse(typeof(PrivovanSoft.Document.PdfPermissions), options.Options.PdfSecurity.Permissions.ToString()));
-                pdfOptions.iwa().Z((PrivovanSoft.Document.PdfEncryptionAlgorithm)Enum.Parse(typeof(PrivovanSoft.Document.PdfEncryptionAlgorithm), options.Options.PdfSecurity.EncryptionAlgorithm.ToString()));
-                pdfOptions.iwa().Z(options.Options.PdfSecurity.OwnerPassword);
-                pdfOptions.iwa().u(options.Options.PdfSecurity.UserPassword);
+                pdfOptions.EncryptionDetails.Permissions = ((PrivovanSoft.Document.PdfPermissions)Enum.Parse(typeof(PrivovanSoft.Document.PdfPermissions), options.Options.PdfSecurity.Permissions.ToString()));
+                pdfOptions.EncryptionDetails.EncryptionAlgorithm = ((PrivovanSoft.Document.PdfEncryptionAlgorithm)Enum.Parse(typeof(PrivovanSoft.Document.PdfEncryptionAlgorithm), options.Options.PdfSecurity.EncryptionAlgorithm.ToString()));
+                pdfOptions.EncryptionDetails.OwnerPassword = options.Options.PdfSecurity.OwnerPassword;
+                pdfOptions.EncryptionDetails.UserPassword = options.Options.PdfSecurity.UserPassword;
                 try
                 {
-                    pdfOptions.Z((PrivovanSoft.Document.PdfCompliance)Enum.Parse(typeof(PrivovanSoft.Document.PdfCompliance), options.Options.PdfVersion.ToString()));
+                    pdfOptions.Compliance = ((PrivovanSoft.Document.PdfCompliance)Enum.Parse(typeof(PrivovanSoft.Document.PdfCompliance), options.Options.PdfVersion.ToString()));
                 }
                 catch
                 {
-                    pdfOptions.Z(PrivovanSoft.Document.PdfCompliance.PDF_12);
+                    pdfOptions.Compliance = PrivovanSoft.Document.PdfCompliance.PDF_12;
                 }
                 writerOptions = pdfOptions;
             }
             else if (options is RtfSaveOptions)
             {
-                writerOptions = Mk.ixa();
+                writerOptions = new PrivovanSoft.Document.RtfSaveOptions();
             }
             else if (options is DocxSaveOptions)
             {
-                writerOptions = Mk.iwz();
+                writerOptions = new PrivovanSoft.Document.DocxSaveOptions();
             }
             else if (options is HtmlSaveOptions)
             {
-                Mk htmlOptions;
+                PrivovanSoft.Document.HtmlSaveOptions htmlOptions;
                 if (!(options is HtmlFixedSaveOptions))
                 {
-                    htmlOptions = Mk.ixd();
+                    htmlOptions = new PrivovanSoft.Document.HtmlFlowingSaveOptions();
                 }
                 else
                 {
-                    htmlOptions = Mk.ixe();
+                    htmlOptions = new PrivovanSoft.Document.HtmlFixedSaveOptions();
                 }
-                ((object)htmlOptions as zW).u((options as HtmlSaveOptions).EmbedImages);
-                ((object)htmlOptions as zW).C((options as HtmlSaveOptions).ImagesDirectoryPath);
+                htmlOptions.EmbedImages = (options as HtmlSaveOptions).EmbedImages;
+                htmlOptions.ImagesDirectoryPath = (options as HtmlSaveOptions).ImagesDirectoryPath;
                 writerOptions = htmlOptions;
             }
             else
@@ -681,23 +677,23 @@ namespace PrivovanSoft.Excel
                 writerOptions = null;
             }
 
-            DocumentContext.u(ExcelDocument.licenseKey);            
-            DocumentContext context = new DocumentContext();
+            DocumentCore.SetLicense(ExcelDocument.licenseKey);            
+            DocumentCore context = new DocumentCore();
 
-            CompositeElement pageNumberBlock = null;
+            HeaderFooter pageNumberBlock = null;
             // The format text is split at the first "[{pageOn}]", and each part at its first
             // "[{numPages}]". For "Page [{pageOn}] of [{numPages}]" the result is "Page ", then
             // the page field, then " of ", then the page-count field. Later copies of either token
             // stay as literal text.
             if (options.PageStyle.PageNumFormat.Text != string.Empty)
             {
-                pageNumberBlock = new CompositeElement(context, QW.Numeber_In_Document_Name);                
-                PlaceholderBlock placeholder = new PlaceholderBlock(context);
-                placeholder.mom().Z(hW.Right);
-                ElementContainer format = new ElementContainer();
-                format.U(options.PageStyle.PageNumFormat.FontFace);
-                format.C((double)options.PageStyle.PageNumFormat.FontSize);
-                format.u(new F8(options.PageStyle.PageNumFormat.FontColor.Alpha, options.PageStyle.PageNumFormat.FontColor.Red, options.PageStyle.PageNumFormat.FontColor.Green, options.PageStyle.PageNumFormat.FontColor.Blue));                
+                pageNumberBlock = new HeaderFooter(context, HeaderFooterType.FooterDefault);                
+                Paragraph placeholder = new Paragraph(context);
+                placeholder.ParagraphFormat.Alignment = HorizontalAlignment.Right;
+                CharacterFormat format = new CharacterFormat();
+                format.FontName = options.PageStyle.PageNumFormat.FontFace;
+                format.Size = (double)options.PageStyle.PageNumFormat.FontSize;
+                format.FontColor = (new PrivovanSoft.Document.Color(options.PageStyle.PageNumFormat.FontColor.Alpha, options.PageStyle.PageNumFormat.FontColor.Red, options.PageStyle.PageNumFormat.FontColor.Green, options.PageStyle.PageNumFormat.FontColor.Blue));                
                 
                 string[] pageNumberFormatting;
                 if (options.PageStyle.PageNumFormat.Text.Contains("[{pageOn}]"))
@@ -724,23 +720,23 @@ namespace PrivovanSoft.Excel
                             pageNumberFormatting[0].Substring(0, pageNumberFormatting[0].IndexOf("[{numPages}]")),
                             pageNumberFormatting[0].Substring(pageNumberFormatting[0].IndexOf("[{numPages}]") + "[{numPages}]".Length)
                     };
-                    ((ElementClone)placeholder).u().Z().Z(tmpNumber[0], format.kyo());
-                    FormField numPagesField = new FormField(context, FieldType.NumPages);
-                    numPagesField.SetContainer(format.kyo());
-                    ((ElementClone)placeholder).u().u().Z(((ElementClone)numPagesField).u());
-                    ((ElementClone)placeholder).u().u().Z(tmpNumber[1], format.kyo());
+                    placeholder.Content.Start.Insert(tmpNumber[0], format);
+                    Field numPagesField = new Field(context, FieldType.NumPages);
+                    numPagesField.CharacterFormat = format;
+                    placeholder.Content.End.Insert(numPagesField.Content);
+                    placeholder.Content.End.Insert(tmpNumber[1], format);
                 }
                 else
                 {
-                    ((ElementClone)placeholder).u().Z().Z(pageNumberFormatting[0], format.kyo());
+                    placeholder.Content.Start.Insert(pageNumberFormatting[0], format);
                 }
 
                 // A page field is inserted only when the text contained "[{pageOn}]".
                 if (pageNumberFormatting.Length > 1)
                 {
-                    FormField pageField = new FormField(context, FieldType.Page);
-                    pageField.SetContainer(format.kyo());
-                    ((ElementClone)placeholder).u().u().Z(((ElementClone)pageField).u());                    
+                    Field pageField = new Field(context, FieldType.Page);
+                    pageField.CharacterFormat = format;
+                    placeholder.Content.End.Insert(pageField.Content);                    
 
                     if (pageNumberFormatting[1].Contains("[{numPages}]"))
                     {
@@ -750,19 +746,19 @@ namespace PrivovanSoft.Excel
                                 pageNumberFormatting[1].Substring(0, pageNumberFormatting[1].IndexOf("[{numPages}]")),
                                 pageNumberFormatting[1].Substring(pageNumberFormatting[1].IndexOf("[{numPages}]") + "[{numPages}]".Length)
                         };
-                        ((ElementClone)placeholder).u().u().Z(tmpNumber[0], format.kyo());
-                        FormField numPagesField = new FormField(context, FieldType.NumPages);
-                        numPagesField.SetContainer(format.kyo());
-                        ((ElementClone)placeholder).u().u().Z(((ElementClone)numPagesField).u());
-                        ((ElementClone)placeholder).u().u().Z(tmpNumber[1], format.kyo());
+                        placeholder.Content.End.Insert(tmpNumber[0], format);
+                        Field numPagesField = new Field(context, FieldType.NumPages);
+                        numPagesField.CharacterFormat = format;
+                        placeholder.Content.End.Insert(numPagesField.Content);
+                        placeholder.Content.End.Insert(tmpNumber[1], format);
                     }
                     else
                     {
-                        ((ElementClone)placeholder).u().u().Z(pageNumberFormatting[1], format.kyo());
+                        placeholder.Content.End.Insert(pageNumberFormatting[1], format);
                     }
                 }
 
-                pageNumberBlock.GetChildren().Add(placeholder);
+                pageNumberBlock.Blocks.Add(placeholder);
             }
 
             layout.Z(this, context, writerOptions, pageNumberBlock).CopyTo(output);
