@@ -10,6 +10,8 @@ using PrivovanSoft.ExcelToDocument.Classes;
 
 namespace PrivovanSoft.ExcelToDocument.Helpers
 {
+    using Color = PrivovanSoft.Document.Color;
+
     internal class CellHelper
     {
         public static void SetBordersFromOpenXml(OfficeOpenXml.Style.Border OpenXmlBorderType, 
@@ -176,7 +178,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             // The cell format is applied before this check, so a cell in a hidden row or column
             // still keeps its borders, direction and background. It returns an empty paragraph
             // that has not been added to the cell.
-            if (Range.Worksheet.Rows[Range.Start.Row].Hidden || Range.Worksheet.Columns[Range.Start.Column].Hidden)
+            if (Range.Worksheet.Row(Range.Start.Row).Hidden || Range.Worksheet.Column(Range.Start.Column).Hidden)
                 return p;
 
             // This alignment is set early so the rich text path gets it. The plain text path sets
@@ -248,14 +250,14 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             if (style.Fill.PatternType != ExcelFillStyle.None)
             {
                 // A pattern fill with no explicit RGB, no theme and a lookup colour of white is
-                // switched to the Background1 theme colour before the conversion. This writes back
-                // into the source workbook's style, so the change is visible to any later reader
-                // of that style.
+                // switched to white RGB (EPPlus 4.5.3.3 sets no theme colour, and theme colours are
+                // not read) before the conversion. This writes back into the source workbook's
+                // style, so the change is visible to any later reader of that style.
                 if (style.Fill.BackgroundColor.Rgb == string.Empty)
                 {
-                    if (!style.Fill.BackgroundColor.Theme.HasValue &&
-                        style.Fill.BackgroundColor.LookupColor() == Color.White)
-                        style.Fill.BackgroundColor.SetColor(OfficeOpenXml.Drawing.eThemeSchemeColor.Background1);
+                    if (string.IsNullOrEmpty(style.Fill.BackgroundColor.Theme) &&
+                        style.Fill.BackgroundColor.LookupColor() == "#FFFFFFFF")
+                        style.Fill.BackgroundColor.SetColor(System.Drawing.Color.White);
                 }
 
                 format.BackgroundColor = ColorFromOpenXmlColor(style.Fill.BackgroundColor);
@@ -415,20 +417,19 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
         {
             PrivovanSoft.Document.CharacterFormat format = new CharacterFormat();
 
-            // The font name is chosen in this order: the complex-script font, then the Latin font,
-            // then the East Asian font. If all three are empty, the format's default font is kept.
+            // The font name is chosen in this order: the complex-script font, then the Latin font
+            // (EPPlus 4.5.3.3 gives no East Asian font). If both are empty, the format's default
+            // font is kept.
             if (!String.IsNullOrEmpty(paragraph.ComplexFont))
                 format.FontName = paragraph.ComplexFont;
             else if (!String.IsNullOrEmpty(paragraph.LatinFont))
                 format.FontName = paragraph.LatinFont;
-            else if (!String.IsNullOrEmpty(paragraph.EastAsianFont))
-                format.FontName = paragraph.EastAsianFont;
 
             format.Size = (int)(paragraph.Size * scaleFactor);
             format.Bold = paragraph.Bold;
-            // A fill that resolves to fully transparent, which is also the fallback colour below,
-            // is shown as black so the text stays visible.
-            format.FontColor = ExcelDrawingFillToDocumentColor(paragraph.Fill).A == 0 ? Color.Black : ExcelDrawingFillToDocumentColor(paragraph.Fill);
+            // EPPlus 4.5.3.3 gives the text colour as a plain Color, not a fill. A font with no
+            // colour is shown as black so the text stays visible; the alpha is dropped.
+            format.FontColor = paragraph.Color.IsEmpty ? Color.Black : new Color(paragraph.Color.R, paragraph.Color.G, paragraph.Color.B);
             format.Italic = paragraph.Italic;
             format.Strikethrough = paragraph.Strike != OfficeOpenXml.Style.eStrikeType.No;
             format.UnderlineStyle = ExcelUnderLineTypeToUnderlineType(paragraph.UnderLine);
@@ -438,25 +439,10 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
 
         public static PrivovanSoft.Document.Color ExcelDrawingFillToDocumentColor(OfficeOpenXml.Drawing.ExcelDrawingFill fill)
         {
-            // A plain Color on the fill takes priority over the solid fill settings, and its alpha
-            // is dropped.
+            // EPPlus 4.5.3.3 gives a fill's colour only as a plain Color (no scheme or system
+            // colour); its alpha is dropped.
             if (!fill.Color.IsEmpty)
                 return new PrivovanSoft.Document.Color(fill.Color.R, fill.Color.G, fill.Color.B);
-
-            if (fill.Style == OfficeOpenXml.Drawing.eFillStyle.SolidFill)
-            {
-                switch (fill.SolidFill.Color.ColorType)
-                {
-                    case OfficeOpenXml.Drawing.eDrawingColorType.Rgb:
-                        return new PrivovanSoft.Document.Color(fill.SolidFill.Color.RgbColor.Color.R, fill.SolidFill.Color.RgbColor.Color.G, 
-                            fill.SolidFill.Color.RgbColor.Color.B, fill.SolidFill.Color.RgbColor.Color.A);
-                    case OfficeOpenXml.Drawing.eDrawingColorType.Scheme:
-                        return Sautinsoft.ExcelToDocument.Helpers.ColorsHelper.GetColor(fill.SolidFill.Color.SchemeColor.Color);
-                    case OfficeOpenXml.Drawing.eDrawingColorType.System:
-                        return Sautinsoft.ExcelToDocument.Helpers.ColorsHelper.GetSystemColor(fill.SolidFill.Color.SystemColor.Color);
-                }
-                
-            }
 
             // A transparent black is returned when no colour can be resolved. Callers treat an
             // alpha of 0 as meaning no colour was set.
