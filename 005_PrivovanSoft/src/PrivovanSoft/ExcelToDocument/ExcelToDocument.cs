@@ -261,6 +261,7 @@ namespace PrivovanSoft.ExcelToDocument
       var outputdoc = new DocumentCore();
       // The package is never disposed here and the caller's stream is left open.
       var xlsxDocument = new OfficeOpenXml.ExcelPackage(xlsxStream);
+      PrivovanSoft.ExcelToDocument.Helpers.SheetHelper.MaxFontWidth = xlsxDocument.Workbook.MaxFontWidth;
 
       // Assigns the value to itself; the limit already lives in the options.
       this._options.ColumnsToConvertLimit = this.ColumnsToConvertLimit;

@@ -341,7 +341,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             for (int col = 1; col <= sizeRowsCols.Item1.Count; col++)
             {
                 width += sizeRowsCols.Item1[col - 1];
-                if (worksheet.Columns[col].PageBreak || worksheet.Columns[col].PageBreak)
+                if (worksheet.Column(col).PageBreak || worksheet.Column(col).PageBreak)
                 {
                     break;
                 }
@@ -350,7 +350,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
 
             for (int row = 1; row <= sizeRowsCols.Item2.Count; row++)
             {
-                if (!worksheet.Rows[row].PageBreak)
+                if (!worksheet.Row(row).PageBreak)
                 {
                     height += sizeRowsCols.Item2[row - 1];
                     rowCount++;
@@ -371,9 +371,9 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             }
             // The last row's raw worksheet height is added once more, and it is not scaled like
             // the dictionary values.
-            if (worksheet.Rows[sizeRowsCols.Item2.Count].Height > 0)
+            if (worksheet.Row(sizeRowsCols.Item2.Count).Height > 0)
             {
-                height += worksheet.Rows[sizeRowsCols.Item2.Count].Height;
+                height += worksheet.Row(sizeRowsCols.Item2.Count).Height;
             }
 
             if (result.Height < height)

@@ -60,27 +60,23 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
 
             for (int col = tableBounds.Start.Column; col <= tableBounds.End.Column; col++)
             {
-                if (worksheet.Columns[col].Hidden)
+                if (worksheet.Column(col).Hidden)
                 {
                     widthHeightDictionaries.Item1.Add(col - 1, 0);
                 }
-                else { widthHeightDictionaries.Item1.Add(col - 1, GetColumnWidth(worksheet.Columns[col], scale)); }
+                else { widthHeightDictionaries.Item1.Add(col - 1, GetColumnWidth(worksheet.Column(col), scale)); }
             }
             for (int row = tableBounds.Start.Row; row <= tableBounds.End.Row; row++)
             {
                 var height = 0.0;
 
-                if (worksheet.Rows[row].Hidden)
+                if (worksheet.Row(row).Hidden)
                 {
                     height = 0;
                 }
-                else if (worksheet.Rows[row].Height != -1)
+                else if (worksheet.Row(row).Height != -1)
                 {
-                    height = worksheet.Rows[row].Height;
-                }
-                else if (worksheet.Rows.Height != -1)
-                {
-                    height = worksheet.Rows.Height;
+                    height = worksheet.Row(row).Height;
                 }
                 else { height = worksheet.DefaultRowHeight; }
                 // Row heights are multiplied by 1.33 and treated as pixels before the conversion
@@ -196,7 +192,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                     {
                         if (!worksheet.Cells[start.Row, maxCol + 1].Merge && worksheet.Cells[start.Row, maxCol + 1].Value == null)
                         {
-                            sumWidth += GetColumnWidth(worksheet.Columns[maxCol]);
+                            sumWidth += GetColumnWidth(worksheet.Column(maxCol));
                             if (valueWidth > sumWidth)
                             {
                                 maxCol++;
@@ -212,7 +208,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                             // edge, so that one column is not counted twice.
                             if (minCol != maxCol - 1)
                             {
-                                sumWidth += GetColumnWidth(worksheet.Columns[minCol]);
+                                sumWidth += GetColumnWidth(worksheet.Column(minCol));
                             }
                             if (valueWidth > sumWidth)
                             {
@@ -234,7 +230,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                 case OfficeOpenXml.Style.ExcelHorizontalAlignment.Right:
                     while (valueWidth > sumWidth && minCol > worksheet.Cells.Start.Column && !worksheet.Cells[start.Row, minCol - 1].Merge && worksheet.Cells[start.Row, minCol - 1].Value == null)
                     {
-                        sumWidth += GetColumnWidth(worksheet.Columns[minCol]);
+                        sumWidth += GetColumnWidth(worksheet.Column(minCol));
                         if (valueWidth > sumWidth)
                         {
                             minCol--;
@@ -244,7 +240,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                 default:
                     while (valueWidth > sumWidth && !worksheet.Cells[start.Row, maxCol + 1].Merge && worksheet.Cells[start.Row, maxCol + 1].Value == null)
                     {
-                        sumWidth += GetColumnWidth(worksheet.Columns[maxCol]);
+                        sumWidth += GetColumnWidth(worksheet.Column(maxCol));
                         if (valueWidth > sumWidth)
                         {
                             maxCol++;
@@ -255,6 +251,9 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             return (minCol, maxCol);
         }
 
+        // ModifyMergedCells and GetTextWidth stay out of the build: nothing calls them, and they read
+        // what EPPlus 4.5.3.3 keeps internal (ExcelFill.Id, ExcelXfs.FontId, its text measurer).
+#if EPPLUS_INTERNALS
         /// <summary>
         /// Merges each overflowing, unmerged, unrotated, non-wrapped cell with the empty neighbours
         /// its text covers, so the text is not clipped. This changes the worksheet itself.
@@ -276,12 +275,12 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                         {
                             valueWidth = GetTextWidth(worksheet.Cells[row, col]);
                         }
-                        var defaultWidth = GetColumnWidth(worksheet.Columns[col]);
+                        var defaultWidth = GetColumnWidth(worksheet.Column(col));
                         if (valueWidth > defaultWidth)
                         {
                             (int minCol, int maxCol) cells = GetNumCellsRange(worksheet, worksheet.Cells[row, col].Start, valueWidth);
 
-                            if (cells.maxCol != cells.minCol && !worksheet.Rows[row].Hidden && !worksheet.Columns[col].Hidden)
+                            if (cells.maxCol != cells.minCol && !worksheet.Row(row).Hidden && !worksheet.Column(col).Hidden)
                             {
                                 if (cells.maxCol != col)
                                 {
@@ -370,6 +369,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             var width = autofit.MeasureString(range.Value.ToString(), worksheet.Workbook.Styles.CellXfs[range.StyleID].FontId, range._workbook._package.Settings.TextSettings).Width;
             return width;
         }
+#endif
 
         /// <summary>
         /// Returns the used range, cut to columnsLimit columns. A sheet with only drawings gets a

@@ -54,9 +54,7 @@ namespace PrivovanSoft.ExcelToDocument.Classes.PreparePages
       /*Calcualte cols for a page*/
       for (int i = 0; i < cells.Width; ++i)
       {
-        // The width list is read at dimension.Start.Column but cut points are built from
-        // tableBounds.Start.Column, so both starts must match or widths shift by a column.
-        var newWidth = (sizes.Item1[dimension.Start.Column + i - 1] * this._scale);
+        var newWidth = (sizes.Item1[tableBounds.Start.Column + i - 1] * this._scale);
 
         // A column starts a new page once the running width passes the page width by at least
         // 0.001 point; smaller overshoots are treated as rounding. E.g. page 500 pt, total 480 pt,
