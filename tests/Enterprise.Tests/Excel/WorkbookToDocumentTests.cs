@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using NPOI.SS.UserModel;
@@ -58,7 +59,7 @@ namespace Enterprise.Tests.Excel
             ICellStyle boldStyle = workbook.CreateCellStyle();
             boldStyle.SetFont(bold);
             fruit.GetRow(3).GetCell(0).CellStyle = boldStyle;
-            fruit.AddMergedRegion(new CellRangeAddress(4, 4, 0, 1));
+            fruit.AddMergedRegion(new CellRangeAddress(4, 5, 0, 1));
             ISheet notes = workbook.CreateSheet("Notes");
             notes.CreateRow(0).CreateCell(0).SetCellValue("Second sheet");
             notes.CreateRow(1).CreateCell(0).SetCellValue("Last line");
@@ -144,7 +145,7 @@ namespace Enterprise.Tests.Excel
         [Fact]
         public void PageScaleShrinksTheText()
         {
-            double Size(byte[] docx) => DocxTables(docx)[0].Rows[1].GetCell(0).Paragraphs[0].Runs[0].FontSizeDouble ?? 0;
+            double Size(byte[] docx) => DocxTables(docx)[0].Rows[1].GetCell(0).Paragraphs[0].Runs[0].FontSize;
             double full = Size(SaveDocx(options => { }));
             double half = Size(SaveDocx(options => options.PageStyle.PageScale.Z = 50));
             Assert.True(full > 0 && half <= full / 2 + 0.5 && half < full, full + " then " + half);
@@ -154,13 +155,10 @@ namespace Enterprise.Tests.Excel
         public void PageNumberFooterHoldsTextAndFields()
         {
             byte[] docx = SaveDocx(options => options.PageStyle.PageNumFormat.Text = "Page [{pageOn}] of [{numPages}]");
-            using (XWPFDocument word = new XWPFDocument(new MemoryStream(docx)))
+            using (ZipArchive package = new ZipArchive(new MemoryStream(docx)))
             {
-                XWPFFooter footer = word.FooterList.First();
-                string xml = footer.GetCTFtr().ToString() + string.Join("", footer.Paragraphs.Select(p => p.ParagraphText));
-                Assert.Contains("Page ", footer.Text);
-                Assert.Contains(" of ", footer.Text);
-                Assert.Contains("NUMPAGES", footer.Paragraphs.SelectMany(p => p.Runs).Select(r => r.ToString()).Aggregate("", string.Concat) + xml);
+                string footer = package.Entries.Where(e => e.FullName.StartsWith("word/footer")).Select(e => new StreamReader(e.Open()).ReadToEnd()).First();
+                AssertInOrder(footer, new[] { ">Page <", "PAGE", "> of <", "NUMPAGES" });
             }
         }
     }

@@ -720,22 +720,22 @@ namespace PrivovanSoft.Excel
                             pageNumberFormatting[0].Substring(0, pageNumberFormatting[0].IndexOf("[{numPages}]")),
                             pageNumberFormatting[0].Substring(pageNumberFormatting[0].IndexOf("[{numPages}]") + "[{numPages}]".Length)
                     };
-                    placeholder.Content.Start.Insert(tmpNumber[0], format);
+                    placeholder.Content.Start.Insert(tmpNumber[0], format.Clone());
                     Field numPagesField = new Field(context, FieldType.NumPages);
-                    numPagesField.CharacterFormat = format;
+                    numPagesField.CharacterFormat = format.Clone();
                     placeholder.Content.End.Insert(numPagesField.Content);
-                    placeholder.Content.End.Insert(tmpNumber[1], format);
+                    placeholder.Content.End.Insert(tmpNumber[1], format.Clone());
                 }
                 else
                 {
-                    placeholder.Content.Start.Insert(pageNumberFormatting[0], format);
+                    placeholder.Content.Start.Insert(pageNumberFormatting[0], format.Clone());
                 }
 
                 // A page field is inserted only when the text contained "[{pageOn}]".
                 if (pageNumberFormatting.Length > 1)
                 {
                     Field pageField = new Field(context, FieldType.Page);
-                    pageField.CharacterFormat = format;
+                    pageField.CharacterFormat = format.Clone();
                     placeholder.Content.End.Insert(pageField.Content);                    
 
                     if (pageNumberFormatting[1].Contains("[{numPages}]"))
@@ -746,15 +746,15 @@ namespace PrivovanSoft.Excel
                                 pageNumberFormatting[1].Substring(0, pageNumberFormatting[1].IndexOf("[{numPages}]")),
                                 pageNumberFormatting[1].Substring(pageNumberFormatting[1].IndexOf("[{numPages}]") + "[{numPages}]".Length)
                         };
-                        placeholder.Content.End.Insert(tmpNumber[0], format);
+                        placeholder.Content.End.Insert(tmpNumber[0], format.Clone());
                         Field numPagesField = new Field(context, FieldType.NumPages);
-                        numPagesField.CharacterFormat = format;
+                        numPagesField.CharacterFormat = format.Clone();
                         placeholder.Content.End.Insert(numPagesField.Content);
-                        placeholder.Content.End.Insert(tmpNumber[1], format);
+                        placeholder.Content.End.Insert(tmpNumber[1], format.Clone());
                     }
                     else
                     {
-                        placeholder.Content.End.Insert(pageNumberFormatting[1], format);
+                        placeholder.Content.End.Insert(pageNumberFormatting[1], format.Clone());
                     }
                 }
 

@@ -19,9 +19,10 @@ namespace PrivovanSoft.Excel
         internal ConversionSettings Options = new ConversionSettings();
 
         /// <summary>
-        /// Columns converted per sheet when saving to a document format; 0 converts all.
+        /// Columns converted per sheet when saving to a document format (1 to 1000, the
+        /// converter's own default).
         /// </summary>
-        internal int ColumnsToConvertLimit;
+        internal int ColumnsToConvertLimit = 1000;
 
         /// <summary>
         /// Page layout used when a workbook becomes a document.
@@ -31,7 +32,7 @@ namespace PrivovanSoft.Excel
             internal IntSetting PageScale = new IntSetting { Z = 100 };
             /// <summary>1 portrait, -1 landscape, 0 none.</summary>
             internal IntSetting PageOrientation = new IntSetting { Z = 1 };
-            /// <summary>Width u and height Z in points; negative gives letter paper.</summary>
+            /// <summary>Height u and width Z in points (custom paper); negative gives letter paper.</summary>
             internal SizeSetting PageSize = new SizeSetting { u = -1f, Z = -1f };
             internal MarginSetting PageMarginTop = new MarginSetting();
             internal MarginSetting PageMarginBottom = new MarginSetting();

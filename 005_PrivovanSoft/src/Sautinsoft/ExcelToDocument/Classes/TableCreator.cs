@@ -58,23 +58,28 @@ namespace Sautinsoft.ExcelToDocument.Classes
 
                 if (columnSpan != 0 || rowSpan != 0)
                 {
+                    // Index of the merge's first cell, shifted by cells that earlier merges removed
+                    // from its row.
+                    int anchor = mergedCell.Start.Column - tableCellsRange.Start.Column - deleteCounter[mergedCell.Start.Row - tableCellsRange.Start.Row];
                     /// Merge columns 
                     if (columnSpan != 0)
                     {
                         /// Merge main cell to right
-                        table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row].Cells[mergedCell.Start.Column - tableCellsRange.Start.Column - deleteCounter[mergedCell.Start.Row - tableCellsRange.Start.Row]].ColumnSpan
+                        table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row].Cells[anchor].ColumnSpan
                             = mergedCell.End.Column - mergedCell.Start.Column + 1;
 
                         /// Delete cells from all rows that must be merged(by columns)
                         for (k = 0; k <= mergedCell.End.Row - mergedCell.Start.Row; k++)
                         {
                             /// Cycle for deleting cells on change index
+                            int first = mergedCell.Start.Column - tableCellsRange.Start.Column - deleteCounter[mergedCell.Start.Row - tableCellsRange.Start.Row + k] + 1;
                             for (int i = 0; i < mergedCell.End.Column - mergedCell.Start.Column; i++)
                             {
-                                // The cell right of the anchor is removed repeatedly; each removal
+                                // The cell right of the merge's first cell (after the cells earlier
+                                // merges removed from this row) is removed repeatedly; each removal
                                 // shifts the next one into that index. For a merge of columns 2 to
                                 // 4, two cells are removed from every covered row.
-                                table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row + k].Cells.RemoveAt(mergedCell.Start.Column - tableCellsRange.Start.Column + 1);
+                                table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row + k].Cells.RemoveAt(first);
                                 deleteCounter[mergedCell.Start.Row - tableCellsRange.Start.Row + k]++;
                             }
                         }
@@ -83,9 +88,7 @@ namespace Sautinsoft.ExcelToDocument.Classes
                     /// Vertical merge
                     if (rowSpan != 0)
                     {
-                        // The anchor index is shifted by cells already removed in its row,
-                        // including those removed just above for the same range.
-                        table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row].Cells[mergedCell.Start.Column - tableCellsRange.Start.Column - deleteCounter[mergedCell.Start.Row - tableCellsRange.Start.Row]].RowSpan
+                        table.Rows[mergedCell.Start.Row - tableCellsRange.Start.Row].Cells[anchor].RowSpan
                             = mergedCell.End.Row - mergedCell.Start.Row + 1;
                     }
                 }
