@@ -4,7 +4,9 @@ using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
@@ -132,6 +134,16 @@ namespace Enterprise.Tests.Excel
             string rtfText = File.ReadAllText(rtf, Encoding.ASCII);
             Assert.StartsWith("{\\rtf", rtfText);
             AssertInOrder(rtfText, new[] { "Apples", "Pears", "Second sheet" });
+        }
+
+        [Fact]
+        public void SavesWorkbookAsHtml()
+        {
+            string html = Path.Combine(folder, "book.html");
+            document.Save(html);
+            string text = WebUtility.HtmlDecode(Regex.Replace(File.ReadAllText(html), "<[^>]*>", " "));
+            text = Regex.Replace(text, @"\s+", " ");
+            AssertInOrder(text, FirstSheet.Concat(SecondSheet));
         }
 
         [Fact]

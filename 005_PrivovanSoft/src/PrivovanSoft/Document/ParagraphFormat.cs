@@ -61,7 +61,7 @@ namespace PrivovanSoft.Document
 		/// on each thread is kept and returned on later calls, so changes made afterwards are not
 		/// seen on that thread; pass false for a fresh read.
 		/// </summary>
-		internal ParagraphFormatData GetInheritedData(bool cached)
+		internal ParagraphFormatData GetInheritedData(bool cached = true)
 		{
 			ParagraphFormatData data;
 			if (cached)

@@ -31,7 +31,7 @@ namespace PrivovanSoft.Document
             EnforceCache();
         }
 
-        internal CharacterFormatData GetInheritedData(bool a, bool b)
+        internal CharacterFormatData GetInheritedData(bool a = true, bool b = true)
         {
             CharacterFormatData c;
             if (a)

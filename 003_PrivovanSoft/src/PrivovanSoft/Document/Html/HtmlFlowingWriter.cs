@@ -1157,7 +1157,7 @@ namespace PrivovanSoft.Document.Html
                         }
                         else
                         {
-                            var previousBlock = paragraph.GetPreviousBlock(false);
+                            var previousBlock = paragraph.PreviousRenderableBlock(false);
                             if (previousBlock == null || previousBlock is Table)
                             {
                                 // After a table or at the start of a container, the previous
@@ -1205,7 +1205,7 @@ namespace PrivovanSoft.Document.Html
                         }
                         else if (paragraph.ParagraphFormat.AfterAutospacing)
                         {
-                            var nextBlock = paragraph.GetNextBlock(false);
+                            var nextBlock = paragraph.NextRenderableBlock(false);
                             // Auto space-after is dropped at the end of the container and between
                             // two list paragraphs that follow each other directly.
                             spacingAfter = nextBlock == null || (nextBlock == nextParagraph
@@ -1452,7 +1452,7 @@ namespace PrivovanSoft.Document.Html
                 case HtmlHeadersFootersExportMode.FirstSectionHeaderLastSectionFooter:
                     // The first section's header and the last section's footer are written in
                     // every part belonging to those sections.
-                    if (section.PreviuosSibling == null)
+                    if (section.PreviousSibling == null)
                     {
                         headerFooter = section.HeadersFooters[HeaderFooterType.HeaderDefault];
                         if (headerFooter != null)

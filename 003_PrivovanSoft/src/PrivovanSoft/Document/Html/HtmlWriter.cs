@@ -581,7 +581,7 @@ namespace PrivovanSoft.Document.Html
             string dllName;
             string dllVersion;
             string mainAssembly = string.Empty;
-            Licensing.GetAssemblyNameAndVersion(out dllName, out dllVersion, out mainAssembly);
+            LicensingV23.GetAssemblyNameAndVersion(out dllName, out dllVersion, out mainAssembly);
 
             sw.Write("\t<meta name=\"generator\" content=\"" 
                 + string.Format(dllName + " " + dllVersion) + "\" />");

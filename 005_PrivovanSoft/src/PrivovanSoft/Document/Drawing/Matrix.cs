@@ -20,6 +20,12 @@ namespace PrivovanSoft.Document.Drawing
 
         public Matrix(double offsetX, double offsetY) : this(1.0, 0.0, 0.0, 1.0, offsetX, offsetY) { }
 
+        /// <summary>Horizontal translation (element 4).</summary>
+        public double OffsetX => _elements[4];
+
+        /// <summary>Vertical translation (element 5).</summary>
+        public double OffsetY => _elements[5];
+
         public double this[int index]
         {
             get { return _elements[index]; }

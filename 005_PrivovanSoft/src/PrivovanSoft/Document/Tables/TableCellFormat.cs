@@ -34,7 +34,7 @@ namespace PrivovanSoft.Document.Tables
         /// recomputing. It is never invalidated here, so later property changes do not show on that
         /// thread.
         /// </summary>
-        internal TableCellFormatData GetInheritedData(bool cache)
+        internal TableCellFormatData GetInheritedData(bool cache = true)
         {
             TableCellFormatData inheriteddata;
             if (cache)
@@ -58,7 +58,7 @@ namespace PrivovanSoft.Document.Tables
         /// <summary>
         /// Same per-thread caching rule as GetInheritedData.
         /// </summary>
-        internal SingleBorder[] GetInheritedBorders(bool cache)
+        internal SingleBorder[] GetInheritedBorders(bool cache = true)
         {
             SingleBorder[] inheritedborders;
             if (cache)

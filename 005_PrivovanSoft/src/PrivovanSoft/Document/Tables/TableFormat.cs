@@ -57,7 +57,7 @@ namespace PrivovanSoft.Document.Tables
 		/// directly set ones. With cache true, the first result on each thread is reused on every
 		/// later call from that thread.
 		/// </summary>
-		internal TableFormatData GetInheritedData(bool cache)
+		internal TableFormatData GetInheritedData(bool cache = true)
         {
             TableFormatData data;
             if (cache)
