@@ -557,6 +557,8 @@ internal static class NpoiWorkbookBridge
         if (xssfFont != null)
         {
             xssfFont.SetColor(ToXssfColor(color));
+            // XSSFFont.SetColor keeps only the RGB bytes: the alpha byte is put back.
+            xssfFont.GetCTFont().GetColorArray(0).SetRgb(new byte[] { color.Alpha, color.Red, color.Green, color.Blue });
             return;
         }
         font.Color = ToPaletteIndex(workbook, color);
@@ -596,9 +598,13 @@ internal static class NpoiWorkbookBridge
         }
     }
 
+    /// <summary>
+    /// Written as ARGB, as XLSX keeps colours: without the alpha byte a reader takes the first
+    /// byte as alpha, and black text ("000000") comes out transparent.
+    /// </summary>
     private static XSSFColor ToXssfColor(SKColor color)
     {
-        return new XSSFColor(new byte[] { color.Red, color.Green, color.Blue });
+        return new XSSFColor(new byte[] { color.Alpha, color.Red, color.Green, color.Blue });
     }
 
     /// <summary>
