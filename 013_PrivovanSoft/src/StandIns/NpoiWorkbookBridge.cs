@@ -137,6 +137,21 @@ internal static class NpoiWorkbookBridge
     /// <summary>
     /// A style of the document's own table, equal to the NPOI cell style.
     /// </summary>
+    /// <summary>
+    /// A fill written without a pattern type (&lt;patternFill/&gt;) is no fill; NPOI can't give its pattern.
+    /// </summary>
+    private static NPOI.SS.UserModel.FillPattern ReadFillPattern(ICellStyle source)
+    {
+        try
+        {
+            return source.FillPattern;
+        }
+        catch (InvalidOperationException)
+        {
+            return NPOI.SS.UserModel.FillPattern.NoFill;
+        }
+    }
+
     private static CellStyle ReadStyle(IWorkbook workbook, ICellStyle source, ExcelDocument document)
     {
         CellStyle style = new CellStyle(document.GetCalcEngine());
@@ -154,9 +169,10 @@ internal static class NpoiWorkbookBridge
             style.NumberFormat = source.GetDataFormatString();
             style.GetStyleData().dqo.b = source.DataFormat;
         }
-        if (source.FillPattern != NPOI.SS.UserModel.FillPattern.NoFill)
+        NPOI.SS.UserModel.FillPattern pattern = ReadFillPattern(source);
+        if (pattern != NPOI.SS.UserModel.FillPattern.NoFill)
         {
-            style.Fill.FillStyle = (FillPattern)(int)source.FillPattern;
+            style.Fill.FillStyle = (FillPattern)(int)pattern;
             style.Fill.ForegroundColor = ToSkColor(workbook, source.FillForegroundColorColor, source.FillForegroundColor, SKColors.White);
             style.Fill.BackgroundColor = ToSkColor(workbook, source.FillBackgroundColorColor, source.FillBackgroundColor, SKColors.White);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -181,6 +182,41 @@ namespace Enterprise.Tests.Excel
             ExcelDocument document = ExcelDocument.Load(MakeWorkbook(new XSSFWorkbook(), "made.xlsx"));
 
             AssertReadsLikeViewer(document);
+        }
+
+        /// <summary>
+        /// Some writers give the default fill as a bare &lt;patternFill/&gt;, which the format reads as no fill.
+        /// </summary>
+        [Fact]
+        public void OpensXlsxWhoseDefaultFillHasNoPatternType()
+        {
+            IWorkbook workbook = new XSSFWorkbook();
+            IFont bold = workbook.CreateFont();
+            bold.IsBold = true;
+            ICellStyle style = workbook.CreateCellStyle();
+            style.SetFont(bold);
+            ICell cell = workbook.CreateSheet("Data").CreateRow(0).CreateCell(0);
+            cell.SetCellValue("Bold");
+            cell.CellStyle = style;
+            string path = Path.Combine(folder, "bare-fill.xlsx");
+            using (FileStream stream = File.Create(path))
+                workbook.Write(stream);
+            using (ZipArchive package = ZipFile.Open(path, ZipArchiveMode.Update))
+            {
+                ZipArchiveEntry styles = package.GetEntry("xl/styles.xml");
+                string xml;
+                using (StreamReader reader = new StreamReader(styles.Open()))
+                    xml = reader.ReadToEnd();
+                Assert.Contains("<patternFill patternType=\"none\"/>", xml);
+                styles.Delete();
+                using (StreamWriter writer = new StreamWriter(package.CreateEntry("xl/styles.xml").Open()))
+                    writer.Write(xml.Replace("<patternFill patternType=\"none\"/>", "<patternFill/>"));
+            }
+
+            ExcelCell loaded = ExcelDocument.Load(path).Worksheets[0].Cells[0, 0];
+
+            Assert.Equal("Bold", loaded.Value);
+            Assert.Equal(700, loaded.Style.Font.Weight);
         }
 
         [Fact]

@@ -13,6 +13,7 @@ using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using PrivovanSoft.Excel;
 using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
 using Xunit;
 
 namespace Enterprise.Tests.Excel
@@ -120,6 +121,13 @@ namespace Enterprise.Tests.Excel
             string pdf = Path.Combine(folder, "book.pdf");
             document.Save(pdf);
             AssertInOrder(PdfText(pdf), FirstSheet.Concat(SecondSheet));
+            using (PdfDocument read = PdfDocument.Open(pdf))
+            {
+                Page page = read.GetPage(1);
+                Word first = page.GetWords().First();
+                Assert.Equal("Item", first.Text);
+                Assert.True(first.BoundingBox.Left >= 28 && page.Height - first.BoundingBox.Top >= 28, first.BoundingBox.ToString());
+            }
 
             string docx = Path.Combine(folder, "book.docx");
             document.Save(docx);

@@ -34,10 +34,10 @@ namespace PrivovanSoft.Excel
             internal IntSetting PageOrientation = new IntSetting { Z = 1 };
             /// <summary>Height u and width Z in points (custom paper); negative gives letter paper.</summary>
             internal SizeSetting PageSize = new SizeSetting { u = -1f, Z = -1f };
-            internal MarginSetting PageMarginTop = new MarginSetting();
-            internal MarginSetting PageMarginBottom = new MarginSetting();
-            internal MarginSetting PageMarginLeft = new MarginSetting();
-            internal MarginSetting PageMarginRight = new MarginSetting();
+            internal MarginSetting PageMarginTop = new MarginSetting { C = 28.34f };
+            internal MarginSetting PageMarginBottom = new MarginSetting { C = 28.34f };
+            internal MarginSetting PageMarginLeft = new MarginSetting { C = 28.34f };
+            internal MarginSetting PageMarginRight = new MarginSetting { C = 28.34f };
             internal PageNumberSetting PageNumFormat = new PageNumberSetting();
         }
 
@@ -52,6 +52,7 @@ namespace PrivovanSoft.Excel
             internal float Z;
         }
 
+        /// <summary>A page margin C in points; 28.34 (about 1 cm) is the converter's own start value.</summary>
         internal sealed class MarginSetting
         {
             internal float C;
