@@ -135,9 +135,6 @@ internal static class NpoiWorkbookBridge
     }
 
     /// <summary>
-    /// A style of the document's own table, equal to the NPOI cell style.
-    /// </summary>
-    /// <summary>
     /// A fill written without a pattern type (&lt;patternFill/&gt;) is no fill; NPOI can't give its pattern.
     /// </summary>
     private static NPOI.SS.UserModel.FillPattern ReadFillPattern(ICellStyle source)
@@ -152,6 +149,9 @@ internal static class NpoiWorkbookBridge
         }
     }
 
+    /// <summary>
+    /// A style of the document's own table, equal to the NPOI cell style.
+    /// </summary>
     private static CellStyle ReadStyle(IWorkbook workbook, ICellStyle source, ExcelDocument document)
     {
         CellStyle style = new CellStyle(document.GetCalcEngine());
