@@ -45,7 +45,15 @@ namespace Excel.Net_Demo
 
             if (dlg.ShowDialog() == true)
             {
-                OpenSourceFile(dlg.FileName);
+                try
+                {
+                    OpenSourceFile(dlg.FileName);
+                }
+                catch
+                {
+                    Status.Text = "Loading error!";
+                    return;
+                }
                 FillWorksheets();
             }
 
@@ -203,8 +211,8 @@ namespace Excel.Net_Demo
                         while (height < pict.BoundingRectangle.Height)
                         {
                             // Row heights use the same units as FillGrid, twentieths of a point,
-                            // with 255 counted as 15.
-                            height += sheet.Rows[i].Height == 255 ? 15 : sheet.Rows[i].Height / 20.0;
+                            // with 255 or -1 counted as 15.
+                            height += (sheet.Rows[i].Height == 255 || sheet.Rows[i].Height == -1) ? 15 : sheet.Rows[i].Height / 20.0;
                             i++;
                         }
                         if (i - 1 > rowLast)
