@@ -37,7 +37,7 @@ internal sealed class SmallTextOutRecord : MetafileRecord
     public void Text(string value) { this.text = value; }
     /// <summary>
     /// Fields are consumed strictly in stream order: reference point, count, options, graphics
-    /// mode, two scales, bounding area, then text. Reordering any read shifts every later field.
+    /// mode, two scales, bounding area when present, then text. Reordering any read shifts every later field.
     /// </summary>
     public override void Read(System.IO.BinaryReader reader)
 	{
@@ -48,10 +48,21 @@ internal sealed class SmallTextOutRecord : MetafileRecord
 		this.GraphicsMode((GraphicsMode)(int)reader.ReadUInt32());
 		this.ExScale(reader.ReadSingle());
 		this.EyScale(reader.ReadSingle());
-		Bounds().KqFgZ(reader);
-		// The byte count equals CharCount, one byte per character decoded as ASCII. A count above
+		if (((int)this.Options() & 0x100) == 0)
+		{
+			Bounds().KqFgZ(reader);
+		}
+		// With the small-characters option the byte count equals CharCount, one byte per character
+		// decoded as ASCII; otherwise two bytes per character decoded as UTF-16. A count above
 		// int.MaxValue turns negative in the cast and ReadBytes throws; a short stream yields
 		// fewer characters than CharCount.
-		this.Text((System.Text.Encoding.ASCII.GetString(reader.ReadBytes((int)this.CharCount()))));
+		if (((int)this.Options() & 0x200) != 0)
+		{
+			this.Text((System.Text.Encoding.ASCII.GetString(reader.ReadBytes((int)this.CharCount()))));
+		}
+		else
+		{
+			this.Text((System.Text.Encoding.Unicode.GetString(reader.ReadBytes((int)(this.CharCount() * 2)))));
+		}
 	}
 }
