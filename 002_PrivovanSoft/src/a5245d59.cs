@@ -106,6 +106,7 @@ internal sealed class SingleTypeCollection : dfn<ux>
         }
         if ((object)node is ux)
         {
+            node.utp((cpo)null);
             Add((ux)(object)node);
             return node.uto();
         }
