@@ -128,9 +128,9 @@ internal sealed class BitBltRecord : RecordBase
 
 	public override void WriteFields(BinaryWriter writer)
 	{
-		// The size is 24 plus the bitmap's own size, or plus 2 with no bitmap. The 2 covers the
-		// reserved word written below.
-		base.u((uint)(24 + ((Bitmap() == null) ? 2 : ((Describable)Bitmap()).GetVersion())));
+		// The size is 24 plus the bitmap's own size, or 24 alone with no bitmap. The 24 already
+		// covers the reserved word written below.
+		base.u((uint)(24 + ((Bitmap() == null) ? 0 : ((Describable)Bitmap()).GetVersion())));
 		base.WriteFields(writer);
 		writer.Write((uint)this.Operation());
 		writer.Write(SourceY());
