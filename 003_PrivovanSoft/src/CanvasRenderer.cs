@@ -321,11 +321,15 @@ internal sealed class CanvasRenderer
             pen = (SKPaint) null;
             continue;
           case LinePath linePath:
-            // With no MoveTo, the first LineTo starts from the origin, so the shape gains a
-            // segment from (0,0) to the first point.
+            // The first point starts the shape and each later point adds a line to it.
             SKPath lineShape = new SKPath();
             for (int index = 0; (long) index < (long) linePath.klv(); ++index)
-              lineShape.LineTo((float) linePath.klw()[index].Z(), (float) linePath.klw()[index].u());
+            {
+              if (index == 0)
+                lineShape.MoveTo((float) linePath.klw()[index].Z(), (float) linePath.klw()[index].u());
+              else
+                lineShape.LineTo((float) linePath.klw()[index].Z(), (float) linePath.klw()[index].u());
+            }
             lineShape.Close();
             lineShape.FillType = fillType;
             if (brush != null)
@@ -341,7 +345,12 @@ internal sealed class CanvasRenderer
           case LineStrip lineStrip:
             SKPath stripShape = new SKPath();
             for (int index = 0; (long) index < (long) lineStrip.jvd(); ++index)
-              stripShape.LineTo((float) lineStrip.jve()[index].Z(), (float) lineStrip.jve()[index].u());
+            {
+              if (index == 0)
+                stripShape.MoveTo((float) lineStrip.jve()[index].Z(), (float) lineStrip.jve()[index].u());
+              else
+                stripShape.LineTo((float) lineStrip.jve()[index].Z(), (float) lineStrip.jve()[index].u());
+            }
             stripShape.Close();
             stripShape.FillType = fillType;
             if (brush != null)
@@ -398,10 +407,9 @@ internal sealed class CanvasRenderer
             continue;
           case ExtCreateFontIndirectRecord createFont:
             SKFontStyle fontStyle = new SKFontStyle(createFont.GetPayload().kth().Z().U(), createFont.GetPayload().kth().Z().u(), createFont.GetPayload().kth().Z().ivu() == (short) 0 ? SKFontStyleSlant.Upright : SKFontStyleSlant.Italic);
-            // The size is half the absolute font height times the current vertical canvas scale,
-            // so fonts created after a transform take on that scale. Negative heights end up the
-            // same size as positive ones.
-            SKFont font = new SKFont(SKTypeface.FromFamilyName(createFont.GetPayload().kth().Z().ivv(), fontStyle), Math.Abs(createFont.GetPayload().kth().Z().Z()) / 2 * canvas.TotalMatrix.ScaleY, 1f, 0.0f);
+            // The size is half the absolute font height; the canvas matrix scales it when the text
+            // is drawn. Negative heights end up the same size as positive ones.
+            SKFont font = new SKFont(SKTypeface.FromFamilyName(createFont.GetPayload().kth().Z().ivv(), fontStyle), Math.Abs(createFont.GetPayload().kth().Z().Z()) / 2, 1f, 0.0f);
             SKPaint newFont = new SKPaint(font);
             // StrokeAndFill makes the glyphs slightly bolder than a plain fill would.
             newFont.Style = SKPaintStyle.StrokeAndFill;
@@ -487,10 +495,10 @@ internal sealed class CanvasRenderer
                 pen.Color = new SKColor((byte) 0, (byte) 0, (byte) 0);
                 continue;
               case PaintKind.NullPen:
-                // The null pen keeps the default black color, so strokes drawn with it are still
-                // visible.
+                // The null pen is transparent, so strokes drawn with it leave no mark.
                 pen = new SKPaint();
                 pen.Style = SKPaintStyle.Stroke;
+                pen.Color = SKColors.Transparent;
                 continue;
               case PaintKind.WhitePen:
               case PaintKind.DcPen:
@@ -559,9 +567,12 @@ internal sealed class CanvasRenderer
             continue;
           case MatrixRefItem matrixRef:
             canvas.ResetMatrix();
-            // The index counts back from the end, so -1 gives the last saved matrix. Entries are
-            // never popped, and an index outside the list throws and the record is skipped.
-            SKMatrix restored = savedMatrices[savedMatrices.Count + matrixRef.Z()];
+            // The index counts back from the end, so -1 gives the last saved matrix. The restored
+            // entry and those after it are popped, and an index outside the list throws and the
+            // record is skipped.
+            int restoredIndex = savedMatrices.Count + matrixRef.Z();
+            SKMatrix restored = savedMatrices[restoredIndex];
+            savedMatrices.RemoveRange(restoredIndex, savedMatrices.Count - restoredIndex);
             canvas.Concat(in restored);
             continue;
           case SaveDcRecord _:
@@ -598,6 +609,9 @@ internal sealed class CanvasRenderer
           case ModeItem _:
             continue;
           case TextAlignItem textAlign:
+            if (textPaint == null)
+              continue;
+            textPaint.TextAlign = SKTextAlign.Left;
             if (textAlign.Z() == TextAlignment.Center)
               textPaint.TextAlign = SKTextAlign.Center;
             if (textAlign.Z() != TextAlignment.Right)
