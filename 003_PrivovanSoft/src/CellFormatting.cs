@@ -1384,6 +1384,10 @@ internal sealed class CellFormatting
 		SetBorderKind(default(VerticalAlignment?));
 		SetCellBackground(default(Color?));
 		SetCellForeground(default(Color?));
+		SetCellBorderColor(default(double?));
+		SetStyleId(null);
+		SetNoWrap(false);
+		SetHeader(false);
 	}
 
 	internal static StyleSheetContext GetCurrentContext()
