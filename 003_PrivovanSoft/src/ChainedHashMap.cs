@@ -170,8 +170,8 @@ internal sealed partial class ChainedHashMap : ParentedNode, IDictionary, IColle
 		}
 	}
 	/// <summary>
-	/// Keys are matched by hash code alone, not by Equals, so two distinct keys with equal hash
-	/// codes count as the same key here.
+	/// Keys are matched by hash code and then by Equals, so two distinct keys with equal hash
+	/// codes stay separate here.
 	/// </summary>
 	private ChainedHashMap.Bucket FindBucket(PropertyKey a)
 	{
@@ -179,7 +179,7 @@ internal sealed partial class ChainedHashMap : ParentedNode, IDictionary, IColle
 		int index = (hashCode & int.MaxValue) % buckets.Length;
 		for (ChainedHashMap.Bucket bas1 = buckets[index]; bas1 != null; bas1 = bas1.next)
 		{
-			if (bas1.entry.hsi().GetHashCode() == hashCode)
+			if (bas1.entry.hsi().GetHashCode() == hashCode && bas1.entry.hsi().Equals(a))
 				return bas1;
 		}
 		return null;
@@ -244,9 +244,9 @@ internal sealed partial class ChainedHashMap : ParentedNode, IDictionary, IColle
 		ChainedHashMap.Bucket a2 = null;
 		while (tmp != null)
 		{
-			// Removal uses the same hash-only match as FindBucket, and it detaches the removed
+			// Removal uses the same hash and Equals match as FindBucket, and it detaches the removed
 			// value by passing a null owner.
-			if (tmp.entry.hsi().GetHashCode() == hashCode) {
+			if (tmp.entry.hsi().GetHashCode() == hashCode && tmp.entry.hsi().Equals(a)) {
 				((PdfNode) this).__nf4d0480e335075e9089aa0a7();
 				if (a2 != null)
 					a2.next = tmp.next;
