@@ -33,7 +33,7 @@ internal abstract partial class ChartElement : ChartLayer
     /// </summary>
     private protected virtual object FindFirstValue()
     {
-        return PropertyLookup.acdq(tyr, true).Select(node => node as DataValue).OfType<DataValue>().FirstOrDefault();
+        return PropertyLookup.acdq(tyr, true).Select(node => node.ContainsKey(PropertyKey.idk) ? node[PropertyKey.idk] : null).OfType<DataValue>().FirstOrDefault();
     }
 
     /// <summary>
@@ -386,7 +386,7 @@ internal abstract partial class ChartElement : ChartLayer
     /// </summary>
     internal static ChartElement CreateFromBag(ChainedHashMap source)
     {
-        var fieldType = PropertyLookup.acdq(source, true).Select(node => node.ContainsKey(PropertyKey.idz) ? node[PropertyKey.idz] as PropertyKey : null).FirstOrDefault(kind => kind != null);
+        var fieldType = PropertyLookup.acdq(source, true).Select(node => node.ContainsKey(PropertyKey.iha) ? node[PropertyKey.iha] as PropertyKey : null).FirstOrDefault(kind => kind != null);
         if (fieldType == null || fieldType.Equals(PropertyKey.izs))
         {
             return TextAnnotation.mrq(source);
