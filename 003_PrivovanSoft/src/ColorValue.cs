@@ -277,7 +277,19 @@ internal partial struct ColorValue
 
 	public override bool Equals(object? other) { if (other is ColorValue value) { return Equals(value); } return false; }
 
-	public override int GetHashCode() => base.GetHashCode();
+	public override int GetHashCode()
+	{
+		if (IsNone()) { return 0; }
+		if (GetPattern() != null) { return GetComponents().Length + 1; }
+		if (!TryGetRgb(out var red, out var green, out var blue)) { return 0; }
+		unchecked
+		{
+			// Adding 0.0 maps -0.0 to 0.0 so channels that compare equal also hash equally.
+			int hash = (red + 0.0).GetHashCode();
+			hash = hash * 397 ^ (green + 0.0).GetHashCode();
+			return hash * 397 ^ (blue + 0.0).GetHashCode();
+		}
+	}
 
 	public static bool operator ==(ColorValue left, ColorValue right) => left.Equals(right);
 
