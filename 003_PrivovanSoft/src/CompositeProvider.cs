@@ -19,10 +19,10 @@ internal sealed class CompositeProvider : Binding
         Int32 count = 0;
         for (int index = 0; index < values.Length; index++)
         {
-            values[index] = this.inner.Resolve(cursor);
+            values[count] = this.inner.Resolve(cursor);
             CharReader.u(cursor);
-            // This checks the slot at count, not index, so a null at one position shifts how the
-            // later non-null values are counted.
+            // Each value is stored at count, not index, so a null at one position is overwritten by
+            // the next value and the non-null values stay packed at the front.
             if (values[count] != null)
             {
                 count++;
