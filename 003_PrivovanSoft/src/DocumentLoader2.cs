@@ -230,6 +230,7 @@ internal sealed class DocumentLoader2 : ControlBase, ContentNode2, IElementConta
             }
             catch
             {
+                content = null;
             }
         }
         else
