@@ -96,14 +96,14 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
 		// explicitly false. Null writes nothing.
 		if (!fLocalFormat)
 			if (wtf.Enabled != null && !wtf.Enabled.Value)
-				ValueConverter.AddAttributeElement<AutoFitMode>(xe, WordNamespaces.w2, "shd", "type", AutoFitMode.Fixed);
+				ValueConverter.AddAttributeElement<AutoFitMode>(xe, WordNamespaces.w2, "tblLayout", "type", AutoFitMode.Fixed);
 		// The indent and the following spacing value are written only for local formats.
 		if (fLocalFormat)
 			if (wtf.Indent != null)
 				ValueConverter.AddValueElement<int>(xe, WordNamespaces.w2, "tblInd", wtf.Indent.Value);
 		if (fLocalFormat)
 			if (wtf.Spacing != null)
-				ValueConverter.AddValueElement<int>(xe, WordNamespaces.w2, "tblpY", wtf.Spacing.Value);
+				ValueConverter.AddValueElement<int>(xe, WordNamespaces.w2, "tblCellSpacing", wtf.Spacing.Value);
 		if (wtf.Padding != null)
 		{
 			// A padding equal to Padding.Nil writes no margin element.
