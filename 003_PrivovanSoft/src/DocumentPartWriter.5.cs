@@ -69,7 +69,7 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
             // non-positive size writes an empty size element instead.
             if (checkBoxData.Size.HasValue && checkBoxData.Size.Value > 0)
             {
-                ValueConverter.AddValueElement(xCheckBox, WordNamespaces.gje, "w", (int)(checkBoxData.Size.Value * 2));
+                ValueConverter.AddValueElement(xCheckBox, WordNamespaces.gje, "size", (int)(checkBoxData.Size.Value * 2));
             }
             else
                 xCheckBox.Add(WordNamespaces.Z("size"));
