@@ -622,7 +622,7 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
 		}
 		if (properties.u != null)
 		{
-			ValueConverter.AddValueElement<bool>(result, WordNamespaces.gje, "start", properties.u.Value);
+			ValueConverter.AddValueElement<bool>(result, WordNamespaces.gje, "isLgl", properties.u.Value);
 		}
 		if (properties.M != null)
 		{
