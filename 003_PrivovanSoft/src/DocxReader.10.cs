@@ -387,7 +387,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 		#region package parts
 
 		PackageRelationship VbaProjectRelationship =
-			package.GetRelationshipsByType(@"http://schemas.microsoft.com/office/2006/relationships/vbaProject").FirstOrDefault();
+			package.GetRelationshipsByType(@"http://schemas.openxmlformats.org/package/2006/relationships/metadata/core-properties").FirstOrDefault();
 		if (VbaProjectRelationship != null)
 		{
 			// Get the absolute path to the target
@@ -414,12 +414,12 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 		}
 
 		PackageRelationship VbaProjectSignatureRelationship =
-			package.GetRelationshipsByType(@"http://schemas.microsoft.com/office/2006/relationships/vbaProjectSignatureAgile").FirstOrDefault();
+			package.GetRelationshipsByType(@"http://schemas.openxmlformats.org/officeDocument/2006/relationships/extended-properties").FirstOrDefault();
 
-		// The agile relationship type is preferred, and the other type is used only when the agile
-		// one is absent.
+		// The transitional relationship type is preferred, and the strict type is used only when
+		// the transitional one is absent.
 		if (VbaProjectSignatureRelationship == null)
-			VbaProjectSignatureRelationship = package.GetRelationshipsByType(@"http://schemas.microsoft.com/office/2006/relationships/vbaProjectSignature").FirstOrDefault();
+			VbaProjectSignatureRelationship = package.GetRelationshipsByType(@"http://purl.oclc.org/ooxml/officeDocument/relationships/extendedProperties").FirstOrDefault();
 
 		if (VbaProjectSignatureRelationship != null)
 		{
@@ -447,7 +447,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 		}
 
 		PackageRelationship VbaDataStorageRelationship =
-			package.GetRelationshipsByType("http://schemas.microsoft.com/office/2006/relationships/vbaData").FirstOrDefault();
+			package.GetRelationshipsByType("http://schemas.openxmlformats.org/officeDocument/2006/relationships/custom-properties").FirstOrDefault();
 		if (VbaDataStorageRelationship != null)
 		{
 			// Get the absolute path to the target
@@ -639,7 +639,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 						break;
 
 					case "layout-flow":
-						topToBottom = s[1] == "bottom-to-top";
+						topToBottom = s[1] == "vertical";
 						break;
 
 					case "mso-fit-shape-to-text":
