@@ -13,7 +13,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 {
     private int?[] ParseIntList(XElement element)
     {
-        string value = ValueConverter.ReadAttributeByName<string>(element, "coordSize");
+        string value = ValueConverter.ReadAttributeByName<string>(element, "adj");
         if (string.IsNullOrWhiteSpace(value))
             return new int?[0];
 
