@@ -424,9 +424,16 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                             double sweepAngle = endAngle - startAngle;
                             if (counterClockwise)
                             {
-                                // Subtracting a full turn makes the sweep run the other way around
-                                // the ellipse.
-                                sweepAngle -= 360.0;
+                                // Subtracting a full turn from a non-negative sweep makes the sweep
+                                // run the other way around the ellipse.
+                                if (sweepAngle >= 0.0)
+                                {
+                                    sweepAngle -= 360.0;
+                                }
+                            }
+                            else if (sweepAngle < 0.0)
+                            {
+                                sweepAngle += 360.0;
                             }
                             Point[] points = ArcConverter.Z(radiusX, radiusY, startAngle, sweepAngle);
                             if (points.Length != 0)
