@@ -101,7 +101,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
         double marginRight = LengthUnitConverter.ToPoints(ValueConverter.ReadAttributeByName<int?>(element, "inset-right") ?? 45720, LengthUnit.Emu);
         double marginTop = LengthUnitConverter.ToPoints(ValueConverter.ReadAttributeByName<int?>(element, "inset-top") ?? 91440, LengthUnit.Emu);
         double marginBottom = LengthUnitConverter.ToPoints(ValueConverter.ReadAttributeByName<int?>(element, "inset-bottom") ?? 45720, LengthUnit.Emu);
-        shapeText.Margins = new Padding(marginLeft, marginRight, marginTop, marginBottom);
+        shapeText.Margins = new Padding(marginLeft, marginTop, marginRight, marginBottom);
 
         // When several auto-fit children are present, the last one wins. With none present,
         // AutoFit is left unchanged.
@@ -299,9 +299,9 @@ internal sealed partial class DocxReader : DocumentLoaderBase
             double marginLeftBottom = LengthUnitConverter.ToPoints((int)ValueConverter.ReadAttributeByName<long>(vmlObjectWraper, "inset-y"), LengthUnit.Emu);
             double marginRightTop = LengthUnitConverter.ToPoints((int)ValueConverter.ReadAttributeByName<long>(vmlObjectWraper, "inset-x-right"), LengthUnit.Emu);
             double marginRightBottom = LengthUnitConverter.ToPoints((int)ValueConverter.ReadAttributeByName<long>(vmlObjectWraper, "inset-y-bottom"), LengthUnit.Emu);
-            // The four insets are mapped into the Padding in the order y, y-bottom, x-right, x.
+            // The four insets are mapped into the Padding in the order x, y, x-right, y-bottom.
             // Keep that order in step with the Padding constructor.
-            floatingLayout.DistanceFromText = new Padding(marginLeftBottom, marginRightBottom, marginRightTop, marginLeftTop);
+            floatingLayout.DistanceFromText = new Padding(marginLeftTop, marginLeftBottom, marginRightTop, marginRightBottom);
         }
 
         ShapeBase autoShapeObject = null;
