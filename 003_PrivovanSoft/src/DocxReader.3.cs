@@ -449,12 +449,18 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                     UnderlineStyle? nullable6 = ValueConverter.ReadValueAttribute<UnderlineStyle?>(element, WordNamespaces.Main);
                     if (!nullable6.HasValue)
                         continue;
-                    // Any value other than Subscript sets Superscript, and neither flag is
-                    // cleared. This means a run can end up with both flags set if it inherited one
-                    // earlier.
+                    // Baseline clears both flags. Any other value than Subscript sets Superscript,
+                    // and the other flag is not cleared. This means a run can end up with both
+                    // flags set if it inherited one earlier.
                     if (nullable6.GetValueOrDefault() == UnderlineStyle.Subscript)
                     {
                         format.Subscript = true;
+                        continue;
+                    }
+                    if (ValueConverter.ReadValueAttribute<string>(element, WordNamespaces.Main) == "baseline")
+                    {
+                        format.Subscript = false;
+                        format.Superscript = false;
                         continue;
                     }
                     format.Superscript = true;
