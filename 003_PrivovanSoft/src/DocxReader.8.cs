@@ -236,9 +236,9 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                                     columnsBelongingToCell.Remove(numberOfRow);
                                     break;
                             }
-                            // Advances by the raw span even when zero, while ColumnSpan above is
-                            // clamped to at least one.
-                            numberOfRow += cellFormat.kqr();
+                            // Advances by the span, clamped to at least one like ColumnSpan
+                            // above.
+                            numberOfRow += Math.Max(1, cellFormat.kqr());
                             // for horizontal merge (ColumnSpan)
                             if (cellFormat.u() == CellMergeMode.Continue && IsPreviousCellHorizontalMergeContinue)
                             {
