@@ -368,7 +368,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                 {
                   int key = ValueConverter.ReadAttributeByName<int>(element3, "pos") / 1000;
                   PrivovanSoft.Document.Color color = this.ParseColor(element3.Elements().FirstOrDefault<XElement>(), WordNamespaces.g, false);
-                  gradientColorBrush1.Colors.Add(key, color);
+                  gradientColorBrush1.Colors[key] = color;
                 }
               }
               continue;
