@@ -152,6 +152,7 @@ internal sealed class ElementCollection2 : ItemCollectionBase, IEnumerable<HtmlA
                 {
                     Item previous = this.items[i];
                     this.items[i] = item;
+                    previous.SetOwner(null);
                     this.NotifyOwner(item, item.GetValue(), previous.GetValue());
                     return previous;
                 }
@@ -175,6 +176,7 @@ internal sealed class ElementCollection2 : ItemCollectionBase, IEnumerable<HtmlA
                 {
                     Item previous = this.items[i];
                     this.items[i] = item;
+                    previous.SetOwner(null);
                     if (!silent)
                     {
                         this.NotifyOwner(item, item.GetValue(), previous.GetValue());
