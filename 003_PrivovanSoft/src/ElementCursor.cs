@@ -101,8 +101,8 @@ internal sealed class ElementCursor {
     /// </summary>
     public int AdvanceAcrossCollections() {
         if (current is IContentElement) {
-            ElementCollection elementCollection = ((IContentElement)current).Content.First<ElementCollection>();
-            if (elementCollection.Count > 0) {
+            ElementCollection elementCollection = ((IContentElement)current).Content.FirstOrDefault<ElementCollection>(c => c.Count > 0);
+            if (elementCollection != null) {
                 current = elementCollection[0];
                 return 1;
             }
