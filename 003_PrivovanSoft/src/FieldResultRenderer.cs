@@ -337,8 +337,14 @@ internal static partial class FieldResultRenderer
 			field.ResultInlines.Clear();
 			Run item = new Run(field.Document, (char)num);
 			item.CharacterFormat = refCharFormat.Clone();
-			item.CharacterFormat.FontName = fontName;
-			item.CharacterFormat.Size = size;
+			if (!string.IsNullOrEmpty(fontName))
+			{
+				item.CharacterFormat.FontName = fontName;
+			}
+			if (size > 0.0)
+			{
+				item.CharacterFormat.Size = size;
+			}
 			field.ResultInlines.Add(item);
 		}
 	}
@@ -465,7 +471,14 @@ internal static partial class FieldResultRenderer
 		try
 		{
 			double valueOrDefault = new NCalc.Expression(field.GetInstructionText()).Evaluate<double>();
-			field.UpdateNumberResult((int)valueOrDefault, NumberStyle.Decimal);
+			if (valueOrDefault == Math.Floor(valueOrDefault) && valueOrDefault >= int.MinValue && valueOrDefault <= int.MaxValue)
+			{
+				field.UpdateNumberResult((int)valueOrDefault, NumberStyle.Decimal);
+			}
+			else
+			{
+				field.SetTextResult(valueOrDefault.ToString());
+			}
 		}
 		catch
 		{
