@@ -159,7 +159,7 @@ internal sealed class FootnoteLayout : ContainerLayout
 			}
 			// When nothing was placed and floats are present, the pass reruns once with
 			// KeepTogether set.
-			if (!placed && context.HasFloats)
+			if (!placed && context.HasFloats && !nested.KeepTogether)
 			{
 				nested.KeepTogether = true;
 				continue;
