@@ -125,6 +125,9 @@ internal sealed class GeometryReader
     /// </summary>
     double GetValue(int order, string name)
     {
+        if (name == null)
+            return 0;
+
         int num = 0;
         if (int.TryParse(name, out num))
         {
