@@ -565,8 +565,12 @@ internal abstract class HtmlExporter
 						// The hint is taken from the original length before that stream is
 						// disposed.
 						args.SetImageStreamSizeHint((int)sourceStream.Length);
+						MemoryStream copy = new MemoryStream();
+						if (args.ImageStream.CanSeek)
+							args.ImageStream.Position = 0;
+						args.ImageStream.CopyTo(copy);
 						sourceStream.Dispose();
-						var imageBytes = ((MemoryStream)args.ImageStream).ToArray();
+						var imageBytes = copy.ToArray();
 						sourceStream = new MemoryStream(imageBytes);
 					}
 				}
@@ -639,7 +643,7 @@ internal abstract class HtmlExporter
 			}
 		}
 
-		this.ImageBuffer.Write(imageExtension);
+		this.ImageBuffer.Write("data:image/" + imageExtension);
 		this.ImageBuffer.Write(";base64,");
 
 		// An empty stream leaves just the header with no data after "base64,".
