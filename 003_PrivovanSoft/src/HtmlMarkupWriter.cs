@@ -192,9 +192,9 @@ internal sealed class HtmlMarkupWriter : HtmlWriterBase
                 bool quote;
                 if (!this.AlwaysQuoteValues())
                 {
-                    // Without forced quoting, quotes are added only when the value holds
-                    // whitespace or one of the characters RequiresQuotes lists.
-                    quote = Enumerable.Any<char>(value, (Func<char, bool>)((char ch) => HtmlMarkupWriter.RequiresQuotes(ch)));
+                    // Without forced quoting, quotes are added only when the value is empty or
+                    // holds whitespace or one of the characters RequiresQuotes lists.
+                    quote = value.Length == 0 || Enumerable.Any<char>(value, (Func<char, bool>)((char ch) => HtmlMarkupWriter.RequiresQuotes(ch)));
                 }
                 else
                 {
