@@ -2134,7 +2134,7 @@ internal sealed partial class HtmlToDocxConverter : DocumentLoaderBase
             if (listPadding.HasValue && listPadding.Value != 0d)
             {
                 paragraph.ParagraphFormat.SpaceAfter = style.GetSpaceBefore().GetValueOrDefault() + style.GetLeftMargin().GetValueOrDefault()
-                    + (double)listStyle.GetRightIndent().Value + listStyle.GetLeftMargin().GetValueOrDefault();
+                    + listStyle.GetSpaceBefore().GetValueOrDefault() + listStyle.GetLeftMargin().GetValueOrDefault();
             }
             else if (listStyle.GetSpaceBefore().HasValue && listStyle.GetSpaceBefore().Value > style.GetSpaceBefore().GetValueOrDefault()
                 && (listStyle.GetSpaceBefore().Value < 13.44 || listStyle.GetSpaceBefore().Value > 13.441))
