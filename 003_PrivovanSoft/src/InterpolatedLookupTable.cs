@@ -105,7 +105,7 @@ internal sealed partial class InterpolatedLookupTable : bva
 		var numArray2 = new double[numArray1.Length * 2];
 		int index = 1;
 		foreach (int num in numArray1) {
-			numArray2[index] = (double) num;
+			numArray2[index] = (double) (num - 1);
 			index += 2;
 		}
 		return numArray2;
@@ -173,7 +173,7 @@ internal sealed partial class InterpolatedLookupTable : bva
 		// next to each other; outputs 2 with sizes 3 and 4 give strides 2 and 6.
 		numArray10[0] = num1;
 		for (int index3 = 1; index3 < index1; ++index3)
-			numArray10[index3] = numArray10[index3 - 1] * numArray9[index3];
+			numArray10[index3] = numArray10[index3 - 1] * numArray9[index3 - 1];
 		for (int index3 = 0; index3 < num1; ++index3)
 		{
 			// One and two dimensions are written out by hand; more dimensions recurse through
