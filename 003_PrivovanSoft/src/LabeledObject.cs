@@ -44,7 +44,7 @@ internal sealed class LabeledObject : ControlBase, HU, IElementContainer, CallOp
 
 	public void ClearFlag(CallOptions options = null)
 	{
-		IsFlagged = true;
+		IsFlagged = false;
 	}
 
 	/// <summary>
