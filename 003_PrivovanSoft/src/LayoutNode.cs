@@ -6,7 +6,7 @@ using PrivovanSoft.Document.Drawing;
 /// <summary>
 /// A node in a doubly linked chain; consecutive nodes sharing the same group form that group's run.
 /// </summary>
-internal abstract class LayoutNode
+internal abstract partial class LayoutNode
 {
 	private Rectangle bounds;
 
