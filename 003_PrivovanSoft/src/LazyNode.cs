@@ -20,5 +20,5 @@ internal abstract partial class LazyNode
     return this.cze;
   }
 
-  private CurveContext CreateContext() => (CurveContext) (object) this.GetLazyValue();
+  private CurveContext CreateContext() => (CurveContext) (object) this.CreateNode();
 }
