@@ -31,7 +31,7 @@ internal sealed class MetafileRenderer {
 			}
 			DibStretchBltRecord dibStretch = record as DibStretchBltRecord;
 			if (dibStretch != null) {
-				canvas.DrawBitmap(dibStretch.GetImage().ToBitmap(), new SKRect((float)dibStretch.SourceX(), (float)dibStretch.SourceY(), (float)(dibStretch.SourceXEnd() - dibStretch.SourceX()), (float)(dibStretch.SourceYEnd() - dibStretch.SourceY())), new SKRect((float)dibStretch.DestX(), (float)dibStretch.DestY(), (float)(dibStretch.DestXEnd() - dibStretch.DestX()), (float)(dibStretch.DestYEnd() - dibStretch.DestY())), null);
+				canvas.DrawBitmap(dibStretch.GetImage().ToBitmap(), new SKRect((float)dibStretch.SourceX(), (float)dibStretch.SourceY(), (float)dibStretch.SourceXEnd(), (float)dibStretch.SourceYEnd()), new SKRect((float)dibStretch.DestX(), (float)dibStretch.DestY(), (float)dibStretch.DestXEnd(), (float)dibStretch.DestYEnd()), null);
 				continue;
 			}
 			if (record is EndOfFileRecord) {
@@ -53,8 +53,12 @@ internal sealed class MetafileRenderer {
 				SKPath path = new SKPath();
 				path.FillType = fillType;
 				path.AddPoly(polygon.GetPoints().ToArray(), true);
-				canvas.DrawPath(path, brush);
-				canvas.DrawPath(path, pen);
+				if (brush != null) {
+					canvas.DrawPath(path, brush);
+				}
+				if (pen != null) {
+					canvas.DrawPath(path, pen);
+				}
 				continue;
 			}
 			if (record is FloodFillRecord) {
