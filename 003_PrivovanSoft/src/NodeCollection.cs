@@ -7,7 +7,7 @@ using System.Linq;
 /// List view over a linked chain stored in dictionaries: each entry's Y2 value is either the next
 /// dictionary or an array of branches that are walked depth-first.
 /// </summary>
-internal class NodeCollection : ListBase<Gj>, IList, ICollection, IEnumerable, IList<Gj>, ICollection<Gj>, IEnumerable<Gj>
+internal partial class NodeCollection : ListBase<Gj>, IList, ICollection, IEnumerable, IList<Gj>, ICollection<Gj>, IEnumerable<Gj>
 {
 	private readonly Func<CurveContext> getRoot;
 
@@ -227,8 +227,18 @@ internal class NodeCollection : ListBase<Gj>, IList, ICollection, IEnumerable, I
 				this.clearRoot();
 				return;
 			}
-			array.Remove(first);
 			CurveContext root = (CurveContext)first.fJFgZ();
+			CurvePoint rest = root[CurveProperties.Y2];
+			int slot = Enumerable.ToList<CurvePoint>(array).IndexOf(first);
+			if (rest.fJFgZ() == CurvePoint.Z())
+			{
+				array.RemoveAt(slot);
+			}
+			else
+			{
+				root.Remove(CurveProperties.Y2);
+				array[slot] = rest;
+			}
 			this.setRoot(root);
 			if (Enumerable.Any<CurvePoint>(array, (CurvePoint point) => point.fJFgZ() is CurveContext))
 			{
