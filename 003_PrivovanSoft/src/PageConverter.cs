@@ -250,7 +250,9 @@ internal sealed class PageConverter
 
     private List<Inline> Map(bool groupShapes)
     {
-        return MapFloating(floatingItems.Items(), groupShapes, pageSetup.PageHeight, VerticalPositionAnchor.Page);
+        List<Inline> result = MapFloating(floatingItems.Items(), groupShapes, pageSetup.PageHeight, VerticalPositionAnchor.Page);
+        floatingItems.Clear();
+        return result;
     }
 
     private List<Inline> Map(List<Element2> groups, BoundingBox band)
@@ -1505,6 +1507,7 @@ internal sealed class PageConverter
                         || a.Actions().Any(action => action is UriAction || action is GoToAction || action is GoToRemoteAction)))
                 {
                     var link = new LinkArea(annotation, BoundingBox.From(annotation.Rectangle()));
+                    found.Clear();
                     // Text runs under a link annotation get the link so they are written as
                     // hyperlinks.
                     if (renderer.GetUprightItems().CollectIntersecting(found, link.Bounds(), true, true) > 0)
@@ -1518,6 +1521,7 @@ internal sealed class PageConverter
                     {
                         // Images and shapes are linked only when at least 95 percent of their area
                         // lies inside the link rectangle.
+                        found.Clear();
                         if (renderer.GetImageList().CollectIntersecting(found, link.Bounds(), true, true, 0.95f, 0.95f) > 0)
                         {
                             foreach (Element2 image in found)
@@ -1525,6 +1529,7 @@ internal sealed class PageConverter
                                 ((RasterTile)image).SetLink(link);
                             }
                         }
+                        found.Clear();
                         if (renderer.GetShapeList().CollectIntersecting(found, link.Bounds(), true, true, 0.95f, 0.95f) > 0)
                         {
                             foreach (Element2 shape in found)
