@@ -439,7 +439,7 @@ internal sealed class PageLayout : ElementGroup
             while (this.bw.GetPlacement(htm) == LayoutResult.Complete) ;
 
             this.LayoutFirst();
-            htm.HasFloats = !areAnyFloats;
+            htm.HasFloats = areAnyFloats;
             htm.Sections = sectionAtPage.ParentCollection;
 
             bool restart = false;
