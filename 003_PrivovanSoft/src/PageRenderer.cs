@@ -102,8 +102,8 @@ internal sealed class PageRenderer
                         closedPath.FillType = fillRule;
                         this.DrawTarget.DrawSkiaPath( closedPath, currentFillPaint, cm1 );
                         currentFillPaint = null;
-                        closedPath = null;
                     }
+                    closedPath = null;
                 }
                 else if ( b1 is NoOpItemD || b1 is RegionRecord || b1 is NoOpItemF )
                     continue;
@@ -278,11 +278,14 @@ internal sealed class PageRenderer
                 else if ( b1 is LinePath )
                 {//Create new path with a line.
                     var x = b1 as LinePath;
-                    // The path has no explicit start point, so the first LineTo begins the shape;
+                    // The path has no explicit start point, so the first point begins the shape;
                     // the shape is closed and drawn right away.
                     var lpath = new ShimSkiaSharp.SKPath();
                     for ( int i = 0; i < x.PointCount(); i++ )
-                        lpath.LineTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
+                        if ( i == 0 )
+                            lpath.MoveTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
+                        else
+                            lpath.LineTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
                     lpath.Close();
                     lpath.FillType = fillRule;
                     if ( currentFillPaint != null )
@@ -301,7 +304,10 @@ internal sealed class PageRenderer
                     var x = b1 as LineStrip;
                     var lpath = new ShimSkiaSharp.SKPath();
                     for ( int i = 0; i < x.PointCount(); i++ )
-                        lpath.LineTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
+                        if ( i == 0 )
+                            lpath.MoveTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
+                        else
+                            lpath.LineTo( ( float )x.Points()[i].X(), ( float )x.Points()[i].Y() );
                     lpath.Close();
                     lpath.FillType = fillRule;
                     if ( currentFillPaint != null )
@@ -509,14 +515,15 @@ internal sealed class PageRenderer
                 else if ( b1 is MatrixRefItem )
                 {
                     var restore = b1 as MatrixRefItem;
-                    // Restoring rebuilds from cm and then applies the saved transform; a saved
-                    // copy already contains cm, so cm is applied twice.
-                    cm1 = cm.Clone();
+                    // Restoring takes the saved transform as it is; a saved copy already
+                    // contains cm.
+                    int idx = list.Count + restore.RelativeIndex();
                     // RelativeIndex is expected to be negative: -1 picks the last saved entry.
-                    // Saved entries are never removed here, and an index out of range throws and
-                    // is swallowed.
-                    var m = list[list.Count + restore.RelativeIndex()];
-                    cm1.Multiply( m, false );
+                    // The picked entry and all later ones are removed, and an index out of range
+                    // throws and is swallowed.
+                    var m = list[idx];
+                    list.RemoveRange( idx, list.Count - idx );
+                    cm1 = m.Clone();
                 }
                 else if ( b1 is SaveDcRecord )
                     list.Add( cm1.Clone() );
