@@ -492,7 +492,7 @@ internal sealed class ParagraphLayout : ElementGroup
                 {
                     // The rejected line is taken off, and its own continued state records whether
                     // the line before it ended in the middle of its text.
-                    lastLineIncomplete = !line.IsContinued();
+                    lastLineIncomplete = line.IsContinued();
                     line.Remove();
                 }
                 result = LayoutResult.NoFit;
