@@ -64,7 +64,7 @@ internal static class PatternTables
                         ch = CharReader.u(cursor);
                         if (ch == '/' && size == null)
                         {
-                            ch = CharReader.u(cursor);
+                            ch = CharReader.C(cursor);
                             size = vL.ljj(cursor);
                             ch = CharReader.u(cursor);
                         }
