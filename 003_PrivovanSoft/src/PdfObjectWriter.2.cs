@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal class PdfObjectWriter
+internal partial class PdfObjectWriter
 {
 	/// <summary>
 	/// Splits a byte into three groups by shifting right by 6, 3 and 0 bits and applying the same
@@ -8,8 +8,8 @@ internal class PdfObjectWriter
 	/// </summary>
 	private static IEnumerable<byte> ToByteSequence(byte value)
 	{
-		yield return (byte)(value >> 6 & 55);
-		yield return (byte)(value >> 3 & 55);
-		yield return (byte)(value & 55);
+		yield return (byte)(value >> 6 & 7);
+		yield return (byte)(value >> 3 & 7);
+		yield return (byte)(value & 7);
 	}
 }
