@@ -1063,9 +1063,10 @@ internal sealed class ColumnSeparatorElement2 : ContentNavigator
 			if ((((LayoutNode)this).GetPadding() as Section).PageSetup.TextColumns.LineBetween && NextInGroup() != null)
 			{
 				// The line is centred in the gap between this column's right edge and the next
-				// column's left edge. For edges at 200 and 220, x is 210. It runs the full height
-				// of this column.
-				double num = (((LayoutNode)this).Bounds().Right + NextInGroup().Bounds().Left) / 2.0;
+				// column's left edge. For edges at 200 and 220, the centre is 210, taken relative
+				// to this column's left edge because the matrix is already moved. It runs the full
+				// height of this column.
+				double num = (((LayoutNode)this).Bounds().Right + NextInGroup().Bounds().Left) / 2.0 - ((LayoutNode)this).Bounds().Left;
 				Point[] vertices = new Point[2]
 				{
 					new Point(num, 0.0),
