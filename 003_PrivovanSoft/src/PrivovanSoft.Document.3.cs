@@ -635,9 +635,9 @@ internal static class ResourceDefaults5 {
 
         public INode[] Split(INode node) {
             ComponentPair pair = node as ComponentPair;
-            // Returns the items in stored order without swapping back, so splitting a combined [a,
-            // b] yields [b, a]. The pair must hold at least two items.
-            if (pair != null) { return new INode[] { pair.Items()[0], pair.Items()[1] }; }
+            // Swaps the stored items back, so splitting a combined [a, b] yields [a, b]. The pair
+            // must hold at least two items.
+            if (pair != null) { return new INode[] { pair.Items()[1], pair.Items()[0] }; }
             return null;
         }
     }
