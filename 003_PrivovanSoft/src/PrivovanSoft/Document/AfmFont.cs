@@ -31,7 +31,7 @@ namespace PrivovanSoft.Document
 		{
 			get
 			{
-				return erv.FullName();
+				return erv.FamilyName();
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace PrivovanSoft.Document
 		{
 			get
 			{
-				return true;
+				return erv.IsFixedPitch();
 			}
 		}
 
@@ -111,7 +111,7 @@ namespace PrivovanSoft.Document
 		{
 			get
 			{
-				return erv.IsSymbolic();
+				return erv.Style() == FontStyle.Italic;
 			}
 		}
 
