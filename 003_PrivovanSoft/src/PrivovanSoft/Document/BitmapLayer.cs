@@ -170,7 +170,10 @@ namespace PrivovanSoft.Document
 			N.yls(this.amaf());
 			// The target is set before IsLinked, so the linked check runs against the copied
 			// image.
-			N.Target(this.Target());
+			if (this.Target() != null)
+			{
+				N.Target(this.Target());
+			}
 			N.IsLinked(this.IsLinked());
 			return N;
 		}
