@@ -46,14 +46,12 @@ namespace PrivovanSoft.Document
 			else if (element is TableCell)
 			{
 				// A cell is wrapped with a clone of its row and table so the formatting is kept;
-				// the source table's columns are added so the new table's column layout matches.
+				// the table clone copies the column widths, so the source keeps its own columns.
 				if (element.Parent is TableRow && ((TableRow)element.Parent).Parent != null)
 				{
 					var row = (TableRow)element.Parent;
 					var table = row.Parent;
 					var newTable = table.Clone(false);
-					foreach (var column in table.Columns)
-						newTable.Columns.Add(column);
 					var newRow = row.Clone(false);
 					newTable.Rows.Add(newRow);
 
@@ -76,8 +74,6 @@ namespace PrivovanSoft.Document
 					var table = (Table)element.Parent;
 					var newTable = table.Clone(false);
 
-					foreach (var column in table.Columns)
-						newTable.Columns.Add(column);
 					element.ParentCollection = null;
 					newTable.Rows.Add(row);
 
