@@ -30,8 +30,8 @@ internal sealed class ColumnSeparatorElement : ElementGroup {
             // last column.
             if (NextInGroup() != null) {
                 // The line sits midway through the gap. For example, a right edge of 200 and a
-                // next left edge of 220 give x = 210.
-                double GetX = (((LayoutNode) this).Bounds().Right + NextInGroup().Bounds().Left) / 2;
+                // next left edge of 220 give x = 210 in the parent, less this element's left edge.
+                double GetX = (((LayoutNode) this).Bounds().Right + NextInGroup().Bounds().Left) / 2 - ((LayoutNode) this).Bounds().Left;
 
                 Point pointStart = new Point(GetX, 0);
                 Point pointEnd = new Point(GetX, ((LayoutNode) this).Bounds().Height);
