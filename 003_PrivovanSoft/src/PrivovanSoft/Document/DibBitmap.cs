@@ -260,7 +260,7 @@ namespace PrivovanSoft.Document
                             int rowBytes = imageInfo.RowBytes;
                             
                             SKBitmap sKBitmap = new SKBitmap();
-                            if (!sKBitmap.InstallPixels(imageInfo, pixels, rowBytes))
+                            if (!sKBitmap.InstallPixels(imageInfo, pixels, rowBytes, (address, context) => gCHandle.Free()))
                             {
                                 throw new InvalidOperationException(StringTable.Get(-1806930182));
                             }
@@ -268,7 +268,10 @@ namespace PrivovanSoft.Document
                         }
                         catch
                         {
-                            gCHandle.Free();
+                            if (gCHandle.IsAllocated)
+                            {
+                                gCHandle.Free();
+                            }
                             throw;
                         }
                     }
