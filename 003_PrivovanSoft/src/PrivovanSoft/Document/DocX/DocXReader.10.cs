@@ -58,9 +58,9 @@ namespace PrivovanSoft.Document.DocX
                         if (!string.IsNullOrWhiteSpace(points))
                         {
                             // Coordinates may be split by spaces or commas, so "0,0 10,20" gives
-                            // four tokens and two points; adjacent separators give empty tokens
-                            // that still take a slot in the pairing.
-                            var pts = points.Split(' ', ',');
+                            // four tokens and two points; empty tokens from adjacent separators
+                            // are dropped and take no slot in the pairing.
+                            var pts = points.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                             // With fewer than two tokens there is no full point, so the shape
                             // keeps the geometry ParseVMLShape gave it.
                             if (pts.Length > 1)
