@@ -325,7 +325,7 @@ namespace PrivovanSoft.Document.DocX
                         {
                             if (int.TryParse(s[2].ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out b))
                             {
-                                return new Color((-16777216 + (r << 20) + (g << 12) + (b << 4)));
+                                return new Color((-16777216 + ((r * 17) << 16) + ((g * 17) << 8) + (b * 17)));
                             }
                         }
                     }
