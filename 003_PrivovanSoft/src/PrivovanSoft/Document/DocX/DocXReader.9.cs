@@ -260,11 +260,11 @@ namespace PrivovanSoft.Document.DocX
 																					PrivovanSoft.Document.Drawing.Point end = new PrivovanSoft.Document.Drawing.Point((System.Double)args[i + 6] - centerX, (System.Double)args[i + 7] - centerY);
 																					System.Double startAngle = System.Math.Atan2(start.Y, start.X) * (180.0 / System.Math.PI);
 																					System.Double endAngle = System.Math.Atan2(end.Y, end.X) * (180.0 / System.Math.PI);
-																					// Subtracting 360 makes the sweep run the other way
-																					// round from "wr", so "at" and "ar" trace the arc
-																					// between the same two points in the opposite
-																					// direction.
-																					PrivovanSoft.Document.Drawing.Point[] bezier = GraphicsUtils.ArcToBezierCurves(radiusX, radiusY, startAngle, endAngle - startAngle - 360.0);
+																					// Subtracting 360 from a non-negative difference
+																					// keeps the sweep negative, so "at" and "ar" always
+																					// trace the arc between the two points the negative
+																					// way round.
+																					PrivovanSoft.Document.Drawing.Point[] bezier = GraphicsUtils.ArcToBezierCurves(radiusX, radiusY, startAngle, endAngle - startAngle - (endAngle >= startAngle ? 360.0 : 0.0));
 																					if (bezier.Length != 0)
 																					{
 																						PrivovanSoft.Document.Drawing.Matrix matrix = new PrivovanSoft.Document.Drawing.Matrix();
@@ -313,9 +313,9 @@ namespace PrivovanSoft.Document.DocX
 																				PrivovanSoft.Document.Drawing.Point end = new PrivovanSoft.Document.Drawing.Point((System.Double)args[i + 6] - centerX, (System.Double)args[i + 7] - centerY);
 																				System.Double startAngle = System.Math.Atan2(start.Y, start.X) * (180.0 / System.Math.PI);
 																				System.Double endAngle = System.Math.Atan2(end.Y, end.X) * (180.0 / System.Math.PI);
-																				// Same reversed sweep as "at": the sweep is end
-																				// minus start minus 360 degrees.
-																				PrivovanSoft.Document.Drawing.Point[] bezier = GraphicsUtils.ArcToBezierCurves(radiusX, radiusY, startAngle, endAngle - startAngle - 360.0);
+																				// Same reversed sweep as "at": 360 degrees is taken
+																				// off a non-negative end minus start.
+																				PrivovanSoft.Document.Drawing.Point[] bezier = GraphicsUtils.ArcToBezierCurves(radiusX, radiusY, startAngle, endAngle - startAngle - (endAngle >= startAngle ? 360.0 : 0.0));
 																				if (bezier.Length != 0)
 																				{
 																					PrivovanSoft.Document.Drawing.Matrix matrix = new PrivovanSoft.Document.Drawing.Matrix();
