@@ -558,9 +558,9 @@ namespace PrivovanSoft.Document
                 var context = new BlockContext(this, element);
                 ReadBlocks(context);
 
-                // The paragraph id of the comment's first content paragraph is the key that the
+                // The paragraph id of the comment's last content paragraph is the key that the
                 // extended comments part uses to refer to this comment.
-                var element2 = element.Element(XName.Get(StringTable.Z(-1806731161), WordNamespaces.gje.NamespaceName));
+                var element2 = element.Elements(XName.Get(StringTable.Z(-1806731161), WordNamespaces.gje.NamespaceName)).LastOrDefault();
                 if (element2 != null)
                 {
                     var key2 = ValueConverter.ReadAttribute<string>(element2, WordNamespaces.x, StringTable.Z(-1806851394));
