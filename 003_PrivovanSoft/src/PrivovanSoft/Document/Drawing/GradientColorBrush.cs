@@ -146,6 +146,12 @@ namespace PrivovanSoft.Document.Drawing
             Brush copy = new GradientColorBrush(context)
             {
                 Colors = this.Colors,
+                RotWithShape = this.RotWithShape,
+                Tile = this.Tile,
+                Flip = this.Flip,
+                Scaled = this.Scaled,
+                Angle = this.Angle,
+                Path = this.Path,
             };
             return copy;
         }
