@@ -174,7 +174,7 @@ namespace PrivovanSoft.Document
 
 		public void SelectAll()
 		{
-			this.SetSelection(0, this.Value.Length, FieldBase.SelectionDirection.Forward);
+			this.SetSelection(0, (this.Value ?? string.Empty).Length, FieldBase.SelectionDirection.Forward);
 		}
 
 		/// <summary>
