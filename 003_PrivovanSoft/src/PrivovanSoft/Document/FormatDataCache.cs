@@ -3,8 +3,8 @@ namespace PrivovanSoft.Document
 	using System.Collections.Generic;
 
 	/// <summary>
-	/// Interns format data by hash code alone. Two unequal values with the same hash would be
-	/// treated as one entry.
+	/// Interns format data by hash code. A value unequal to the entry already held for its hash
+	/// is returned as it is and not interned.
 	/// </summary>
 	internal sealed class FormatDataCache
 	{
@@ -18,7 +18,7 @@ namespace PrivovanSoft.Document
 			// A cached hit is returned in place of the argument, so callers must use the returned
 			// instance.
 			if (_cache.TryGetValue(hashCode, out cachedData))
-				return cachedData;
+				return cachedData.Equals(formatData) ? cachedData : formatData;
 
 			formatData.Owner = this;
 			_cache[hashCode] = formatData;
