@@ -15,9 +15,8 @@ namespace PrivovanSoft.Document.Html
 		{			
             if (parseType == eParseType.Html40 || parseType == eParseType.Unknown)
             {
-                // Any attribute name containing "style" is routed here, not only an exact "style"
-                // name.
-                if (name.IndexOf("style") >= 0)
+                // Only an exact "style" attribute name is routed here.
+                if (name.CmpI("style") == 0)
                 {
                     HtmlAtt att = new HtmlAtt();
                     att.nameBC.Add(name); att.valueBC.Add(val);
@@ -156,14 +155,15 @@ namespace PrivovanSoft.Document.Html
                 }
                 else if (name.CmpI("border") == 0)
                 {
-                    // Only the top side is parsed here; the block below copies the three new
+                    // Only the top side is parsed here; the block below copies the new
                     // entries to the right, bottom and left sides so all four sides end up equal.
+                    int len3 = tag.Styles.Count;
                     bool result = Css.CssParseThreeAtt_Width_Style_Color("border-top", buf, ref ct, val, ref tag, true, parseType, ht.colorCollection);
                     if (result == true)
                     {
                         // Border is now set only for top side -> duplicate for other sides
-                        int len3 = tag.Styles.Count - 3;
-                        if (len3 < 0)
+                        int added = tag.Styles.Count - len3;
+                        if (added < 0)
                             return false;
                         string newStr = "";
                         for (int i = 0; i < 3; i++)
@@ -174,10 +174,10 @@ namespace PrivovanSoft.Document.Html
                                 case 1: newStr = "-bottom-"; break;
                                 case 2: newStr = "-left-"; break;
                             }
-                            // Walks the same three trailing entries on every pass because the
+                            // Walks the same top-side entries on every pass because the
                             // copies are appended after them, so len3 still points at the original
                             // top entries.
-                            for (int j = len3; j < len3 + 3; j++)
+                            for (int j = len3; j < len3 + added; j++)
                             {
                                 HtmlAtt att = new HtmlAtt();
                                 att.Copy(tag.Styles[j]);
@@ -632,14 +632,14 @@ namespace PrivovanSoft.Document.Html
             DetectCssStyle(att.nameBC, ref att.name, ref att.valueType);
             if (att.valueType == eValueType.FontFamily)
             {
+                // Remove unnecessary quotes
+                HF.PrepareFontName(val);
                 // Check simple case: font-family: samsung
                 if (val.len > 1 && !Char.IsLetter((char)val.b[0]))
                     return false;
                 // inherit
                 if (val.CmpI("inherit") == 0)
                     return false;
-                // Remove unnecessary quotes
-                HF.PrepareFontName(val);
                 // The font is registered in the shared font table and its index is stored as the
                 // numeric value.
                 att.valueFloat = HF.GetFontNumFromTable(val.ByteToString(), font_list);
@@ -828,8 +828,8 @@ namespace PrivovanSoft.Document.Html
                 HF.ReadColorValueCssTolower(buf, ref ct, buf.len, val, -1111);
                 if (val.len == 0)
                     return false;
-                // l is not reset between tokens, so later reads start from the same offset left by
-                // earlier ones.
+                // l is reset for each token, so every read starts at the beginning of the token.
+                l = 0;
                 read = HF.read_color(val, ref l, val.len, color);
             }
             while (read == false);
