@@ -45,6 +45,21 @@ namespace PrivovanSoft.Document.Html
 			return WebUtility.HtmlEncode(value);
 		}
 
+		private static string CssStringEncode(string value)
+		{
+			if (string.IsNullOrEmpty(value))
+				return string.Empty;
+			var sb = new System.Text.StringBuilder(value.Length);
+			foreach (char ch in value)
+			{
+				if (ch == '\\' || ch == '\'' || ch == '"' || ch == '<' || ch == '>' || ch == '&' || char.IsControl(ch))
+					sb.Append('\\').Append(((int)ch).ToString("x")).Append(' ');
+				else
+					sb.Append(ch);
+			}
+			return sb.ToString();
+		}
+
 		protected override int CalcHash(CharacterFormatData format, CharMetrics metrics)
 		{
 			unchecked
@@ -71,11 +86,11 @@ namespace PrivovanSoft.Document.Html
 			}
 			if (!string.IsNullOrEmpty(_options.SingleFontFamily))
 			{
-				stream.Append(_options.SingleFontFamily + "';");
+				stream.Append(CssStringEncode(_options.SingleFontFamily) + "';");
 			}
 			else
 			{
-				stream.Append(metrics.Font.FontFamily + "';");
+				stream.Append(CssStringEncode(Convert.ToString(metrics.Font.FontFamily)) + "';");
 			}
 			if (!format.FontColor.Value.IsEmpty && (!format.FontColor.Value.IsAuto))
 			{
