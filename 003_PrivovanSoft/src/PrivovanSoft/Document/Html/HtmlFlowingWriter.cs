@@ -51,6 +51,7 @@ namespace PrivovanSoft.Document.Html
                     part = new DocumentPart() { Section = _currentSection };
                     _documentParts.Add(part);
                 }
+                part.Section = _currentSection;
             }
 
             // All later body writes go to the returned part's buffer, so every caller that splits
@@ -185,7 +186,7 @@ namespace PrivovanSoft.Document.Html
         }
 
         /// <summary>
-        /// Each multilevel decimal list gets its own counter class. The counter is reset to start,
+        /// Each multilevel decimal list gets its own counter class. The counter is reset to start - 1,
         /// and the reset value is omitted when start is 1, the CSS default.
         /// </summary>
         private string AddMultilevelDecimalListCss(int start, string textBefore)
@@ -198,12 +199,12 @@ namespace PrivovanSoft.Document.Html
             _cssStream.Append(" {");
             string counterName = "listcounter" + _multilevelDecimalListCounter.ToString();
             _cssStream.Append("list-style-type:none;counter-reset:" + counterName);
-            // counter-reset sets the value before the first increment, so counting begins at start
-            // + 1.
+            // counter-reset sets the value before the first increment, so it is set to start - 1
+            // and counting begins at start.
             if (start != 1)
             {
                 _cssStream.Append(' ');
-                _cssStream.Append(start.ToString());
+                _cssStream.Append((start - 1).ToString());
             }
             _cssStream.Append("}\r\n");
 
@@ -539,6 +540,7 @@ namespace PrivovanSoft.Document.Html
                             // reopens it in the new one. The first-line indent is cleared because
                             // the continuation is not a first line. This mutates the paragraph
                             // format passed in.
+                            WriteText(buffer, formatLast);
                             WriteParagraphEndTag(headingLevel);
                             var part = NewDocumentPart();
                             part.Criteria |= HtmlSplitCriteria.ColumnBreak;
@@ -552,6 +554,7 @@ namespace PrivovanSoft.Document.Html
                         if (Options.SplitCriteria.HasFlag(HtmlSplitCriteria.PageBreak)
                             && paragraphFormat != null && _tableNestedLevel == 0 && _allowSplitting)
                         {
+                            WriteText(buffer, formatLast);
                             WriteParagraphEndTag(headingLevel);
                             var part = NewDocumentPart();
                             part.Criteria |= HtmlSplitCriteria.PageBreak;
@@ -783,12 +786,12 @@ namespace PrivovanSoft.Document.Html
             _bodyStream.Append("\r\n\t\t<table style=\"border-collapse:collapse;");
             if (format.IndentFromLeft.Value != 0d)
             {
-                _bodyStream.Append("margin-left=" + Pt2Str(format.IndentFromLeft.Value) + ";");
+                _bodyStream.Append("margin-left:" + Pt2Str(format.IndentFromLeft.Value) + ";");
             }
 
             if (yOffset != 0d)
             {
-                _bodyStream.Append("margin-top=" + Pt2Str(yOffset) + ";");
+                _bodyStream.Append("margin-top:" + Pt2Str(yOffset) + ";");
             }
 
             HorizontalAlignment htmlAlignment = format.Alignment.Value;
@@ -805,7 +808,7 @@ namespace PrivovanSoft.Document.Html
             Color bgColor = format.BackgroundColor.Value;
             if (!bgColor.IsEmpty && !bgColor.IsAuto)
             {
-                _bodyStream.Append("bgcolor=" + Color2Str(format.BackgroundColor.Value) + ";");
+                _bodyStream.Append("background-color:" + Color2Str(format.BackgroundColor.Value) + ";");
             }
 
             if (!format.AutomaticallyResizeToFitContents.Value)
@@ -896,7 +899,7 @@ namespace PrivovanSoft.Document.Html
                     bgColor = cellFormat.BackgroundColor.Value;
                     if (!bgColor.IsEmpty && !bgColor.IsAuto)
                     {
-                        _bodyStream.Append("bgcolor:" + Color2Str(cellFormat.BackgroundColor.Value) + ";");
+                        _bodyStream.Append("background-color:" + Color2Str(cellFormat.BackgroundColor.Value) + ";");
                     }
 
                     // table column width of the current cell
@@ -1267,14 +1270,14 @@ namespace PrivovanSoft.Document.Html
                             else if (levelLast == listFormat.ListLevelNumber)
                             {
                                 NumberStyle system = listFormat.ListLevelFormat.NumberStyle;
-                                if (system == NumberStyle.Bullet || system == NumberStyle.None) break;
+                                bool unnumbered = system == NumberStyle.Bullet || system == NumberStyle.None;
                                 // A gap in numbering at the same level (for example, item 3
                                 // followed by item 5) cannot continue one ol, so this level is
                                 // closed and reopened below with a start attribute.
-                                if ((numbers[levelLast] + 1) != listItem.Numbers[levelLast])
+                                if (!unnumbered && (numbers[levelLast] + 1) != listItem.Numbers[levelLast])
                                 {
                                     WriteAndPopListLevels(listItems, levelLast - 1);
-                                    break;
+                                    continue;
                                 }
 
                                 // Same level and consecutive: the previous li is closed and this
