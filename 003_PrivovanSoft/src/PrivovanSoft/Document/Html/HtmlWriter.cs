@@ -451,12 +451,18 @@ namespace PrivovanSoft.Document.Html
                     try
                     {
                         // The replacement is copied into a new MemoryStream only when the original
-                        // image had data, and the replacement is read as a MemoryStream.
+                        // image had data, and the replacement is read from its start when seekable.
                         if (imageStream.Length > 0)
                         {
-                            imageStream.Dispose();
+                            var copy = new MemoryStream();
+                            if (args.ImageStream.CanSeek)
+                                args.ImageStream.Seek(0, SeekOrigin.Begin);
+                            args.ImageStream.CopyTo(copy);
 
-                            imageStream = new MemoryStream((args.ImageStream as MemoryStream).ToArray());
+                            if (!ReferenceEquals(imageStream, args.ImageStream))
+                                imageStream.Dispose();
+
+                            imageStream = copy;
                         }
                     }
                     finally
@@ -519,9 +525,15 @@ namespace PrivovanSoft.Document.Html
                     {
                         if (imageStream.Length > 0)
                         {
-                            imageStream.Dispose();
+                            var copy = new MemoryStream();
+                            if (args.ImageStream.CanSeek)
+                                args.ImageStream.Seek(0, SeekOrigin.Begin);
+                            args.ImageStream.CopyTo(copy);
 
-                            imageStream = new MemoryStream((args.ImageStream as MemoryStream).ToArray());
+                            if (!ReferenceEquals(imageStream, args.ImageStream))
+                                imageStream.Dispose();
+
+                            imageStream = copy;
                         }
                     }
                     finally
