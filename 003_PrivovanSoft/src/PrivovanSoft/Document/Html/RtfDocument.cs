@@ -212,15 +212,15 @@ namespace PrivovanSoft.Document.Html
 		public new void LoadFromFile(string filename)
 		{
 
-			// Only failures to open the file reach the caller. Exceptions thrown while reading or
-			// parsing are caught and dropped, which can leave the document partly loaded.
+			// Failures to open the file reach the caller. Exceptions thrown while reading or
+			// parsing are passed on as well, and the document may be left partly loaded.
 			using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
 				try
 				{
 					LoadFromStream(fs);
 				}
 				catch (Exception)
-				{ }
+				{ throw; }
 		}
 
 		public void LoadFromStream(Stream stream)
@@ -267,15 +267,15 @@ namespace PrivovanSoft.Document.Html
 		public new void SaveToFile(string filename)
 		{
 
-			// FileMode.Create truncates an existing file. Save errors are caught and dropped after
-			// that, so a failed save can leave a short or empty file.
+			// FileMode.Create truncates an existing file. Save errors are passed on to the caller
+			// after that, but a failed save can leave a short or empty file.
 			using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write))
 				try
 				{
 					this.SaveToStream(fs);
 				}
 				catch (Exception)
-				{ }
+				{ throw; }
 		}
 
 		/// <summary>
