@@ -32,6 +32,9 @@ namespace PrivovanSoft.Document.Html
 
         RtfParagraph lastParagraph;
 
+        int unicodeSkipCount = 1;
+        Stack<int> unicodeSkipStack = new Stack<int>();
+
 
         #region Stuff
 
@@ -300,11 +303,14 @@ namespace PrivovanSoft.Document.Html
                 case '{':
                     tokenType = RtfTokType.Keyword;
                     keyword = RtfKeyword.kw_groupbegin;
+                    unicodeSkipStack.Push(unicodeSkipCount);
                     break;
 
                 case '}':
                     tokenType = RtfTokType.Keyword;
                     keyword = RtfKeyword.kw_groupend;
+                    if (unicodeSkipStack.Count > 0)
+                        unicodeSkipCount = unicodeSkipStack.Pop();
                     break;
 
                 case '\\':
@@ -353,6 +359,9 @@ namespace PrivovanSoft.Document.Html
                             keywordParam = 1;
                         }
 
+                        if (s == "uc")
+                            unicodeSkipCount = keywordParam;
+
                         if (ch != ' ' && ch != -1)
                             file.PushBack((byte)ch);
 
@@ -366,9 +375,19 @@ namespace PrivovanSoft.Document.Html
                             else if (keyword == RtfKeyword.kw_u)
                             {
                                 int val = keywordParam;
-                                int n = 1;
+                                int n = unicodeSkipCount;
                                 while (n-- > 0)
+                                {
+                                    int next = ReadCharSkipLFCR();
+                                    if (next == -1 || next == '{' || next == '}')
+                                    {
+                                        if (next != -1)
+                                            file.PushBack((byte)next);
+                                        break;
+                                    }
+                                    file.PushBack((byte)next);
                                     GetNextToken();
+                                }
                                 tokenType = RtfTokType.Char;
                                 if (val < 0)
                                     val = val + 65536;
