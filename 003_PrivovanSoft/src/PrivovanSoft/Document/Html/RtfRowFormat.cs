@@ -226,6 +226,18 @@ namespace PrivovanSoft.Document.Html
             _trrh = 0;
             _trleft = 0;
             _rowjust = RowJust.Left;
+            _lastrow = false;
+            _trhdr = false;
+            _trgaph = 0;
+            _trpaddb = 0;
+            _trpaddl = 0;
+            _trpaddr = 0;
+            _trpaddt = 0;
+            _trpaddfb = 0;
+            _trpaddfl = 0;
+            _trpaddfr = 0;
+            _trpaddft = 0;
+            _rowwrite = default(RowWrite);
 
             LeftSurroundingTextDistance = 0;
             RightSurroundingTextDistance = 0;
@@ -559,7 +571,7 @@ namespace PrivovanSoft.Document.Html
                     break;
             }
 
-            RtfKeyword.kw_ltrrow.Render(sb, _rowwrite == RowWrite.Right);
+            RtfKeyword.kw_rtlrow.Render(sb, _rowwrite == RowWrite.Right);
             RtfKeyword.kw_trleft.Render(sb, _trleft);
             RtfKeyword.kw_trrh.Render(sb, _trrh);
             RtfKeyword.kw_trhdr.Render(sb, _trhdr);
