@@ -173,7 +173,7 @@ namespace PrivovanSoft.Document.Html
 					if (!autoWidth)
 						offset -= row.Format.Left;
 					else
-						offset += marginLeft;
+						offset += marginLeft - row.Format.Left;
 				}
 				cellxoffset[r] = offset;
 				// The hash keeps each boundary only once, so rows that share an edge give a single
