@@ -331,8 +331,22 @@ namespace PrivovanSoft.Document.Html
 			if (arr.Length == 0)
 				return;
 
-			// The last token is taken as the target, and switches in front of it are ignored.
-			this.hyperlink = arr[arr.Length - 1].Trim(new char[] { '"' });
+			// The first token that is neither a switch nor a switch argument is taken as the
+			// target. If there is none, the last token is used.
+			string target = arr[arr.Length - 1];
+			for (int i = 0; i < arr.Length; i++)
+			{
+				if (arr[i].StartsWith("\\"))
+				{
+					string sw = arr[i].TrimStart('\\').ToLowerInvariant();
+					if ((sw == "l" || sw == "o" || sw == "t") && i + 1 < arr.Length - 1)
+						i++;
+					continue;
+				}
+				target = arr[i];
+				break;
+			}
+			this.hyperlink = target.Trim(new char[] { '"' });
 		}
 
 		internal RtfHyperlinkField(string fldinst)
