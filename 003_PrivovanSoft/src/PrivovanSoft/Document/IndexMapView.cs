@@ -70,7 +70,7 @@ internal abstract class IndexMapView : MappedElement, IMappedView, IIndexProvide
       int num2 = 0;
       for (int index = 0; index < num1; ++index)
         num2 += this.flagTable.g6FgZ(base.Z, index) ? 1 : 0;
-      switch (num2)
+      switch (num2 > 0 && num2 == num1 ? 3 : num2)
       {
         case 0:
           num = 2;
