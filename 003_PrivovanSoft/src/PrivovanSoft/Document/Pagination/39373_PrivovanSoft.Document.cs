@@ -1117,7 +1117,7 @@ namespace PrivovanSoft.Document.Pagination
                     double num = 0.0;
                     // Available width: the narrowest column frame of a section, the page's text
                     // bounds, or the parent's own width.
-                    num = (contain.Parent is SectionFrame) ? contain.Parent.ChildFrames.Min<FrameBase>(fb => fb.Bounds.Width) : ((contain.Parent is Page) ? ((Page)contain.Parent).TextBounds.Width : contain.Parent.Bounds.Width);
+                    num = (contain.Parent is SectionFrame) ? contain.Parent.ChildFrames.Min<FrameBase>(fb => fb.Bounds.Width) : ((contain.Parent is Page) ? ((Page)contain.Parent).TextBounds.Width : ((contain.Parent != null) ? contain.Parent.Bounds.Width : contain.Bounds.Width));
                     // Remaining space beside the table; halved for centred tables, used whole for
                     // right alignment.
                     double num2 = num - this._table.CachedColumnWidths.Value.Sum();
