@@ -114,7 +114,7 @@ namespace PrivovanSoft.Document.Pagination
         {
             // Kerning applies only once the kerning threshold is reached by the font size stored
             // alongside it.
-            get { return _characterFormat.Kerning.Value >= _characterFormat.Size.Value; }
+            get { return _characterFormat.Kerning.Value > 0 && _characterFormat.Size.Value >= _characterFormat.Kerning.Value; }
         }
 
         #region Constructor
