@@ -106,7 +106,7 @@ namespace PrivovanSoft.Document.Pagination
                 // or the endnotes still have content to flow; otherwise the next section starts.
                 if (lastFrame.HasFollowFragment ||
                     (Previous as Page).Footnotes.HasFollowFragment ||
-                    (lastFrame as SectionFrame).Endnotes.HasFollowFragment)
+                    ((lastFrame as SectionFrame).Endnotes != null && (lastFrame as SectionFrame).Endnotes.HasFollowFragment))
                 {
                     section = lastFrame.ParentElement as Section;
                 }
@@ -649,6 +649,9 @@ namespace PrivovanSoft.Document.Pagination
         public override bool EqualEnds(FrameBase other)
         {
             Page p = (Page)other;
+
+            if (!HasChildren || !p.HasChildren)
+                return HasChildren == p.HasChildren;
 
             if (LastChild.ParentElement != p.LastChild.ParentElement)
                 return false;
