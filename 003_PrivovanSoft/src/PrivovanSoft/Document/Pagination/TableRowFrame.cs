@@ -69,7 +69,7 @@ namespace PrivovanSoft.Document.Pagination
                         // style None adds no width, but its spacing is still counted.
                         borderSize = Math.Max(borderSize, cellFormat.Padding.Value.Bottom + ((totalBorders[3].Style == BorderStyle.None) ? 0 : totalBorders[3].RenderedWidth) + totalBorders[3].Spacing);
                         paddingBottom = Math.Max(paddingBottom, cellFormat.Padding.Value.Bottom);
-                        paddingTop = Math.Max(paddingTop, cell.CellFormat.Padding.Top + ((totalBorders[1].Style == BorderStyle.None) ? 0 : totalBorders[1].RenderedWidth) + totalBorders[1].Spacing);
+                        paddingTop = Math.Max(paddingTop, cellFormat.Padding.Value.Top + ((totalBorders[1].Style == BorderStyle.None) ? 0 : totalBorders[1].RenderedWidth) + totalBorders[1].Spacing);
                     }
                     _paddingTopBottom = new Padding(0, paddingTop, borderSize, paddingBottom);
                 }
@@ -308,7 +308,7 @@ namespace PrivovanSoft.Document.Pagination
                     Padding padding = previousCell.CellFormat.Padding.Value;
                     double leftIndent = 0.02 + Math.Max(padding.Left, (previousCell.Borders[0].Style == BorderStyle.None) ? 0 : (previousCell.Borders[0].RenderedWidth * 0.5));
                     double rightIndent = 0.02 + Math.Max(padding.Right, (previousCell.Borders[2].Style == BorderStyle.None) ? 0 : (previousCell.Borders[2].RenderedWidth * 0.5));
-                    cellFrame.CellText.Bounds = new Rectangle(leftIndent, this.PaddingTopBottom.Top, previousCell.CellText.Bounds.Width - leftIndent - rightIndent, textHeight);
+                    cellFrame.CellText.Bounds = new Rectangle(leftIndent, this.PaddingTopBottom.Top, previousCell.Bounds.Width - leftIndent - rightIndent, textHeight);
                 }
             }
 
