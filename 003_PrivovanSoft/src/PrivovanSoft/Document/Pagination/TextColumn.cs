@@ -19,7 +19,7 @@ namespace PrivovanSoft.Document.Pagination
             // never gets one.
             if ((ParentElement as Section).PageSetup.TextColumns.LineBetween && NextSibling != null)
             {
-                double x = (Bounds.Right + NextSibling.Bounds.Left) / 2;
+                double x = (Bounds.Right + NextSibling.Bounds.Left) / 2 - Bounds.Left;
                 Drawing.Point[] points = { new Point(x, 0), new Point(x, Bounds.Height) };
                 renderer.DrawPolygon(points, new Pen(Color.Black) { Width = 0.5 }, null, tm);
             }
