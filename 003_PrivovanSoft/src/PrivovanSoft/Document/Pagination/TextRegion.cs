@@ -339,7 +339,7 @@ namespace PrivovanSoft.Document.Pagination
                             // In reformat mode, formatting stops where the next fragment already
                             // begins, so re-laid-out text does not overrun content owned by the
                             // following region.
-                            if (state.AutoUpdateFieldsMode != null && state.AutoUpdateFieldsMode.Element == run && state.AutoUpdateFieldsMode.CharIndex >= state.CurrentChar)
+                            if (state.AutoUpdateFieldsMode != null && state.AutoUpdateFieldsMode.Element == run && state.AutoUpdateFieldsMode.CharIndex <= state.CurrentChar)
                             {
                                 return FormatResult.Done;
                             }
