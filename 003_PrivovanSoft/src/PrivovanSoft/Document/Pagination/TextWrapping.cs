@@ -157,8 +157,8 @@ namespace PrivovanSoft.Document.Pagination
 
 									// Dividing the long coordinates by the scale undoes the
 									// scaling done in ToInt64Polygon.
-									double left = Math.Max(lineBounds.Left, pathLeft / ClippperPrecision - layout.DistanceFromText.Left);
-									double right = Math.Min(lineBounds.Right, pathRight / ClippperPrecision + layout.DistanceFromText.Right);
+									double left = Math.Max(lineBounds.Left, (double)pathLeft / ClippperPrecision - layout.DistanceFromText.Left);
+									double right = Math.Min(lineBounds.Right, (double)pathRight / ClippperPrecision + layout.DistanceFromText.Right);
 
 									regions[i] = new Rectangle(left, 0, right - left, lineBounds.Height);
 								}
