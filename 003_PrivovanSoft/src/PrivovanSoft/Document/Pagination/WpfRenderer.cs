@@ -151,11 +151,8 @@ namespace PrivovanSoft.Document.Pagination
                             var cBezier = (PathQuadBezierTo) element;
                             Point cp1 = cBezier.ControlPoint;
                             Point cp2 = cBezier.EndPoint;
-                            // WPF has a cubic segment here, so the current point is used as its
-                            // first control point; this is not an exact conversion of the
-                            // quadratic curve.
-                            figure.Segments.Add(new BezierSegment(
-                                                    new System.Windows.Point(curPoint.X, curPoint.Y),
+                            // WPF has a quadratic segment, so the curve maps onto it directly.
+                            figure.Segments.Add(new QuadraticBezierSegment(
                                                     new System.Windows.Point(cp1.X, cp1.Y),
                                                     new System.Windows.Point(cp2.X, cp2.Y),
                                                     true));
