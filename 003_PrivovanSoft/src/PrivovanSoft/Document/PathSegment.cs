@@ -30,7 +30,7 @@ namespace PrivovanSoft.Document
 			if (Kind() == dsp.End)
 			{
 				var N = -1;
-				for (Node2 M = amtj(); M != null; M = amtj())
+				for (Node2 M = amtj(); M != null; M = M.amtj())
 				{
 					if (M is PathSegment N1)
 					{
@@ -79,8 +79,8 @@ namespace PrivovanSoft.Document
 		public void Fill(ProtectedDocument A_0)
 		{
 			var N = FindStart();
-			// A null or empty fill is replaced with a new empty dictionary; note that N is used
-			// here without a null check.
+			if (N == null) return;
+			// A null or empty fill is replaced with a new empty dictionary.
 			if (A_0 == null || (((ChartNode)A_0).__n1758cd16148759d64e129660() is TokenArray M && M.Count == 0))
 			{
 				this.__n76b06284d991c2904db0bdd6();
@@ -137,7 +137,7 @@ namespace PrivovanSoft.Document
 
 		internal override Node2 CloneFor(ChartContext A_0) => new PathSegment(A_0, Kind(), mww, null)
 		{
-			mwx = Kind() == dsp.End ? null : ProtectedDocument.tyw((ParentedNode)ValueMapper.mdb((PdfNode)((ChartNode)this.mwx).__n1758cd16148759d64e129660(), A_0))
+			mwx = Kind() == dsp.End || this.mwx == null ? null : ProtectedDocument.tyw((ParentedNode)ValueMapper.mdb((PdfNode)((ChartNode)this.mwx).__n1758cd16148759d64e129660(), A_0))
 		};
 
 		private TokenArray LoadStore() => Fill() is ProtectedDocument M ? PropertyAccess.akec((ChartNode)M) : null;
