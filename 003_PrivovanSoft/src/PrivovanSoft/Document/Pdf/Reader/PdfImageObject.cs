@@ -127,7 +127,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             }
             else
             {
-                _cmv = (1 << _bpc) - 1;
+                _cmv = (1 << (_bpc == 16 ? 8 : _bpc)) - 1;
             }
             stride = checked((_width * _bpc * _ccn + 7) / 8);
             PdfArray array2 = dictionary.GetAsArray(PdfName.MATTE);
@@ -172,6 +172,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             int rowBytes = ((w * bd * cn + 7) & -8) / 8;
             pngWriter.WriteData(stream, rowBytes);
             pngWriter.WriteEnd();
+            output.Position = 0;
             return Image.FromStream(output);
         }
 
@@ -184,6 +185,11 @@ namespace PrivovanSoft.Document.Pdf.Reader
             byte result = 0;
             switch (_bpc)
             {
+                case 16:
+                    {
+                        result = _samples[y + (x + n) * 2];
+                        break;
+                    }
                 case 8:
                     {
                         result = _samples[y + x + n];
