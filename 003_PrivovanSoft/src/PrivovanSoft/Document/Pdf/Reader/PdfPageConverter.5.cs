@@ -315,13 +315,14 @@ namespace PrivovanSoft.Document.Pdf.Reader
 				gfx.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
 
 				// Pictures are drawn in z-order so the topmost image wins where they overlap;
-				// rotateFlip is indexed by the same k.
+				// rotateFlip is indexed by each picture's position before sorting.
+				var unsorted = text.list.ToList();
 				text.SortByZOrder();
 				for (int k = 0; k < text.ItemsCount; k++)
 				{
 					CPicture picture = text[k] as CPicture;
 					System.Drawing.Image image = picture.Picture;
-					int ra = rotateFlip[k];
+					int ra = rotateFlip[unsorted.IndexOf(picture)];
 					if (ra != 0)
 					{
 						Bitmap ir = new Bitmap(image);  // image rotated about ra
