@@ -596,9 +596,9 @@ namespace PrivovanSoft.Document.Pdf.Reader
 							line.Top = (list[i-1] as CTextLine).Bottom;
 							line.Bottom = line.Top - (maxtop - mintop);
 						}
-						Bottom = mintop;
+						Bottom = line.Bottom;
 					}
-				} else
+				} else if (Linespacing < 0)
 				{
 					Top = FirstLine.Top;
 					Bottom = Top + Linespacing*list.Count;
