@@ -181,7 +181,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 					// The colour is written only when it differs from the previous glyph's colour.
 					// Outlined text strokes its glyphs, so it uses the stroking colour and alpha.
 					// Other text uses the non-stroking ones.
-					if (_format == null || format.FontColor != _format.FontColor)
+					if (_format == null || format.FontColor != _format.FontColor || format.Outline != _format.Outline)
 					{
 						CloseTextArray();
 						Color color = ((!format.FontColor.Value.IsAuto && !format.FontColor.Value.IsEmpty) ? format.FontColor.Value : Color.Black);
@@ -492,10 +492,12 @@ namespace PrivovanSoft.Document.Pdf.Writer
 				case PathElementType.QuadBezierTo:
 				{
 					PathQuadBezierTo quad = item as PathQuadBezierTo;
-					Point control = tm.Transform(quad.ControlPoint);
-					current = quad.EndPoint;
-					Point end = tm.Transform(current);
-					WriteLine(string.Format("{0} {1} {2} {3} v", PdfWriter.DoubleToString4(control.X), PdfWriter.DoubleToString4(control.Y), PdfWriter.DoubleToString4(end.X), PdfWriter.DoubleToString4(end.Y)));
+					Point q = quad.ControlPoint;
+					Point e = quad.EndPoint;
+					Point control1 = tm.Transform(new Point(current.X + 2.0 / 3.0 * (q.X - current.X), current.Y + 2.0 / 3.0 * (q.Y - current.Y)));
+					Point control2 = tm.Transform(new Point(e.X + 2.0 / 3.0 * (q.X - e.X), e.Y + 2.0 / 3.0 * (q.Y - e.Y)));
+					current = e;
+					WriteCurve(control1, control2, tm.Transform(current));
 					break;
 				}
 				}
@@ -541,7 +543,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 				tm = tm.Clone();
 				// The unit image square is mapped onto the rectangle with y flipped, because PDF
 				// images are drawn in 0..1 with their origin at the bottom-left.
-				tm.Multiply(new Matrix(rect.Width, 0.0, 0.0, 0.0 - rect.Height, 0.0, rect.Height), false);
+				tm.Multiply(new Matrix(rect.Width, 0.0, 0.0, 0.0 - rect.Height, rect.Left, rect.Top + rect.Height), false);
 				string s = PdfWriter.DoubleToString10(tm[0]) + " " + PdfWriter.DoubleToString10(tm[1]) + " " + PdfWriter.DoubleToString10(tm[2]) + " " + PdfWriter.DoubleToString10(tm[3]) + " " + PdfWriter.DoubleToString10(tm[4]) + " " + PdfWriter.DoubleToString10(tm[5]);
 				WriteLine(s + " cm");
 				// Every draw creates a new image object, even when the same image data repeats.
@@ -712,12 +714,14 @@ namespace PrivovanSoft.Document.Pdf.Writer
 
 		public void BeginMarkedContent(string tag)
 		{
+			CloseTextArray();
 			WriteLine(string.Format("/{0} BMC", tag));
 			_mcCounter++;
 		}
 
 		public void EndMarkedContent()
 		{
+			CloseTextArray();
 			WriteLine("EMC");
 			_mcCounter--;
 		}
