@@ -543,8 +543,8 @@ namespace PrivovanSoft.Document.Pdf.Writer
         private void WriteMetadata(int objectNumber)
         {
             BeginObject(objectNumber);
-            string producer = GetProducer();
-            string creator = GetCreator();
+            string producer = System.Security.SecurityElement.Escape(GetProducer());
+            string creator = System.Security.SecurityElement.Escape(GetCreator());
             string now = DateTimeOffset.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");
             // Uses the same bytes as the trailer /ID when encrypting. Without encryption,
             // CreateDocumentId is called separately here and again in the trailer.
