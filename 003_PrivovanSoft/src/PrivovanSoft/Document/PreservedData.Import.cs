@@ -22,8 +22,8 @@ namespace PrivovanSoft.Document {
 						// absolute part URIs, so they stay valid when recreated on a different
 						// part; external targets are kept as given.
 						rel.TargetUri = (pkRel.TargetMode == TargetMode.Internal ? PackUriHelper.ResolvePartUri(packagePart.Uri, pkRel.TargetUri) : pkRel.TargetUri);
-						// Add throws if the same id occurs on two attributes in the element tree.
-						this._rels.Add(xRelId.Value, rel);
+						// The same id may occur on two attributes in the element tree; it maps to one entry.
+						this._rels[xRelId.Value] = rel;
 					}
 				}
 			}
