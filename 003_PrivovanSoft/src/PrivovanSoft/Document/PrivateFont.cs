@@ -761,7 +761,7 @@ namespace PrivovanSoft.Document
                 raf.Seek(table_location[0] + 4);
                 short mantissa = raf.ReadShort();
                 int fraction = raf.ReadUnsignedShort();
-                _italicAngle = mantissa + fraction / 16384.0;
+                _italicAngle = mantissa + fraction / 65536.0;
                 _underlinePosition = raf.ReadShort();
                 _underlineThickness = raf.ReadShort();
                 _isFixedPitch = raf.ReadInt() != 0;
