@@ -724,6 +724,7 @@ namespace PrivovanSoft.Document.Rtf
 					return;
 				}
 				this.Reader._colorTable[count] = new Color((byte)(this._red ?? 0), (byte)(this._green ?? 0), (byte)(this._blue ?? 0));
+				this._red = (this._green = (this._blue = null));
 			}
 			/// <summary>
 			/// Colour 0 becomes the default text colour and is applied to the current character
