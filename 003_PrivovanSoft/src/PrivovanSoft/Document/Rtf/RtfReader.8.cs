@@ -88,7 +88,7 @@ namespace PrivovanSoft.Document.Rtf
 				if (this._props.GetBool("fFilled") ?? !(shape is Picture))
 				{
 					Brush fill = shape1.Fill;
-					switch (this._props.GetInt("fillType") ?? -1)
+					switch (this._props.GetInt("fillType") ?? 0)
 					{
 						case 0:
 							fill.SetSolid(this._props.GetColor("fillColor") ?? Color.White);
