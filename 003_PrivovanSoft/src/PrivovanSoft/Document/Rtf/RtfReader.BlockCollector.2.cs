@@ -527,23 +527,23 @@ namespace PrivovanSoft.Document.Rtf
 
             private static void kw_lquote(RtfReader.BlockCollector bc, int? p)
             {
-                // Curly single and double quotes are written as plain straight quote characters.
-                bc.NewRun(new[] { '\'' });
+                // Curly single and double quotes are written as typographic quote characters.
+                bc.NewRun(new[] { '\u2018' }); // LEFT SINGLE QUOTATION MARK
             }
 
             private static void kw_rquote(RtfReader.BlockCollector bc, int? p)
             {
-                bc.NewRun(new[] { '\'' });
+                bc.NewRun(new[] { '\u2019' }); // RIGHT SINGLE QUOTATION MARK
             }
 
             private static void kw_ldblquote(RtfReader.BlockCollector bc, int? p)
             {
-                bc.NewRun(new[] { '"' });
+                bc.NewRun(new[] { '\u201C' }); // LEFT DOUBLE QUOTATION MARK
             }
 
             private static void kw_rdblquote(RtfReader.BlockCollector bc, int? p)
             {
-                bc.NewRun(new[] { '"' });
+                bc.NewRun(new[] { '\u201D' }); // RIGHT DOUBLE QUOTATION MARK
             }
 
             /// <summary>
