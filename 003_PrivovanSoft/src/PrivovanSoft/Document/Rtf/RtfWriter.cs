@@ -115,10 +115,10 @@ namespace PrivovanSoft.Document.Rtf
                 char ch = chars[i];
                 if (ch < 32 || ch >= 128)
                 {
-                    // Values 0-31 and 128-255 are emitted as their raw code point in \'hh. This
-                    // treats them as Latin-1 bytes regardless of _encoding. For example, 'é'
-                    // (0xE9) becomes \'e9.
-                    if (ch <= 255)
+                    // Values 0-31 are emitted as their raw code point in \'hh. Values from 128 up
+                    // are written as \u with a '?' fallback, so they do not depend on _encoding.
+                    // For example, 'é' (0xE9) becomes \u233?.
+                    if (ch < 128)
                         Write8(ch);
                     else
                     {
@@ -3072,8 +3072,8 @@ namespace PrivovanSoft.Document.Rtf
                             WriteInlines(par.Inlines, 0);
                             WriteCharacterFormat(par.CharacterFormatForParagraphMark, false);
 
-                            // Tables and tables of entries in the middle of a collection also end
-                            // themselves, so only paragraphs need this test.
+                            // Tables in the middle of a collection end themselves; tables of
+                            // entries pass this same test on to their last entry.
                             if (!isLast || forceLastPar)
                                 Write("par");
 
@@ -3083,7 +3083,7 @@ namespace PrivovanSoft.Document.Rtf
                         WriteTable((Table)block, level + 1);
                         break;
                     case ElementType.TableOfEntries:
-                        WriteTableOfEntries((TableOfEntries)block, level, forceLastPar);
+                        WriteTableOfEntries((TableOfEntries)block, level, !isLast || forceLastPar);
                         break;
                 }
             }
