@@ -18,7 +18,7 @@ namespace PrivovanSoft.Document
                 return;
 
             this.AppendChar('{');
-            this.AppendControlWord(@"{\*\stylesheet");
+            this.AppendControlWord(@"\*\stylesheet");
 
             // Styles are emitted in ascending index order. This keeps each \s, \cs or \ts number
             // in step with the numbers the body used.
@@ -287,15 +287,15 @@ namespace PrivovanSoft.Document
                     // Placeholders $1 to $9 are each replaced by a single character, so every
                     // placeholder counts as one character in the length below. For example, "$1."
                     // becomes 2 characters.
-                    char[] chars = listLevelFormat.NumberFormat.Replace("$1", "\x00a1").
-                        Replace("$2", "\x00a2").
-                        Replace("$3", "\x00a3").
-                        Replace("$4", "\x00a4").
-                        Replace("$5", "\x00a5").
-                        Replace("$6", "\x00a6").
-                        Replace("$7", "\x00a7").
-                        Replace("$8", "\x00a8").
-                        Replace("$9", "\x00a9").ToCharArray();
+                    char[] chars = listLevelFormat.NumberFormat.Replace("$1", "\x0000").
+                        Replace("$2", "\x0001").
+                        Replace("$3", "\x0002").
+                        Replace("$4", "\x0003").
+                        Replace("$5", "\x0004").
+                        Replace("$6", "\x0005").
+                        Replace("$7", "\x0006").
+                        Replace("$8", "\x0007").
+                        Replace("$9", "\x0008").ToCharArray();
 
                     //leveltext
                     this.AppendChar('{');
@@ -349,9 +349,14 @@ namespace PrivovanSoft.Document
 
             foreach (ListFormat listFormat in this.listFormats)
             {
+                if (listFormat.Style == null)
+                {
+                    ilistoverride++;
+                    continue;
+                }
                 this.AppendChar('{');
                 this.AppendControlWord(@"\listoverride");
-                // A format whose Style is null is not in listStyles, so this lookup throws.
+                // A format whose Style is null is not in listStyles, so it is skipped above.
                 this.AppendControlWordValue(@"\listid", listStyles[listFormat.Style]);
                 ListLevelProperties llFormat = listFormat.ListLevelFormat.Resolve();
 
@@ -826,7 +831,7 @@ namespace PrivovanSoft.Document
             // The buffers are written in file order: header, then font, color and style tables,
             // then style sheet, lists and info, then body. Rendering order differs from this, so
             // changing the order here changes the file layout, not the content.
-            StreamWriter sw = new StreamWriter(stream, saveOptions.Encoding);
+            StreamWriter sw = new StreamWriter(stream, saveOptions.Encoding ?? new UTF8Encoding(false));
             sw.Write(header.ToString());
             sw.Write(font_table.ToString());
             sw.Write(styles_and_lists.ToString());
