@@ -68,6 +68,13 @@ internal sealed class ShaderCache : IDisposable
                 }
 
                 this._gradientCache.Clear();
+
+                foreach (SKShader shader in this._pictureCache.Values)
+                {
+                    shader.Dispose();
+                }
+
+                this._pictureCache.Clear();
             }
 
             this._disposed = true;
@@ -343,7 +350,7 @@ internal sealed class ShaderCache : IDisposable
 
         SKColor[] colors = new SKColor[arrayLength];
 
-        for (; start < sampleCount; start++)
+        for (int end = start + sampleCount; start < end; start++)
         {
             double[] t = new[] { startPoint };
             double[] fValues;
@@ -409,7 +416,7 @@ internal sealed class ShaderCache : IDisposable
 
         SKColor[] colors = new SKColor[arrayLength];
 
-        for (; start < sampleCount; start++)
+        for (int end = start + sampleCount; start < end; start++)
         {
             double[] t = new[] { startPoint };
             double[] fValues;
