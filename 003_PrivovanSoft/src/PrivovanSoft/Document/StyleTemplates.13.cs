@@ -220,7 +220,7 @@ namespace PrivovanSoft.Document
 
         /// <summary>
         /// Third colorful shading look. It uses the same structure as the others and also adds the
-        /// two banding formats. It attaches no TopRightCell or TopLeftCell format.
+        /// two banding formats. It also attaches the TopRightCell and TopLeftCell formats.
         /// </summary>
         private static Style ColorfulShadingAccent3(DocumentCore document)
         {
@@ -295,6 +295,16 @@ namespace PrivovanSoft.Document
             Tables.TableStyleFormat oddBandedRows = new Tables.TableStyleFormat(Tables.TableStyleFormatType.OddBandedRows);
             style.ConditionalFormats.AddOrReplace(oddBandedRows);
             oddBandedRows.CellFormat.BackgroundColor = new Color(-3285588);
+
+            // The corner cells restore black text over the white header, where the first and last
+            // columns would otherwise make it white.
+            Tables.TableStyleFormat topRightCell = new Tables.TableStyleFormat(Tables.TableStyleFormatType.TopRightCell);
+            style.ConditionalFormats.AddOrReplace(topRightCell);
+            topRightCell.CharacterFormat.FontColor = Color.Black;
+
+            Tables.TableStyleFormat topLeftCell = new Tables.TableStyleFormat(Tables.TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CharacterFormat.FontColor = Color.Black;
 
             return style;
         }
