@@ -396,9 +396,10 @@ namespace PrivovanSoft.Document
             TableStyleFormat mediumShading1FirstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
             mediumShadingAccent1.ConditionalFormats.AddOrReplace(mediumShading1FirstRow);
             mediumShading1FirstRow.CharacterFormat.Bold = true;
-            // White text relies on a dark header fill for contrast. No background is set for the
-            // header in this method, so that fill must come from elsewhere.
+            // White text relies on a dark header fill for contrast. The header is filled with the
+            // table's line colour below.
             mediumShading1FirstRow.CharacterFormat.FontColor = Color.White;
+            mediumShading1FirstRow.CellFormat.BackgroundColor = new Color(-12566464);
             mediumShading1FirstRow.ParagraphFormat.SpaceBefore = 0.0;
             mediumShading1FirstRow.ParagraphFormat.SpaceAfter = 0.0;
             mediumShading1FirstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
