@@ -30,10 +30,10 @@ namespace PrivovanSoft.Document
                             yield return nested;
                         }
                         continue;
-                    // Tab characters are cloned only when preserveTabs is false. Every other
+                    // Tab characters are cloned only when preserveTabs is true. Every other
                     // special character becomes a single space run.
                     case ElementType.SpecialCharacter:
-                        if (!preserveTabs && ((SpecialCharacter)inline).CharacterType == SpecialCharacterType.Tab)
+                        if (preserveTabs && ((SpecialCharacter)inline).CharacterType == SpecialCharacterType.Tab)
                         {
                             result = inline.Clone(true);
                         }
