@@ -251,9 +251,10 @@ internal static partial class TableStyleFactory
 		PrivovanSoft.Document.Tables.TableStyleFormat tableStyleFormat = new(TableStyleFormatType.FirstRow);
 		tableStyle.ConditionalFormats.Z(tableStyleFormat);
 		tableStyleFormat.CharacterFormat.Bold = true;
-		// The first-row text is white and nothing here fills that row, so the header's readability
-		// depends on its background.
+		// The first-row text is white, so that row is filled with the border colour to keep the
+		// header readable.
 		tableStyleFormat.CharacterFormat.FontColor = Color.White;
+		tableStyleFormat.CellFormat.BackgroundColor = new Color(-12566464);
 		tableStyleFormat.ParagraphFormat.SpaceBefore = 0.0;
 		tableStyleFormat.ParagraphFormat.SpaceAfter = 0.0;
 		tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
