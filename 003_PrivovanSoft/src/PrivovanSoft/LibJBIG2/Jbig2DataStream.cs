@@ -34,7 +34,7 @@ namespace PrivovanSoft.LibJBIG2
         public int Position
         {
             get { return position - offset; }
-            set { position = value; }
+            set { position = offset + value; }
         }
 
         public int AbsolutePosition
