@@ -373,7 +373,7 @@ internal abstract class SelectableControl : ChoiceFieldBase {
 
 	public void SetSelectedItem(DataPoint? value) {
 		if (!value.HasValue) ApplyValueSelection(null);
-		else ApplyValueSelection(value.Value);
+		else ApplyValueSelection(value.Value.GetExportValue());
 	}
 
 	private protected override object GetSelectedTexts() {
