@@ -78,7 +78,7 @@ sealed partial class PropertyMap : ListBase<System.Collections.Generic.KeyValueP
 		entries.Add(entry.Key, nested);
 	}
 	private protected override void RemoveEntryAt(int index) { System.Collections.Generic.KeyValuePair<PropertyKey, EntryValue> entry = this[index]; ((ChainedHashMap)PropertyLookup.acds(owner, PropertyKey.hzd, true, ValueKind.Dictionary)).Remove(entry.Key); }
-	public void SetProperty(PropertyKey key, EntryValue value) { AppendItem(new System.Collections.Generic.KeyValuePair<PropertyKey, EntryValue>(key, value)); }
+	public void SetProperty(PropertyKey key, EntryValue value) { this[key] = value; }
 	public bool HasProperty(PropertyKey key) {
 		if(key == null) throw new System.ArgumentNullException(Messages.qrh(-835440675));
 		ChainedHashMap entries = PropertyLookup.acds(owner, PropertyKey.hzd, true, ValueKind.Dictionary) as ChainedHashMap;
