@@ -412,19 +412,18 @@ sealed partial class RtfDocumentWriter : RtfWriterBase
 
 		Color cbg = param.BackgroundColor;
 		if (!cbg.IsEmpty)
-			AppendControlWordValue(@"\highlight", GetColorIndex(cbg));
+			AppendControlWordValue(@"\chshdng0\chcbpat", GetColorIndex(cbg));
 
 		Color cfg = param.FontColor;
 		if (!cfg.IsEmpty)
 			AppendControlWordValue(@"\cf", GetColorIndex(cfg));
 
 		Color ch = param.HighlightColor;
-		// Zero shading together with a pattern colour gives a solid character background in that
-		// colour.
+		// The highlight colour is written by its colour table index.
 		if (!ch.IsEmpty)
 		{
 			int clr = GetColorIndex(ch);
-			AppendControlWordValue(@"\chshdng0\chcbpat", clr);
+			AppendControlWordValue(@"\highlight", clr);
 		}
 
 		double d = param.Kerning;
@@ -446,10 +445,10 @@ sealed partial class RtfDocumentWriter : RtfWriterBase
 		d = param.Spacing;
 		if (d != 0)
 		{
-			// \expndtw is in quarter-points, so 1.5 pt spacing becomes 6. \expnd is written as
+			// \expnd is in quarter-points, so 1.5 pt spacing becomes 6. \expndtw is written as
 			// well, from the same point value.
-			AppendControlWordValue(@"\expndtw", (int)(d * 4));
-			AppendControlWordLength(@"\expnd", d, LengthUnit.Point);
+			AppendControlWordValue(@"\expnd", (int)(d * 4));
+			AppendControlWordLength(@"\expndtw", d, LengthUnit.Point);
 		}
 
 		// When both are set, subscript wins and superscript is not written.
@@ -485,7 +484,7 @@ sealed partial class RtfDocumentWriter : RtfWriterBase
 				AppendControlWord(@"\ululdbwave");
 				break;
 			case UnderlineType.UnderlineNonSpaceCharactersOnly:
-				AppendControlWord(@"\ulnone");
+				AppendControlWord(@"\ulw");
 				break;
 		}
 
@@ -514,7 +513,7 @@ sealed partial class RtfDocumentWriter : RtfWriterBase
 		// final branch treats as text.
 		AppendControlWordValue(@"\ffdatatype", formData is FormCheckBoxData ? 1 : formData is FormDropDownData ? 2 : 0);
 		if (!formData.Enabled)
-			AppendControlWordValue(@"\ffownhelp", 1);
+			AppendControlWordValue(@"\ffprot", 1);
 
 		if (formData.CalculateOnExit)
 			AppendControlWordValue(@"\ffrecalc", 1);
@@ -740,9 +739,11 @@ sealed partial class RtfDocumentWriter : RtfWriterBase
 
 		if (pic.Format == PictureFormat.Bmp)
 		{
+			pic = ImageExtensions.ConvertFormat(pic, PictureFormat.Png, 100);
 			// The stream is disposed once its bytes have been copied out by ToArray.
 			using (System.IO.MemoryStream stream = pic.GetStream())
 			{
+				AppendControlWord(@"\pngblip");
 				AppendChar(' ');
 				AppendHexBytes(stream.ToArray());
 			}
