@@ -584,9 +584,9 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
                     this.AppendChar('{');
                     this.AppendControlWord(StringTable.GetString(-1806760799));
                     this.AppendControlWord(StringTable.GetString(-1806944282));
-                    // An absolute URI is written in full. Otherwise only AbsolutePath is written,
-                    // which throws for a relative Uri.
-                    this.AppendText(@"HYPERLINK """ + (shape.Hyperlink.IsAbsoluteUri ? shape.Hyperlink.AbsoluteUri : shape.Hyperlink.AbsolutePath) + @""" ");
+                    // An absolute URI is written in full. Otherwise the original string of the
+                    // relative Uri is written.
+                    this.AppendText(@"HYPERLINK """ + (shape.Hyperlink.IsAbsoluteUri ? shape.Hyperlink.AbsoluteUri : shape.Hyperlink.OriginalString) + @""" ");
                     this.AppendChar('}');
                     this.AppendChar('{');
                     this.AppendControlWord(StringTable.GetString(-1806944433));
