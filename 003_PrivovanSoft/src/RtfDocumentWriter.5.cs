@@ -254,7 +254,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 						int bandRow = rowIndex + rowOffset;
 						if ((styleOptions & TableStyleOptions.BandedColumns) == TableStyleOptions.BandedColumns && bandColumn >= 0)
 						{
-							int bandSize = table.TableFormat.ColumnBandSize;
+							int bandSize = columnBandSize;
 							// Example: with a band size of 2, columns 0 and 1 are odd bands and
 							// columns 2 and 3 are even bands. A band size of 0 would make this a
 							// division by zero.
@@ -272,7 +272,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 						}
 						if ((styleOptions & TableStyleOptions.BandedRows) == TableStyleOptions.BandedRows && bandRow >= 0)
 						{
-							int bandSize = table.TableFormat.RowBandSize;
+							int bandSize = rowBandSize;
 							if (bandRow % (bandSize * 2) < bandSize)
 							{
 								if (conditionalFormats.Contains(TableStyleFormatType.OddBandedRows))
@@ -512,11 +512,11 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 					}
 					if (styleIndex != null)
 					{
-						// Counts down through the collected formats. The formatCount parameter is
-						// a copy, so the caller's value does not change.
-						while (--formatCount >= 0)
+						// Counts down through the collected formats with a local index, so every
+						// paragraph in the cell sees all of them.
+						for (int formatIndex = formatCount - 1; formatIndex >= 0; formatIndex--)
 						{
-							switch (formatTypes[formatCount])
+							switch (formatTypes[formatIndex])
 							{
 							case TableStyleFormatType.EvenBandedColumns:
 								this.AppendControlWord(StringTable.Z(-1806950306));
