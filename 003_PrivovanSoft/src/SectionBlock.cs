@@ -311,10 +311,13 @@ internal sealed class SectionBlock : ElementGroup
 		base.LinkNext(next);
 		SectionBlock block = (SectionBlock)next;
 		this.PreviousInGroup().LinkNext(((ElementGroup)block).Bounds());
-		// Needs at least one filled column on each side; otherwise Last and First throw.
-		ColumnSeparatorElement2 last = this.Descendants().Last((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2;
-		ColumnSeparatorElement2 first = block.Descendants().First((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2;
-		last.PreviousInGroup().LinkNext(first.Bounds());
+		// Filled columns are linked only when each side has at least one.
+		ColumnSeparatorElement2 last = this.Descendants().LastOrDefault((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2;
+		ColumnSeparatorElement2 first = block.Descendants().FirstOrDefault((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2;
+		if (last != null && first != null)
+		{
+			last.PreviousInGroup().LinkNext(first.Bounds());
+		}
 	}
 
 	private bool IsEndnoteTarget(FloatReference reference)
