@@ -33,7 +33,6 @@ internal sealed class SkiaRenderer : IRenderVisitor
         fontResolver = resolver ?? GetEmbeddedFont;
         clipper = new PolygonClipper();
         clipStack = new Stack<List<Point2D[]>>();
-        textEnabled = true;
         nextId = 1u;
         uprightItems = new ElementList();
         rotated90Items = new ElementList();
