@@ -310,7 +310,7 @@ internal sealed class SkiaRenderer2 : Canvas, IDisposable
         {
             canvas.Clear(background.IsEmpty ? SKColor.Empty : SkiaConversions2.ToSkColor(background, Color.White));
             // The translation moves the shape's top-left bounds corner to the bitmap origin.
-            Matrix transform = new Matrix(scale, 0, 0, scale, -bounds.Left, -bounds.Top);
+            Matrix transform = new Matrix(scale, 0, 0, scale, -bounds.Left * scale, -bounds.Top * scale);
             shape.__na363fbbc0b166ad1451e79c2(this, renderOptions, shape.Layout.Size, transform);
         }
 
