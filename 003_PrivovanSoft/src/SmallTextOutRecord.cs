@@ -102,9 +102,14 @@ internal sealed class SmallTextOutRecord : EmfRecordBase
         GraphicsMode2((TextMode)(int)reader.ReadUInt32());
         HorizontalScale(reader.ReadSingle());
         VerticalScale2(reader.ReadSingle());
-        Reference().Read(reader);
-        // The text is decoded as ASCII, one byte per character; bytes above 127 become replacement
-        // characters. A count past the end of the stream yields fewer bytes rather than an error.
-        Text2(System.Text.Encoding.ASCII.GetString(reader.ReadBytes((int)CharCount())));
+        if (((int)Options() & 0x100) == 0)
+            Reference().Read(reader);
+        // With the 8-bit option the text is decoded as ASCII, one byte per character, and bytes above 127
+        // become replacement characters; otherwise it is read as UTF-16, two bytes per character.
+        // A count past the end of the stream yields fewer bytes rather than an error.
+        if (((int)Options() & 0x200) != 0)
+            Text2(System.Text.Encoding.ASCII.GetString(reader.ReadBytes((int)CharCount())));
+        else
+            Text2(System.Text.Encoding.Unicode.GetString(reader.ReadBytes((int)CharCount() * 2)));
     }
 }
