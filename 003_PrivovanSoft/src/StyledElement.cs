@@ -6,10 +6,12 @@ internal sealed class StyledElement : ContainerBase, INamedElement, IElement, IB
 	private string id;
 	private string className;
 	private string styleText;
+	private string tagName;
 
 	internal StyledElement(ContainerContext context, string name)
 		: base(context, name, ElementKind2.Styled, ElementFlags.None)
 	{
+		tagName = name;
 		SetId(string.Empty);
 		SetClassName(string.Empty);
 	}
@@ -70,12 +72,12 @@ internal sealed class StyledElement : ContainerBase, INamedElement, IElement, IB
 	}
 
 	/// <summary>
-	/// The tag name is read from the text content, which CloneInto relies on when it builds the
+	/// The tag name is the name given at construction, which CloneInto relies on when it builds the
 	/// copy.
 	/// </summary>
 	public string GetTagName()
 	{
-		return GetTextContent();
+		return tagName;
 	}
 
 	public string GetId()
