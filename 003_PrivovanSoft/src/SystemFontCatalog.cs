@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using PrivovanSoft.Document;
 
 internal sealed partial class SystemFontCatalog : FontRegistry
@@ -113,7 +114,7 @@ internal sealed partial class SystemFontCatalog : FontRegistry
 
     internal static bool IsUnixPlatform() => Environment.OSVersion.Platform == PlatformID.Unix;
 
-    internal static bool IsMacPlatform() => Environment.OSVersion.Platform == PlatformID.MacOSX;
+    internal static bool IsMacPlatform() => Environment.OSVersion.Platform == PlatformID.MacOSX || RuntimeInformation.IsOSPlatform(OSPlatform.OSX);
 
     private bool IsNotRegistered(KeyValuePair<string, string[]> pair)
     {
