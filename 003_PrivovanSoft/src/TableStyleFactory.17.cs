@@ -125,9 +125,8 @@ internal static partial class TableStyleFactory
     }
 
     /// <summary>
-    /// Unlike the other three builders, this one adds no TopRightCell or TopLeftCell conditional
-    /// formats, so its top corner cells keep the white first-column or last-column text colour
-    /// wherever those formats apply.
+    /// Like the other three builders, this one adds TopRightCell and TopLeftCell conditional
+    /// formats, so its top corner cells keep black text on the white header fill.
     /// </summary>
     private static Style CreateTintedTableStyle(DocumentCore doc)
     {
@@ -193,6 +192,15 @@ internal static partial class TableStyleFactory
         TableStyleFormat oddRowBanding = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
         tableStyle.ConditionalFormats.Add(oddRowBanding);
         oddRowBanding.CellFormat.BackgroundColor = new Color(-3285588);
+
+        TableStyleFormat topRightCell = new TableStyleFormat(TableStyleFormatType.TopRightCell);
+        tableStyle.ConditionalFormats.Add(topRightCell);
+        topRightCell.CharacterFormat.FontColor = Color.Black;
+
+        TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+        tableStyle.ConditionalFormats.Add(topLeftCell);
+        topLeftCell.CharacterFormat.FontColor = Color.Black;
+
         return tableStyle;
     }
 
