@@ -42,8 +42,8 @@ internal static class TableStyleFactory
 		// keeps.
 		style.ConditionalFormats.Z(firstRow);
 		firstRow.CharacterFormat.Bold = true;
-		// White header text assumes a dark fill behind it; only borders are set on this format, so
-		// the header fill has to come from somewhere other than this method.
+		// White header text assumes a dark fill behind it; this format fills the header cells with
+		// the accent colour, set after its borders below.
 		firstRow.CharacterFormat.FontColor = PrivovanSoft.Document.Color.White;
 		// Paragraph spacing and line spacing are repeated on the header format rather than left to
 		// the style-level ParagraphFormat, so the header stays compact even if that base is
@@ -55,6 +55,7 @@ internal static class TableStyleFactory
 		// The header box is drawn in the accent colour on its outside edges, and the next call
 		// sets its inside edges to Nil so no lines are drawn inside the header row.
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8675123), 1.0, 0.0);
+		firstRow.CellFormat.BackgroundColor = new PrivovanSoft.Document.Color(-8675123);
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, PrivovanSoft.Document.Color.Empty, 0.0, 0.0);
 		TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 		style.ConditionalFormats.Z(lastRow);
@@ -132,6 +133,7 @@ internal static class TableStyleFactory
 		firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 		firstRow.ParagraphFormat.LineSpacing = 1.0;
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-3179655), 1.0, 0.0);
+		firstRow.CellFormat.BackgroundColor = new PrivovanSoft.Document.Color(-3179655);
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, PrivovanSoft.Document.Color.Empty, 0.0, 0.0);
 		TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 		style.ConditionalFormats.Z(lastRow);
@@ -193,6 +195,7 @@ internal static class TableStyleFactory
 		firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 		firstRow.ParagraphFormat.LineSpacing = 1.0;
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-4993918), 1.0, 0.0);
+		firstRow.CellFormat.BackgroundColor = new PrivovanSoft.Document.Color(-4993918);
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, PrivovanSoft.Document.Color.Empty, 0.0, 0.0);
 		TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 		style.ConditionalFormats.Z(lastRow);
@@ -254,6 +257,7 @@ internal static class TableStyleFactory
 		firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 		firstRow.ParagraphFormat.LineSpacing = 1.0;
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-6321479), 1.0, 0.0);
+		firstRow.CellFormat.BackgroundColor = new PrivovanSoft.Document.Color(-6321479);
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, PrivovanSoft.Document.Color.Empty, 0.0, 0.0);
 		TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 		style.ConditionalFormats.Z(lastRow);
@@ -315,6 +319,7 @@ internal static class TableStyleFactory
 		firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 		firstRow.ParagraphFormat.LineSpacing = 1.0;
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8863532), 1.0, 0.0);
+		firstRow.CellFormat.BackgroundColor = new PrivovanSoft.Document.Color(-8863532);
 		firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, PrivovanSoft.Document.Color.Empty, 0.0, 0.0);
 		TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 		style.ConditionalFormats.Z(lastRow);
