@@ -38,6 +38,7 @@ internal static partial class TableStyleFactory
         // borders to Nil so the table-level horizontal lines do not cross the header.
         firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-413580), 1.0, 0.0);
         firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
+        firstRow.CellFormat.BackgroundColor = new Color(-413580);
         Tables.TableStyleFormat lastRow = new Tables.TableStyleFormat(Tables.TableStyleFormatType.LastRow);
         style.ConditionalFormats.Z(lastRow);
         lastRow.CharacterFormat.Bold = true;
