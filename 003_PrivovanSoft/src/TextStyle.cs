@@ -253,9 +253,8 @@ internal class TextStyle : StyleBase
         {
             handle = DefaultFace.lhd();
         }
-        // Italic.Value and Hidden.Value throw when unset, so both must be assigned before this
-        // call even though the search above tolerated null.
-        FontFileSelectionEventArgs args = new FontFileSelectionEventArgs(font.Z().u(), Italic.Value, Hidden.Value, size, new FontFile(handle));
+        // Unset Italic and Hidden are passed as false, matching how the search above treats null.
+        FontFileSelectionEventArgs args = new FontFileSelectionEventArgs(font.Z().u(), Italic.GetValueOrDefault(), Hidden.GetValueOrDefault(), size, new FontFile(handle));
         // Raises the selection hook; whatever font the handler leaves in SelectedFont replaces the
         // pick.
         FontSettings.Z(this, args);
