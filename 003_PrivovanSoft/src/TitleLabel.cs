@@ -262,7 +262,7 @@ internal sealed partial class TitleLabel : ChartElement
                 iconClip.AddRectangle(area.GetLeft(), area.GetTop(), area.GetWidth(), area.GetHeight());
                 iconGroup.GetContent().AddForm(icon, null).SetTransform(new MatrixTransform(scaleX, 0d, 0d, scaleY, offsetX, offsetY));
             }
-            else if (!string.IsNullOrEmpty(caption) && GetModel().GetTextPosition() != TextAnchor.IconOnly)
+            if (!string.IsNullOrEmpty(caption) && GetModel().GetTextPosition() != TextAnchor.IconOnly && (icon == null || GetModel().GetTextPosition() == TextAnchor.CaptionOnly || GetModel().GetTextPosition() == TextAnchor.Overlay))
             {
                 using (RenderBatch text = new RenderBatch())
                 {
