@@ -884,7 +884,7 @@ internal sealed class ThrowHelper
 {
     public static void Throw(System.Exception exception)
     {
-        throw new System.Exception();
+        throw exception;
     }
 }
 
