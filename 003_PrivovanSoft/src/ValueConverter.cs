@@ -268,7 +268,7 @@ internal static class ValueConverter
     /// </summary>
     private static double StringToDouble(string val)
     {
-        if (!double.TryParse(val, out double res))
+        if (!double.TryParse(val, NumberStyles.Float, CultureInfo.CurrentCulture, out double res))
         {
             if (!double.TryParse(val, NumberStyles.Any, CultureInfo.GetCultureInfo(StringTable.Get(-1806855295)), out res))
             {
@@ -296,7 +296,7 @@ internal static class ValueConverter
     /// </summary>
     private static double? StringToNullableDouble(string val)
     {
-        if (!double.TryParse(val, out double res))
+        if (!double.TryParse(val, NumberStyles.Float, CultureInfo.CurrentCulture, out double res))
         {
             if (!double.TryParse(val, NumberStyles.Any, CultureInfo.GetCultureInfo(StringTable.Get(-1806855295)), out res))
             {
@@ -1520,9 +1520,8 @@ internal static class ValueConverter
             return LineDashStyle.Dash;
         if (val == StringTable.Get(-1806854408) || val == StringTable.Get(-1806854422) || val == StringTable.Get(-1806854438))
             return LineDashStyle.DashDot;
-        // The DashDotDot writer uses a token that is not in this list, so written DashDotDot is
-        // parsed back as Solid.
-        if (val == StringTable.Get(-1806854455) || val == StringTable.Get(-1806854602))
+        // The token that the DashDotDot writer uses is accepted here as well.
+        if (val == StringTable.Get(-1806854455) || val == StringTable.Get(-1806854602) || val == StringTable.Get(-1806854622))
             return LineDashStyle.DashDotDot;
 
         return LineDashStyle.Solid;
