@@ -174,7 +174,7 @@ internal sealed class ZipDeflateStream(ArchiveReader reader, SourceInfo source, 
 
     private bool StartDecompress(short mode) {
         if (this.StreamState != 2)
-            this.IDFgU();
+            this.FlushRead();
         this.Engine.bnd = this.bzg.readBuffer;
         this.Engine.b = 0;
         this.Engine.D = this.bzg.position;
