@@ -67,8 +67,15 @@ internal sealed class ZoomState
 
 	public override int GetHashCode()
 	{
-		// The hash stays the reference hash even though Equals compares values.
-		return base.GetHashCode();
+		// The hash combines the same values that Equals compares.
+		unchecked
+		{
+			int hash = System.Collections.Generic.EqualityComparer<CellAlignment>.Default.GetHashCode(section);
+			hash = hash * 31 + scale.GetHashCode();
+			hash = hash * 31 + steps;
+			hash = hash * 31 + (visible ? 1 : 0);
+			return hash;
+		}
 	}
 
 	public bool IsFullPage()
