@@ -572,6 +572,8 @@ internal sealed class PixelConverter {
       break;
 
     case ColorType.NChannel:
+      source.c = source.bcq;
+
       if (source.bcr == ColorType.NChannel) {
         convert = new ConvertDelegate(NullConvert);
       } else {
