@@ -227,7 +227,7 @@ internal sealed class TimestampClient {
 		handler.Proxy = Proxy;
 		// A null Proxy turns proxy use off entirely, instead of falling back to a system default.
 		handler.UseProxy = Proxy != null;
-		handler.Credentials = new System.Net.NetworkCredential(this.Password, this.UserName);
+		handler.Credentials = new System.Net.NetworkCredential(this.UserName, this.Password);
 
 		if (ClientCertificate != null) {
 			handler.ClientCertificates.Add(Org.BouncyCastle.Security.DotNetUtilities.ToX509Certificate(ClientCertificate.Z().hvs()));
