@@ -72,9 +72,9 @@ namespace BitStreams
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
         {
-            // bitBuffer is not cleared here. Stale bits can OR into the next WriteBits unless
-            // FlushBits ran first.
+            // bitBuffer is cleared here too, so any pending bits are discarded.
             this.writePosition = this.readPosition = this.bitCount = 0;
+            this.bitBuffer = 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
