@@ -93,7 +93,8 @@ namespace ExcelPageLayout
 
             }
 
-            System.Drawing.Graphics graphics4 = System.Drawing.Graphics.FromImage(new Bitmap(1, 1));
+            Bitmap bitmap4 = new Bitmap(1, 1);
+            System.Drawing.Graphics graphics4 = System.Drawing.Graphics.FromImage(bitmap4);
             graphics4.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             System.Drawing.StringFormat format444 = new System.Drawing.StringFormat();
 
@@ -111,6 +112,12 @@ namespace ExcelPageLayout
             System.Drawing.RectangleF bounds444 = regions444[0].GetBounds(graphics4);
 
             textWidth = bounds444.Width + 0f;
+            foreach (System.Drawing.Region region444 in regions444)
+                region444.Dispose();
+            format444.Dispose();
+            graphics4.Dispose();
+            bitmap4.Dispose();
+            font.Dispose();
             // Converts the measured pixel width to the unit of column widths, scaled the same way
             // as availableWidth.
             textWidth = textWidth * 33.75f * widthScale; 
@@ -125,7 +132,7 @@ namespace ExcelPageLayout
             // those columns, for example 2 when the text fills its own column and one neighbour.
             // The loop ends once the text fits or another cell blocks it; the bound of 255 keeps
             // it inside the sheet's column range.
-            while (columnIndex < 255)
+            while (columnIndex + spanCount < 255)
             {
                 if (sheet.Cells[rowIndex, columnIndex + spanCount].Value != null)
                     return false;
@@ -223,6 +230,11 @@ namespace ExcelPageLayout
                             return "0";
                         }
 
+                        if (currencySymbolTag == "General")
+                        {
+                            return ((int)sheet.Cells[rowIndex, cellIndex].Value).ToString();
+                        }
+
 
                         if (sheet.Cells[rowIndex, cellIndex].Style.NumberFormat != null)
                         {
@@ -315,12 +327,11 @@ namespace ExcelPageLayout
             int pictureColumn = -1;
             foreach (cyvera.Spreadsheet.ExcelPicture pic4 in sheet.Pictures)
             {
-                // Unlike FitRowsToPage, no + 1 is added here, and the column bound is read from
-                // FirstRowIndex of the column's cells.
+                // Unlike FitRowsToPage, no + 1 is added here.
                 if (pictureRow < pic4.BottomRightCell.Row.Cells.FirstRowIndex)
                     pictureRow = pic4.BottomRightCell.Row.Cells.FirstRowIndex;
-                if (pictureColumn < pic4.BottomRightCell.Column.Cells.FirstRowIndex)
-                    pictureColumn = pic4.BottomRightCell.Column.Cells.FirstRowIndex;
+                if (pictureColumn < pic4.BottomRightCell.Column.Cells.FirstColumnIndex)
+                    pictureColumn = pic4.BottomRightCell.Column.Cells.FirstColumnIndex;
             }
 
 
@@ -377,8 +388,8 @@ namespace ExcelPageLayout
             float totalWidth = 0;
 
             // Sums the heights of rows before lastRow and the widths of columns before lastColumn.
-            // heightScale and widthScale are applied again below, so each acts squared.
-            for (int i = 0; i < lastRow; i++) totalHeight += sheet.Rows[i].Height * heightScale; for (int j = 0; j < lastColumn; j++) totalWidth += sheet.Columns[j].Width * widthScale;
+            // heightScale and widthScale are applied once, below.
+            for (int i = 0; i < lastRow; i++) totalHeight += sheet.Rows[i].Height; for (int j = 0; j < lastColumn; j++) totalWidth += sheet.Columns[j].Width;
 
             totalHeight = totalHeight * heightScale * 15 * 23;
             totalWidth = totalWidth * widthScale * (float)1.680444 * (float)1.32;
@@ -543,6 +554,7 @@ namespace ExcelPageLayout
             }
 
 
+            int firstHeightIndex = RowHeights.Count;
             for (int i = StartRow; i < lastRow; i++)
             {
                 float height = 0;
@@ -563,8 +575,7 @@ namespace ExcelPageLayout
                 }
 
                 // RowHeights is appended to and never cleared here, so a second call adds rows
-                // after the first; the totals below index from the start of the list and so read
-                // the first call's heights.
+                // after the first; the totals below index from where this call's rows begin.
                 RowHeights.Add(height);
 
             }
@@ -574,8 +585,9 @@ namespace ExcelPageLayout
             float totalHeight = 0;
             float totalWidth = 0;
 
-            // RowHeights holds one entry per row from StartRow, so row i is at index i - StartRow.
-            for (int i = StartRow; i < lastRow; i++) totalHeight += (float)RowHeights[i - StartRow] * heightScale;
+            // This call's entries start at firstHeightIndex, one per row from StartRow, so row i is
+            // at index firstHeightIndex + i - StartRow.
+            for (int i = StartRow; i < lastRow; i++) totalHeight += (float)RowHeights[firstHeightIndex + i - StartRow] * heightScale;
             for (int j = StartColumn; j < lastColumn; j++) totalWidth += sheet.Columns[j].Width * widthScale;
 
 
