@@ -195,7 +195,7 @@ namespace EyBj5WmcUi6NE4JkxZV
                 throw new Exception("Invalid summary stream. No codepage found.");
             }
             int num3 = offset + propertyOffset[indexOf] + 4;
-            int @int = BitConverter.ToInt16(source, num3);
+            int @int = BitConverter.ToUInt16(source, num3);
             encoding = ((@int >= 0 && @int <= 65535) ? Encoding.GetEncoding(@int) : null);
 		}
 
