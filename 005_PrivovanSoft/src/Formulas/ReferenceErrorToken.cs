@@ -18,7 +18,7 @@ internal class ReferenceErrorToken : uCuW7oy2bq71pJuN4jj
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override string ToString()
     {
-        // The token renders as "#REF" with no trailing '!'.
-        return "#REF";
+        // The token renders as "#REF!".
+        return "#REF!";
     }
 }
