@@ -85,15 +85,19 @@ internal sealed class GlyphRunFormatter : yf
                     }
                     finally
                     {
-                        // The temp file is deleted straight after the family object is built.
-                        // Failure to delete is ignored so that font loading still succeeds.
-                        try
+                        // The temp file is kept while WPF may still read it and is deleted when the
+                        // process exits. Failure to delete is ignored so that font loading still succeeds.
+                        string fontPath = tempPath;
+                        System.AppDomain.CurrentDomain.ProcessExit += (sender, args) =>
                         {
-                            System.IO.File.Delete(tempPath);
-                        }
-                        catch
-                        {
-                        }
+                            try
+                            {
+                                System.IO.File.Delete(fontPath);
+                            }
+                            catch
+                            {
+                            }
+                        };
                     }
                 }
             }
