@@ -26,8 +26,8 @@ namespace InvariantNumbers
 
         public static bool IsUInt16(double x)
         {
-            // 65535 itself fails the test, and negative whole numbers pass.
-            return x < 65535 && Math.Ceiling(x) == x;
+            // Whole numbers from 0 to 65535 inclusive pass the test.
+            return x >= 0 && x <= 65535 && Math.Ceiling(x) == x;
         }
 
         /// <summary>
