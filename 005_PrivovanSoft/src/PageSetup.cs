@@ -83,6 +83,7 @@ internal sealed class PageSetup
 		printQuality = other.printQuality;
 		printAreaRows = other.printAreaRows;
 		fitToPages = other.fitToPages;
+		hasCustomScale = other.hasCustomScale;
 		margins = other.margins;
 		SetPrintComments(other.GetPrintComments());
 		SetPrintHeadings(other.GetPrintHeadings());
