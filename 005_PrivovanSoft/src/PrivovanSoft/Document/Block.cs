@@ -140,7 +140,7 @@ namespace PrivovanSoft.Document
             do
             {
                 result = currentElement.PreviousRenderableBlock(stayInSection);
-                if (includeSelf && result != null)
+                if (includeSelf)
                 {
                     includeSelf = false;
                     result = result == currentElement ? null : currentElement;
@@ -161,7 +161,7 @@ namespace PrivovanSoft.Document
             do
             {
                 result = currentElement.NextRenderableBlock(stayInSection);
-                if (includeSelf && result != null)
+                if (includeSelf)
                 {
                     includeSelf = false;
                     result = result == currentElement ? null : currentElement;
