@@ -85,7 +85,7 @@ namespace PrivovanSoft.Document.DocX
 						}
 						break;
 					}
-					case "view":
+					case "zoom":
 					{
 						string zoomAsString = el.GetAttr<string>(xmlns.w, "percent");
 						if (!string.IsNullOrEmpty(zoomAsString))
@@ -124,7 +124,7 @@ namespace PrivovanSoft.Document.DocX
 							string localName1 = el1.Name.LocalName;
 							// Each compat flag sets only its own setting; a flag that is absent
 							// leaves the setting at its earlier value.
-							if (localName1 == "useWord2002TableStyleRules")
+							if (localName1 == "doNotUseIndentAsNumberingTabStop")
 							{
 								naj.Settings.UseIndentAsNumberingTabStop = false;
 								continue;
@@ -228,7 +228,7 @@ namespace PrivovanSoft.Document.DocX
 		{
 			foreach (var f in major.Elements())
 			{
-				string script = f.GetAttr<string>("script");
+				string script = f.GetAttr<string>("typeface");
 				string localName = f.Name.LocalName;
 				if (localName == "latin")
 				{
