@@ -446,8 +446,7 @@ namespace PrivovanSoft.Document.DocX
 				if (!string.IsNullOrWhiteSpace(opacityAttr))
 				{
 					double opacity = 1.0;
-					double.TryParse(opacityAttr, NumberStyles.Any, CultureInfo.InvariantCulture, out opacity);
-					if (opacity >= 0.0 && opacity <= 1.0 && brush is SolidColorBrush)
+					if (double.TryParse(opacityAttr, NumberStyles.Any, CultureInfo.InvariantCulture, out opacity) && opacity >= 0.0 && opacity <= 1.0 && brush is SolidColorBrush)
 					{
 						Color baseColor = (brush as SolidColorBrush).Color;
 						Color transparentColor = new Color((byte)(opacity * 255.0), baseColor.R, baseColor.G, baseColor.B);
