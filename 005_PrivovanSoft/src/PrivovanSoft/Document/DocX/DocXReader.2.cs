@@ -579,10 +579,9 @@ namespace PrivovanSoft.Document.DocX
                             {
                                 double lumOff = (double)xElement.GetValAttr<ST_Percentage?>(xmlns).GetValueOrDefault() / 100;
                                 ColorConverter.ColorToHSL(result, out double h, out double s, out double l);
-                                // The same formula as the tint in the cell color code: lightness
-                                // moves toward 1 by (1 - value). This differs from a plain
-                                // additive offset.
-                                l = l * lumOff + 1 - lumOff;
+                                // The offset is added to the lightness, capped at 1.
+                                l += lumOff;
+                                if (l > 1.0) l = 1.0;
                                 result = ColorConverter.HSLToRGB(h, s, l);
                                 break;
                             }
@@ -699,9 +698,9 @@ namespace PrivovanSoft.Document.DocX
             BorderStyle? borderStyle = xmlBorder.GetValAttr<BorderStyle?>(xmlns.w);
             int num = xmlBorder.GetAttr<int?>(xmlns.w, S._uni_61).GetValueOrDefault();
 
-            Color? color = GetTableCellFill(xmlBorder);
+            Color? color = GetTableCellTint(xmlBorder);
             if (color == null)
-                color = xmlBorder.GetAttr<Color?>(xmlns.w, S._uni_57).GetValueOrDefault(Color.Empty);
+                color = xmlBorder.GetAttr<Color?>(xmlns.w, S._uni_56).GetValueOrDefault(Color.Empty);
 
             double borderEdgeWidthInPoints;
 
