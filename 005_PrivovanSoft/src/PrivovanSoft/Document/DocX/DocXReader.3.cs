@@ -208,7 +208,7 @@ namespace PrivovanSoft.Document.DocX
                         var distFromTextRight = prop.GetAttr<int>(w, "rightFromText");
                         var distFromTextTop = prop.GetAttr<int>(w, "topFromText");
                         var distFromTextBottom = prop.GetAttr<int>(w, "bottomFromText");
-                        Padding distanceFromText = new Padding(distFromTextLeft, distFromTextRight, distFromTextTop, distFromTextBottom, LengthUnit.Twip);
+                        Padding distanceFromText = new Padding(distFromTextLeft, distFromTextTop, distFromTextRight, distFromTextBottom, LengthUnit.Twip);
                         // The anchors default to Margin vertically and Text horizontally when the
                         // attribute is absent. The ST_ values are cast straight to the model
                         // enums, so both enums must keep matching underlying values.
@@ -297,7 +297,7 @@ namespace PrivovanSoft.Document.DocX
                     case "textDirection":
                         format.TextDirection = prop.GetValAttr<TextDirection?>(w) ?? TextDirection.LeftToRight;
                         break;
-                    case "textFlow":
+                    case "vAlign":
                         format.VerticalAlignment = prop.GetValAttr<VerticalAlignment>(w);
                         break;
                     case "noWrap":
