@@ -167,15 +167,20 @@ namespace PrivovanSoft.Document.DocX
                         var vertAlign = elm.GetValAttr<SubSuperScript?>(xmlns.w);
                         if (vertAlign != null)
                         {
-                            // Anything other than subscript, including a baseline value, sets
-                            // superscript; neither flag is cleared here.
+                            // Subscript and superscript set their flag; any other value, such as
+                            // baseline, clears both flags.
                             if ((SubSuperScript)vertAlign == SubSuperScript.SUBSCRIPT)
                             {
                                 cf.Subscript = true;
                             }
-                            else
+                            else if (elm.GetValAttr<string>(xmlns.w) == "superscript")
                             {
                                 cf.Superscript = true;
+                            }
+                            else
+                            {
+                                cf.Subscript = false;
+                                cf.Superscript = false;
                             }
                         }
                         break;
