@@ -45,10 +45,10 @@ namespace PrivovanSoft.Document.DocX
                     case XmlNameProperties.XmlNameStructuredDocumentTagContentControlLocalNameDate:
                         {
                             result = ContentControlType.Date;
-                            // The full date is read twice. It is taken here as a display format
-                            // string and parsed again below as the actual Date value.
+                            // The display format is read from the dateFormat element. The full
+                            // date is parsed below as the actual Date value.
                             contentControlC.DateDisplayFormat = xTag.GetValAttr<string>(
-                                XmlNameProperties.XmlNameStructuredDocumentTagContentControlAttributeFullDate, xmlns.w);
+                                "dateFormat", xmlns.w);
                             // CultureInfo.GetCultureInfo throws for an unknown or null locale
                             // name. Swallowing it leaves DateLocale at whatever it held before, so
                             // a bad locale never stops the rest of the date from being read.
