@@ -155,8 +155,7 @@ namespace PrivovanSoft.Document.DocX
 									TableCellProperties tcPr = tcr.Read_tcPr() ?? new TableCellProperties();
 									cell.CellFormat = tcPr.CellFormat.Clone();
 									// GridSpan may be zero when absent; the column span is kept at
-									// least 1, while gridIndex below still advances by the raw
-									// value.
+									// least 1, and gridIndex below advances by the same amount.
 									cell.ColumnSpan = Math.Max(1, tcPr.GridSpan);
 									if (tr.Read_tblPrEx() is TableFormat tblPrEx)
 									{
@@ -221,7 +220,7 @@ namespace PrivovanSoft.Document.DocX
 											}
 									}
 
-									gridIndex += tcPr.GridSpan;
+									gridIndex += Math.Max(1, tcPr.GridSpan);
 
 									// A horizontal-continue cell widens the previous cell only
 									// directly after a restart or another continue; matchBorders
@@ -619,9 +618,9 @@ namespace PrivovanSoft.Document.DocX
 
 			CustomDocumentPropertiesDictionary dict = naj.Properties.Custom;
 
-			// Only vt-namespaced property elements are read; a property's value is its first child
-			// element.
-			foreach (XElement item in custroot.Elements(vt + property))
+			// Only property elements in the root's namespace are read; a property's value is its
+			// first child element.
+			foreach (XElement item in custroot.Elements(custroot.Name.Namespace + property))
 			{
 				string name = DocXProperty.GetAttr<string>(item, ProtocolProperty.name);
 				if (string.IsNullOrWhiteSpace(name))
@@ -662,7 +661,7 @@ namespace PrivovanSoft.Document.DocX
 						dict[name] = result;
 						break;
 					}
-					case "b": // Boolean
+					case "bool": // Boolean
 					{
 						// Only "true" and "1" give true; every other value, including "TRUE",
 						// gives false.
