@@ -183,10 +183,10 @@ namespace PrivovanSoft.Document.DocX
                 }
                 else if ((a == "fill"))
                 {
-                    double left = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "o:detectmouseclick").GetValueOrDefault(); //Crop left
-                    double top = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "src").GetValueOrDefault();    //Crop top
-                    double right = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "title").GetValueOrDefault();    //Crop right
-                    double bottom = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "target").GetValueOrDefault(); //Crop bottom
+                    double left = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "l").GetValueOrDefault(); //Crop left
+                    double top = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "t").GetValueOrDefault();    //Crop top
+                    double right = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "r").GetValueOrDefault();    //Crop right
+                    double bottom = (double)DocXProperty.GetAttr<ST_Percentage?>(e, "b").GetValueOrDefault(); //Crop bottom
                     cropPadding = new Padding(left, top, right, bottom);
                 }
             }
