@@ -367,7 +367,7 @@ namespace PrivovanSoft.Document.DocX
 						// which IsNullOrEmpty treats as "not found".
 						if (!string.IsNullOrEmpty(imgRef.Key)) {
 							relID = imgRef.Key;
-							var refRel = ngk.GetParts().Where(p => p.ContentType.StartsWith("image")).FirstOrDefault(p => p.RelationshipExists(relID)).GetRelationship(relID);
+							var refRel = ngk.GetParts().Where(p => p.RelationshipExists(relID)).Select(p => p.GetRelationship(relID)).FirstOrDefault(r => r.RelationshipType == Namespaces.image);
 							// The stored id is reused only if this part does not yet hold it;
 							// otherwise relID is cleared and the image is stored again as a new
 							// part.
