@@ -53,7 +53,7 @@ namespace PrivovanSoft.Document.DocX
 					XDocument doc = XDocument.Load(stream);
 
 					// Add new root node and start converting DOM
-					XElement root = new XElement(xmlns.w + "document");
+					XElement root = new XElement(xmlns.w + "body");
 					doc.Root.Add(root);
 
 					this.nhj(root);
@@ -76,9 +76,8 @@ namespace PrivovanSoft.Document.DocX
 				part.CreateRelationship(new Uri("word/document.xml", UriKind.Relative), TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument");
 
 				// Create an XML tree for a main document
-				XDocument doc = XDocument.Parse(@"<w:body />");
-				// The parsed tree's root is the body element itself, so FirstNode is its first
-				// child, which is null for an empty body.
+				XDocument doc = new XDocument(new XElement(xmlns.w + "document", new XElement(xmlns.w + "body")));
+				// The tree's root is the document element, so FirstNode is its empty body.
 				this.nhj(doc.Root.FirstNode as XElement);
 
 				using (Stream stream = this.ngl.GetStream(FileMode.Create, FileAccess.ReadWrite))
@@ -183,7 +182,7 @@ namespace PrivovanSoft.Document.DocX
 					this.ngk.CreateRelationship(this.ngl.Uri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument");
 
 					// Create an XML tree for a main document
-					XDocument doc = XDocument.Parse(@"<w:document><w:body /></w:document>");
+					XDocument doc = new XDocument(new XElement(xmlns.w + "document", new XElement(xmlns.w + "body")));
 
 					// FirstNode is the document element and its FirstNode is the empty body, so
 					// the whitespace setting goes on the document element and the content goes
