@@ -258,7 +258,7 @@ namespace PrivovanSoft.Document.DocX
             switch (shapeText.AutoFit)
             {
                 case ShapeAutoFit.FitTextToShape:
-                    wsp.Add(xmlns.xe("spAutoFit", xmlns.a));
+                    wsp.Add(xmlns.xe("normAutofit", xmlns.a));
                     break;
                 case ShapeAutoFit.FitShapeToText:
                     wsp.Add(xmlns.xe("txSpAutoFit", xmlns.a));
