@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace PrivovanSoft.Document.DocX
@@ -77,7 +78,7 @@ namespace PrivovanSoft.Document.DocX
                     // Trim removes every trailing and leading '%', so "50%%" also parses as 50.
                     value = value.Trim('%');
                     double buffer = 0;
-                    if (Double.TryParse(value, out buffer))
+                    if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out buffer))
                         return new ST_Percentage(buffer);
                 }
                 else
@@ -86,7 +87,7 @@ namespace PrivovanSoft.Document.DocX
                     // "-2000" gives -2.
                     value = value.Trim('f');
                     double vlaueInFn;
-                    if (Double.TryParse(value, out vlaueInFn))
+                    if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out vlaueInFn))
                         return new ST_Percentage((double)vlaueInFn / 1000);
                 }
             }
@@ -102,9 +103,8 @@ namespace PrivovanSoft.Document.DocX
         /// </summary>
         public override string ToString()
         {
-            // Uses the current culture's number format, so the decimal separator can differ from
-            // what TryParse above expects under another culture.
-            return this.value.ToString() + "%";
+            // Uses the invariant culture's number format, matching what TryParse above expects.
+            return this.value.ToString(CultureInfo.InvariantCulture) + "%";
         }
     }
 }
