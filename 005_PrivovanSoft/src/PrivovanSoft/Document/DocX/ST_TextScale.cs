@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 
 namespace PrivovanSoft.Document.DocX
 {
@@ -74,7 +75,7 @@ namespace PrivovanSoft.Document.DocX
                 // 100; unlike ST_Percentage there is no thousandths form here.
                 value = value.Trim(' ', '%');
                 double buffer = 0;
-                if (Double.TryParse(value, out buffer))
+                if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out buffer))
                     return new ST_TextScale(buffer);
             }
 
@@ -88,9 +89,8 @@ namespace PrivovanSoft.Document.DocX
         /// </summary>
         public override string ToString()
         {
-            // Formatting follows the current culture, so the output may not round-trip through the
-            // string conversion under every culture.
-            return this.value.ToString() + "%";
+            // Uses the invariant culture's number format, matching what TryParse above expects.
+            return this.value.ToString(CultureInfo.InvariantCulture) + "%";
         }
     }
 }
