@@ -169,6 +169,7 @@ namespace PrivovanSoft.Document
                     if (wr == null)
                         throw new NotImplementedException();
                     (wr as PdfWriter).SaveDocument(page, ms, SaveOptions.PdfDefault);
+                    ms.Position = 0;
                     // The memory stream is read back right after writing, so its position when
                     // Load starts matters.
                     var doc = DocumentCore.Load(ms, LoadOptions.PdfDefault);
