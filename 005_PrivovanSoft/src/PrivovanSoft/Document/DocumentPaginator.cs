@@ -7,7 +7,7 @@ using PrivovanSoft.Document.Pdf.Writer;
 
 namespace PrivovanSoft.Document
 {
-    internal sealed class DocumentPaginator
+    internal sealed partial class DocumentPaginator
     {
         private readonly ReadOnlyCollection<DocumentPage> documentPages;
 
