@@ -181,9 +181,9 @@ namespace PrivovanSoft.Document.Drawing
                 if (path.Stroke && (_shape.Outline.HeadEnd > 0 || _shape.Outline.TailEnd > 0))
                 {
                     var pathCtm = ctm;
-                    // pathCtm is set up here but not used below.
+                    // pathCtm maps the path's own size onto the unit square before the shape transform.
                     pathCtm.Scale(1 / (path.Size.Width > 0 ? path.Size.Width : 1), 1 / (path.Size.Height > 0 ? path.Size.Height : 1));
-                    var pathPoints = ctm.Transform(GraphicsUtils.VectorizePath(path));
+                    var pathPoints = pathCtm.Transform(GraphicsUtils.VectorizePath(path));
                     // An empty path ends the whole Render call, so any paths after it are not
                     // drawn.
                     if (pathPoints.Length == 0)
