@@ -203,7 +203,7 @@ namespace PrivovanSoft.Document.Drawing
                         var max_y = double.MinValue;
 
                         // If no frame is found, the min and max values stay at their extremes and
-                        // the width and height below are not meaningful.
+                        // the width or height below falls back to zero.
                         foreach (FrameBase item in tb.GetChildFrames(true))
                         {
                             if (item is InlineFrame)
@@ -223,7 +223,7 @@ namespace PrivovanSoft.Document.Drawing
                         // The size before refitting is kept so the shape width is computed from
                         // the original bounds, not from the measured text box.
                         Rectangle bounds = tb.Bounds;
-                        tb.Bounds = new Rectangle(0, 0, max_x - min_x, max_y - min_y);
+                        tb.Bounds = new Rectangle(0, 0, max_x >= min_x ? max_x - min_x : 0, max_y >= min_y ? max_y - min_y : 0);
                         fstate.AllowVerticalOverflow = true;
                         fstate.CurrentCollection = this.Blocks;
                         tb.Clear();
