@@ -276,7 +276,7 @@ namespace PrivovanSoft.Document.DocX
                 var pointsAttr = DocXProperty.GetAttr<string>(node, "points");
                 if (!string.IsNullOrWhiteSpace(pointsAttr))
                 {
-                    var parts = pointsAttr.Split(new char[] { ' ', ',' });
+                    var parts = pointsAttr.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (parts.Length > 1)
                     {
                         var points = new System.Collections.Generic.List<PrivovanSoft.Document.Drawing.Point>();
