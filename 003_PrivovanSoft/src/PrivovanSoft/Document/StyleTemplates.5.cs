@@ -49,6 +49,7 @@ namespace PrivovanSoft.Document
             // The header text is white because it sits on the accent colour. It has no explicit
             // FontColor of its own, so removing this line changes how readable the header is.
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-8675123);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -139,6 +140,7 @@ namespace PrivovanSoft.Document
             style.ConditionalFormats.AddOrReplace(firstRow);
             firstRow.CharacterFormat.Bold = true;
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-3179655);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -209,6 +211,7 @@ namespace PrivovanSoft.Document
             style.ConditionalFormats.AddOrReplace(firstRow);
             firstRow.CharacterFormat.Bold = true;
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-4993918);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -278,6 +281,7 @@ namespace PrivovanSoft.Document
             style.ConditionalFormats.AddOrReplace(firstRow);
             firstRow.CharacterFormat.Bold = true;
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-6321479);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -347,6 +351,7 @@ namespace PrivovanSoft.Document
             style.ConditionalFormats.AddOrReplace(firstRow);
             firstRow.CharacterFormat.Bold = true;
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-8863532);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -417,6 +422,7 @@ namespace PrivovanSoft.Document
             style.ConditionalFormats.AddOrReplace(firstRow);
             firstRow.CharacterFormat.Bold = true;
             firstRow.CharacterFormat.FontColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = new Color(-413580);
             firstRow.ParagraphFormat.SpaceBefore = 0;
             firstRow.ParagraphFormat.SpaceAfter = 0;
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
