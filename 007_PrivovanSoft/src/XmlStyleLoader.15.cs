@@ -44,8 +44,8 @@ internal sealed partial class XmlStyleLoader : ParserBase {
                 string pointsText = XmlAttributeConverter.ReadAttributeByName<string>(element, EmbeddedStrings.GetString(-1351919914));
                 if (!string.IsNullOrWhiteSpace(pointsText)) {
                     // Spaces and commas both separate, so "1,2 3,4" gives four numbers; doubled
-                    // separators give empty parts that are parsed like any other.
-                    string[] parts = pointsText.Split(' ', ',');
+                    // separators give no empty parts.
+                    string[] parts = pointsText.Split(new[] { ' ', ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                     // A single number gives no point, so the geometry is left unset rather than
                     // built empty.
                     if (parts.Length > 1) {
