@@ -71,7 +71,7 @@ namespace PrivovanSoft.Document.DocX
                         // Coordinates are separated by commas and/or spaces and paired as x,y. An
                         // odd trailing value is dropped. For example, "0,0 10,20 5" gives two
                         // points.
-                        string[] coords = pointsValue.Split(new[] { ' ', ',' });
+                        string[] coords = pointsValue.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                         if (coords.Length > 1)
                         {
