@@ -47,7 +47,7 @@ internal sealed partial class ChartXmlReader : cxa
                         // Coordinates may be separated by spaces or commas; "0,0 10,5" gives (0,0)
                         // and (10,5). A trailing odd value is dropped, and fewer than two values
                         // leave the shape without points.
-                        var parts = points.Split(new[] { ' ', ',' });
+                        var parts = points.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                         if (parts.Length > 1)
                         {
                             var list = new List<asd>();
