@@ -73,7 +73,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 						string pointsValue = ValueConverter.ReadAttributeByName<string>(element, "cNvPr");
 						if (!string.IsNullOrWhiteSpace(pointsValue))
 						{
-							string[] tokens = pointsValue.Split(new char[] { ' ', ',' });
+							string[] tokens = pointsValue.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 							// Fewer than two tokens leaves the shape without custom geometry, but
 							// it is still returned.
 							if (tokens.Length > 1)
