@@ -239,7 +239,7 @@ internal sealed partial class XmlStyleLoader : ParserBase {
                             // Subtracting 360 makes the sweep run the opposite way to the next two
                             // variants. For example, start 0 and end 90 sweep -270 here, but +90
                             // in the later variants.
-                            Point2D[] points = ArcApproximator.Z(radiusX, radiusY, startAngle, endAngle - startAngle - 360.0);
+                            Point2D[] points = ArcApproximator.Z(radiusX, radiusY, startAngle, endAngle - startAngle - (endAngle >= startAngle ? 360.0 : 0.0));
                             if (points.Length != 0) {
                                 AffineMatrix matrix = new AffineMatrix();
                                 matrix.Translate(centerX, centerY);
@@ -275,7 +275,7 @@ internal sealed partial class XmlStyleLoader : ParserBase {
                             Point2D endPoint = new Point2D(args[i + 6] - centerX, args[i + 7] - centerY);
                             double startAngle = Math.Atan2(startPoint.u(), startPoint.Z()) * 57.29577951308232;
                             double endAngle = Math.Atan2(endPoint.u(), endPoint.Z()) * 57.29577951308232;
-                            Point2D[] points = ArcApproximator.Z(radiusX, radiusY, startAngle, endAngle - startAngle - 360.0);
+                            Point2D[] points = ArcApproximator.Z(radiusX, radiusY, startAngle, endAngle - startAngle - (endAngle >= startAngle ? 360.0 : 0.0));
                             if (points.Length != 0) {
                                 AffineMatrix matrix = new AffineMatrix();
                                 matrix.Translate(centerX, centerY);
