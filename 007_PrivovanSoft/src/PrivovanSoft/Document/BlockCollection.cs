@@ -63,7 +63,7 @@ namespace PrivovanSoft.Document
 
 					foreach (var col in initialTable.Columns)
 					{
-						copyTable.Columns.Add(col);
+						copyTable.Columns.Add(new TableColumn(col.PreferredWidth));
 					}
 					{
 						var newTableRow = tableRow.Clone(copyCells: false);
@@ -90,7 +90,7 @@ namespace PrivovanSoft.Document
 						Table copyTable = initialTable.Clone(copyRows: false);
 						foreach (var col in initialTable.Columns)
 						{
-							copyTable.Columns.Add(col);
+							copyTable.Columns.Add(new TableColumn(col.PreferredWidth));
 						}
 						item.ParentCollection = null;
 						copyTable.Rows.Add(item as TableRow);
