@@ -237,5 +237,47 @@ namespace Enterprise.Tests.Document
 
             Assert.Single(copy.Comments);
         }
+
+        [Fact]
+        public void RowMovedIntoAnEmptyBlockCollectionLeavesTheSourceColumnsAndCopiesThemOnce()
+        {
+            var document = new PrivovanSoft.Document.DocumentCore();
+            var section = new PrivovanSoft.Document.Section(document);
+            document.Sections.Add(section);
+            var table = new PrivovanSoft.Document.Tables.Table(document, 2, 2);
+            table.Columns.Add(new PrivovanSoft.Document.Tables.TableColumn(50));
+            table.Columns.Add(new PrivovanSoft.Document.Tables.TableColumn(70));
+            section.Blocks.Add(table);
+            var blocks = new PrivovanSoft.Document.BlockCollection(section);
+
+            blocks.InsertElement(table.Rows[1], null);
+
+            var copy = (PrivovanSoft.Document.Tables.Table)blocks[0];
+            Assert.Equal(new[] { 50.0, 70.0 }, copy.Columns.Select(c => c.PreferredWidth));
+            Assert.DoesNotContain(copy.Columns, c => table.Columns.Contains(c));
+        }
+
+        private static List<PrivovanSoft.Document.Run> LoadRtfRuns(string rtf)
+        {
+            var document = PrivovanSoft.Document.DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), new PrivovanSoft.Document.RtfLoadOptions());
+            return document.GetChildElements(true, PrivovanSoft.Document.ElementType.Run).Cast<PrivovanSoft.Document.Run>().ToList();
+        }
+
+        [Fact]
+        public void RtfQuoteKeywordsLoadAsTypographicQuotes()
+        {
+            var runs = LoadRtfRuns(@"{\rtf1\ansi \ldblquote Hi\rdblquote  \lquote x\rquote}");
+
+            Assert.Contains("\u201CHi\u201D \u2018x\u2019", string.Concat(runs.Select(r => r.Text)));
+        }
+
+        [Fact]
+        public void RtfColourTableEntryWithoutRedDoesNotKeepThePreviousRed()
+        {
+            var runs = LoadRtfRuns(@"{\rtf1\ansi{\colortbl;\red255\green0\blue0;\blue255;}\cf2 Blue}");
+
+            var run = runs.Single(r => r.Text == "Blue");
+            Assert.Equal(new PrivovanSoft.Document.Color(0, 0, 255), run.CharacterFormat.FontColor);
+        }
     }
 }
