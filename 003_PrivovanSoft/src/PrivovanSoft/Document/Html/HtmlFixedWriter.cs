@@ -45,21 +45,6 @@ namespace PrivovanSoft.Document.Html
 			return WebUtility.HtmlEncode(value);
 		}
 
-		private static string CssStringEncode(string value)
-		{
-			if (string.IsNullOrEmpty(value))
-				return string.Empty;
-			var sb = new System.Text.StringBuilder(value.Length);
-			foreach (char ch in value)
-			{
-				if (ch == '\\' || ch == '\'' || ch == '"' || ch == '<' || ch == '>' || ch == '&' || char.IsControl(ch))
-					sb.Append('\\').Append(((int)ch).ToString("x")).Append(' ');
-				else
-					sb.Append(ch);
-			}
-			return sb.ToString();
-		}
-
 		protected override int CalcHash(CharacterFormatData format, CharMetrics metrics)
 		{
 			unchecked

@@ -92,10 +92,10 @@ namespace PrivovanSoft.Document.Html
                 stream.Append("font:" + Pt2Str(format.Size.Value) + " '");
 
             if (!string.IsNullOrEmpty(_options.SingleFontFamily))
-                stream.Append(_options.SingleFontFamily + "';");
+                stream.Append(CssStringEncode(_options.SingleFontFamily) + "';");
 
             else
-                stream.Append(format.FontNameASCII + "';");
+                stream.Append(CssStringEncode(format.FontNameASCII) + "';");
 
             //color
             if (!format.FontColor.Value.IsEmpty && !format.FontColor.Value.IsAuto)

@@ -208,6 +208,25 @@ namespace PrivovanSoft.Document.Html
             }
         }
 
+        /// <summary>
+        /// Escapes quotes, backslashes, markup characters and controls as CSS hex escapes, so a
+        /// name fits inside a quoted CSS string in a style attribute or a style sheet.
+        /// </summary>
+        protected static string CssStringEncode(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return string.Empty;
+            var sb = new StringBuilder(value.Length);
+            foreach (char ch in value)
+            {
+                if (ch == '\\' || ch == '\'' || ch == '"' || ch == '<' || ch == '>' || ch == '&' || char.IsControl(ch))
+                    sb.Append('\\').Append(((int)ch).ToString("x")).Append(' ');
+                else
+                    sb.Append(ch);
+            }
+            return sb.ToString();
+        }
+
         protected void WriteCssString(CharBuffer stream, string s)
         {
             char[] chars = s.ToCharArray();
