@@ -114,7 +114,7 @@ namespace PrivovanSoft.Document.Pagination
             {
                 // The same section continues if its frame, the previous page's footnotes or the
                 // section's endnotes continue. Otherwise the next sibling section starts here.
-                if (lastFrame.HasFollowFragment || ((Page)Previous).Footnotes.HasFollowFragment || ((SectionFrame)lastFrame).Endnotes.HasFollowFragment)
+                if (lastFrame.HasFollowFragment || ((Page)Previous).Footnotes.HasFollowFragment || (((SectionFrame)lastFrame).Endnotes != null && ((SectionFrame)lastFrame).Endnotes.HasFollowFragment))
                     curSection = (Section)lastFrame.ParentElement;
                 else
                 {
@@ -571,11 +571,13 @@ namespace PrivovanSoft.Document.Pagination
         }
 
         /// <summary>
-        /// Compares the page ends by their last frames. Both pages must have children.
+        /// Compares the page ends by their last frames. An empty page equals only another empty page.
         /// </summary>
         public override bool EqualEnds(FrameBase node)
         {
             var page = (Page)node;
+            if (!HasChildren || !page.HasChildren)
+                return HasChildren == page.HasChildren;
             if (LastChild.ParentElement != page.LastChild.ParentElement)
                 return false;
             return LastChild.EqualEnds(page.LastChild);
