@@ -118,7 +118,7 @@ namespace PrivovanSoft.Document.Pagination
                         maxBottomPadding = Math.Max(maxBottomPadding, cellFormat.Padding.Value.Bottom);
                         // Top space uses the border already resolved against the row above, so two
                         // touching borders are counted once.
-                        maxTop = Math.Max(maxTop, cell.CellFormat.Padding.Top + (GetTopBorder(cell, borders[1]).RenderedWidth + borders[1].Spacing));
+                        maxTop = Math.Max(maxTop, cellFormat.Padding.Value.Top + (GetTopBorder(cell, borders[1]).RenderedWidth + borders[1].Spacing));
                     }
                     paddingTopBottom = new Padding?(new Padding(maxBottomBorder, maxTop, maxBottom, maxBottomPadding));
                 }
