@@ -44,7 +44,7 @@ namespace PrivovanSoft.Document.Pagination
                 };
                 // The line sits midway in the gap. For example, a right edge at 200 and a next
                 // left edge at 220 put it at 210.
-                double odX = (Bounds.Right + NextSibling.Bounds.Left) / 2;
+                double odX = (Bounds.Right + NextSibling.Bounds.Left) / 2 - Bounds.Left;
                 Point[] points = { new Point(odX, 0), new Point(odX, Bounds.Height) };
                 a.DrawPolygon(points, pen, null, c);
             }
