@@ -725,7 +725,7 @@ internal sealed partial class FontReader
               SeekOrigin.Begin);
             short whole = ReadInt16(stream);
             int fraction = ReadUInt16(stream);
-            SetItalicAngle(whole + fraction / 16384.0);
+            SetItalicAngle(whole + fraction / 65536.0);
             underlinePositionRaw = ReadInt16(stream);
             underlineThicknessRaw = ReadInt16(stream);
             SetBold(ReadInt32(stream) != 0);
