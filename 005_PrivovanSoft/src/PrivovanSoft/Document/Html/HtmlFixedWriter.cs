@@ -67,11 +67,11 @@ namespace PrivovanSoft.Document.Html
 			}
 			if (!string.IsNullOrEmpty(base._options.SingleFontFamily))
 			{
-				bodyStream.Append(base._options.SingleFontFamily + ";");
+				bodyStream.Append(CssStringEncode(base._options.SingleFontFamily) + ";");
 			}
 			else
 			{
-				bodyStream.Append(metrics.Font.FontFamily + ";");
+				bodyStream.Append(CssStringEncode(Convert.ToString(metrics.Font.FontFamily)) + ";");
 			}
 			if (!format.FontColor.Value.IsEmpty && !format.FontColor.Value.IsAuto)
 			{
