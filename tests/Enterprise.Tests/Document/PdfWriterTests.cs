@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
 using System.Text;
+using XDocument = System.Xml.Linq.XDocument;
+using XNamespace = System.Xml.Linq.XNamespace;
 using PrivovanSoft.Document;
 using UglyToad.PdfPig;
 using Xunit;
@@ -12,13 +15,16 @@ namespace Enterprise.Tests.Document
     /// </summary>
     public class PdfWriterTests
     {
-        private static byte[] Save(PdfSaveOptions options)
+        private static byte[] Save(PdfSaveOptions options, string author = null)
         {
             string rtf = @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\paperw15840\paperh12240\landscape" +
                 @"\pard\b\fs36 Quarterly report\b0\fs24\par\pard Revenue grew in \b every\b0  region.\par" +
                 @"\trowd\cellx3000\cellx6000 North\cell South\cell\row\trowd\cellx3000\cellx6000 East\cell West\cell\row\pard\par}";
             var stream = new MemoryStream();
-            DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault).Save(stream, options);
+            var document = DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault);
+            if (author != null)
+                document.Properties.BuiltIn[BuiltInDocumentProperty.Author] = author;
+            document.Save(stream, options);
             return stream.ToArray();
         }
 
@@ -38,6 +44,20 @@ namespace Enterprise.Tests.Document
                 Assert.True(document.TryGetXmpMetadata(out var xmp));
                 Assert.Contains("<pdfaid:part>3</pdfaid:part>", Encoding.Latin1.GetString(xmp.GetXmlBytes().ToArray()));
                 Assert.Contains("Quarterly report", document.GetPage(1).Text);
+            }
+        }
+
+        [Fact]
+        public void PdfAMetadataKeepsAnAuthorWithAnAmpersandAndAngleBrackets()
+        {
+            byte[] pdf = Save(new PdfSaveOptions { Compliance = PdfCompliance.PDF_A3a }, "Smith & Sons <Sales>");
+
+            using (var document = PdfDocument.Open(pdf))
+            {
+                Assert.True(document.TryGetXmpMetadata(out var xmp));
+                XDocument xml = XDocument.Parse(Encoding.Latin1.GetString(xmp.GetXmlBytes().ToArray()));
+                XNamespace rdf = "http://www.w3.org/1999/02/22-rdf-syntax-ns#";
+                Assert.Equal("Smith & Sons <Sales>", xml.Descendants(rdf + "li").Single().Value);
             }
         }
     }
