@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace PrivovanSoft.Document.DocX
 {
@@ -23,7 +24,7 @@ namespace PrivovanSoft.Document.DocX
                     // A percent-suffixed value is kept as written, so "50%" stores 50.
                     s = s.Trim(new char[] { '%' });
                     double percentage = 0;
-                    if (double.TryParse(s, out percentage))
+                    if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out percentage))
                         return new ST_Percentage(percentage);
                 }
                 else
@@ -32,7 +33,7 @@ namespace PrivovanSoft.Document.DocX
                     // gives 50. A trailing 'f' is stripped before parsing.
                     s = s.Trim(new char[] { 'f' });
                     double fifty;
-                    if (double.TryParse(s, out fifty))
+                    if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fifty))
                         return new ST_Percentage((double)fifty / 1000);
                 }
             }
@@ -48,7 +49,7 @@ namespace PrivovanSoft.Document.DocX
         {
             // The result always ends in "%", so parsing it again takes the percent branch and
             // keeps the value.
-            return (_percentage.ToString() + "%");
+            return (_percentage.ToString(CultureInfo.InvariantCulture) + "%");
         }
     }
 }
