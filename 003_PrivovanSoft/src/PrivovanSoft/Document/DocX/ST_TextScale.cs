@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace PrivovanSoft.Document.DocX
 {
@@ -22,10 +23,10 @@ namespace PrivovanSoft.Document.DocX
             if (!string.IsNullOrEmpty(s))
             {
                 // Spaces and percent signs are stripped from both ends only, so "150 %" gives 150;
-                // parsing uses the current culture.
+                // parsing uses the invariant culture.
                 s = s.Trim(new char[] { ' ', '%' });
                 double scale = 0;
-                if (double.TryParse(s, out scale))
+                if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scale))
                     return new ST_TextScale(scale);
             }
             return new ST_TextScale(0);
@@ -39,8 +40,8 @@ namespace PrivovanSoft.Document.DocX
 
         public override string ToString()
         {
-            // Prints in the current culture with a percent suffix, so 150 prints as "150%".
-            return (_scale.ToString() + "%");
+            // Prints in the invariant culture with a percent suffix, so 150 prints as "150%".
+            return (_scale.ToString(CultureInfo.InvariantCulture) + "%");
         }
 
     }
