@@ -286,7 +286,7 @@ internal sealed class CanvasRenderer
                                                              ((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().Width(), 
                                                              ((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().Italic() == 0 ? SKFontStyleSlant.Upright : SKFontStyleSlant.Italic);
 
-                    var paintText = new SKPaint(new SKFont(SKTypeface.FromFamilyName(((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().FaceName(), fontStyle), Math.Abs(((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().Height()) / 2 * canvas.TotalMatrix.ScaleY, 1, 0));
+                    var paintText = new SKPaint(new SKFont(SKTypeface.FromFamilyName(((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().FaceName(), fontStyle), Math.Abs(((CreateFontRecord)p).FontDefinition().LogFont().Descriptor().Height()) / 2, 1, 0));
 
                     paintText.Style = SKPaintStyle.StrokeAndFill;
                     SkFonts.Add((int)((CreateFontRecord)p).Index(), paintText);
@@ -363,6 +363,7 @@ internal sealed class CanvasRenderer
                             case StockObject.NullPen:
                                 skPen = new SKPaint();
                                 skPen.Style = SKPaintStyle.Stroke;
+                                skPen.Color = SKColors.Transparent;
                                 break;
                             case StockObject.WhitePen:
                                 skPen = new SKPaint();
@@ -438,6 +439,8 @@ internal sealed class CanvasRenderer
                 // Set text alignment
                 else if (p is SetTextAlignRecord balm)
                 {
+                    if (textPaint == null) continue;
+                    textPaint.TextAlign = SKTextAlign.Left;
                     if (balm.GetTextAlignment() == TextAlignFlags.Center)
                     {
                         textPaint.TextAlign = SKTextAlign.Center;
