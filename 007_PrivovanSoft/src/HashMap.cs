@@ -173,9 +173,9 @@ internal sealed class HashMap : MapNode, IDictionary, ICollection, IEnumerable, 
 		int hashCode = key.GetHashCode();
 		int index = (hashCode & 2147483647) % this.buckets.Length;
 		Bucket bucket = this.buckets[index];
-		// Keys are matched by hash code alone, with no equality check, so two distinct keys with
-		// the same hash code are treated as the same key.
-		while (bucket != null && bucket.Entry.Z().GetHashCode() != hashCode)
+		// Keys are matched by hash code and then by Equals, so two distinct keys with the same
+		// hash code stay separate.
+		while (bucket != null && (bucket.Entry.Z().GetHashCode() != hashCode || !bucket.Entry.Z().Equals(key)))
 		{
 			bucket = bucket.Next;
 		}
@@ -367,7 +367,7 @@ internal sealed class HashMap : MapNode, IDictionary, ICollection, IEnumerable, 
 		Bucket previous = null;
 		while (bucket != null)
 		{
-			if (bucket.Entry.Z().GetHashCode() == hashCode)
+			if (bucket.Entry.Z().GetHashCode() == hashCode && bucket.Entry.Z().Equals(key))
 			{
 				((Visitable)this).v5FgZ();
 				if (previous != null)
