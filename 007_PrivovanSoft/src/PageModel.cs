@@ -191,7 +191,7 @@ internal sealed class PageModel : NodeBase3, Config, StyledNode, IMeasurable, Co
                     byte[] bytes = client.DownloadData(this.GetTitle());
                     content = System.Text.Encoding.Default.GetString(bytes);
                 }
-                catch { }
+                catch { content = null; }
             }
             else
             {
