@@ -143,7 +143,7 @@ internal sealed class EndnoteLayout : ContainerLayout
 			}
 			// Nothing fit while floats are present: retry the same height with keep-together set
 			// instead of shrinking further.
-			if (!placed && context.HasFloats)
+			if (!placed && context.HasFloats && !inner.KeepTogether)
 			{
 				inner.KeepTogether = true;
 			}
