@@ -124,6 +124,9 @@ internal sealed class CustomGeometryBuilder
 	/// </summary>
 	double AdjV(int _index, string key)
 	{
+		if (key == null)
+			return 0.0;
+
 		int val;
 		if (Int32.TryParse(key, out val))
 			return val;
