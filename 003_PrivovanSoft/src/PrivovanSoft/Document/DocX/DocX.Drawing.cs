@@ -131,6 +131,10 @@ namespace PrivovanSoft.Document.DocX
         /// </summary>
         double CalcExpr(int order, string value)
         {
+            if (value == null)
+            {
+                return 0;
+            }
             int version;
             if (int.TryParse(value, out version))
             {
