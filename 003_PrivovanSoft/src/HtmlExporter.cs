@@ -630,8 +630,12 @@ internal abstract class HtmlExporter
 				{
 					if (sourceStream.Length > 0)
 					{
+						MemoryStream copy = new MemoryStream();
+						if (args.ImageStream.CanSeek)
+							args.ImageStream.Position = 0;
+						args.ImageStream.CopyTo(copy);
 						sourceStream.Dispose();
-						sourceStream = new MemoryStream(((MemoryStream)args.ImageStream).ToArray());
+						sourceStream = new MemoryStream(copy.ToArray());
 					}
 				}
 				finally
