@@ -175,7 +175,7 @@ internal sealed class SampledGrid : PathElement
 		int[] array3 = array;
 		foreach (int num2 in array3)
 		{
-			array2[num] = num2;
+			array2[num] = num2 - 1;
 			num += 2;
 		}
 		return array2;
@@ -236,7 +236,7 @@ internal sealed class SampledGrid : PathElement
 		array10[0] = num2;
 		for (int j = 1; j < num; j++)
 		{
-			array10[j] = array10[j - 1] * array9[j];
+			array10[j] = array10[j - 1] * array9[j - 1];
 		}
 		for (int k = 0; k < num2; k++)
 		{
