@@ -175,7 +175,7 @@ namespace cyvera.pdf
             x[0] = outputNum;
             for (int i = 1; i < inputNum; i++)
             {
-                x[i] = x[i - 1] * size[i];
+                x[i] = x[i - 1] * size[i - 1];
             }
             for (int i = 0; i < outputNum; i++)
             {
