@@ -1028,10 +1028,20 @@ internal sealed class SmallTextRecord : RecordBase5
 		SetTextAlign((hq)reader.ReadUInt32());
 		SetX(reader.ReadSingle());
 		SetY(reader.ReadSingle());
-		GetReference().ReadFrom(reader);
-		// Text takes exactly GetCharCount() bytes as ASCII. At end of stream ReadBytes returns
-		// fewer bytes and the text is shorter. A count above int.MaxValue turns negative and makes
-		// ReadBytes throw.
-		SetText(Encoding.ASCII.GetString(reader.ReadBytes((int)GetCharCount())));
+		if (((int)GetFontAlign() & 0x100) == 0)
+		{
+			GetReference().ReadFrom(reader);
+		}
+		// With the small-characters option the text takes GetCharCount() bytes as ASCII, otherwise
+		// twice that as UTF-16. At end of stream ReadBytes returns fewer bytes and the text is
+		// shorter. A count above int.MaxValue turns negative and makes ReadBytes throw.
+		if (((int)GetFontAlign() & 0x200) != 0)
+		{
+			SetText(Encoding.ASCII.GetString(reader.ReadBytes((int)GetCharCount())));
+		}
+		else
+		{
+			SetText(Encoding.Unicode.GetString(reader.ReadBytes((int)(GetCharCount() * 2))));
+		}
 	}
 }
