@@ -77,8 +77,12 @@ internal sealed class MetafileRenderer {
 					path.AddPoly(polyPoints.GetRange(start, count).ToArray(), true);
 					start += count;
 				}
-				canvas.DrawPath(path, brush);
-				canvas.DrawPath(path, pen);
+				if (brush != null) {
+					canvas.DrawPath(path, brush);
+				}
+				if (pen != null) {
+					canvas.DrawPath(path, pen);
+				}
 				continue;
 			}
 			if (record is SetBkColorRecord || record is SetBkModeRecord || record is SetPixelRecord || record is SetTextAlignRecord) {
