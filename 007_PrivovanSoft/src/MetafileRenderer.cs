@@ -96,8 +96,14 @@ internal sealed class MetafileRenderer
 				polygonPath = new SKPath();
 				polygonPath.FillType = fillType;
 				polygonPath.AddPoly(polygon.GetPoints().ToArray(), true);
-				canvas.DrawPath(polygonPath, brush);
-				canvas.DrawPath(polygonPath, pen);
+				if (brush != null)
+				{
+					canvas.DrawPath(polygonPath, brush);
+				}
+				if (pen != null)
+				{
+					canvas.DrawPath(polygonPath, pen);
+				}
 			}
 			else if (record is PolylineRecord)
 			{
@@ -118,8 +124,14 @@ internal sealed class MetafileRenderer
 					polyPolygonPath.AddPoly(polyPoints.GetRange(index, pointCount).ToArray(), true);
 					index += pointCount;
 				}
-				canvas.DrawPath(polyPolygonPath, brush);
-				canvas.DrawPath(polyPolygonPath, pen);
+				if (brush != null)
+				{
+					canvas.DrawPath(polyPolygonPath, brush);
+				}
+				if (pen != null)
+				{
+					canvas.DrawPath(polyPolygonPath, pen);
+				}
 			}
 			else if (record is RectRecord || record is El || record is Pl || record is TextOutRecord)
 			{
