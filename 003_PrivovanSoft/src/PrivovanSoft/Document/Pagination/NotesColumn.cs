@@ -27,7 +27,7 @@ namespace PrivovanSoft.Document.Pagination
 			{
 				// The divider sits midway in the gap between this column and the next, drawn 0.5
 				// wide in black.
-				double num = (Bounds.Right + NextSibling.Bounds.Left) / 2.0;
+				double num = (Bounds.Right + NextSibling.Bounds.Left) / 2.0 - Bounds.Left;
 				renderer.DrawPolygon(new Point[2]
 				{
 					new Point(num, 0.0),
