@@ -28,9 +28,9 @@ namespace PrivovanSoft.Document.Pagination
 
             if (noteFrame != null && noteFrame.NoteEntry.ParentSection.PageSetup.TextColumns.LineBetween && NextSibling != null)
             {
-                // The line sits midway across the gap. Its x mixes this column's right edge with
-                // the next column's left edge under this column's transform.
-                double between = (Bounds.Right + NextSibling.Bounds.Left) / 2;
+                // The line sits midway across the gap, taken relative to this column's left edge
+                // because the transform is already moved there.
+                double between = (Bounds.Right + NextSibling.Bounds.Left) / 2 - Bounds.Left;
                 Point[] p = new Point[] { new Point(between, 0), new Point(between, Bounds.Height) };
 
                 renderer.DrawPolygon(p, new Pen(Color.Black) { Width = 0.5 }, null, transform);
