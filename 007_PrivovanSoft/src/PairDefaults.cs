@@ -26,14 +26,15 @@ internal static class PairDefaults {
       }
 
       /// <summary>
-      /// Reads the first two elements as they are, with no reordering. A non-array gives null.
+      /// Swaps the first two elements back into the order ConvertFromArray took them. A non-array
+      /// gives null.
       /// </summary>
       public INode[] ConvertToArray(INode item) {
          ArrayDefinition array = item as ArrayDefinition;
          return array != null ? new INode[2]
          {
-            array.Z()[0],
-            array.Z()[1]
+            array.Z()[1],
+            array.Z()[0]
          } : (INode[])null;
       }
    }
