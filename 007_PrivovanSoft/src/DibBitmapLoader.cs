@@ -106,14 +106,14 @@ internal sealed class DibBitmapLoader
             // DIB rows are stored bottom-up, while SKBitmap expects row zero at the top.
             this.ImageData().SetPixelData(DibBitmapLoader.FlipRows(this.ImageData().GetPixelData(), imageInfo.Width, imageInfo.Height, imageInfo.BytesPerPixel));
             // The array is pinned because InstallPixels keeps the raw address; on success the
-            // handle is not freed, so the array stays pinned for as long as the bitmap is used.
+            // bitmap frees the handle when it releases the pixels.
             GCHandle handle = GCHandle.Alloc(this.ImageData().GetPixelData(), GCHandleType.Pinned);
             try
             {
                 IntPtr address = handle.AddrOfPinnedObject();
                 int rowBytes = imageInfo.RowBytes;
                 SKBitmap pinnedBitmap = new SKBitmap();
-                if (!pinnedBitmap.InstallPixels(imageInfo, address, rowBytes))
+                if (!pinnedBitmap.InstallPixels(imageInfo, address, rowBytes, (pixels, context) => handle.Free()))
                 {
                     throw new InvalidOperationException(EmbeddedStrings.GetString(-1351971807));
                 }
@@ -121,8 +121,11 @@ internal sealed class DibBitmapLoader
             }
             catch
             {
-                // Unpins only on failure, because a successful bitmap still points into the array.
-                handle.Free();
+                // Unpins here only if the bitmap has not released the pixels already.
+                if (handle.IsAllocated)
+                {
+                    handle.Free();
+                }
                 throw;
             }
         }

@@ -264,15 +264,15 @@ internal sealed class IconImage : RecordBase2
 		SKImageInfo imageInfo = new SKImageInfo((int)info.GetOffset(), (int)info.GetLength(), colorType, alphaType);
 		// Rows arrive bottom-up; flipping them puts the first row on top.
 		SetPixels(FlipRows(Pixels(), imageInfo.Width, imageInfo.Height, imageInfo.BytesPerPixel));
-		// The handle stays pinned on success because the bitmap points into this array. It is
-		// freed only when installation fails.
+		// The handle stays pinned on success because the bitmap points into this array. The
+		// bitmap frees it when it releases the pixels.
 		GCHandle handle = GCHandle.Alloc(Pixels(), GCHandleType.Pinned);
 		try
 		{
 			IntPtr address = handle.AddrOfPinnedObject();
 			int rowBytes = imageInfo.RowBytes;
 			SKBitmap image = new SKBitmap();
-			if (!image.InstallPixels(imageInfo, address, rowBytes))
+			if (!image.InstallPixels(imageInfo, address, rowBytes, (pixels, context) => handle.Free()))
 			{
 				throw new InvalidOperationException(EmbeddedStrings.GetString(-1351971807));
 			}
@@ -280,7 +280,10 @@ internal sealed class IconImage : RecordBase2
 		}
 		catch
 		{
-			handle.Free();
+			if (handle.IsAllocated)
+			{
+				handle.Free();
+			}
 			throw;
 		}
 	}

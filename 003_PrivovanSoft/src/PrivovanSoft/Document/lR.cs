@@ -290,14 +290,14 @@ namespace PrivovanSoft.Document
 			// expects.
 			this.GetSource().SetPixelData(PixelBitmapDecoder.FlipRows(this.GetSource().GetPixelData(), skimageInfo.Width, skimageInfo.Height, skimageInfo.BytesPerPixel));
 			// The buffer stays pinned after a successful install because the bitmap reads the
-			// pixels from that address; it is freed only when installation fails.
+			// pixels from that address; the bitmap frees it when it releases the pixels.
 			GCHandle handle = GCHandle.Alloc(this.GetSource().GetPixelData(), GCHandleType.Pinned);
 			try
 			{
 				IntPtr intPtr = handle.AddrOfPinnedObject();
 				int rowBytes = skimageInfo.RowBytes;
 				SKBitmap skbitmap = new SKBitmap();
-				if (!skbitmap.InstallPixels(skimageInfo, intPtr, rowBytes))
+				if (!skbitmap.InstallPixels(skimageInfo, intPtr, rowBytes, (pixels, context) => handle.Free()))
 				{
 					throw new InvalidOperationException(StringTable.Get(-1806930182));
 				}
@@ -305,7 +305,10 @@ namespace PrivovanSoft.Document
 			}
 			catch
 			{
-				handle.Free();
+				if (handle.IsAllocated)
+				{
+					handle.Free();
+				}
 				throw;
 			}
 		}
