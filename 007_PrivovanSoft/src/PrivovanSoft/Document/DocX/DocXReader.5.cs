@@ -561,7 +561,7 @@ namespace PrivovanSoft.Document.DocX
 					this.pwx.Push(comment.Blocks);
 					xa ctx = new xa(this, xElement);
 					this.pxc(ctx);
-					var xCommentEx = xElement.Element_withoutNS(XName.Get(t.ani(-1438030803), xmlns.w.NamespaceName));
+					var xCommentEx = xElement.Elements_withoutNS(XName.Get(t.ani(-1438030803), xmlns.w.NamespaceName)).LastOrDefault();
 					if (xCommentEx != null)
 					{
 
