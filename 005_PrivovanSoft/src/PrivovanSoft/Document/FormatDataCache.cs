@@ -9,8 +9,8 @@ namespace PrivovanSoft.Document
     internal sealed class FormatDataCache : IEnumerable<FormatData>
     {
         /// <summary>
-        /// Entries are keyed by hash code alone. Any data with an equal hash shares one stored
-        /// instance.
+        /// Entries are keyed by hash code. Data unequal to the stored instance for its hash is
+        /// returned as it is and not stored.
         /// </summary>
         private readonly Dictionary<int, FormatData> m_cache;
 
@@ -45,7 +45,7 @@ namespace PrivovanSoft.Document
             // An existing entry wins and the argument is discarded. Owner is set only on the
             // instance that actually gets stored.
             if (m_cache.TryGetValue(hashCode, out existFormatingData))
-                return existFormatingData;
+                return existFormatingData.Equals(formatingData) ? existFormatingData : formatingData;
             else
             {
                 formatingData.Owner= this;
