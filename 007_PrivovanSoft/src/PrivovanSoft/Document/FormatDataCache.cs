@@ -12,15 +12,15 @@ namespace PrivovanSoft.Document
         }
 
         /// <summary>
-        /// Entries are keyed by hash code alone, so two different formats with equal hashes resolve
-        /// to the first one stored. Only stored instances get this cache as their Owner.
+        /// Entries are keyed by hash code; a format unequal to the one stored for its hash is
+        /// returned as it is. Only stored instances get this cache as their Owner.
         /// </summary>
         public FormatData GetOrAdd(FormatData data)
         {
             int hashCode = data.GetHashCode();
             FormatData originalData;
             if (dictionary.TryGetValue(hashCode, out originalData))
-                return originalData;
+                return originalData.Equals(data) ? originalData : data;
             data.Owner = this;
             dictionary[hashCode] = data;
             return data;
