@@ -153,8 +153,8 @@ namespace cyvera.rtf
         }
 
         /// <summary>
-        /// Restores the borders and cell list only; indexes, gap, padding, flags, justification and
-        /// direction keep their previous values.
+        /// Restores the borders, cell list, gap, padding, flags and direction; indexes, left position
+        /// and justification keep their previous values.
         /// </summary>
         void Reset()
         {
@@ -169,6 +169,18 @@ namespace cyvera.rtf
             this.cells.Clear();
             this.currentCell = null;
             this.currentBorder = null;
+            this.isLastRow = false;
+            this.isHeaderRow = false;
+            this.cellGap = 0;
+            this.paddingBottom = 0;
+            this.paddingLeft = 0;
+            this.paddingRight = 0;
+            this.paddingTop = 0;
+            this.paddingBottomUnit = 0;
+            this.paddingLeftUnit = 0;
+            this.paddingRightUnit = 0;
+            this.paddingTopUnit = 0;
+            this.writeDirection = default(RowWrite);
         }
 
         /// <summary>
@@ -376,9 +388,8 @@ namespace cyvera.rtf
                     break;
             }
 
-            // The left-to-right keyword is written when writeDirection is Right; the right-to-left
-            // keyword is never written here.
-            RtfKeyword.kw_ltrrow.WriteIf(sb, writeDirection == RowWrite.Right);
+            // The right-to-left keyword is written when writeDirection is Right.
+            RtfKeyword.kw_rtlrow.WriteIf(sb, writeDirection == RowWrite.Right);
             RtfKeyword.kw_trleft.WriteValue(sb, leftPosition);
             RtfKeyword.kw_trhdr.WriteIf(sb, isHeaderRow);
             RtfKeyword.kw_lastrow.WriteIf(sb, isLastRow);
