@@ -151,10 +151,9 @@ namespace PrivovanSoft.Document.Pagination
 						{
 							Point p1 = (element as Drawing.PathQuadBezierTo).ControlPoint;
 							Point p2 = (element as Drawing.PathQuadBezierTo).EndPoint;
-							// A quadratic curve is drawn as a cubic whose first control point
-							// equals its start point. This is not the exact quadratic-to-cubic
-							// conversion.
-							p.AddBezier((float)current.X, (float)current.Y, (float)current.X, (float)current.Y, (float)p1.X, (float)p1.Y, (float)p2.X, (float)p2.Y);
+							// A quadratic curve is drawn as the cubic whose control points lie two
+							// thirds of the way from each end to the quadratic control point.
+							p.AddBezier((float)current.X, (float)current.Y, (float)(current.X + 2.0 / 3.0 * (p1.X - current.X)), (float)(current.Y + 2.0 / 3.0 * (p1.Y - current.Y)), (float)(p2.X + 2.0 / 3.0 * (p1.X - p2.X)), (float)(p2.Y + 2.0 / 3.0 * (p1.Y - p2.Y)), (float)p2.X, (float)p2.Y);
 							current = p2;
 						}
 						break;
