@@ -121,9 +121,9 @@ namespace PrivovanSoft.Document.Pagination
 						{
 							DWG.Point controlPoint = (PathElem as PathQuadBezierTo).ControlPoint;
 							DWG.Point endPoint = (PathElem as PathQuadBezierTo).EndPoint;
-							// A quadratic curve is passed as a cubic whose first control point
-							// equals the start point.
-							path.AddBezier((float)zero.X, (float)zero.Y, (float)zero.X, (float)zero.Y, (float)controlPoint.X, (float)controlPoint.Y, (float)endPoint.X, (float)endPoint.Y);
+							// A quadratic curve is passed as the cubic whose control points lie two
+							// thirds of the way from each end to the quadratic control point.
+							path.AddBezier((float)zero.X, (float)zero.Y, (float)(zero.X + 2.0 / 3.0 * (controlPoint.X - zero.X)), (float)(zero.Y + 2.0 / 3.0 * (controlPoint.Y - zero.Y)), (float)(endPoint.X + 2.0 / 3.0 * (controlPoint.X - endPoint.X)), (float)(endPoint.Y + 2.0 / 3.0 * (controlPoint.Y - endPoint.Y)), (float)endPoint.X, (float)endPoint.Y);
 							zero = endPoint;
 						}
 						break;
