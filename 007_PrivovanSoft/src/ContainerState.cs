@@ -32,9 +32,7 @@ internal sealed class ContainerState : LayoutNode3
             // Walks backward, pairing nested End and Annotation markers. For example, the sequence
             // A, A, End, End makes the last End match the first A.
             var depth = -1;
-            // PreviousSibling is called again on each step, not on node, so the walk depends on
-            // that call advancing.
-            for (var node = PreviousSibling(); node != null; node = PreviousSibling())
+            for (var node = PreviousSibling(); node != null; node = node.PreviousSibling())
             {
                 if (node is ContainerState state)
                 {
@@ -83,6 +81,10 @@ internal sealed class ContainerState : LayoutNode3
         // Null or an empty list resets the start's container to a new default dictionary. Any
         // other non-dictionary value is ignored.
         var start = FindStart();
+        if (start == null)
+        {
+            return;
+        }
         if (
             (wrapper == null) ||
             (wrapper.GetOrCreateResult() is NodeList2 list &&
@@ -138,7 +140,7 @@ internal sealed class ContainerState : LayoutNode3
     {
         // An End copy carries no container because it reads from its start.
         var copy = new ContainerState(document, Key(), value);
-        if (Key() != ContainerKind.End)
+        if (Key() != ContainerKind.End && container != null)
         {
             var wrapper = FlagWrapper.Wrap((TreeNodeBase)NodeKeyExtensions.AssignKeyToNode((ClonableNode)container.GetOrCreateResult(), document));
             copy.container = wrapper;
