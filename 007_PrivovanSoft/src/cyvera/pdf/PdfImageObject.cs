@@ -66,7 +66,7 @@ namespace cyvera.pdf
 				hival = (cs as IndexedColorSpace).HiValue;
 			}
 			else {
-				hival = (1 << bpc) - 1;
+				hival = (1 << (bpc == 16 ? 8 : bpc)) - 1;
 			}
 			if (width <= 0 || height <= 0
 				|| (long)width * height * 4 > int.MaxValue
@@ -133,6 +133,7 @@ namespace cyvera.pdf
 			int stride = (width * components * bpc + 7 & ~7) / 8;
 			pw.WriteData(data, stride);
 			pw.WriteEnd();
+			ms.Position = 0;
 
 			return Image.FromStream(ms);
 		}
@@ -145,6 +146,9 @@ namespace cyvera.pdf
 			byte color = 0;
 
 			switch(bpc) {
+				case 16:
+					color = image[y + (x + colorNum) * 2];
+					break;
 				case 8:
 					color = image[y + x + colorNum];
 					break;
