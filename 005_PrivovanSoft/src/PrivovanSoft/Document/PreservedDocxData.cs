@@ -53,9 +53,8 @@ namespace PrivovanSoft.Document
 						// Internal targets are made absolute against the source part so they still
 						// resolve from a different part; external ones are kept as given.
 						relationshipClone.TargetUri = (relationship.TargetMode == TargetMode.Internal) ? PackUriHelper.ResolvePartUri(part.Uri, relationship.TargetUri) : relationship.TargetUri;
-						// Add throws on a repeated id, so an element using the same id twice fails
-						// here.
-						_Relationships.Add(attr.Value, relationshipClone);
+						// The same id may occur on two attributes in the element tree; it maps to one entry.
+						_Relationships[attr.Value] = relationshipClone;
 					}
 				}
 			}
