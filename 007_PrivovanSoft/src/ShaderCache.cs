@@ -17,8 +17,7 @@ internal sealed partial class ShaderCache : IDisposable
     }
 
     /// <summary>
-    /// Owns every cached typeface and shader and disposes each one once. The y dictionary is
-    /// neither disposed nor cleared here.
+    /// Owns every cached typeface and shader and disposes each one once.
     /// </summary>
     void Dispose(bool disposing)
     {
@@ -38,6 +37,9 @@ internal sealed partial class ShaderCache : IDisposable
                 foreach (var x in featureShaders.Values)
                     ((IDisposable)x).Dispose();
                 featureShaders.Clear();
+                foreach (var x in y.Values)
+                    ((IDisposable)x).Dispose();
+                y.Clear();
             }
             disposed = true;
         }
@@ -226,10 +228,11 @@ internal sealed partial class ShaderCache : IDisposable
         if (!shading.GetBoolValues()[1]) {
             num5++;
         }
-        // Sampling stops at index 1000, so the last slot stays transparent when the end extension
-        // is off.
+        // Sampling fills 1000 slots from num4, so only a slot reserved for an end without
+        // extension stays for transparency.
         var result = new SkiaSharp.SKColor[num5];
-        while (num4 < num) {
+        var end = num4 + num;
+        while (num4 < end) {
             var array = new double[] { num2 };
             double[] array2;
             // A single function yields all colour components at once. Multiple functions each
@@ -279,7 +282,8 @@ internal sealed partial class ShaderCache : IDisposable
             num5++;
         }
         var result = new SkiaSharp.SKColor[num5];
-        while (num4 < num) {
+        var end = num4 + num;
+        while (num4 < end) {
             var array = new double[] { num2 };
             double[] array2;
             if (functions.Length == 1) {
