@@ -304,6 +304,7 @@ namespace PrivovanSoft.Document
             // The header gets an outline only. The next call clears both inside directions, so the
             // header shows no lines between its cells.
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-12566464), 1, 0);
+            tableStyleFormat.CellFormat.BackgroundColor = new Color(-12566464);
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
 
             // Initialize last row.
@@ -378,6 +379,7 @@ namespace PrivovanSoft.Document
             tableStyleFormat.ParagraphFormat.LineSpacing = 1;
             // Outline only. The next call clears inner lines inside the header.
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8675123), 1, 0);
+            tableStyleFormat.CellFormat.BackgroundColor = new Color(-8675123);
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
             TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
             tableStyle.ConditionalFormats.AddOrReplace(tableStyleFormat2);
@@ -441,6 +443,7 @@ namespace PrivovanSoft.Document
             tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
             tableStyleFormat.ParagraphFormat.LineSpacing = 1;
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-3179655), 1, 0);
+            tableStyleFormat.CellFormat.BackgroundColor = new Color(-3179655);
             tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
             TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
             tableStyle.ConditionalFormats.AddOrReplace(tableStyleFormat2);
