@@ -44,6 +44,7 @@ namespace PrivovanSoft.Document
 			tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 			tableStyleFormat.ParagraphFormat.LineSpacing = 1.0;
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-4993918), 1.0, 0.0);
+			tableStyleFormat.CellFormat.BackgroundColor = new Color(-4993918);
 			// This runs after the Outside call and clears only the inside lines. The header cells
 			// then read as one block framed in the border colour, with no rules between them.
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
@@ -107,6 +108,7 @@ namespace PrivovanSoft.Document
 			tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 			tableStyleFormat.ParagraphFormat.LineSpacing = 1.0;
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-6321479), 1.0, 0.0);
+			tableStyleFormat.CellFormat.BackgroundColor = new Color(-6321479);
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
 			documentCore.ConditionalFormats.AddOrReplace(tableStyleFormat2);
@@ -159,6 +161,7 @@ namespace PrivovanSoft.Document
 			tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 			tableStyleFormat.ParagraphFormat.LineSpacing = 1.0;
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8863532), 1.0, 0.0);
+			tableStyleFormat.CellFormat.BackgroundColor = new Color(-8863532);
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
 			documentCore.ConditionalFormats.AddOrReplace(tableStyleFormat2);
@@ -211,6 +214,7 @@ namespace PrivovanSoft.Document
 			tableStyleFormat.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
 			tableStyleFormat.ParagraphFormat.LineSpacing = 1.0;
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-413580), 1.0, 0.0);
+			tableStyleFormat.CellFormat.BackgroundColor = new Color(-413580);
 			tableStyleFormat.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
 			documentCore.ConditionalFormats.AddOrReplace(tableStyleFormat2);
