@@ -278,14 +278,14 @@ namespace PrivovanSoft.Document
             TableStyleFormat tsf = new TableStyleFormat(TableStyleFormatType.FirstRow);
             style.ConditionalFormats.AddOrReplace(tsf);
                 tsf.CharacterFormat.Bold = true;
-                // The header text is white. Nothing in this method gives FirstRow a background
-                // colour, so the header is only readable if a fill comes from elsewhere.
+                // The header text is white, on a FirstRow fill in the border colour set below.
                 tsf.CharacterFormat.FontColor = Color.White;
                 tsf.ParagraphFormat.SpaceBefore = 0;
                 tsf.ParagraphFormat.SpaceAfter = 0;
                 tsf.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
                 tsf.ParagraphFormat.LineSpacing = 1;
                 tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(64, 64, 64), 1, 0);
+                tsf.CellFormat.BackgroundColor = new Color(64, 64, 64);
                 // MultipleBorderTypes.Inside is cleared rather than only InsideHorizontal, which
                 // removes both horizontal and vertical inner lines across the header row.
                 tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
@@ -357,13 +357,14 @@ namespace PrivovanSoft.Document
             TableStyleFormat tsf = new TableStyleFormat(TableStyleFormatType.FirstRow);
             style.ConditionalFormats.AddOrReplace(tsf);
                 tsf.CharacterFormat.Bold = true;
-                // The header text is white. As in Accent4, no header background is set here.
+                // The header text is white on a fill in the border colour, as in Accent4.
                 tsf.CharacterFormat.FontColor = Color.White;
                 tsf.ParagraphFormat.SpaceBefore = 0;
                 tsf.ParagraphFormat.SpaceAfter = 0;
                 tsf.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
                 tsf.ParagraphFormat.LineSpacing = 1;
                 tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(123, 160, 205), 1, 0);
+                tsf.CellFormat.BackgroundColor = new Color(123, 160, 205);
                 // Clearing Inside removes all inner lines in the header row, leaving only the
                 // outside box.
                 tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
@@ -426,13 +427,14 @@ namespace PrivovanSoft.Document
             TableStyleFormat tsf = new TableStyleFormat(TableStyleFormatType.FirstRow);
             style.ConditionalFormats.AddOrReplace(tsf);
             tsf.CharacterFormat.Bold = true;
-            // The header text is white, with no header fill set in this method.
+            // The header text is white, on a fill in the border colour.
             tsf.CharacterFormat.FontColor = Color.White;
             tsf.ParagraphFormat.SpaceBefore = 0;
             tsf.ParagraphFormat.SpaceAfter = 0;
             tsf.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
             tsf.ParagraphFormat.LineSpacing = 1;
             tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(207, 123, 121), 1, 0);
+            tsf.CellFormat.BackgroundColor = new Color(207, 123, 121);
             tsf.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0, 0);
 
             tsf = new TableStyleFormat(TableStyleFormatType.LastRow);
