@@ -49,6 +49,7 @@ namespace PrivovanSoft.Document
             // The header keeps a full outer frame in the accent colour. The next call clears the
             // lines inside it, so header cells read as one block.
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-4993918), 1.0, 0.0);
+            firstRow.CellFormat.BackgroundColor = new Color(-4993918);
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 
             // The total row is bold but keeps the default font colour, unlike the white header
@@ -123,6 +124,7 @@ namespace PrivovanSoft.Document
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
             firstRow.ParagraphFormat.LineSpacing = 1;
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-6321479), 1.0, 0.0);
+            firstRow.CellFormat.BackgroundColor = new Color(-6321479);
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 
             var lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
@@ -187,6 +189,7 @@ namespace PrivovanSoft.Document
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
             firstRow.ParagraphFormat.LineSpacing = 1;
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8863532), 1.0, 0.0);
+            firstRow.CellFormat.BackgroundColor = new Color(-8863532);
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 
             var lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
@@ -251,6 +254,7 @@ namespace PrivovanSoft.Document
             firstRow.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
             firstRow.ParagraphFormat.LineSpacing = 1;
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-413580), 1.0, 0.0);
+            firstRow.CellFormat.BackgroundColor = new Color(-413580);
             firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 
             var lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
