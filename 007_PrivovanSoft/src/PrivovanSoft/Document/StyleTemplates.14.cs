@@ -263,9 +263,6 @@ internal static partial class StyleTemplates
 			ParagraphFormat = { SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0 },
 			TableFormat = { RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0, DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0) },
 		};
-		// This style defines no corner-cell formats, so the header cells where the header meets
-		// the first or last column take their text colour from whichever of the overlapping
-		// formats wins.
 		style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8362846), 3.0);
 		style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-6571175), 0.5);
 		style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Inside, BorderStyle.Single, Color.White, 0.5);
@@ -303,6 +300,13 @@ internal static partial class StyleTemplates
 		var oddBandedRows = new PrivovanSoft.Document.Tables.TableStyleFormat(PrivovanSoft.Document.Tables.TableStyleFormatType.OddBandedRows);
 		style.ConditionalFormats.AddOrReplace(oddBandedRows);
 		oddBandedRows.CellFormat.BackgroundColor = new Color(-3285588);
+
+		var topRightCell = new PrivovanSoft.Document.Tables.TableStyleFormat(PrivovanSoft.Document.Tables.TableStyleFormatType.TopRightCell);
+		style.ConditionalFormats.AddOrReplace(topRightCell);
+		topRightCell.CharacterFormat.FontColor = Color.Black;
+		var topLeftCell = new PrivovanSoft.Document.Tables.TableStyleFormat(PrivovanSoft.Document.Tables.TableStyleFormatType.TopLeftCell);
+		style.ConditionalFormats.AddOrReplace(topLeftCell);
+		topLeftCell.CharacterFormat.FontColor = Color.Black;
 
 		return style;
 	}
