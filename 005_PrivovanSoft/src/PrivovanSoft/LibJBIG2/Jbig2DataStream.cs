@@ -46,12 +46,12 @@ namespace PrivovanSoft.LibJBIG2
             get { return this.Length - this.Position; }
         }
         /// <summary>
-        /// The getter is relative to offset, but the setter takes an absolute index into data.
+        /// The getter and the setter are both relative to offset.
         /// </summary>
         public int Position
         {
             get { return this.position - this.offset; }
-            set { this.position = value; }
+            set { this.position = this.offset + value; }
         }
         public int AbsolutePosition
         {
