@@ -50,7 +50,7 @@ namespace PrivovanSoft.LibJBIG2
         public int Position
         {
             get { return cursor - offset; }
-            set { cursor = value; }
+            set { cursor = offset + value; }
         }
 
         public int AbsolutePosition
