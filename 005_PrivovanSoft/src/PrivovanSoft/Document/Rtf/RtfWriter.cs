@@ -1382,8 +1382,8 @@ namespace PrivovanSoft.Document.Rtf
             {
                 // Spacing is written twice: as a quarter-point count (2 pt gives 8) and as twips
                 // (2 pt gives 40).
-                this.WriteControl("expndtw", (int)(spacing * 4.0));
-                this.WriteControl("expnd", spacing, LengthUnit.Point);
+                this.WriteControl("expnd", (int)(spacing * 4.0));
+                this.WriteControl("expndtw", spacing, LengthUnit.Point);
             }
             // Subscript wins when both subscript and superscript are set.
             if (format.Subscript)
@@ -1453,7 +1453,7 @@ namespace PrivovanSoft.Document.Rtf
             this.WriteControl('{');
             this.WriteControl("fftype", (formData is FormCheckBoxData) ? 1 : ((formData is FormDropDownData) ? 2 : 0));
             if (!formData.Enabled)
-                this.WriteControl("ffownstat", 1);
+                this.WriteControl("ffprot", 1);
             if (formData.CalculateOnExit)
                 this.WriteControl("ffrecalc", 1);
             if (!formData.IsHelpTextAutoEntry)
