@@ -1321,10 +1321,10 @@ namespace PrivovanSoft.Document.Rtf
             var spacing = a.Spacing;
             if (spacing != 0)
             {
-                // Spacing is written twice: once as the scaled \expndtw value and once converted
-                // to twips for \expnd.
-                this.Write(@"expndtw", (int)(spacing * 4));
-                this.Write(@"expnd", spacing, LengthUnit.Point);
+                // Spacing is written twice: once as the scaled \expnd value and once converted
+                // to twips for \expndtw.
+                this.Write(@"expnd", (int)(spacing * 4));
+                this.Write(@"expndtw", spacing, LengthUnit.Point);
             }
 
             if (a.Subscript)
@@ -1360,7 +1360,7 @@ namespace PrivovanSoft.Document.Rtf
                     this.Write(@"ulwaveldb");
                     break;
                 case UnderlineType.UnderlineNonSpaceCharactersOnly:
-                    this.Write(@"ulnone");
+                    this.Write(@"ulw");
                     break;
             }
 
@@ -1394,7 +1394,7 @@ namespace PrivovanSoft.Document.Rtf
             this.Write(@"ffdeftext",
                 formdata is FormCheckBoxData ? 1 : formdata is FormDropDownData ? 2 : 0);
             if (!formdata.Enabled)
-                this.Write(@"ffownstat", 1);
+                this.Write(@"ffprot", 1);
             if (formdata.CalculateOnExit)
                 this.Write(@"ffprevpage", 1);
             if (!formdata.IsHelpTextAutoEntry)
