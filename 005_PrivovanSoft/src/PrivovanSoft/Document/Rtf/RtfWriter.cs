@@ -3100,7 +3100,7 @@ namespace PrivovanSoft.Document.Rtf
                         int num29 = num22 + num17;
                         if (((options & TableStyleOptions.BandedColumns) == TableStyleOptions.BandedColumns) && (num28 >= 0))
                         {
-                            int num15 = table.TableFormat.ColumnBandSize;
+                            int num15 = columnBandSize;
                             // Banding uses the band size. With size 1, indices 0, 2, 4 are odd
                             // bands and 1, 3 are even. A band size of 0 would divide by zero.
                             if ((num28 % (num15 * 2)) < num15)
@@ -3117,7 +3117,7 @@ namespace PrivovanSoft.Document.Rtf
                         }
                         if (((options & TableStyleOptions.BandedRows) == TableStyleOptions.BandedRows) && (num29 >= 0))
                         {
-                            int num14 = table.TableFormat.RowBandSize;
+                            int num14 = rowBandSize;
                             if ((num29 % (num14 * 2)) < num14)
                             {
                                 if (formats.Contains(TableStyleFormatType.OddBandedRows))
@@ -3344,11 +3344,11 @@ namespace PrivovanSoft.Document.Rtf
                             }
                             if (styleIndex.HasValue)
                             {
-                                // This consumes the styleCount parameter, so the conditional
-                                // keywords are written only for the first paragraph of the cell.
-                                while (0 <= --styleCount)
+                                // A local index runs down the collected formats, so the conditional
+                                // keywords are written for every paragraph of the cell.
+                                for (int typeIndex = styleCount - 1; typeIndex >= 0; typeIndex--)
                                 {
-                                    switch (types[styleCount])
+                                    switch (types[typeIndex])
                                     {
                                         case TableStyleFormatType.BottomLeftCell:
                                             this.WriteControl("tblstlftblttl");
