@@ -3032,7 +3032,7 @@ namespace PrivovanSoft.Document.Rtf
 
                         if ((tblStyle & ss.TableStyleOptions.BandedColumns) == ss.TableStyleOptions.BandedColumns && k >= 0)
                         {
-                            var colBandSize = a.TableFormat.ColumnBandSize;
+                            var colBandSize = columnBandSize;
                             // Band parity. With a band size of 1, column 0 is odd and column 1
                             // even. With a band size of 2, columns 0–1 are odd and 2–3 even.
                             if (k % (colBandSize * 2) < colBandSize)
@@ -3046,7 +3046,7 @@ namespace PrivovanSoft.Document.Rtf
 
                         if ((tblStyle & ss.TableStyleOptions.BandedRows) == ss.TableStyleOptions.BandedRows && q >= 0)
                         {
-                            var bandSize = a.TableFormat.RowBandSize;
+                            var bandSize = rowBandSize;
                             if (q % (bandSize * 2) < bandSize)
                             {
                                 if (conditionalFormats.Contains(ss.TableStyleFormatType.OddBandedRows))
@@ -3292,11 +3292,10 @@ namespace PrivovanSoft.Document.Rtf
                             if (styleIndex != null)
                             {
                                 // Conditional formats are read from the last collected to the
-                                // first. Because arrayPosition is used up here, only the first
-                                // paragraph passed in one call gets these markers.
-                                while (--arrayPosition >= 0)
+                                // first, with a local index, so every paragraph gets these markers.
+                                for (int formatIndex = arrayPosition - 1; formatIndex >= 0; formatIndex--)
                                 {
-                                    switch (formatType[arrayPosition])
+                                    switch (formatType[formatIndex])
                                     {
                                         case (ss.TableStyleFormatType.BottomLeftCell):
                                             Write(@"tscnwcell");
