@@ -361,14 +361,14 @@ namespace PrivovanSoft.Document.Pagination
 
             LastChild.BindWithNext(other.FirstChild);
 
-            // Assumes each fragment has at least one column with content. Otherwise Last or First
-            // throws.
-            TextColumn thisLastColumn = ChildFrames.Last(f => ((TextColumn)f).HasChildren) as TextColumn;
-            TextColumn otherFirstColumn = other.ChildFrames.First(f => ((TextColumn)f).HasChildren) as TextColumn;
+            // Filled columns are linked only when each fragment has at least one.
+            TextColumn thisLastColumn = ChildFrames.LastOrDefault(f => ((TextColumn)f).HasChildren) as TextColumn;
+            TextColumn otherFirstColumn = other.ChildFrames.FirstOrDefault(f => ((TextColumn)f).HasChildren) as TextColumn;
 
             // Links the content of the last filled column to the first filled column of the next
             // fragment, because empty columns carry nothing to chain.
-            thisLastColumn.LastChild.BindWithNext(otherFirstColumn.FirstChild);
+            if (thisLastColumn != null && otherFirstColumn != null)
+                thisLastColumn.LastChild.BindWithNext(otherFirstColumn.FirstChild);
         }
 
         public SectionFrame(FramesContainer parent, Section section)
