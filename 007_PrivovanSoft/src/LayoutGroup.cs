@@ -302,11 +302,11 @@ internal sealed class LayoutGroup : LayoutNode2
       base.ConnectTo(other);
       LayoutGroup group = (LayoutGroup)other;
       GetPreviousSiblingInOwner().ConnectTo(((LayoutNode2)group).GetBounds());
-      // First and Last throw when no column has content, so both groups need at least one filled
-      // column.
-      ChildNode2 last = Children().Last(child => (child as ChildNode2).HasChildren()) as ChildNode2;
-      ChildNode2 first = group.Children().First(child => (child as ChildNode2).HasChildren()) as ChildNode2;
-      last.GetPreviousSiblingInOwner().ConnectTo(first.GetBounds());
+      // Filled columns are connected only when each group has at least one.
+      ChildNode2 last = Children().LastOrDefault(child => (child as ChildNode2).HasChildren()) as ChildNode2;
+      ChildNode2 first = group.Children().FirstOrDefault(child => (child as ChildNode2).HasChildren()) as ChildNode2;
+      if (last != null && first != null)
+         last.GetPreviousSiblingInOwner().ConnectTo(first.GetBounds());
    }
 
    private bool IsRelevantContext(RenderContext2 context)
