@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using PrivovanSoft.Common;
 
 internal sealed class ResourceScanner : ResourceLocatorBase
@@ -133,6 +134,6 @@ internal sealed class ResourceScanner : ResourceLocatorBase
 
 	internal static bool IsMac()
 	{
-		return Environment.OSVersion.Platform == PlatformID.MacOSX;
+		return Environment.OSVersion.Platform == PlatformID.MacOSX || RuntimeInformation.IsOSPlatform(OSPlatform.OSX);
 	}
 }
