@@ -259,7 +259,7 @@ internal sealed class TextField : KeyNode
 				imageClip.Z(area.kuj(), area.kuk(), area.U(), area.b());
 				((StyledObject2)imageLayer.Key().Z(image, (LayoutNode3)null)).SetFormat(new Matrix2D(scaleX, 0.0, 0.0, scaleY, offsetX, offsetY));
 			}
-			else if (!string.IsNullOrEmpty(text) && GetNodeSet().Marker() != MarkerKind.IconOnly)
+			if (!string.IsNullOrEmpty(text) && GetNodeSet().Marker() != MarkerKind.IconOnly && (image == null || GetNodeSet().Marker() == MarkerKind.CaptionOnly || GetNodeSet().Marker() == MarkerKind.CaptionOverlaid))
 			{
 				af centeredCaption = new af();
 				try
