@@ -219,7 +219,7 @@ using System;
 						iconClip.AddRectangle(contentArea.Left(), contentArea.Bottom(), contentArea.Width(), contentArea.Height());
 						((FormNode)iconGroup.Content().AddForm(icon, null)).SetTransform(new PdfMatrix(scaleX, 0.0, 0.0, scaleY, offsetX, offsetY));
 					}
-					else if (!string.IsNullOrEmpty(text) && GetAppearance().GetCaptionPosition() != CaptionPosition.IconOnly)
+					if (!string.IsNullOrEmpty(text) && GetAppearance().GetCaptionPosition() != CaptionPosition.IconOnly && (icon == null || GetAppearance().GetCaptionPosition() == CaptionPosition.CaptionOnly || GetAppearance().GetCaptionPosition() == CaptionPosition.CaptionOverlaid))
 					{
 						using FormattedText caption = new FormattedText();
 						AppearanceBuilder captionGroup = writer.Content().AddGroup(null);
