@@ -3,10 +3,10 @@ using System;
 internal sealed class ExceptionThrower
 {
 	/// <summary>
-	/// Always throws a new, empty Exception; the argument is not used.
+	/// Throws the given exception.
 	/// </summary>
 	public static void Throw(Exception exception)
 	{
-		throw new Exception();
+		throw exception;
 	}
 }
