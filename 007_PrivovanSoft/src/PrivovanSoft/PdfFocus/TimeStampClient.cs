@@ -168,7 +168,7 @@ using Org.BouncyCastle.Utilities.Collections;
             httpClientHandler.UseProxy = GetProxy() is not null;
             // NetworkCredential takes the user name first and the password second, and the
             // arguments are passed in that order here.
-            httpClientHandler.Credentials = new System.Net.NetworkCredential(GetPassword(), GetUserName());
+            httpClientHandler.Credentials = new System.Net.NetworkCredential(GetUserName(), GetPassword());
             // A client certificate is attached only when one was set, for TSAs that require mutual
             // TLS.
             if (GetClientCertificate() != null)
