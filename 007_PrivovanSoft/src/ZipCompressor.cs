@@ -198,7 +198,7 @@ internal sealed class ZipCompressor : ZipStreamBase {
 	private bool BeginWriting(short mode) {
 		// Compared against 2 exactly, unlike BeginReading, which tests a bit.
 		if (this.StateFlags != 2) {
-			this.IDFgU();
+			this.StartWriting();
 		}
 		this.Codec.Window = this.cnx.Buffer;
 		this.Codec.WindowPosition = 0;
