@@ -517,10 +517,10 @@ namespace PrivovanSoft.Document.DocX
 					currentParagraphs.Push(comment.Blocks);
 					var r = new PassThru(this, el);
 					ProcessBlocks(r);
-					var commentPara = el.Element_withoutNS(XName.Get("p", xmlns.w.NamespaceName));
+					var commentPara = el.Elements_withoutNS(XName.Get("p", xmlns.w.NamespaceName)).LastOrDefault();
 					if (commentPara != null)
 					{
-						// The paraId of the first paragraph links this comment to its threaded
+						// The paraId of the last paragraph links this comment to its threaded
 						// entry in the extended part.
 						var paraId = commentPara.GetAttr<string>(xmlns.w14, "paraId");
 						if (!string.IsNullOrEmpty(paraId))
