@@ -102,7 +102,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
             string points = ValueConverter.ReadAttributeByName<string>(element, "points");
             if (!string.IsNullOrWhiteSpace(points))
             {
-                string[] parts = points.Split(new char[] { ' ', ',' });
+                string[] parts = points.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length > 1)
                 {
                     List<Point> polygon = new List<Point>();
@@ -147,7 +147,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                         int blue;
                         if (int.TryParse(digit + "", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out blue))
                         {
-                            return new Color(-16777216 + (red << 20) + (green << 12) + (blue << 4));
+                            return new Color(-16777216 + ((red * 17) << 16) + ((green * 17) << 8) + (blue * 17));
                         }
                     }
                 }
