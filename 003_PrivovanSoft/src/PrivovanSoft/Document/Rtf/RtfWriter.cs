@@ -2776,7 +2776,7 @@ namespace PrivovanSoft.Document.Rtf
 
                         if (options.HasFlag(TableStyleOptions.BandedColumns) && nc >= 0)
                         {
-                            int k = table.TableFormat.ColumnBandSize;
+                            int k = colBandSize;
                             // For band size k, positions 0 to k-1 are odd bands and k to 2k-1 are
                             // even bands. For example, with k = 2, columns 0, 1, 4 and 5 are odd
                             // and 2 and 3 are even.
@@ -2791,7 +2791,7 @@ namespace PrivovanSoft.Document.Rtf
                         }
                         if (options.HasFlag(TableStyleOptions.BandedRows) && nr >= 0)
                         {
-                            int k = table.TableFormat.RowBandSize;
+                            int k = rowBandSize;
                             if (nr % (k * 2) < k)
                             {
                                 if (tsc.Contains(TableStyleFormatType.OddBandedRows))
@@ -3024,9 +3024,9 @@ namespace PrivovanSoft.Document.Rtf
                                 {
                                     // Entries are written in reverse order of collection, followed
                                     // by \yts, so they belong to the referenced table style.
-                                    while((tscLength -= 1) >= 0)
+                                    for (int tscIndex = tscLength - 1; tscIndex >= 0; tscIndex--)
                                     {
-                                        switch(tsc[tscLength])
+                                        switch(tsc[tscIndex])
                                         {
                                             case TableStyleFormatType.BottomLeftCell:
                                                 Write("tscswcell");
