@@ -144,9 +144,10 @@ internal sealed class SectionBlock : ElementGroup
 				}
 				if (!flag3)
 				{
-					if (!context.HasFloats)
+					if (!context.HasFloats || columnContext.KeepTogether)
 					{
-						// Nothing fit and floats were not allowed, so the caller must move on.
+						// Nothing fit, and floats were not allowed or keep-together was already tried,
+						// so the caller must move on.
 						return LayoutResult.NoRoom;
 					}
 					columnContext.KeepTogether = true;
