@@ -279,5 +279,28 @@ namespace Enterprise.Tests.Document
             var run = runs.Single(r => r.Text == "Blue");
             Assert.Equal(new PrivovanSoft.Document.Color(0, 0, 255), run.CharacterFormat.FontColor);
         }
+
+        [Fact]
+        public void RtfSaveMarksEveryParagraphOfAStyledHeaderCellWithItsConditionalFormat()
+        {
+            var document = new PrivovanSoft.Document.DocumentCore();
+            var section = new PrivovanSoft.Document.Section(document);
+            document.Sections.Add(section);
+            var style = new PrivovanSoft.Document.Tables.TableStyle("Header grid");
+            style.ConditionalFormats.AddOrReplace(new PrivovanSoft.Document.Tables.TableStyleFormat(PrivovanSoft.Document.Tables.TableStyleFormatType.FirstRow));
+            document.Styles.Add(style);
+            var table = new PrivovanSoft.Document.Tables.Table(document, new PrivovanSoft.Document.Tables.TableRow(document,
+                new PrivovanSoft.Document.Tables.TableCell(document, new PrivovanSoft.Document.Paragraph(document, "Name"), new PrivovanSoft.Document.Paragraph(document, "Surname"))));
+            table.TableFormat.Style = style;
+            table.TableFormat.StyleOptions = PrivovanSoft.Document.Tables.TableStyleOptions.FirstRow;
+            section.Blocks.Add(table);
+            var stream = new MemoryStream();
+
+            document.Save(stream, PrivovanSoft.Document.SaveOptions.RtfDefault);
+
+            string rtf = Encoding.ASCII.GetString(stream.ToArray());
+            string body = rtf.Substring(rtf.IndexOf(@"\trowd", StringComparison.Ordinal));
+            Assert.Equal(2, body.Split(@"\tscfirstrow").Length - 1);
+        }
     }
 }
