@@ -816,11 +816,11 @@ namespace PrivovanSoft.Document.Html
                 TableWidth width = format.PreferredWidth.Value;
                 if (width.Unit == TableWidthUnit.Point)
                 {
-                    _bodyStream.Append("width=" + Pt2Str(width.Value) + ";");
+                    _bodyStream.Append("width:" + Pt2Str(width.Value) + ";");
                 }
                 else if (width.Unit == TableWidthUnit.Percentage)
                 {
-                    _bodyStream.Append("width=" + ((int)width.Value).ToString(_nfi2) + "%;");
+                    _bodyStream.Append("width:" + ((int)width.Value).ToString(_nfi2) + "%;");
                 }
             }
 
@@ -927,7 +927,7 @@ namespace PrivovanSoft.Document.Html
                         }
                         else if (width.Unit == TableWidthUnit.Percentage)
                         {
-                            _bodyStream.Append("width=" + ((int)width.Value).ToString(_nfi2) + "%;");
+                            _bodyStream.Append("width:" + ((int)width.Value).ToString(_nfi2) + "%;");
                         }
                     }
 
