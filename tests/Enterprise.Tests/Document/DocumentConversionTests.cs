@@ -281,6 +281,20 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void FlowingHtmlWritesTableShadingAndWidthsAsCss()
+        {
+            string rtf = @"{\rtf1\ansi{\colortbl;\red255\green255\blue0;}\trowd\trftsWidth3\trwWidth6000\clcbpat1\cellx3000\cellx6000 North\cell South\cell\row\pard\par}";
+            var document = PrivovanSoft.Document.DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), new PrivovanSoft.Document.RtfLoadOptions());
+            var stream = new MemoryStream();
+
+            document.Save(stream, new PrivovanSoft.Document.HtmlFlowingSaveOptions());
+
+            string html = Encoding.UTF8.GetString(stream.ToArray());
+            Assert.Contains("background-color:#FFFF00;", html);
+            Assert.Contains("<table style=\"border-collapse:collapse;width:300pt;", html);
+        }
+
+        [Fact]
         public void RtfSaveMarksEveryParagraphOfAStyledHeaderCellWithItsConditionalFormat()
         {
             var document = new PrivovanSoft.Document.DocumentCore();
