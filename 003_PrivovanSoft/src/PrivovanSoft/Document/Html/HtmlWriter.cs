@@ -442,6 +442,23 @@ namespace PrivovanSoft.Document.Html
             }
 		}
 
+        /// <summary>
+        /// Copies the callback's replacement image, read from its start when seekable, into a new
+        /// MemoryStream, and disposes the original image stream unless the callback handed it back.
+        /// </summary>
+        private static Stream CopyReplacementImage(Stream original, Stream replacement)
+        {
+            var copy = new MemoryStream();
+            if (replacement.CanSeek)
+                replacement.Seek(0, SeekOrigin.Begin);
+            replacement.CopyTo(copy);
+
+            if (!ReferenceEquals(original, replacement))
+                original.Dispose();
+
+            return copy;
+        }
+
         protected string WriteImage(Stream imageStream, ShapeBase shape, PictureFormat format)
         {
             // Names are numbered per writer instance starting at image1. Formats missing from the
@@ -473,15 +490,7 @@ namespace PrivovanSoft.Document.Html
                         // image had data, and the replacement is read from its start when seekable.
                         if (imageStream.Length > 0)
                         {
-                            var copy = new MemoryStream();
-                            if (args.ImageStream.CanSeek)
-                                args.ImageStream.Seek(0, SeekOrigin.Begin);
-                            args.ImageStream.CopyTo(copy);
-
-                            if (!ReferenceEquals(imageStream, args.ImageStream))
-                                imageStream.Dispose();
-
-                            imageStream = copy;
+                            imageStream = CopyReplacementImage(imageStream, args.ImageStream);
                         }
                     }
                     finally
@@ -544,15 +553,7 @@ namespace PrivovanSoft.Document.Html
                     {
                         if (imageStream.Length > 0)
                         {
-                            var copy = new MemoryStream();
-                            if (args.ImageStream.CanSeek)
-                                args.ImageStream.Seek(0, SeekOrigin.Begin);
-                            args.ImageStream.CopyTo(copy);
-
-                            if (!ReferenceEquals(imageStream, args.ImageStream))
-                                imageStream.Dispose();
-
-                            imageStream = copy;
+                            imageStream = CopyReplacementImage(imageStream, args.ImageStream);
                         }
                     }
                     finally
