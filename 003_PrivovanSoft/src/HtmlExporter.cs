@@ -565,13 +565,9 @@ internal abstract class HtmlExporter
 						// The hint is taken from the original length before that stream is
 						// disposed.
 						args.SetImageStreamSizeHint((int)sourceStream.Length);
-						MemoryStream copy = new MemoryStream();
-						if (args.ImageStream.CanSeek)
-							args.ImageStream.Position = 0;
-						args.ImageStream.CopyTo(copy);
+						MemoryStream copy = CopyFromStart(args.ImageStream);
 						sourceStream.Dispose();
-						var imageBytes = copy.ToArray();
-						sourceStream = new MemoryStream(imageBytes);
+						sourceStream = copy;
 					}
 				}
 				finally
@@ -599,6 +595,19 @@ internal abstract class HtmlExporter
 		this.imagesCache.Add(result_fullpath_consisting_image, arr_with_image);
 
 		return result_fullpath_consisting_image;
+	}
+
+	/// <summary>
+	/// Copies a callback's replacement image, read from its start when seekable, into a new
+	/// MemoryStream, before the stream it may share with the source is disposed.
+	/// </summary>
+	private static MemoryStream CopyFromStart(Stream stream)
+	{
+		MemoryStream copy = new MemoryStream();
+		if (stream.CanSeek)
+			stream.Position = 0;
+		stream.CopyTo(copy);
+		return copy;
 	}
 
 	protected void WriteBase64Image(Stream sourceStream, PictureFormat imageFormat)
@@ -630,12 +639,9 @@ internal abstract class HtmlExporter
 				{
 					if (sourceStream.Length > 0)
 					{
-						MemoryStream copy = new MemoryStream();
-						if (args.ImageStream.CanSeek)
-							args.ImageStream.Position = 0;
-						args.ImageStream.CopyTo(copy);
+						MemoryStream copy = CopyFromStart(args.ImageStream);
 						sourceStream.Dispose();
-						sourceStream = new MemoryStream(copy.ToArray());
+						sourceStream = copy;
 					}
 				}
 				finally
