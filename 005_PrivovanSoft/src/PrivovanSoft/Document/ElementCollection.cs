@@ -41,14 +41,21 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                // Replacing checks the type and clears the old element's ParentCollection.
+                // Replacing removes the old element and inserts the new one, so the insert checks and sibling links apply.
                 Element element = (Element)value;
                 if (!IsSupportedElementType(element.ElementType))
                     throw new NotSupportedException(t.trc("UnsupportedType", "Unsupported type of the element"));
                 Element previous = this[index];
-                if (previous != null)
-                    previous.ParentCollection = null;
-                EC[index] = element;
+                this.RemoveItem(index);
+                try
+                {
+                    this.InsertItem(index, element);
+                }
+                catch
+                {
+                    this.InsertItem(index, previous);
+                    throw;
+                }
             }
         }
 
