@@ -91,6 +91,7 @@ namespace PrivovanSoft.Document
                 // GenericTypographic measures without the default layout padding, so the bounds
                 // cover the single character range only.
                 var format = System.Drawing.StringFormat.GenericTypographic;
+                format.FormatFlags |= System.Drawing.StringFormatFlags.MeasureTrailingSpaces;
                 format.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[] { new System.Drawing.CharacterRange(0, 1) });
                 var bounds = graphices.MeasureCharacterRanges(s, this.GetGDIFont(), new System.Drawing.Rectangle(0, 0, 1000, 1000), format)[0].GetBounds(graphices);
 
