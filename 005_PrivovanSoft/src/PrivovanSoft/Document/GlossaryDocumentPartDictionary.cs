@@ -128,8 +128,8 @@ namespace PrivovanSoft.Document
 
         /// <summary>
         /// An existing part is reused only if its single block is a paragraph whose one inline is a
-        /// run with text in angle brackets equal to name, ignoring case under the current culture.
-        /// A name without "&lt;" and "&gt;" therefore never matches, and a new part is built.
+        /// run with text equal to name, case included, as in the part's hashed key.
+        /// Otherwise a new part is built.
         /// </summary>
         public GlossaryDocumentPart GetOrAddPlaceholder(string name)
         {
@@ -159,9 +159,9 @@ namespace PrivovanSoft.Document
 
                                 // Placeholder for replace building block can contain only one run with name of building block visualized as html code.
                                 
-                                if (run != null && run.Text.StartsWith("<") && run.Text.EndsWith(">"))
+                                if (run != null)
                                 
-                                    return run.Text.Equals(name, StringComparison.CurrentCultureIgnoreCase);
+                                    return run.Text.Equals(name, StringComparison.Ordinal);
                                 
                             }
                         }
