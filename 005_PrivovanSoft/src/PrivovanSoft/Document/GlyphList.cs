@@ -76,12 +76,16 @@ namespace PrivovanSoft.Document
                                 // The second field is hex, so "0041" becomes 65. A field that does
                                 // not parse throws into the catch, which ends loading with only
                                 // the entries read so far.
-                                int code = int.Parse(tokenizer.NextToken(), System.Globalization.NumberStyles.HexNumber);
+                                string[] fields = tokenizer.NextToken().Split(' ');
+                                int[] codes = new int[fields.Length];
+                                for (int i = 0; i < fields.Length; i++)
+                                    codes[i] = int.Parse(fields[i], System.Globalization.NumberStyles.HexNumber);
                                 // Later lines overwrite earlier ones for the same code or the same
                                 // name.
-                                codeToUnicode[code] = glyphName;
-                                // Each name maps to a one-element array.
-                                unicodeToCode[glyphName] = new int[] { code };                                
+                                if (codes.Length == 1)
+                                    codeToUnicode[codes[0]] = glyphName;
+                                // Each name maps to an array of all its code points.
+                                unicodeToCode[glyphName] = codes;                                
                             }
                         }
 
