@@ -122,7 +122,7 @@ namespace PrivovanSoft.Document.Html
 			}
 			if (this._letterSpacing != 0.0)
 			{
-				base._bodyStream.Append("letter-spacing:" + Pt2Str(this._letterSpacing));
+				base._bodyStream.Append("letter-spacing:" + Pt2Str(this._letterSpacing) + "pt;");
 			}
 			base._bodyStream.Append("\">");
 			for (int i = 0; i < this._textBuffer.Length; i++)
@@ -257,9 +257,9 @@ namespace PrivovanSoft.Document.Html
 			}
 			else
 			{
-				// Reusing the stored hash when the metrics object is the same instance avoids
-				// rehashing for every character of a run.
-				int num3 = !ReferenceEquals(metrics, this._currentMetrics) ? this.CalcHash(format, metrics) : this._currentHash;
+				// Reusing the stored hash when the metrics and format objects are the same instances
+				// avoids rehashing for every character of a run.
+				int num3 = (!ReferenceEquals(metrics, this._currentMetrics) || !ReferenceEquals(format, this._currentFormat)) ? this.CalcHash(format, metrics) : this._currentHash;
 				// A new run starts when the style hash or spacing changes, or when the gap from
 				// the previous glyph's right edge differs from the expected letter spacing by half
 				// a point or more. Without the gap test, characters that were placed apart would
@@ -465,7 +465,7 @@ namespace PrivovanSoft.Document.Html
 			{
 				base._bodyStream.Append(" style=\"position:absolute;");
 			}
-			base._bodyStream.Append(string.Format("left:{0}pt;top:{1}pt;", Pt2Str(rectangle.Left), Pt2Str(rectangle.Top)));
+			base._bodyStream.Append(string.Format("left:{0}pt;top:{1}pt;\">", Pt2Str(rectangle.Left), Pt2Str(rectangle.Top)));
 			Hyperlink hyperlink = this._elementStack.FirstOrDefault((Element x) => x is Hyperlink) as Hyperlink;
 			if (hyperlink != null)
 			{
@@ -483,7 +483,6 @@ namespace PrivovanSoft.Document.Html
 					base._bodyStream.Append('>');
 				}
 			}
-			base._bodyStream.Append(">");
 			// Point sizes are converted to pixels and truncated; adding 1 keeps the fractional
 			// remainder inside the box.
 			base._bodyStream.Append(string.Format("<svg xmlns:svg=\"http://www.w3.org/2000/svg\" xmlns=\"http://www.w3.org/2000/svg\" version=\"1.1\" width=\"{0}\" height=\"{1}\"", ((int)LengthUnitConverter.Convert(rectangle.Width, LengthUnit.Point, LengthUnit.Pixel) + 1).ToString(), ((int)LengthUnitConverter.Convert(rectangle.Height, LengthUnit.Point, LengthUnit.Pixel) + 1).ToString()));
@@ -550,8 +549,9 @@ namespace PrivovanSoft.Document.Html
 			{
 				num5 = 1.0;
 			}
-			// The scaled matrix is computed here, but bounds and path output below use the
-			// unscaled matrix. An empty width or height is treated as 1 to avoid dividing by zero.
+			// matrix2 is the same object as matrix, so the bounds and path below are scaled down by
+			// the path size, as in the other renderers. An empty width or height is treated as 1
+			// to avoid dividing by zero.
 			matrix2.Scale(num3, num4 / num5);
 			double width = (pen != null && !pen.Fill.IsEmpty) ? pen.Width : 0.0;
 			// Bounds are taken from the vectorized path so arcs and curves count with their full
@@ -568,7 +568,7 @@ namespace PrivovanSoft.Document.Html
 			{
 				base._bodyStream.Append(" style=\"position:absolute;");
 			}
-			base._bodyStream.Append(string.Format("left:{0}pt;top:{1}pt;", Pt2Str(rectangle.Left), Pt2Str(rectangle.Top)));
+			base._bodyStream.Append(string.Format("left:{0}pt;top:{1}pt;\">", Pt2Str(rectangle.Left), Pt2Str(rectangle.Top)));
 			Hyperlink hyperlink = this._elementStack.FirstOrDefault((Element x) => x is Hyperlink) as Hyperlink;
 			if (hyperlink != null)
 			{
@@ -586,7 +586,6 @@ namespace PrivovanSoft.Document.Html
 					base._bodyStream.Append('>');
 				}
 			}
-			base._bodyStream.Append(">");
 			CharBuffer bodyStream = base._bodyStream;
 			string format = "<svg xmlns:svg=\"http://www.w3.org/2000/svg\" xmlns=\"http://www.w3.org/2000/svg\" version=\"1.1\" width=\"{0}\" height=\"{1}\"";
 			int value = (int)LengthUnitConverter.Convert(rectangle.Width, LengthUnit.Point, LengthUnit.Pixel) + 1;
@@ -810,7 +809,7 @@ namespace PrivovanSoft.Document.Html
 					{
 						base._bodyStream.Append("<div class=\"x0\" style=\"");
 						this.WritePageStyle(base._bodyStream);
-						base._bodyStream.Append(string.Format("position:absolute; margin:0pt; padding: 0pt; width:{0}pt; height: {1}pt;border: 1px solid #000000;", Pt2Str(documentPage.Width), Pt2Str(documentPage.Height)));
+						base._bodyStream.Append(string.Format("position:absolute; margin:0pt; padding: 0pt; width:{0}pt; height: {1}pt;border: 1px solid #000000;\"", Pt2Str(documentPage.Width), Pt2Str(documentPage.Height)));
 					}
 					// Anchor ids are one-based while k is zero-based.
 					base._bodyStream.Append(string.Format(" id=\"page{0}\" name=\"page{0}\">", k + 1));
