@@ -63,7 +63,7 @@ namespace PrivovanSoft.Document
             { 924, "Mu" },        
             { 925, "Nu" },        
             { 926, "Xi" },       
-            { 927, "O" },        
+            { 927, "Omicron" },        
             { 928, "Pi" },        
             { 929, "Rho" },      
             { 931, "Sigma" },     
