@@ -148,7 +148,7 @@ namespace PrivovanSoft.Document
 			if (this is Field)
 			{
 				parent = this;
-				next = backward ? (this as Field).ResultInlines.FirstOrDefault() : (this as Field).InstructionInlines.FirstOrDefault();
+				next = backward ? (this as Field).InstructionInlines.FirstOrDefault() : (this as Field).ResultInlines.FirstOrDefault();
 			}
 			else if (this is PrivovanSoft.Document.CustomMarkups.InlineContentControl)
 			{
@@ -168,7 +168,7 @@ namespace PrivovanSoft.Document
 				{
 					var field = next as Field;
 					parent = field;
-					next = backward ? field.ResultInlines.FirstOrDefault() : field.InstructionInlines.FirstOrDefault();
+					next = backward ? field.InstructionInlines.FirstOrDefault() : field.ResultInlines.FirstOrDefault();
 				}
 				else if (next is PrivovanSoft.Document.CustomMarkups.InlineContentControl)
 				{
