@@ -63,7 +63,7 @@ namespace  PrivovanSoft.Document
 				if (val.hi_ == 0) //if val == 0 then return
 					return;
 
-				val.lo_ = ~val.lo_;
+				val.lo_ = 0;
 				val.hi_ = ~val.hi_ + 1;
 			}
 			else
@@ -261,17 +261,17 @@ namespace  PrivovanSoft.Document
 				Int128 tmp = new Int128(this);
 				Int128Negate(tmp);
 
-				// A negative lo_ is a low half of 2^63 or more when read unsigned, so 2^63 is
+				// A negative lo_ is a low half of 2^63 or more when read unsigned, so 2^64 is
 				// added back explicitly.
 				if (tmp.lo_ < 0)
-					return (tmp.lo_ - 9223372036854775808.0 - tmp.hi_ * 18446744073709551616.0);
+					return (-(tmp.lo_ + 18446744073709551616.0) - tmp.hi_ * 18446744073709551616.0);
 				else
 					return (-(Double)(tmp.lo_) - tmp.hi_ * 18446744073709551616.0);
 			}
 			else
 			{
 				if (lo_ < 0)
-					return (-(Double)(lo_) + 9223372036854775808.0 + hi_ * 18446744073709551616.0);
+					return (lo_ + 18446744073709551616.0 + hi_ * 18446744073709551616.0);
 				else
 					return (lo_ + hi_ * 18446744073709551616.0);
 			}
