@@ -474,7 +474,7 @@ namespace PrivovanSoft.Document.MailMerging
 							}
 							if (IsRawValue(value))
 							{
-								symbols.Add(value);
+								symbols.Add(Convert.ToDouble(value, CultureInfo.InvariantCulture));
 								continue;
 							}
 							if (value is IConvertible)
