@@ -222,7 +222,7 @@ namespace PrivovanSoft.Document.Pagination
 							flag = true;
 						}
 					}
-					else if (string.Equals(matchCollections[i].Value, "@") && i < matchCollections.Count - 1)
+					else if ((string.Equals(matchCollections[i].Value, "\\@") || string.Equals(matchCollections[i].Value, "@")) && i < matchCollections.Count - 1)
 					{
 						i++;
 						str1 = matchCollections[i].Value.Trim(new char[] { '\"' });
@@ -320,6 +320,7 @@ namespace PrivovanSoft.Document.Pagination
 				string str = string.Empty;
 				startIndex = 0;
 				double num = 0;
+				bool flag1 = false;
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
 				for (i = 0; i < matchCollections.Count; i++)
 				{
@@ -342,6 +343,7 @@ namespace PrivovanSoft.Document.Pagination
 						// If the size fails to parse, num is left at 0, and that 0 becomes the run
 						// size.
 						double.TryParse(matchCollections[i].Value, out num);
+						flag1 = true;
 					}
 					else
 					{
@@ -359,7 +361,10 @@ namespace PrivovanSoft.Document.Pagination
                     run = new Run(f.Document, (char)startIndex);
 					run.CharacterFormat = characterFormat.Clone();
 					run.CharacterFormat.FontName = str;
-					run.CharacterFormat.Size = num;
+					if (flag1)
+					{
+						run.CharacterFormat.Size = num;
+					}
 					f.ResultInlines.Add(run);
 				}
 			}
