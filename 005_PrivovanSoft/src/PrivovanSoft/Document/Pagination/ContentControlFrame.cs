@@ -50,10 +50,10 @@ namespace PrivovanSoft.Document.Pagination
                 x = b.RenderedWidth;
             }
             // Width is the widest display text plus 20 for the drop-down area plus character
-            // spacing. Max throws on an empty list of items.
+            // spacing. An empty list of items counts as zero text width.
             if (_control.ContentControlType == ContentControlType.ComboBox || _control.ContentControlType == ContentControlType.DropDownList)
             {
-                double max_width_item = _control.Properties.ListItems.Select(p => p.DisplayText).Max(n => CalcPrefferedTextWidth(n, CharacterFormat)) + 20;
+                double max_width_item = _control.Properties.ListItems.Select(p => p.DisplayText).Select(n => CalcPrefferedTextWidth(n, CharacterFormat)).DefaultIfEmpty(0d).Max() + 20;
                 Bounds = new Rectangle(x, Metrics.Ascender, CharacterFormat.Spacing.Value + max_width_item, Metrics.Linespacing);
             }
             else if (_control.ContentControlType == ContentControlType.PlainText || _control.ContentControlType == ContentControlType.RichText)
