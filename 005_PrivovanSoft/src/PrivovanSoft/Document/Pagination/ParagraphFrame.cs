@@ -623,10 +623,14 @@ namespace PrivovanSoft.Document.Pagination
         {
             ParagraphFrame paragraphFrame = (ParagraphFrame)other;
             // Last finds the last text, footnote or shape frame. If that frame is not a
-            // TextRegion, the cast gives null.
-            TextRegion textRegion = Enumerable.Last<FrameBase>(((TextLine)this.LastChild).ChildFrames, (FrameBase c) => c is TextRegion || c is FootnoteFrame || c is ShapeFrame) as TextRegion;
-            TextRegion textRegion2 = Enumerable.Last<FrameBase>(((TextLine)paragraphFrame.LastChild).ChildFrames, (FrameBase c) => c is TextRegion || c is FootnoteFrame || c is ShapeFrame) as TextRegion;
-            return textRegion.LastChild.ParentElement == textRegion2.LastChild.ParentElement;
+            // TextRegion, the frame's own element is compared.
+            FrameBase lastFrame = Enumerable.Last<FrameBase>(((TextLine)this.LastChild).ChildFrames, (FrameBase c) => c is TextRegion || c is FootnoteFrame || c is ShapeFrame);
+            FrameBase lastFrame2 = Enumerable.Last<FrameBase>(((TextLine)paragraphFrame.LastChild).ChildFrames, (FrameBase c) => c is TextRegion || c is FootnoteFrame || c is ShapeFrame);
+            TextRegion textRegion = lastFrame as TextRegion;
+            TextRegion textRegion2 = lastFrame2 as TextRegion;
+            Element end = textRegion != null ? textRegion.LastChild.ParentElement : lastFrame.ParentElement;
+            Element end2 = textRegion2 != null ? textRegion2.LastChild.ParentElement : lastFrame2.ParentElement;
+            return end == end2;
         }
 
         public override void BindWithNext(FrameBase other)
