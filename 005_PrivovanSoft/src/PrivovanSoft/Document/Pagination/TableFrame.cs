@@ -334,7 +334,7 @@ namespace PrivovanSoft.Document.Pagination
 			Padding defCellPadding = this.TableFormat.DefaultCellPadding.Value;
 			double minCellTextWidth = defCellPadding.Left + defCellPadding.Right;
 
-			// Repeats until a pass fixes no new column. l is the largest number of still-unfixed
+			// Repeats until a pass fixes no new column and l cannot grow further. l is the largest number of still-unfixed
 			// columns a spanning cell may share its width among. It starts at 1, so single columns
 			// get fixed first, and l grows only when a pass makes no progress.
 			while (EndTable)
@@ -443,7 +443,10 @@ namespace PrivovanSoft.Document.Pagination
 				}
 
 				if (!ready.All(p => p == true) && !EndTable)
+				{
 					l++;
+					EndTable = true;
+				}
 
 				if (l > (ready.Count))
 					break;
@@ -1375,6 +1378,8 @@ namespace PrivovanSoft.Document.Pagination
 					state.TextWrapping.WrapTable(this);
 			}
 
+			bool blockHeightRestored = false;
+
 			// Rows are laid out, and if text wrapping moves the table, rows are cut and laid out
 			// again. The loop starts from the last row placed, or from the first row.
 			while (true)
@@ -1432,8 +1437,9 @@ namespace PrivovanSoft.Document.Pagination
 					stateCopy.CurrentElement = stateCopy.CurrentElement.NextSibling;
 				}
 
-				if (((PrivovanSoft.Document.Tables.Table)ParentElement).Positioning.IsFloating == true)
+				if (((PrivovanSoft.Document.Tables.Table)ParentElement).Positioning.IsFloating == true && !blockHeightRestored)
 				{
+					blockHeightRestored = true;
 					if (state.Section.PageSetup.TextColumns.Count > 1)
 					{
 						TextBlock parentframe = (TextBlock)this.Ancestors(false).First(p => p is TextBlock);
@@ -1461,7 +1467,7 @@ namespace PrivovanSoft.Document.Pagination
 					TextBlock textBlock = (TextBlock)this.Ancestors(false).First(p => p is TextBlock);
 
 					if (textBlock.Parent is SectionFrame)
-						width = textBlock.Parent.ChildFrames.Min(f => f.Bounds.Left);
+						width = textBlock.Parent.ChildFrames.Min(f => f.Bounds.Width);
 					else
 					if (textBlock.Parent is Page)
 						width = ((Page)textBlock.Parent).TextBounds.Width;
@@ -1642,13 +1648,15 @@ namespace PrivovanSoft.Document.Pagination
 		}
 
 		/// <summary>
-		/// Builds a per-fragment border grid once, when BordersMatrix is still null, and then draws
+		/// Builds a per-fragment border grid on each call, and then draws
 		/// every cell edge from it. Each vertical and horizontal edge is drawn by exactly one cell,
 		/// so shared edges are not doubled.
 		/// </summary>
 		private void RenderGrid(IRenderer renderer, Drawing.Matrix matrix)
 		{
 			int i = 0;
+
+			this.BordersMatrix = null;
 
 			if (this.BordersMatrix == null)
 			{
