@@ -103,10 +103,9 @@ namespace PrivovanSoft.Document.Pagination
                     AutoUpdateFields.UpdateSymbolField(field);
                     return;
                 case FieldType.Page:
-                    // state.Page is dereferenced for the page number before the null check on the
-                    // same line is evaluated, so the Decimal fallback only helps if PageNumber can
-                    // be read.
-                    AutoUpdateFields.UpdateNumericField(field, state.Page.PageNumber, (state.Page == null) ? NumberStyle.Decimal : state.Page.PageSetup.PageNumberStyle);
+                    // When there is no current page, 1 is used with the Decimal style, as for
+                    // sections.
+                    AutoUpdateFields.UpdateNumericField(field, (state.Page == null) ? 1 : state.Page.PageNumber, (state.Page == null) ? NumberStyle.Decimal : state.Page.PageSetup.PageNumberStyle);
                     return;
                 case FieldType.Section:
                     {
