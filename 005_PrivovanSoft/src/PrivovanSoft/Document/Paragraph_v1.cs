@@ -363,10 +363,9 @@ namespace PrivovanSoft.Document
                     {
                         parentRow = previousTable.Rows.Last();
                         parentCell = parentRow.Cells.LastOrDefault();
-                        // A row with no cells leaves previousBlock as the table itself. The loop
-                        // then sees the same table again, so a rowless-cell case repeats here.
-                        if (parentCell != null)
-                            previousBlock = (parentCell as TableCell).Blocks.LastOrDefault();
+                        // A row with no cells sets previousBlock to null, so the search moves on
+                        // to the previous row.
+                        previousBlock = parentCell != null ? (parentCell as TableCell).Blocks.LastOrDefault() : null;
                     }
                     continue;
                 }
@@ -439,8 +438,7 @@ namespace PrivovanSoft.Document
                     {
                         parentRow = nextTable.Rows.First();
                         parentCell = parentRow.Cells.FirstOrDefault();
-                        if (parentCell != null)
-                            nextBlock = (parentCell as TableCell).Blocks.FirstOrDefault();
+                        nextBlock = parentCell != null ? (parentCell as TableCell).Blocks.FirstOrDefault() : null;
                     }
                     continue;
                 }
