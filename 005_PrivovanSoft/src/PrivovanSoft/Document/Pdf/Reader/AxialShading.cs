@@ -79,9 +79,9 @@ namespace PrivovanSoft.Document.Pdf.Reader
 
 			x_end = x_start + (int)((N * delta) / r);
 			t[0] = domain[0];
-			// The step divides the domain into one more part than the sampled slots, so the last
-			// sample falls short of domain[1].
-			float h = (domain[1] - domain[0]) / (x_end - x_start + 1);
+			// The step divides the domain into one fewer part than the sampled slots, so the last
+			// sample lands on domain[1].
+			float h = (domain[1] - domain[0]) / (x_end - x_start - 1);
 			for (i = x_start; i < x_end; i++)
 			{
 				if (function.Length == 1)
