@@ -50,7 +50,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
 			{
 				return DeviceRGB;
 			}
-			if (PdfName.DEVICECMYK.Equals(pdfName) || PdfName.DEFAULTCMYK.Equals(pdfName))
+			if (PdfName.DEVICECMYK.Equals(pdfName) || PdfName.DEFAULTCMYK.Equals(pdfName) || PdfName.CMYK.Equals(pdfName))
 			{
 				return DeviceCMYK;
 			}
