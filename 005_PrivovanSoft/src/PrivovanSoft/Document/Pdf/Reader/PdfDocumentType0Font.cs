@@ -26,7 +26,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             PdfObject enc = PdfContentReader.GetPdfObject(fontDict.Get(PdfName.ENCODING));
             // A named encoding such as Identity-H is stored without its leading slash; a stream
             // encoding becomes hMetrics, the code-to-glyph map.
-            if (enc == null || enc.IsName())
+            if (enc != null && enc.IsName())
                 Encoding = enc.ToString().Substring(1);
             else if (enc is PRStream)
                 hMetrics = ParseCMap(enc as PRStream, ref bfChar, ref bfRange);
