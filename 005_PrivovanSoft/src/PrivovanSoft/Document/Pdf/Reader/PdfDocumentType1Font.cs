@@ -104,7 +104,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
                 }
                 else if (ident.Equals("CapHeight"))
                     CapHeight = (int)float.Parse(st.NextToken(), NumberFormatInfo.InvariantInfo) / 1000F;
-                else if (ident.Equals("XHeight"))
+                else if (ident.Equals("Ascender"))
                     Ascender = (int)float.Parse(st.NextToken(), NumberFormatInfo.InvariantInfo) / 1000F;
                 else if (ident.Equals("Descender"))
                     Descender = (int)float.Parse(st.NextToken(), NumberFormatInfo.InvariantInfo) / 1000F;
