@@ -658,7 +658,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
                 {
                     dx = polygon.points[i + 1].X - polygon.points[i].X;
                     dy = polygon.points[i + 1].Y - polygon.points[i].Y;
-                    if (dx >= minLength || dy >= minLength)
+                    if (Math.Abs(dx) >= minLength || Math.Abs(dy) >= minLength)
                     {
                         angle = Math.Round(Math.Abs(Math.Atan2(dy, dx) * 180 / Math.PI));
                         if (angles.Contains(angle))
