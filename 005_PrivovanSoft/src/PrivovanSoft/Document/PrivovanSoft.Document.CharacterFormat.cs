@@ -14,6 +14,8 @@ namespace PrivovanSoft.Document
 
         private ThreadLocal<CharacterFormatData> mqw = new ThreadLocal<CharacterFormatData>();
 
+        private ThreadLocal<bool> mqx = new ThreadLocal<bool>();
+
         ///<exclude/>
         public CharacterFormat()
         {
@@ -36,11 +38,12 @@ namespace PrivovanSoft.Document
             CharacterFormatData c;
             if (a)
             {
-                if (mqw.IsValueCreated)
+                if (mqw.IsValueCreated && (b == false || mqx.Value))
                     return mqw.Value;
 
                 c = new CharacterFormatData();
                 mqw.Value = c;
+                mqx.Value = b;
             }
             else
             {
