@@ -77,14 +77,14 @@ namespace PrivovanSoft.Document
 			// is tested against mask bit 4.
 			if (_borderTypes.HasFlag((MultipleBorderTypes)(1 << (int)borderType)))
 			{
-				return _customBorders[(int)borderType];
+				return _customBorders[Array.IndexOf(_supportedTypes, borderType)];
 			}
 			return null;
 		}
 
 		internal void SetCustomBorder(SingleBorderType borderType, SingleBorder border)
 		{
-			_customBorders[(int)borderType] = border;
+			_customBorders[Array.IndexOf(_supportedTypes, borderType)] = border;
 		}
 
 		/// <summary>
@@ -672,7 +672,7 @@ namespace PrivovanSoft.Document
 			{
 				Pdf.Writer.PdfWriter pdfWriter = new Pdf.Writer.PdfWriter();
 				pdfWriter.SaveDocument(document, memoryStream, SaveOptions.PdfDefault);
-				e.OutputPdf = memoryStream.GetBuffer();
+				e.OutputPdf = memoryStream.ToArray();
 			}
 			finally
 			{
