@@ -83,10 +83,11 @@ namespace PrivovanSoft.Document
 
         protected override Element CloneElement(bool withContent)
         {
-            // Clone and Export go through the public constructor, so they throw for an
-            // AbsoluteTab. Display inlines are not copied.
-            return new SpecialCharacter(Document, CharacterType)
+            // Clone and Export go through the internal constructor, so an AbsoluteTab is
+            // kept. Display inlines are not copied.
+            return new SpecialCharacter(Document)
             {
+                characterType = CharacterType,
                 CharacterFormat = CharacterFormat.Clone(),
                 Revision = this.Revision?.Clone()
             };
@@ -99,7 +100,7 @@ namespace PrivovanSoft.Document
 
         internal override Element Export(ImportSession session, bool copyContent)
         {
-            return new SpecialCharacter(session.DestinationDocument, this.CharacterType) { CharacterFormat = (CharacterFormat)this.CharacterFormat.Export(session) };
+            return new SpecialCharacter(session.DestinationDocument) { characterType = this.CharacterType, CharacterFormat = (CharacterFormat)this.CharacterFormat.Export(session) };
         }
         #endregion
 
