@@ -370,7 +370,7 @@ namespace PrivovanSoft.Document
             var style = this[name];
             if (style != null)
                 return style;
-            style = StyleTemplates.CreateStyle(templateType, doc);
+            style = Style.CreateStyle(templateType, doc);
             Add(style);
             return style;
         }
