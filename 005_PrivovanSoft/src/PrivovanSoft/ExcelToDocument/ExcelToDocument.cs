@@ -233,7 +233,7 @@ namespace PrivovanSoft.ExcelToDocument
       // instead of an exception.
       try
       {
-        using (FileStream inputStream = new FileStream(xlsxFilePath, FileMode.Open))
+        using (FileStream inputStream = new FileStream(xlsxFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         {
           DocumentCore doc = this.Convert(inputStream);
           inputStream.Close();
