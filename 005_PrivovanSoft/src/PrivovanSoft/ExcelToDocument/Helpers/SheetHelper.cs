@@ -328,10 +328,10 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                                     ExcelRange excelCell = worksheet.Cells[row, col];
 
                                     worksheet.Cells[addressMerge.Address].Merge = true;
-                                    // For right-aligned text the value is copied into the leftmost
-                                    // merged cell, since the merged range shows the value of its
-                                    // top-left cell.
-                                    if (worksheet.Cells[row, col].Style.HorizontalAlignment == OfficeOpenXml.Style.ExcelHorizontalAlignment.Right)
+                                    // When the range grows to the left, the value is copied into the
+                                    // leftmost merged cell, since the merged range shows the value of
+                                    // its top-left cell.
+                                    if (cells.minCol != col)
                                     { worksheet.Cells[row, cells.minCol].Value = excelCell.Value; }
                                 }
                             }
@@ -399,13 +399,14 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             int endRow = 1;
             foreach (ExcelDrawing drawing in worksheet.Drawings)
             {
-                if (drawing.To.Row >= endRow)
+                var anchor = drawing.To ?? drawing.From;
+                if (anchor.Row >= endRow)
                 {
-                    endRow = drawing.To.Row + 1;
+                    endRow = anchor.Row + 1;
                 }
-                if (drawing.To.Column >= endCol)
+                if (anchor.Column >= endCol)
                 {
-                    endCol = drawing.To.Column + 1;
+                    endCol = anchor.Column + 1;
                 }
             }
             if (endCol > columnsLimit)
