@@ -40,7 +40,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             try
             {
                 ExcelAddressBase dim = SheetHelper.GetSheetDimension(this.sheet, this.ColumnsToConvertLimit);
-                for (int colIndex = dim.Start.Column; colIndex < dim.End.Column; colIndex++)
+                for (int colIndex = dim.Start.Column; colIndex <= dim.End.Column; colIndex++)
                 {
                     ExcelColumn column = this.sheet.Column(colIndex);
                     // This is the column-width formula with the maximum digit width fixed at 7 px,
@@ -58,7 +58,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             try
             {
                 ExcelAddressBase dim = SheetHelper.GetSheetDimension(this.sheet, this.ColumnsToConvertLimit);
-                for (int rowIndex = dim.Start.Row; rowIndex < dim.End.Row; rowIndex++)
+                for (int rowIndex = dim.Start.Row; rowIndex <= dim.End.Row; rowIndex++)
                 {
                     ExcelRow row = this.sheet.Row(rowIndex);
                     double height = LengthUnitConverter.Convert(row.Height * 1.33, LengthUnit.Pixel, LengthUnit.Point);
