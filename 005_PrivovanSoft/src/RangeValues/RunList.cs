@@ -185,6 +185,8 @@ namespace RangeValues
                 {
                     // lastUsedFontIndex holds the start of the nearest run to the right that was
                     // already placed, or charCounter - 1 if there is none.
+                    if (lastUsedFontIndex == aStart)
+                    { items.RemoveAt(i); updated = true; i--; continue; }
                     lastUsedFontIndex = aStart;
                     this.RunAt(i).SetStart(lastUsedFontIndex); updated = true;
                     i--;
@@ -598,8 +600,9 @@ namespace RangeValues
                     {
                         items.Insert(i, new Run(start, prop));
                         count++;
+                        i++;
                     }
-                    return (i < count - 1 ? this.RunAt(i + 1).GetStart() : -1);
+                    return this.RunAt(i).GetStart();
                 }
                 i++;
             }
