@@ -127,7 +127,7 @@ internal class RichString : SerializableValue
 
     public override bool Equals(object obj)
     {
-        RichTextValue other = obj as RichTextValue;
+        RichString other = obj as RichString;
         return other != null && Text == other.Text && Flags == other.Flags;
     }
 
