@@ -25,6 +25,10 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
 
             var control = graphicsElement as ExcelControl;
             InlineContentControl ctrl = null;
+            if (control.ControlType != eControlType.CheckBox)
+            {
+                return false;
+            }
 
             // The sheet rectangle is in points relative to the margin and is scaled by coeff; for
             // example, Left 100 with coeff 0.5 is placed at 50 pt.
