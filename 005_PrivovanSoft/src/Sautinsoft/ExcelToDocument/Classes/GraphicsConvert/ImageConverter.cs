@@ -46,12 +46,12 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
             (pic.Layout as FloatingLayout).WrappingStyle =
                 PrivovanSoft.Document.Drawing.WrappingStyle.InFrontOfText;
 
-            // The same fallback picks the anchor cell for the lookup, where a zero row or column
-            // is raised to 1.
+            // The same fallback picks the anchor cell for the lookup, where the zero-based row and
+            // column are converted to one-based.
             var from = excelImage.From ?? graphicsElement.ParentGroup.From;
             int tableNo = GraphicsHelper.GetTableNum(sheetData.tables,
-                (from.Column == 0 ? 1 : from.Column),
-                (from.Row == 0 ? 1 : from.Row));
+                (from.Column + 1),
+                (from.Row + 1));
 
             // Without a matching table there is no section to attach the picture to.
             if (tableNo < 0)
