@@ -15,8 +15,8 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
     internal class ShapeConverter : IGraphicsElementConverter
     {
         /// <summary>
-        /// Maps worksheet preset styles to document presets. A few entries are not one-to-one:
-        /// LeftRightRibbon maps to EllipseRibbon, and Triangle maps to RightTriangle. Styles
+        /// Maps worksheet preset styles to document presets. One entry is not one-to-one:
+        /// LeftRightRibbon maps to EllipseRibbon. Styles
         /// missing from the map fall back to Rectangle in Convert.
         /// </summary>
         private readonly Dictionary<OfficeOpenXml.Drawing.eShapeStyle, Figure> shapeStylesMapping = new Dictionary<OfficeOpenXml.Drawing.eShapeStyle, Figure>()
@@ -196,7 +196,7 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
             {eShapeStyle.SwooshArrow, Figure.SwooshArrow},
             {eShapeStyle.Teardrop, Figure.TearDrop},
             {eShapeStyle.Trapezoid, Figure.Trapezoid},
-            {eShapeStyle.Triangle, Figure.RightTriangle},
+            {eShapeStyle.Triangle, Figure.IsoscelesTriangle},
             {eShapeStyle.UpArrow, Figure.UpArrow},
             {eShapeStyle.UpArrowCallout, Figure.UpArrowCallout},
             {eShapeStyle.UpDownArrow, Figure.UpDownArrow},
