@@ -41,9 +41,9 @@ namespace Sautinsoft.ExcelToDocument.Helpers
             mergedCellNum = GetTableNum(excelSheet.tables, coordX == 0 ? 1 : (int)coordX, coordY == 0 ? 1 : (int)coordY);
             if (mergedCellNum < 0) throw new Exception("Can't find table for picture: " + draw.Name);
             if (coordX == 0) coordX = 0;
-            else coordX = LengthCells(excelSheet.sizesColsRows.Item1, excelSheet.tables[mergedCellNum].Start.Column, (int)coordX);
+            else coordX = LengthCells(excelSheet.sizesColsRows.Item1, excelSheet.tables[mergedCellNum].Start.Column - 1, (int)coordX - excelSheet.tables[mergedCellNum].Start.Column + 1);
             if (coordY == 0) coordY = 0;
-            else coordY = LengthCells(excelSheet.sizesColsRows.Item2, excelSheet.tables[mergedCellNum].Start.Row, (int)coordY);
+            else coordY = LengthCells(excelSheet.sizesColsRows.Item2, excelSheet.tables[mergedCellNum].Start.Row - 1, (int)coordY - excelSheet.tables[mergedCellNum].Start.Row + 1);
 
             // The offset inside the anchor cell is in EMU and is added after the cell lengths.
             coordX += EMUToPoints(draw.From.ColumnOff);
@@ -64,9 +64,9 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                 var x1cell = draw.To.Column;
                 var y1cell = draw.To.Row;
                 if (x1cell == 0) x1 = 0;
-                else x1 = LengthCells(excelSheet.sizesColsRows.Item1, excelSheet.tables[mergedCellNum].Start.Column, (int)x1cell);
+                else x1 = LengthCells(excelSheet.sizesColsRows.Item1, excelSheet.tables[mergedCellNum].Start.Column - 1, (int)x1cell - excelSheet.tables[mergedCellNum].Start.Column + 1);
                 if (y1cell == 0) y1 = 0;
-                else y1 = LengthCells(excelSheet.sizesColsRows.Item2, excelSheet.tables[mergedCellNum].Start.Row, (int)y1cell);
+                else y1 = LengthCells(excelSheet.sizesColsRows.Item2, excelSheet.tables[mergedCellNum].Start.Row - 1, (int)y1cell - excelSheet.tables[mergedCellNum].Start.Row + 1);
 
                 x1 += EMUToPoints(draw.To.ColumnOff);
                 y1 += EMUToPoints(draw.To.RowOff);
