@@ -521,7 +521,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                 {
                     xws.Cells[cell.Start.Row, i].Style.Fill.SetBackground(Color.FromArgb((int)191, 191, 191), ExcelFillStyle.Solid);
                 }
-                else
+                else if (xws.Cells[cell.Start.Row, i].Style.Fill.PatternType == ExcelFillStyle.None)
                 {
                     xws.Cells[cell.Start.Row, i].Style.Fill.SetBackground(Color.FromArgb((int)217, 217, 217), ExcelFillStyle.Solid);
                 }
@@ -579,7 +579,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                 {
                     xws.Cells[cell.Start.Row, i].Style.Fill.SetBackground(Color.FromArgb((int)189, 215, 238), ExcelFillStyle.Solid);
                 }
-                else
+                else if (xws.Cells[cell.Start.Row, i].Style.Fill.PatternType == ExcelFillStyle.None)
                 {
                     xws.Cells[cell.Start.Row, i].Style.Fill.SetBackground(Color.FromArgb((int)221, 235, 247), ExcelFillStyle.Solid);
                 }
