@@ -982,7 +982,7 @@ internal sealed class SheetReader
         byte[] data = ((IRecord)textRecord).GetData();
         if (data.Length - 1 > 0)
         {
-            string text = System.Text.Encoding.ASCII.GetString(data, 1, data.Length - 1);
+            string text = (data[0] & 1) != 0 ? System.Text.Encoding.Unicode.GetString(data, 1, data.Length - 1) : System.Text.Encoding.ASCII.GetString(data, 1, data.Length - 1);
             this.noteTexts.Add((object)text);
         }
     }
@@ -1072,6 +1072,7 @@ internal sealed class SheetReader
         byte[] tokens = FormulaTokens.ToBytes((object[])values[5]);
         if (tokens.Length == 0)
         {
+            this.AddDefinedName(null);
             return;
         }
         byte tokenId = tokens[0];
@@ -1099,6 +1100,7 @@ internal sealed class SheetReader
                 if (area == null)
                 {
                     // error with parsing of NameDef. We do not support ptgNameX for example
+                    this.AddDefinedName(null);
                     this.ReportUnsupportedName();
                     return;
                 }
@@ -1111,6 +1113,7 @@ internal sealed class SheetReader
             ushort sheetIndex = (ushort)this.workbook.GetSheets().GetExternalSheets()[(int)externIndex];
             if (sheetIndex == 0xFFFF || (int)sheetIndex >= this.workbook.GetSheets().GetCount())
             {
+                this.AddDefinedName(null);
                 this.ReportUnsupportedName();
                 return;
             }
@@ -1134,6 +1137,7 @@ internal sealed class SheetReader
                 }
                 else
                 {
+                    this.AddDefinedName(name);
                     return;
                 }
             }
