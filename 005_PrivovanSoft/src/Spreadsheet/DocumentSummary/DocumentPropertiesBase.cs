@@ -41,8 +41,8 @@ namespace Spreadsheet.DocumentSummary
         static DocumentPropertiesBase()
         {
             DocumentPropertiesBase.SummaryInformationFormatId = new Guid("{F29F85E0-4FF9-1068-AB91-08002B27B3D9}");
-            DocumentPropertiesBase.DocumentSummaryFormatId = new Guid("{D5CDD505-2E9C-101B-9397-08002B2CF9AE}");
-            DocumentPropertiesBase.UserDefinedFormatId = new Guid("{D5CDD502-2E9C-101B-9397-08002B2CF9AE}");
+            DocumentPropertiesBase.DocumentSummaryFormatId = new Guid("{D5CDD502-2E9C-101B-9397-08002B2CF9AE}");
+            DocumentPropertiesBase.UserDefinedFormatId = new Guid("{D5CDD505-2E9C-101B-9397-08002B2CF9AE}");
         }
 
         #endregion Methods
