@@ -51,6 +51,7 @@ internal class StorageNode : StorageBase
                     }
                 }
             }
+            subStorage.Release();
         }
         else
         {
