@@ -44,7 +44,7 @@ internal sealed class WorkbookReader : Mu
 		}
 	}
 
-	private static string[] themeColors = new string[12]
+	private string[] themeColors = new string[12]
 	{
 		StringDecoder.Z(-1320793103),
 		StringDecoder.Z(-1320931237),
@@ -537,6 +537,7 @@ internal sealed class WorkbookReader : Mu
 		// This steps to the first child of the theme colour element. Only that child's attributes
 		// are consulted.
 		reader.Read();
+		reader.MoveToContent();
 		string name = reader.LocalName;
 		if (name == StringDecoder.Z(-1320854403))
 		{
@@ -558,7 +559,7 @@ internal sealed class WorkbookReader : Mu
 		}
 	}
 
-	private static SKColor GetThemeColor(int index)
+	private SKColor GetThemeColor(int index)
 	{
 		// Indexes outside 1..11 use the last theme colour. Index n reads entry n-1.
 		string value = (index >= 1 && index <= 11) ? themeColors[index - 1] : themeColors[11];
@@ -569,7 +570,7 @@ internal sealed class WorkbookReader : Mu
 	/// Precedence is rgb, then theme, then indexed-with-tint; only the first attribute present is
 	/// used. The theme case returns only the index, to be resolved later.
 	/// </summary>
-	private static void ReadColor(XmlReader reader, ref SKColor color, ref int themeIndex)
+	private void ReadColor(XmlReader reader, ref SKColor color, ref int themeIndex)
 	{
 		string rgb = reader.GetAttribute(StringDecoder.Z(-1320691807));
 		if (rgb != null)
@@ -592,7 +593,7 @@ internal sealed class WorkbookReader : Mu
 		}
 	}
 
-	private static BF ReadColor(XmlReader reader, BF color)
+	private BF ReadColor(XmlReader reader, BF color)
 	{
 		string rgb = reader.GetAttribute(StringDecoder.Z(-1320691807));
 		if (rgb != null)
@@ -1014,11 +1015,11 @@ internal sealed class WorkbookReader : Mu
 				}
 				else if (name == StringDecoder.Z(-1320692818))
 				{
-					// An empty border element inside a differential format returns from the whole
-					// method, so this format and any later ones are not added.
+					// An empty border element inside a differential format carries no sides, so it
+					// is skipped and the format is still added.
 					if (reader.IsEmptyElement)
 					{
-						return;
+						continue;
 					}
 					OK border = new OK();
 					int side = -1;
@@ -3063,7 +3064,7 @@ internal sealed class WorkbookReader : Mu
 
 	private MemoryStream CropImage(MemoryStream stream, int left, int top, int right, int bottom)
 	{
-		int divisor = 95;
+		int divisor = 100000;
 		SKBitmap source = SKBitmap.Decode((Stream)stream);
 		if (source == null)
 		{
@@ -3071,13 +3072,17 @@ internal sealed class WorkbookReader : Mu
 			stream.Position = 0L;
 			return stream;
 		}
-		// Crop values are divided by 95 with integer division to get pixels. For example, a crop
-		// of 9500 removes 100 pixels, and a value under 95 removes nothing.
-		SKBitmap cropped = new SKBitmap(source.Width - right / divisor - left / divisor, source.Height - bottom / divisor - top / divisor, false);
+		// Crop values are fractions of the image size in units of 1/100000. For example, a left
+		// crop of 25000 removes a quarter of the width.
+		int leftPixels = (int)((long)source.Width * left / divisor);
+		int rightPixels = (int)((long)source.Width * right / divisor);
+		int topPixels = (int)((long)source.Height * top / divisor);
+		int bottomPixels = (int)((long)source.Height * bottom / divisor);
+		SKBitmap cropped = new SKBitmap(source.Width - rightPixels - leftPixels, source.Height - bottomPixels - topPixels, false);
 		using (SKCanvas canvas = new SKCanvas(cropped))
 		{
 			canvas.Clear(SKColor.Empty);
-			canvas.DrawBitmap(source, new SKRect((float)(left / divisor), (float)(top / divisor), (float)(source.Width - right / divisor), (float)(source.Height - bottom / divisor)), new SKRect(0f, 0f, (float)cropped.Width, (float)cropped.Height), (SKPaint)null);
+			canvas.DrawBitmap(source, new SKRect((float)leftPixels, (float)topPixels, (float)(source.Width - rightPixels), (float)(source.Height - bottomPixels)), new SKRect(0f, 0f, (float)cropped.Width, (float)cropped.Height), (SKPaint)null);
 		}
 		stream = new MemoryStream();
 		cropped.Encode((Stream)stream, SKEncodedImageFormat.Png, 100);
