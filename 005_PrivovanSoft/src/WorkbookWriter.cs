@@ -792,7 +792,7 @@ internal sealed class WorkbookWriter
         }
         stream.Z(new Record("PROTECT", new object[]
         {
-            (ushort)sheet.nmj()
+            (ushort)(sheet.nls() ? 1 : 0)
         }));
         ArrayList mergedAreas = new ArrayList();
         foreach (bX mergedCell in sheet.nlz().Z())
@@ -1136,7 +1136,8 @@ internal sealed class WorkbookWriter
                     }
                     return new CG(cellKey, WorkbookWriter.EncodeRkInt(intValue));
                 case float floatValue:
-                    return new CG(cellKey, WorkbookWriter.EncodeRkFloat(floatValue));
+                    value = (double)floatValue;
+                    continue;
                 case double doubleValue:
                     return new Record("NUMBER", new object[] { cellKey, doubleValue });
                 case bool flag:
