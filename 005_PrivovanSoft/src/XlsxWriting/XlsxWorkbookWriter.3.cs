@@ -957,6 +957,10 @@ namespace XlsxWriting
 
 			foreach (ExcelWorksheet f in a)
 			{
+				if (e >= Math.Min(a.Count, 6)) {
+					break;
+				}
+
 				foreach (NamedRange g in f.NamedRanges)
 				{
 					// Builds an absolute reference with single quotes in the sheet name doubled,
@@ -978,8 +982,8 @@ namespace XlsxWriting
 				}
 
 				// Workbook-level names (index -1) are always written; sheet-local names only when
-				// their index is no more than the sheet count.
-				if (k || l <= a.Count) {
+				// their index is below the written sheet count.
+				if (k || l < Math.Min(a.Count, 6)) {
 					WriteDefinedName(c, i.Value, i.LocalSheetIndex,
 						i.Name, k);
 				}
