@@ -162,9 +162,9 @@ namespace XlsxWriting
 
 					else if (reader.Name == "x:ClientData")
 					{
-						// x:Visible is emitted before the copied ClientData node, so it comes
-						// ahead of whatever that node writes.
-						if (note.GetVisible())
+						// x:Visible is emitted just before the ClientData end tag is copied, so it
+						// is written as the last child inside ClientData.
+						if (note.GetVisible() && reader.NodeType == XmlNodeType.EndElement)
 						{
 							writer.WriteStartElement("x:Visible");
 							writer.WriteEndElement();
