@@ -224,6 +224,11 @@ namespace cyvera.CompoundDocument
 
 		public long Seek(long offset, SeekOrigin origin)
 		{
+			if (IsCaching && origin == SeekOrigin.Current)
+			{
+				offset -= cacheSize - cachePosition;
+			}
+
 			long result = FFStream.Seek(offset, origin);
 
 			if (IsCaching)
