@@ -111,14 +111,17 @@ namespace cyvera.CompoundDocument
 		{
 			if (streamWriter == null)
 				throw new Exception("Can't write to read only stream");
-			// Entries are written back to back from position 0. Null slots are skipped, so later
-			// entries shift down unless no gaps exist.
+			// Each entry is written at offset DID*128. Null slots are skipped and keep their
+			// existing bytes, so later entries stay at their own offsets.
 			stream.Position = 0;
 			for (int i = 0; i < Count; i++)
 			{
 				DirectoryEntry directory = this[i];
 				if (directory != null)
+				{
+					stream.Position = (long)i * 128;
 					directory.WriteDirectoryEntry(streamWriter);
+				}
 			}
 		}
 
