@@ -241,7 +241,7 @@ namespace cyvera.Core
 			// ToHfont creates a new GDI font handle that this method owns and deletes itself
 			// further down. The Font object stays owned by the cache.
 			IntPtr hfont = f.ToHfont();
-			SelectObject(hdc, (IntPtr)hfont);
+			IntPtr hOldFont = SelectObject(hdc, (IntPtr)hfont);
 
 			bool ok = GetTextMetrics(hdc, out TM);
 
@@ -261,8 +261,8 @@ namespace cyvera.Core
 				Height += 2 * linesfilled;
 
             // The font handle is deleted before the HDC is released. The previously selected
-            // object is never restored into the HDC.
-            DeleteObject(hfont); g.ReleaseHdc(hdc);
+            // object is restored into the HDC first.
+            SelectObject(hdc, hOldFont); DeleteObject(hfont); g.ReleaseHdc(hdc);
 
 			return Height;
 		}
