@@ -153,9 +153,10 @@ namespace cyvera.Core
         [MethodImpl(MethodImplOptions.NoInlining)] private string CSVAdjustValue(string value)
         {
             bool quote = false;
-            // A field is quoted only if it contains a space, the row separator, the value
-            // separator or the quote character.
+            // A field is quoted only if it contains a space, a line break, the row separator,
+            // the value separator or the quote character.
             if (value.IndexOf(" ") >= 0 ||
+                    value.IndexOf('\n') >= 0 || value.IndexOf('\r') >= 0 ||
                     value.IndexOf(this._RowSeparator) >= 0 ||
                     value.IndexOf(this._ValueSeparator) >= 0 ||
                     value.IndexOf(this._Delimiter) >= 0)
