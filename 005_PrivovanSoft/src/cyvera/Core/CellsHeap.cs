@@ -674,7 +674,11 @@ namespace cyvera.Core
         {
         // copy cell
           if( keepformat && value.XFIndex == 0 ) 
-            value.XFIndex = sheet.guh2yjssoF( srcrow, srccol );
+          {
+            int newxf = sheet.guh2yjssoF( srcrow, srccol );
+            xflist.ChangeIndex( value.XFIndex, newxf );
+            value.XFIndex = newxf;
+          }
 
           // The formula is replaced by a GetCopy built from the moved range and the row and column
           // offsets.
