@@ -101,7 +101,7 @@ namespace cyvera.Core
             cyvera.CompoundDocument.CompoundStream streamx = this.internalStorage.OpenStream(Name);
 
             if(streamx != null)
-                return new Stream(streamx, true);
+                return new Stream(streamx, this.readOnly);
             return null;
         }
 
