@@ -93,6 +93,7 @@ namespace cyvera.Core.Escher
 			FBSE fbse = new FBSE();
 			num = num - FBSE.DataSize;
 			fbse.NameLength = (byte)(name.Length * 2);
+			num = num - name.Length * 2;
 			fbse.PictureType = PictureType;
 			fbse.RefCount = RefCount;
 			fbse.Size = (uint)num;
@@ -111,6 +112,8 @@ namespace cyvera.Core.Escher
 				}
 			}
 			fbse.AddData(blob);
+			byte[] nameBytes = Encoding.Unicode.GetBytes(name);
+			blob.AddBytes(nameBytes, 0, nameBytes.Length);
 			fbse = null;
 			if (PictureType == 0)
 			{
