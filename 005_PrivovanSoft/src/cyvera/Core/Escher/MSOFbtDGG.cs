@@ -46,7 +46,7 @@ namespace cyvera.Core.Escher
 					if ((FList[FIndex].DgId == ADrawingId))
 					{
 						FList.Delete(FIndex);
-						if (FCidcl > 0)
+						if ((FCidcl > 0) && (ADrawingId == FCidcl))
 							FCidcl -= 1;
 						break;
 					}
