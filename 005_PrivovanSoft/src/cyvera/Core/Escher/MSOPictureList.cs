@@ -98,7 +98,7 @@ namespace cyvera.Core.Escher
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MSOPicture LoadPicture(string filename, out double width, out double height)
         {
-            using (FileStream stream = new FileStream(filename, FileMode.Open))
+            using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 return this.LoadPicture(stream, filename, out width, out height);
             }
