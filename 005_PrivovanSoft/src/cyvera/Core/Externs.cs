@@ -576,6 +576,12 @@ namespace cyvera.Core
 					end;
 					// The result is not checked; on failure all three outputs are -1.
 					this.GetSheetIndexes(arr[i], out svId, out start, out end);
+					ExternValue v = (ExternValue)GetValue(arr[i]);
+					if (v != null)
+					{
+						start = v.StoreSheet1Index;
+						end = v.StoreSheet2Index;
+					}
 					bSup.AddWord(svId);
 					// Positions are written 0-based, and -1 is written unchanged.
 					if (start != -1)
