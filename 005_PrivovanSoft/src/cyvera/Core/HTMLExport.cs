@@ -12,7 +12,7 @@ namespace cyvera.Core{
     public class HTMLExport{
         
         private Formater rawFormater = new Formater();
-        private Encoding Encoding = Encoding.Default;
+        private Encoding Encoding = Encoding.GetEncoding(1251);
         
         public int SaveAsHTML(Worksheet worksheet, string Filename){
             int ret = -1;
@@ -180,7 +180,7 @@ namespace cyvera.Core{
 
         private string GetFormatStyle(Worksheet sh, string key, int frmat, int frmatR, int frmatB, IRange rng){
             IRange cell = rng[1, 1];
-            string o = " td.f" + key + " {font-family: " + cell.Font.Name + "; font-size: " + FormatDouble(cell.Font.Size) + "pt; padding:1px; ";
+            string o = " td.f" + key + " {font-family: " + CssString(cell.Font.Name) + "; font-size: " + FormatDouble(cell.Font.Size) + "pt; padding:1px; ";
             if (cell.Font.Bold){
                 o += "font-weight: bold; ";
             }
@@ -252,6 +252,19 @@ namespace cyvera.Core{
             return o;
         }
         
+        private string CssString(string s){
+            StringBuilder sb = new StringBuilder("\"");
+            foreach (char c in s ?? string.Empty){
+                if (c == '"' || c == '\\' || c == '<' || c == '>' || c == '&' || char.IsControl(c)){
+                    sb.AppendFormat("\\{0:x} ", (int) c);
+                } else{
+                    sb.Append(c);
+                }
+            }
+            sb.Append('"');
+            return sb.ToString();
+        }
+
         private string GetTypeStyle(object a){
             TypeCode typeCode;
             if (a == null){
