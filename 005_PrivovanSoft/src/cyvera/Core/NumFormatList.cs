@@ -114,8 +114,12 @@ namespace cyvera.Core
         {
             // The format is matched by substring only, so any format containing "MM" or "SS",
             // including minute-only ones such as "mm:ss", counts as a date format. An index with
-            // no format gives null and this call throws.
+            // no format gives false.
             String fmt = this[Index];
+            if (fmt == null)
+            {
+                return false;
+            }
             fmt = fmt.ToUpper();
             return fmt.IndexOf("DD") >= 0 || fmt.IndexOf("MM") >= 0 || fmt.IndexOf("YY") >= 0 || fmt.IndexOf("HH") >= 0 || (fmt.IndexOf("SS") >= 0) ;
         }
