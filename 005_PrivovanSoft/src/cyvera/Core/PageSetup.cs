@@ -1207,8 +1207,8 @@ namespace cyvera.Core
 
         /// <summary>
         /// This writes the bottom, top, right and left margin records, then the vertical and
-        /// horizontal centering records, then the header text. The footer string is built by
-        /// HeaderFooterString, but it is not written here.
+        /// horizontal centering records, then the header text, then the footer text built by
+        /// HeaderFooterString.
         /// </summary>
         internal void GetHeaderFooter(BlobList Coll, XlFileFormat fileFormat)
 		{
@@ -1224,6 +1224,30 @@ namespace cyvera.Core
 
 			// Header string
 			ProcessHeader(Coll, fileFormat);
+
+			// Footer string
+			ProcessFooter(Coll, fileFormat);
 		}
+
+        private void ProcessFooter(BlobList Coll, XlFileFormat fileFormat)
+        {
+            string strHF = HeaderFooterString;
+            int byteCount = strHF.Length;
+            int byteSize = (fileFormat == XlFileFormat.xlExcel5) ? 5 + byteCount : 7 + byteCount * 2;
+            Blob Footer = Coll.GetBuff(byteSize);
+            Footer.AddBiffHeader(0x0015, byteSize - 4);
+            if(fileFormat == XlFileFormat.xlExcel5)
+            {
+                Footer.AddByte((byte)byteCount);
+                Footer.AddAnsiString(strHF);
+            }
+            else
+            {
+                Footer.AddWord((ushort)byteCount);
+                Footer.AddByte(1);
+                Footer.AddWideString(strHF);
+            }
+            Coll.Append(Footer);
+        }
     }
 }
