@@ -223,7 +223,7 @@ namespace cyvera.Core {
 
                 case DATA_BOOL:
                     tempMemoryStream.AddByte(0);
-                    tempMemoryStream.AddByte((byte) doper.Value);
+                    tempMemoryStream.AddByte(Convert.ToByte(doper.Value));
 
                     tempMemoryStream.AddLong(0);
                     tempMemoryStream.AddWord(0);
@@ -519,7 +519,7 @@ namespace cyvera.Core {
             if (row + 1 == firstRow) {
                 // The column is made one-based and then offset by the first column, so the first
                 // filtered column maps to item 0. A column outside the item range is ignored.
-                int item = ((column - firstCol) - 1);
+                int item = ((column + 1) - firstCol);
                 if ((item >= 0) && (item < fieldCount)) {
                     // The shape already held by the slot is removed from the drawing, so the slot
                     // never leaves an orphaned arrow behind.
