@@ -536,13 +536,12 @@ namespace cyvera
                         s.Add("/BaseFont /");
                         s.Add(fnamePdf);
                         // /FirstChar 30 and /LastChar 255 must agree with the loop below, which
-                        // writes exactly 225 widths for codes 30 through 254. This is one fewer
-                        // than the declared range.
+                        // writes exactly 226 widths for codes 30 through 255.
                         s.Add("\r/FirstChar 30");
                         s.Add("\r/LastChar 255");
                         s.Add("\r/Widths [ ");
 
-                        Encoding ansi = Encoding.ASCII;
+                        Encoding ansi = Encoding.GetEncoding(1252);
 
 
                         gr.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
@@ -555,21 +554,21 @@ namespace cyvera
                         stringFormat.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
 
                         // The font is measured at size 750, so a measured width in pixels is used
-                        // directly as the PDF width in units per 1000. Bold and italic each
-                        // replace the font, so when both flags are set only italic is applied.
+                        // directly as the PDF width in units per 1000. Italic is added to any
+                        // bold style, so when both flags are set both are applied.
                         Font monoFont = new Font(ffamilies[receptacle10], 750);
 
                         if (fsBold == 1)
                             monoFont = new Font(ffamilies[receptacle10], 750, FontStyle.Bold);
 
                         if (fsItalic == 1)
-                            monoFont = new Font(ffamilies[receptacle10], 750, FontStyle.Italic);
+                            monoFont = new Font(ffamilies[receptacle10], 750, monoFont.Style | FontStyle.Italic);
 
                         byte b = 0;
 
-                        for (byte i = 30; i < 255; i++)
+                        for (int i = 30; i <= 255; i++)
                         {
-                            b = i;
+                            b = (byte)i;
 
 
                             //Accented characters are measured by their base letter.
