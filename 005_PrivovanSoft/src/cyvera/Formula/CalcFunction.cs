@@ -2731,8 +2731,8 @@ namespace cyvera.Formula
         /// <summary>
         /// MATCH, with match type defaulting to 1. Positions are 1-based. A single-row range of
         /// more than one column is scanned across, otherwise down the first column. An exact match
-        /// wins immediately. Otherwise a cell is a candidate only when CompareObjects returns
-        /// exactly matchType, and the last candidate before a non-candidate is returned. Match type
+        /// wins immediately. Otherwise a cell is a candidate only when the sign of CompareObjects
+        /// is the negation of matchType, and the last candidate before a non-candidate is returned. Match type
         /// 0 with no exact match leaves Value null.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -2788,7 +2788,7 @@ namespace cyvera.Formula
                 }
                 if (matchType != 0)
                 {
-                    if (cmp == matchType)
+                    if (Math.Sign(cmp) == -matchType)
                         last = i;
                     else if (last >= 0)
                     {
@@ -3059,7 +3059,7 @@ namespace cyvera.Formula
             // function well behaved where p approaches zero.
             if (p < 0.02425)
             {
-                q = Math.Sqrt(-2.0 * Math.Log(p, 10.0));
+                q = Math.Sqrt(-2.0 * Math.Log(p));
                 return (((((-0.00778489400243029 * q + -0.322396458041136) * q + -2.40075827716184) * q + -2.54973253934373) * q + 4.37466414146497) * q + 2.93816398269878)
                     / ((((0.00778469570904146 * q + 0.32246712907004) * q + 2.445134137143) * q + 3.75440866190742) * q + 1.0);
             }
@@ -3074,7 +3074,7 @@ namespace cyvera.Formula
             }
             // Upper tail mirrors the lower tail through 1 - p, and the whole expression is
             // negated.
-            q = Math.Sqrt(-2.0 * Math.Log(1.0 - p, 10.0));
+            q = Math.Sqrt(-2.0 * Math.Log(1.0 - p));
             return -(((((-0.00778489400243029 * q + -0.322396458041136) * q + -2.40075827716184) * q + -2.54973253934373) * q + 4.37466414146497) * q + 2.93816398269878)
                 / ((((0.00778469570904146 * q + 0.32246712907004) * q + 2.445134137143) * q + 3.75440866190742) * q + 1.0);
         }
