@@ -446,7 +446,7 @@ namespace cyvera.Formula
 				case PtgFunc:
 				case PtgFunc + PtgClassValue:
 				case PtgFunc + PtgClassArray:
-					// BIFF8 stores the function index as a word, older versions as a single byte.
+					// The function index is stored as a word.
 					if (_version >= Biff8)
 					{
 						res.IntValue = _data.GetWord(pos);
@@ -454,8 +454,8 @@ namespace cyvera.Formula
 					}
 					else
 					{
-						res.IntValue = _data.GetByte(pos);
-						pos++;
+						res.IntValue = _data.GetWord(pos);
+						pos += 2;
 					}
 					// A fixed-argument function takes its argument count from the function table;
 					// an index the table cannot resolve makes the formula fail.
@@ -528,7 +528,10 @@ namespace cyvera.Formula
 			{
 				return -1;
 			}
+			var outerStack = _stack;
+			_stack = new SyntaxStack();
 			var exp = LoadTokenArray(ref pos, -1);
+			_stack = outerStack;
 			if (exp == null)
 			{
 				return -1;
