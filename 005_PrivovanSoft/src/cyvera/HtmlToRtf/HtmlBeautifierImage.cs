@@ -25,7 +25,7 @@ namespace cyvera.HtmlToRtf
         }
         public void Copy(HtmlBeautifierImage image)
         {
-            image.img = img;
+            img = image.img;
         }
     }
     //end of HtmlBeautifierImage
