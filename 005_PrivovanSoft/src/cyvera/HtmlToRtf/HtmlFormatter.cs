@@ -35,7 +35,7 @@ namespace cyvera.HtmlToRtf
         /// Line spacing for \sl. Any negative value means nothing is written.
         /// </summary>
         public int sl = -1;
-        string rtfEncoded_BR;
+        string rtfEncoded_BR = "\r\n";
 
         /// <summary>
         /// Clears only the paragraph and break flags. The format stacks, lists, CSS and the colour
