@@ -200,7 +200,7 @@ namespace cyvera
 							colorMap[0].NewColor = System.Drawing.Color.White;
 							imgAtr.SetRemapTable(colorMap, ColorAdjustType.Bitmap);
 
-							float transparency = 0;
+							float transparency = 1;
 							if (((PdfMetamorphosis.WaterMark)ps.WaterMarks[i]).Transparency != 0f)
 								transparency = ((PdfMetamorphosis.WaterMark)ps.WaterMarks[i]).Transparency / 100f;  
 							// Each colour channel becomes c*t + (1 - t). With t = 0.3, black (0)
@@ -580,8 +580,8 @@ namespace cyvera
 					}
 
 					fn.Stream.b[count] = (byte)('0' + f / kef);
+					f = f % kef;
 					kef = kef / 10;
-					f = f % 10;
 					count++;
 				}
 			}	// for по позициям футнот
@@ -1377,7 +1377,9 @@ namespace cyvera
 						curStyle.Clear();
 						// Each \sN reference in the rest of the document gets its style definition
 						// inserted in front of it, so later parsing sees the formatting directly.
-						for (; i < endStyles - 2; i++)
+						// The scan below resumes at the end of the style sheet afterwards.
+						int afterStyles = i;
+						for (; i < size - 2; i++)
 						{
 							if (arByte[i] == '\\' && arByte[i + 1] == 's' && arByte[i + 2] >= '0' && arByte[i + 2] <= '9')
 							{
@@ -1386,13 +1388,15 @@ namespace cyvera
 								if (idx != -1)
 									InsertStr(ref arByte, (ByteClass)arStyles[idx], i - 1);
 								tf.posRtf = posNum;
-								int addLen = ((ByteClass)arStyles[idx]).len;
+								int addLen = idx != -1 ? ((ByteClass)arStyles[idx]).len : 0;
 								i += addLen;
 								// size grows by the same amount, so the end bound still falls on
 								// the same closing brace.
 								size = size + addLen;
+								pNum = pNum + addLen;
 							}
 						}
+						i = afterStyles;
 						// The brace positions have moved because of the inserted bytes, so the
 						// pair table is built again.
 						FillInArray(arByte, tf);
