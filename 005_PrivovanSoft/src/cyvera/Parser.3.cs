@@ -241,7 +241,7 @@ namespace cyvera
 					output.Add(page.curx.ToString("#.000", new CultureInfo("")));
 					output.Add(" ");
 					int offset = 0;
-					if (format.arUpDn.Count > 1)
+					if (format.arUpDn.Count > 0)
 					{
 						offset = (int)((PosStruct)format.arUpDn[format.arUpDn.Count - 1]).item;
 					}
