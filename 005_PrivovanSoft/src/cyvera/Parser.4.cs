@@ -402,10 +402,9 @@ namespace cyvera
                             cureft.arImage.RemoveAt(kl);
                             continue;
                         }
-                        // CreateImgRtf always works on the last list entry; since the loop runs
-                        // from the end and removes failed or empty entries, that entry is the
-                        // current one in the normal case.
-                        CreateImgRtf(cureft.arImage, tstyle, cureft);
+                        // CreateImgRtf works on the last entry of the list it is given, so it
+                        // receives a list holding only the current entry.
+                        CreateImgRtf(new ArrayList { cureft.arImage[kl] }, tstyle, cureft);
                         if (((ImgStruct)cureft.arImage[kl]).typeImage == 1)
                         {
                             Pic.AddPicture(xref, ((ImgStruct)cureft.arImage[kl]).image, ((ImgStruct)cureft.arImage[kl]).width, ((ImgStruct)cureft.arImage[kl]).heigth);
