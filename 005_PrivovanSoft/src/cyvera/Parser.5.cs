@@ -500,7 +500,7 @@ namespace cyvera
       pg.pageMarginLeft = pgCopy.pageMarginLeft;
       pg.pageMarginRight = pgCopy.pageMarginRight;
       bool thisCellNested = false;
-      if (tbl_nep.arTrow.Count > row && ((Cell) ((ArrayList) tbl_nep.arTrow[row])[col]).nested_table_in_next_page != null && ((Cell) ((ArrayList) tbl_nep.arTrow[row])[col]).nested_table_in_next_page.arTrow.Count > 0)
+      if (tbl_nep.arTrow.Count > 0 && ((Cell) ((ArrayList) tbl_nep.arTrow[0])[col]).nested_table_in_next_page != null && ((Cell) ((ArrayList) tbl_nep.arTrow[0])[col]).nested_table_in_next_page.arTrow.Count > 0)
         thisCellNested = true;
       // Only after the last column are rows whose cells all have btext == etext (no text) dropped
       // from the continuation table.
