@@ -142,7 +142,7 @@ namespace cyvera
 
 				if (tf.maxUpAdd < ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item)
 					tf.maxUpAdd = ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item;
-				if (tf.maxDnAdd > ((PosStruct)tf.arFs[tf.arFs.Count - 1]).item)
+				if (tf.maxDnAdd > ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item)
 					tf.maxDnAdd = ((PosStruct)tf.arUpDn[tf.arUpDn.Count - 1]).item;
 
 
