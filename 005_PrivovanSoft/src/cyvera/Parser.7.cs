@@ -200,11 +200,10 @@ namespace cyvera
 											if (pp.curPage == -1 && tf.posNumPages != 0) tf.posNumPages += br.len - brLen;
 											br.Add(OpenRowTag(c, tf, pp));        //тег TR - для еще не начатой строки
 										}
-										// The saved flag comes back and the column goes to -1, so
-										// the next cell keyword moves on to column 0 of a fresh
-										// row.
+										// The saved flag comes back here. The column goes to -1
+										// further below, so the next cell keyword moves on to
+										// column 0 of a fresh row.
 										tbl.flag = NflagСohranen;
-										tbl.c = -1;
 								}
 					
 								// When the page number is not known yet, posNumPages is moved
@@ -232,6 +231,7 @@ namespace cyvera
 								{
 									tbl.arTrow.RemoveAt(0);
 								}
+								if (tbl.c + 1 == tbl.cn) tbl.c = -1;
 							}
 						}
 						return true;
@@ -350,7 +350,7 @@ namespace cyvera
 				// This closes the bullet text group. Reading jumps back to the end of the bullet
 				// paragraph, one byte early so the caller's increment lands on it, and the saved
 				// indent and line are restored.
-				if (tf.pnText > 0 && tf.pnText >= tf.posRtf)
+				if (tf.pnText > 0 && tf.pnText < tf.posRtf)
 				{
 					tf.pnText = 0;
 					tf.posRtf = tf.thisBulletParEnd - 1;
@@ -368,7 +368,7 @@ namespace cyvera
 					if (((ColorBkStruct) tf.arColorBkWidth[i]).dposy == 0)
 					{
 						if (((ColorBkStruct)tf.arColorBkWidth[i]).posClose > tf.posRtf) break;
-						((ColorBkStruct)tf.arColorBkWidth[i]).dposy = (float)((double)pp.cury - ((ColorBkStruct) tf.arColorBkWidth[tf.arColorBkWidth.Count-1]).bposy);
+						((ColorBkStruct)tf.arColorBkWidth[i]).dposy = (float)((double)pp.cury - ((ColorBkStruct) tf.arColorBkWidth[i]).bposy);
 					}
 				}
 				
@@ -589,13 +589,13 @@ namespace cyvera
 						{
 							if (tf.spaceWidth >= 0)
 								pp.curx += tf.spaceWidth;
+						}
 						if (!tf.writeProp)
 						{
 							br.Add(SpaceProperties(xref, f, c, tf, pp));
 							// For a footnote, the position six bytes before the end of br is
 							// recorded, inside the space properties just written.
 							if (tf.FootnoteWrite) ((FootNote)tf.arFootnote[tf.arFootnote.Count-1]).arPos.Add(br.len-6);
-						}
 						}
 					}
 				}
@@ -747,7 +747,7 @@ namespace cyvera
 			//с любыми св-вами
 			for (j=0; j<fo.arFontTtf.Count; j++)
 			{
-				eb = (TrueType.TtfFont) fo.arFontTtf[fo.currentFontTtf];
+				eb = (TrueType.TtfFont) fo.arFontTtf[j];
 				if (eb.IsBold != fo.fsBold || eb.IsItalic != fo.fsItalic)
 				{
 					foreach (DictionaryEntry d in fo.HTKeys)
