@@ -474,7 +474,7 @@ namespace cyvera
                         }
                     }
                     if (fy1000 == 0f)
-                        fy1000 = tbl.GetCell(tbl.r, j).y1 - tbl.rh;
+                        fy1000 = tbl.GetCell(tbl.r, j - 1).y1 - tbl.rh;
 
                     // The row bottom is kept at least 1 below the lowest cell end and at most 0.66
                     // of the row height below the top.
