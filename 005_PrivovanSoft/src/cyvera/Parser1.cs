@@ -26,8 +26,8 @@ namespace cyvera
                 data.posRtf--;
                 return eCharType.Char;
             }
-            // rquote
-            if (bControlWord[1] == 'r' && bControlWord[2] == 'q' && bControlWord[3] == 'u' && bControlWord[4] == 'o' && bControlWord[5] == 't' && bControlWord[6] == 'e' && IsDelimetr(bControlWord[7]))
+            // lquote
+            if (bControlWord[1] == 'l' && bControlWord[2] == 'q' && bControlWord[3] == 'u' && bControlWord[4] == 'o' && bControlWord[5] == 't' && bControlWord[6] == 'e' && IsDelimetr(bControlWord[7]))
             {
                 data.symbolPdf.Clear();
                 data.symbolPdf.Add("'");
@@ -649,7 +649,7 @@ namespace cyvera
                 return eCharType.Four;
             }
             // DIBITMAP
-            if (bControlWord[1] == 'd' && bControlWord[2] == 'b' && bControlWord[3] == 'i' && bControlWord[4] == 't' && bControlWord[5] == 'm' && bControlWord[6] == 'a' && bControlWord[7] == 'p' && IsDelimetr(bControlWord[8]))
+            if (bControlWord[1] == 'd' && bControlWord[2] == 'i' && bControlWord[3] == 'b' && bControlWord[4] == 'i' && bControlWord[5] == 't' && bControlWord[6] == 'm' && bControlWord[7] == 'a' && bControlWord[8] == 'p' && IsDelimetr(bControlWord[9]))
             {
                 if (data.imageWrite)
                     ((ImgStruct)data.arImage[data.arImage.Count - 1]).typeImage = 10;
