@@ -565,8 +565,8 @@ namespace cyvera
 				// and FromByteToFile see the blanked values.
 				int sendpdf = FromByteToFile(outputFileName, RtfToPdfConvertByte(sHtml));
 
-				mHeader.Text(temphead);
-				mFooter.Text(tempfoot);
+				mHeader.Rtf(temphead);
+				mFooter.Rtf(tempfoot);
 
 				return sendpdf;
 
@@ -636,8 +636,8 @@ namespace cyvera
 
 				byte[] toReturn = RtfToPdfConvertByte(sHtml);//RTF->PDF
 
-				mHeader.Text(temphead);
-				mFooter.Text(tempfoot);
+				mHeader.Rtf(temphead);
+				mFooter.Rtf(tempfoot);
 
 				return toReturn;//byte array of pdf file
 
@@ -704,8 +704,8 @@ namespace cyvera
 
 				byte[] pdf = RtfToPdfConvertByte(s1);
 
-				mHeader.Text(temphead);
-				mFooter.Text(tempfoot);
+				mHeader.Rtf(temphead);
+				mFooter.Rtf(tempfoot);
 
 				return pdf;
 			}
@@ -776,8 +776,8 @@ namespace cyvera
 
 				byte[] temp2ret = RtfToPdfConvertByte(inputString);
 
-				mHeader.Text(temphead);
-				mFooter.Text(tempfoot);
+				mHeader.Rtf(temphead);
+				mFooter.Rtf(tempfoot);
 
 				return temp2ret;
 			}
@@ -834,8 +834,8 @@ namespace cyvera
 
 				int sendpdf = FromByteToFile(outputFileName, RtfToPdfConvertByte(inputString));
 
-				mHeader.Text(temphead);
-				mFooter.Text(tempfoot);
+				mHeader.Rtf(temphead);
+				mFooter.Rtf(tempfoot);
 
 				return sendpdf;
 			}
@@ -905,7 +905,7 @@ namespace cyvera
 				pdfName = Regex.Replace(pdfName, "\\.pdf$", "-" + (pageNum + 1).ToString("00000") + ".pdf", RegexOptions.IgnoreCase);
 
 				pdfFullName = OutputPath + "\\" + pdfName;
-				fsOut = File.OpenWrite(pdfFullName);
+				fsOut = File.Create(pdfFullName);
 			
 				// Each output file gets its own merger that holds a single page of the source.
 				pdfMerge = new PDFMerge.PDFMerge(fsOut);
@@ -1339,8 +1339,8 @@ namespace cyvera
 			// ms.
 			System.Threading.Thread.Sleep(timeInSecToLoadAdobeReader * 1000);
        		
-			// Polls every 400 ms until the process reports Responding or the print budget runs
-			// out. Either way the reader process is killed afterwards.
+			// Polls every 400 ms until the reader exits or the print budget runs
+			// out. A reader still running afterwards is killed.
 			while((DateTime.Now.Minute*60 + DateTime.Now.Second) - j < prin)
 			{
 		
@@ -1350,12 +1350,15 @@ namespace cyvera
 					j = DateTime.Now.Minute*60 + DateTime.Now.Second;
 				}
 				System.Threading.Thread.Sleep(400);
-				if(Pargs.Responding)
+				if(Pargs.HasExited)
 				{
 					break;
 				}
 			}
-			Pargs.Kill();
+			if(!Pargs.HasExited)
+			{
+				Pargs.Kill();
+			}
 		}
 		/// <summary>
 		/// Print the PDF file.
