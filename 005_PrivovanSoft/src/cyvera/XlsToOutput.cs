@@ -117,11 +117,11 @@ namespace cyvera
         public int XlsToPdf(byte[] xlsByte, ref byte[] outputByte)
         {
             byte[] bytes = null;
-            // The return code of the RTF step is ignored here. Only a null result is checked.
-            this.Xls2ToRtf(xlsByte, ref bytes);
-            if (bytes == null)
+            // A failed RTF step or a null result stops the conversion.
+            int hr = this.Xls2ToRtf(xlsByte, ref bytes);
+            if ((hr != 0) || (bytes == null))
             {
-                return 0;
+                return 3;
             }
             return this.ConvertRtfToPdf(bytes, ref outputByte);
         }
@@ -395,6 +395,10 @@ namespace cyvera
                         int num9 = 0;
                         worksheet.GetUsedBounds(out num7, out num6, out num9, out num8);
                         IRange range = worksheet.UsedRange;
+                        positive = 1f;
+                        num = 5.5;
+                        num2 = 1.0;
+                        num3 = 1.0;
                         PrivovanSoft.ExcelToPdf.CPageStyle.CPageSize pageSize = new PrivovanSoft.ExcelToPdf.CPageStyle.CPageSize();
                         // Derives the natural page size of the sheet and may adjust the used
                         // bounds. The scale chosen below depends on this size.
@@ -439,11 +443,11 @@ namespace cyvera
                                 break;
                             }
                         }
-                        // A sheet with no used rows or columns ends the loop, so the sheets after
-                        // it are not written.
+                        // A sheet with no used rows or columns is skipped; the first sheet
+                        // written creates the document.
                         if ((num9 == 0) || (num8 == 0))
                         {
-                            break;
+                            continue;
                         }
                         float height = this.s.PageStyle.PageSize.Height;
                         float width = this.s.PageStyle.PageSize.Width;
@@ -579,15 +583,15 @@ namespace cyvera
                             pageSize.Height = height;
                             pageSize.Width = width;
                         }
-                        // These factors are multiplied, not assigned, so every sheet's scale also
-                        // applies to the sheets after it in the same call.
+                        // These factors start from their base values for each sheet, so a sheet's
+                        // scale applies to that sheet only.
                         num3 *= positive;
                         num *= positive;
                         num2 *= positive;
                         // The first written sheet creates the document and its margins. Later
                         // sheets add a section with their own size and orientation, and they
                         // depend on document already existing.
-                        if (num5 == 1)
+                        if (document == null)
                         {
                             document = new cyvera.RtfWriter.RtfDocument(pageSize, portrait, cyvera.RtfWriter.Lcid.English);
                             document.Margins = new cyvera.RtfWriter.Margins(this.s.PageStyle.PageMarginTop.Value, this.s.PageStyle.PageMarginRight.Value, this.s.PageStyle.PageMarginBottom.Value, this.s.PageStyle.PageMarginLeft.Value);
@@ -1120,7 +1124,7 @@ namespace cyvera
         private string GetCellStyle(cyvera.Core.Worksheet worksheet, string key, int xfIndex, int rightXfIndex, int bottomXfIndex, IRange area)
         {
             IRange range = area[1, 1];
-            string text = " td.f" + key + " {font-family: " + range.Font.Name + "; font-size: " + this.Format_wDouble(range.Font.Size) + "pt; padding:1px; ";
+            string text = " td.f" + key + " {font-family: " + WebUtility.HtmlEncode(range.Font.Name) + "; font-size: " + this.Format_wDouble(range.Font.Size) + "pt; padding:1px; ";
             if (range.Font.Bold)
             {
                 text = text + "font-weight: bold; ";
