@@ -156,6 +156,10 @@ namespace cyvera
 							}
 						}
 
+						xTwips = 0.0212f;
+						yTwips = 0.059f;
+						fontScale = 1.0f;
+
 						int colInSheet = ds.CalculateMaxUsedColumns();
 						int rowInSheet = ds.Rows.Count;
 						if (_XtP.CreateTraceFile)
@@ -223,9 +227,9 @@ namespace cyvera
 							{
 								WriteLocalTextStream("XlsXToRtf: 5.1 Break.\n", _XtP.TraceFilePath);
 							}
-							// This is a break, not a continue: a selected sheet with no rows or
-							// columns ends the whole sheet loop, and no later sheet is converted.
-							break;
+							// A selected sheet with no rows or columns is skipped; later sheets
+							// are still converted, and the first converted one creates the document.
+							continue;
 						}
 
                         // The size's Height goes into pagewidth and its Width into pageheight. The
@@ -375,10 +379,9 @@ namespace cyvera
 							WriteLocalTextStream("XlsXToRtf: 5.3 Point\n", _XtP.TraceFilePath);
 						}
 
-                        // fontScale, xTwips and yTwips are declared outside the sheet loop and
-                        // never reset. Each sheet's scale therefore multiplies into the factors of
-                        // all later sheets, and scale itself is passed into the next
-                        // CalculateMaxRowColum call.
+                        // fontScale, xTwips and yTwips are reset at the start of each sheet, so
+                        // only this sheet's scale applies to them. scale itself is passed into the
+                        // next CalculateMaxRowColum call.
                         fontScale = fontScale * (float)scale;
                         xTwips = xTwips * (float)scale;
                         yTwips = yTwips * (float)scale;
@@ -386,7 +389,7 @@ namespace cyvera
 						// The first converted sheet creates the document with its own page size
 						// and margins. Each later sheet gets a new section carrying its own size
 						// and orientation.
-						if (counterSheets2 == 1)
+						if (rtfDoc == null)
 						{
 							if (_XtP.CreateTraceFile)
 							{
@@ -920,7 +923,7 @@ namespace cyvera
 								{
 									// The merge span is the merged range size, clipped so it never
 									// runs past the table's last row or column.
-									tbl1.merge(j, k, (j + (ds.Cells[m, n].MergedRange.LastRowIndex - ds.Cells[m, n].MergedRange.FirstRowIndex) > tbl1.RowCount) ? (tbl1.RowCount - j) : (ds.Cells[m, n].MergedRange.LastRowIndex - ds.Cells[m, n].MergedRange.FirstRowIndex + 1), (k + (ds.Cells[m, n].MergedRange.LastColumnIndex - ds.Cells[m, n].MergedRange.FirstColumnIndex) > tbl1.ColCount) ? (tbl1.ColCount - k) : ((ds.Cells[m, n].MergedRange.LastColumnIndex - ds.Cells[m, n].MergedRange.FirstColumnIndex + 1)));
+									tbl1.merge(j, k, (j + (ds.Cells[m, n].MergedRange.LastRowIndex - ds.Cells[m, n].MergedRange.FirstRowIndex) >= tbl1.RowCount) ? (tbl1.RowCount - j) : (ds.Cells[m, n].MergedRange.LastRowIndex - ds.Cells[m, n].MergedRange.FirstRowIndex + 1), (k + (ds.Cells[m, n].MergedRange.LastColumnIndex - ds.Cells[m, n].MergedRange.FirstColumnIndex) >= tbl1.ColCount) ? (tbl1.ColCount - k) : ((ds.Cells[m, n].MergedRange.LastColumnIndex - ds.Cells[m, n].MergedRange.FirstColumnIndex + 1)));
 								}
 								else
 								{
@@ -932,7 +935,7 @@ namespace cyvera
 									bool offMerge = pf.IsOftenLetter(ds, m, n, ref lenText, xTwips / scale, fontScale / scale);
 									if (offMerge == false)
                                     {
-										if ((n + lenText) > tbl1.ColCount)
+										if ((k + lenText) > tbl1.ColCount)
 										{
 											tbl1.merge(j, k, 1, tbl1.ColCount - k);
 										}
