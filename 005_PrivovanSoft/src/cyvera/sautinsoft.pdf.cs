@@ -187,11 +187,12 @@ public class Colors
         }
 
         ByteClass result = new ByteClass();
-        // Black is written as a grey of the factor itself rather than 0 times the factor, which
-        // would always be black.
+        // Black is written as a grey of one minus the shading fraction rather than 0 times the
+        // factor, which would always be black.
         if (((ColorOne)ColorTable[index]).r == 0 && ((ColorOne)ColorTable[index]).g == 0 && ((ColorOne)ColorTable[index]).b == 0)
         {
-            result.Add($"{(1f * factor).ToString("#.000", new CultureInfo(""))} {(1f * factor).ToString("#.000", new CultureInfo(""))} {(1f * factor).ToString("#.000", new CultureInfo(""))}");
+            float grey = 1f - (float)shading / 10000f;
+            result.Add($"{grey.ToString("#.000", new CultureInfo(""))} {grey.ToString("#.000", new CultureInfo(""))} {grey.ToString("#.000", new CultureInfo(""))}");
         }
         else
         {
