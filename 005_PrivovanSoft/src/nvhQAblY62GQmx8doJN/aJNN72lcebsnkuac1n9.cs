@@ -1771,9 +1771,9 @@ namespace nvhQAblY62GQmx8doJN
                         temp = string.Empty;
                         break;
                     default:
-                        // Only digits are kept, so a decimal point is dropped and "45.5S" reads as
-                        // 455 seconds.
-                        if (Char.IsNumber(var))
+                        // Digits and the decimal point are kept, so "45.5S" reads as
+                        // 45.5 seconds.
+                        if (Char.IsNumber(var) || var == '.')
                         {
                             temp += var;
                         }
