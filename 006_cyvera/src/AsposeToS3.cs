@@ -234,6 +234,9 @@ return nameTable.mqx(pwr.afbd());
 public override string Name
 {
 get {
+if (pwq != -1) {
+return nameTable.mqx(pwr.mmz()[pwq].ahoe());
+}
 pwv(Resources.ixz(767013115) + pwr.afbd());
 return nameTable.mqx(pwr.afbd());
 }
@@ -348,7 +351,7 @@ pwv(Resources.ixz(766549286));
 return false;
 }
 pwv(Resources.ixz(767013115) + (navigator.pwr == pwr).ToString());
-return navigator.pwr == pwr;
+return navigator.pwr == pwr && navigator.pwq == pwq;
 }
 public override bool MoveTo(XPathNavigator other)
 {
@@ -395,6 +398,7 @@ pwv(Resources.ixz(766549286));
 return false;
 }
 pwr = pwr.mnf().afat();
+pwq = -1;
 pwv(Resources.ixz(766549698));
 return true;
 }
@@ -415,6 +419,7 @@ pwv(Resources.ixz(766549286));
 return false;
 }
 pwr = pwr.afaj()[0];
+pwq = -1;
 pwv(Resources.ixz(766549698));
 return true;
 }
@@ -435,6 +440,7 @@ pwv(Resources.ixz(766549286));
 return false;
 }
 pwr = node;
+pwq = -1;
 pwv(Resources.ixz(766549698));
 return true;
 }
@@ -452,6 +458,7 @@ return false;
 pwv(Resources.ixz(766549675) + pwr.mmz(false).jjq());
 pwv(Resources.ixz(766549693) + pwr.mne().mmz(false).jjq());
 pwr = pwr.mne();
+pwq = -1;
 pwv(Resources.ixz(766549698));
 return true;
 }
@@ -474,6 +481,10 @@ return false;
 }
 public override bool MoveToParent()
 {
+if (pwq != -1) {
+pwq = -1;
+return true;
+}
 if (pwr.mnf() == null) {
 pwv(Resources.ixz(766549286));
 return false;
@@ -489,12 +500,14 @@ pwv(Resources.ixz(766549286));
 return false;
 }
 pwr = pwr.mng();
+pwq = -1;
 pwv(Resources.ixz(766549698));
 return true;
 }
 public override void MoveToRoot()
 {
 pwr = document.aggi();
+pwq = -1;
 pwv(null);
 }
 /// <summary>
@@ -530,9 +543,8 @@ return index;
 public XNode FindLocalByName(string name) {
 name = name.ToLower();
 for (int i = 0; i < twd.Count; i++) {
-// The name is lowered first, but each node is compared by Equals against the string itself rather
-// than by its name.
-if (twd[i].Equals(name)) {
+// The name is lowered first and compared with each node's lowered name.
+if (twd[i].afbd().ToLower() == name) {
 return twd[i];
 }
 }
@@ -542,10 +554,10 @@ public int Count { get { return twd.Count; } }
 public bool IsReadOnly { get { return false; } }
 public XNode this[int index] {
 get { return twd[index]; }
-set { twd[index] = value; }
+set { ReplaceAt(index, value); }
 }
 public void Add(XNode node) {
-twd.Add(node);
+AddLast(node);
 }
 /// <summary>
 /// Each node's links are cleared before the backing list is emptied, so no node keeps pointing into
