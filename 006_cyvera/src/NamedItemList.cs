@@ -62,11 +62,16 @@ internal sealed class NamedItemList : IEnumerable, IEnumerable<Attribute2>, ILis
 		{
 			return items[index];
 		}
-		// This setter replaces the list slot only; the name map and the owner's change flags are
-		// not updated.
+		// This setter replaces the list slot and updates the name map, the owner and the owner's
+		// change flags.
 		set
 		{
+			itemsByName.Remove(items[index].GetName());
+			itemsByName[value.GetName()] = value;
+			value.OwnerNode = owner;
 			items[index] = value;
+			owner.AttributesChanged = true;
+			owner.StyleChanged = true;
 		}
 	}
 
