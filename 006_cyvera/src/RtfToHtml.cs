@@ -59,7 +59,7 @@ internal interface ITextTrackCueList : System.Collections.Generic.IEnumerable<IT
     int Length { get; }
     ITextTrackCue this[int index] { get; }
     [DomName("getCueById")]
-    IVideoTrack GetCueById(string id);
+    ITextTrackCue GetCueById(string id);
 }
 internal enum ResolutionUnit
 {
