@@ -548,10 +548,9 @@ internal static class BlockEncoder
 			case Opcode.RightToLeftIsolate:
 			case Opcode.FirstStrongIsolate:
 			{
-				// Only LRI and RLI get the outer level here. An FSI is rewritten to one of them
-				// below, after this test, so its own position keeps the base level filled in
-				// earlier.
-				bool isolate = kind == Opcode.RightToLeftIsolate || kind == Opcode.LeftToRightIsolate;
+				// LRI, RLI and FSI get the outer level here. An FSI is rewritten to one of them
+				// below, after this test.
+				bool isolate = kind == Opcode.RightToLeftIsolate || kind == Opcode.LeftToRightIsolate || kind == Opcode.FirstStrongIsolate;
 				if (isolate)
 				{
 					levels[i] = stack.Peek().Value;
@@ -678,8 +677,8 @@ internal static class BlockEncoder
 						if (strong == Opcode.ArabicLetter)
 						{
 							block.Kinds[i] = Opcode.ArabicNumber;
-							break;
 						}
+						break;
 					}
 				}
 			}
@@ -901,9 +900,10 @@ internal static class BlockEncoder
 		for (int i = 0; i < block.Size; i++)
 		{
 			int position = block.Indices[i];
-			// Paragraph separators keep their class in the shared array so ResetSeparatorLevels
-			// can still find them.
-			if (kinds[position] != Opcode.ParagraphSeparator)
+			// Paragraph and segment separators and isolate initiators keep their class in the
+			// shared array so ResetSeparatorLevels can still find them.
+			Opcode original = kinds[position];
+			if (original != Opcode.ParagraphSeparator && original != Opcode.SegmentSeparator && original != Opcode.LeftToRightIsolate && original != Opcode.RightToLeftIsolate && original != Opcode.FirstStrongIsolate)
 			{
 				kinds[position] = block.Kinds[i];
 			}
@@ -915,13 +915,20 @@ internal static class BlockEncoder
 	{
 		int[] ends = new int[kinds.Length];
 		int[] starts = new int[kinds.Length];
+		for (int i = 0; i < starts.Length; i++)
+		{
+			starts[i] = -1;
+		}
 		for (int i = 0; i < kinds.Length; i++)
 		{
 			Opcode kind = kinds[i];
 			if (kind != Opcode.LeftToRightIsolate && kind != Opcode.RightToLeftIsolate && kind != Opcode.FirstStrongIsolate)
 			{
 				ends[i] = -1;
-				starts[i] = -1;
+				if (kind != Opcode.PopDirectionalIsolate)
+				{
+					starts[i] = -1;
+				}
 			}
 			else
 			{
