@@ -610,7 +610,22 @@ internal abstract class AnnotationBase
     /// <summary>
     /// Get the normal appearance of this annotation
     /// </summary>
-    public ShapeFeature GetNormalAppearance() => this.GetAppearanceFor( AppearanceKind.Normal, this.GetLabel() );
+    public ShapeFeature GetNormalAppearance() => this.GetAppearanceFor( AppearanceKind.Normal, this.GetNormalStateName() );
+
+    private NameToken GetNormalStateName()
+    {
+      HashDictionary appearances = this.GetOrCreateSubDictionary( false );
+      if ( appearances == null ||
+           DictionaryChain.GetResolvedValue( appearances, Symbol.N, true, new[] { ValueKind.Stream } ) != null )
+      {
+        return default(NameToken);
+      }
+
+      return new NameToken( ( Symbol )DictionaryChain.GetResolvedValue( this.GetDictionary(),
+                       Symbol.FromText( "AS" ),
+                       true,
+                       new[] { ValueKind.Name } ) );
+    }
 
     /// <summary>
     /// Creates a array of keyValuePair of Name and appearance stream of
