@@ -216,8 +216,16 @@ internal class AnnotationList : ListBase<TypedObjectBase>, IList, ICollection, I
 				VisitableNode firstDictionary = System.Linq.Enumerable.FirstOrDefault((IEnumerable<VisitableNode>)list, node => node.CanMerge() is HashDictionary);
 				if (firstDictionary != null)
 				{
-					list.Remove(firstDictionary);
 					HashDictionary newFirst = (HashDictionary)(object)firstDictionary.CanMerge();
+					VisitableNode ownNext = newFirst[Symbol.Y2];
+					if ((object)ownNext.CanMerge() == (object)VisitableNode.GetEmpty())
+					{
+						list.Remove(firstDictionary);
+					}
+					else
+					{
+						list[System.Linq.Enumerable.ToList((IEnumerable<VisitableNode>)list).IndexOf(firstDictionary)] = ownNext;
+					}
 					setFirst(newFirst);
 					if (System.Linq.Enumerable.Any((IEnumerable<VisitableNode>)list, node => node.CanMerge() is HashDictionary))
 					{
