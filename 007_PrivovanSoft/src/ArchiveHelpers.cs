@@ -132,7 +132,7 @@ internal sealed class ArchiveHelpers
                     // Moves back from the end of the buffer to candidate byte i so that four bytes
                     // can be read there; the stream must be seekable.
                     stream.Seek(i - read, System.IO.SeekOrigin.Current);
-                    found = ReadSignature(stream) == signature;
+                    found = (stream.Length - stream.Position >= 4) && (ReadSignature(stream) == signature);
                     if (found)
                     {
                         break;
