@@ -10,6 +10,10 @@ internal sealed class AsyncDocumentItem(DocumentContext context, string? name = 
     : NodeBase3(context, KeyNames.e, name, ElementFlags2.EmbeddedContent), Xt, StyledNode, IMeasurable, CompletionOption, EventTarget, ITextSerializer, IParentNode, IVersioned, IAnchor, IDescribed, ReferenceHolder {
     private ElementFlags3? document;
 
+    private readonly object loadGate = new object();
+
+    private int loadVersion;
+
     public bool IsLocked {
         get => PropertyStore.mti(this, PropertyKeys.kA);
         set => PropertyStore.Z(this, PropertyKeys.kA, value);
@@ -81,6 +85,10 @@ internal sealed class AsyncDocumentItem(DocumentContext context, string? name = 
     }
 
     private async Task LoadAsync(Channel channel, IDocument hostDocument) {
+        int version;
+        lock (this.loadGate) {
+            version = ++this.loadVersion;
+        }
         ClientResponse request = HttpRequestBuilder.Build(new Action<HttpRequestBuilder>(this.ConfigureRequest));
         ContextHolder2 options = new ContextHolder2(hostDocument);
         options.SetPending(this);
@@ -88,7 +96,13 @@ internal sealed class AsyncDocumentItem(DocumentContext context, string? name = 
         options.SetHidden(false);
         // No cancellation token is passed, and continuations may run on any thread, so the
         // document field can be set off the UI thread.
-        this.document = await channel.VAFgZ(request, options, CancellationToken.None).ConfigureAwait(continueOnCapturedContext: false);
+        ElementFlags3? loaded = await channel.VAFgZ(request, options, CancellationToken.None).ConfigureAwait(continueOnCapturedContext: false);
+        lock (this.loadGate) {
+            if (version != this.loadVersion) {
+                return;
+            }
+            this.document = loaded;
+        }
         this.NotifyChanged(this.Label);
     }
 
