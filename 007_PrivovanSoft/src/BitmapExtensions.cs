@@ -54,6 +54,7 @@ static class BitmapExtensions
         {
             // The order matters: move the origin to the new centre, rotate, then shift back by
             // half the source size so the source is centred on the rotation point.
+            canvas.Clear();
             canvas.Translate(newWidth / 2, newHeight / 2);
             canvas.RotateDegrees((float)angle);
             canvas.Translate(-w / 2, -h / 2);
@@ -240,13 +241,13 @@ static class BitmapExtensions
             var a = y * stride2;
 
             // x steps through source pixels and z marks the end of the matching output pixel;
-            // bytes are copied in reverse order, which turns each source pixel's byte order around
-            // in the output.
+            // bytes are copied in reverse order unless the source is already BGRA, so the output
+            // is B,G,R; a source pixel narrower than the output repeats its last byte.
             for (int x = 0, z = bytesPerPixel; x < stride2; x += step, z += bytesPerPixel)
             {
                 for (int i = 0; i < bytesPerPixel; i++)
                 {
-                    pixelLine[z - i - 1] = imageData[a + x + i];
+                    pixelLine[bmp.ColorType == SKColorType.Bgra8888 ? z - bytesPerPixel + i : z - i - 1] = imageData[a + x + Math.Min(i, step - 1)];
                 }
             }
 
