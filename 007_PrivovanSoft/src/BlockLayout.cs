@@ -104,7 +104,7 @@ internal sealed class BlockLayout : LayoutNode2
 		{
 			// If the previous page's last group or its content areas are unfinished, this page
 			// continues the same section. Otherwise the next section starts here.
-			if (lastGroup.HasMoreContent() || ((LinkedNode)((BlockLayout)GetPreviousSibling()).GetContentArea()).HasMoreContent() || ((LinkedNode)((LayoutGroup)lastGroup).GetBounds()).HasMoreContent())
+			if (lastGroup.HasMoreContent() || ((LinkedNode)((BlockLayout)GetPreviousSibling()).GetContentArea()).HasMoreContent() || (((LayoutGroup)lastGroup).GetBounds() != null && ((LinkedNode)((LayoutGroup)lastGroup).GetBounds()).HasMoreContent()))
 			{
 				section = (RootGroup)lastGroup.GetDefaultValue();
 			}
