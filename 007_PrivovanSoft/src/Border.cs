@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 internal sealed partial class Border
 {
 	
@@ -69,7 +71,14 @@ internal sealed partial class Border
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		unchecked
+		{
+			int hash = EqualityComparer<ColorValue>.Default.GetHashCode(GetSource());
+			hash = hash * 31 + (GetWeight() + 0.0).GetHashCode();
+			hash = hash * 31 + GetSteps();
+			hash = hash * 31 + (CheckEnabled() ? 1 : 0);
+			return hash;
+		}
 	}
 
 	public bool IsSourceReady()
