@@ -87,10 +87,10 @@ internal sealed class BoxLayout : LayoutItem {
 		this.frame = value;
 	}
 	/// <summary>
-	/// Returns true when no frame is set.
+	/// Returns true when a frame is set.
 	/// </summary>
 	public bool HasFrame() {
-		return this.Frame() == null;
+		return this.Frame() != null;
 	}
 	/// <summary>
 	/// Left and top spacing add half their width on each side, and bottom spacing adds its full
