@@ -66,6 +66,6 @@ internal sealed class BufferWriter
 			Buffer.BlockCopy(this.buffer, 0, array, 0, this.buffer.Length);
 			this.buffer = array;
 		}
-		this.length += count;
+		this.length = Math.Max(this.length, offset + count);
 	}
 }
