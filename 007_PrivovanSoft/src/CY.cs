@@ -30,7 +30,7 @@ internal sealed class TileGridBuilder : DataSourceBase
 		// width and widths 60, 60, 30, the tiles span one column, then two.
 		for (column = 0; column < size.Width; column++)
 		{
-			if (usedWidth + trackSizes.Item1[bounds.GetStart().GetX() + column - 1] > contentSize.Width())
+			if (column > 0 && usedWidth + trackSizes.Item1[bounds.GetStart().GetX() + column - 1] > contentSize.Width())
 			{
 				usedWidth = trackSizes.Item1[bounds.GetStart().GetX() + column - 1];
 				columnRanges.Add(new Tuple<int, int>(rangeStart, column - 1 + bounds.GetStart().GetX()));
