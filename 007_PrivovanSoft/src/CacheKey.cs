@@ -52,6 +52,16 @@ internal sealed class CacheKey
 		return true;
 	}
 
+	public override int GetHashCode()
+	{
+		int hash = 17;
+		hash = hash * 31 + ((this.GetSource() == null) ? 0 : this.GetSource().GetHashCode());
+		hash = hash * 31 + this.GetOffset().GetHashCode();
+		hash = hash * 31 + ((this.GetTarget() == null) ? 0 : this.GetTarget().GetHashCode());
+		hash = hash * 31 + this.GetLimit().GetHashCode();
+		return hash;
+	}
+
 	public AutoSizeColumn GetSource()
 	{
 		return this.source;
