@@ -441,7 +441,7 @@ internal sealed class CadesSigner
 				}
 				if (SigningTime.HasValue)
 				{
-					AddAttribute(attributes, CmsAttributes.SigningTime, new Org.BouncyCastle.Asn1.Cms.Time(SigningTime.Value.DateTime));
+					AddAttribute(attributes, CmsAttributes.SigningTime, new Org.BouncyCastle.Asn1.Cms.Time(SigningTime.Value.UtcDateTime));
 				}
 			}
 		}
