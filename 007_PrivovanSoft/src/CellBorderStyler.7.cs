@@ -191,13 +191,14 @@ internal sealed partial class CellBorderStyler
             }
 
             var fill = style.Fill();
-            // Fill order matters. Row 1 and the total row get the dark fill only while no pattern
-            // is set. A body first-column cell gets the darker band shade only while no pattern is
-            // set. Every remaining cell falls to the last branch, which writes the light shade
-            // whether or not a pattern already exists, replacing any earlier fill.
-            if ((rowNumber == 1 || isTotalRow) && fill.Pattern() == default)
+            // Fill order matters. A cell that already has a fill pattern keeps it. Otherwise row 1
+            // and the total row get the dark fill, a body first-column cell gets the darker band
+            // shade, and every remaining body cell gets the light shade.
+            if (fill.Pattern() != default)
+                continue;
+            if (rowNumber == 1 || isTotalRow)
                 fill.SetColor(new SKColor(64, 64, 64));
-            else if (column == range.FirstColumn() && fill.Pattern() == default)
+            else if (column == range.FirstColumn())
                 fill.SetColor(new SKColor(191, 191, 191));
             else
                 fill.SetColor(new SKColor(217, 217, 217));
