@@ -67,6 +67,9 @@ internal class CellGrid : GridBase
             for (j = 0; j < columns; j++)
                 z.cells[i][j] = cells[i][j];
 
+        if (null != values)
+            z.values = (object[])values.Clone();
+
         if (null != rowData)
         {
             // A new row-data array is made, but the row objects themselves are shared.
