@@ -51,13 +51,13 @@ internal class CellRange : Renderer, IEnumerable
 	}
 
 	/// <summary>
-	/// Returns the merged region only when the top-left cell's merge matches this range's size
-	/// exactly. A range that merely starts inside a larger merge gets null.
+	/// Returns the merged region only when the top-left cell's merge matches this range's position
+	/// and size exactly. A range that merely starts inside a larger merge gets null.
 	/// </summary>
 	private BorderedCell GetMergedRange()
 	{
 		BorderedCell merged = (BorderedCell)GetCell(0, 0).jwb();
-		if (merged != null && (merged.ColumnCount() != ColumnCount() || merged.RowCount() != RowCount()))
+		if (merged != null && (merged.ColumnCount() != ColumnCount() || merged.RowCount() != RowCount() || merged.firstRow != firstRow || merged.firstColumn != firstColumn))
 		{
 			merged = null;
 		}
