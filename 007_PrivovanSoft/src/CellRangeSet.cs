@@ -132,16 +132,15 @@ internal sealed class CellRangeSet
 			int i = 0;
 			int charIndex = 0;
 			var encoding = new ASCIIEncoding();
-			// Column letters are summed into a 1-based number. The first letter counts its offset
-			// from 'A'. A later letter at position k adds (code - 39)^k. Example: "AB1" gives 1 +
-			// (66 - 39)^1 = 28.
+			// Column letters are read as a 1-based base-26 number, with 'A' as 1. Example: "AB1"
+			// gives 1 * 26 + 2 = 28.
 			for (; char.IsLetter(str[i]); i++)
 			{
 				if (i > 0)
 				{
-					// This term grows with letter position, so long letter runs can exceed int and
-					// make Convert.ToInt32 throw.
-					charNum += Convert.ToInt32(Math.Exp(charIndex * Math.Log(Convert.ToByte(str[i]) - 39)));
+					// Each further letter shifts the value by one base-26 place, so long letter runs
+					// can exceed int.
+					charNum = charNum * 26 + (Convert.ToByte(str[i]) - 64);
 				}
 				else
 				{
