@@ -58,7 +58,7 @@ internal sealed class CellValue : QuadTreeNode2
 
 	public override IDimensions GetBasis()
 	{
-		return lowBasis;
+		return highBasis;
 	}
 
 	/// <summary>
