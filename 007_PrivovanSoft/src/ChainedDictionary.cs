@@ -240,9 +240,9 @@ using System.Linq;
 			int bucket = (hash & 0x7FFFFFFF) % buckets.Length;
 			for (Node node = buckets[bucket]; node != null; node = node.next)
 			{
-				// Keys are matched by hash code alone, not by Equals. Two distinct names with the
-				// same hash are treated as the same key.
-				if (node.entry.GetKey().GetHashCode() == hash)
+				// Keys are matched by hash code and then by Equals. Two distinct names with the
+				// same hash are kept as separate keys.
+				if (node.entry.GetKey().GetHashCode() == hash && node.entry.GetKey().Equals(key))
 				{
 					return node;
 				}
@@ -337,7 +337,7 @@ using System.Linq;
 			Node previous = null;
 			while (node != null)
 			{
-				if (node.entry.GetKey().GetHashCode() == hash)
+				if (node.entry.GetKey().GetHashCode() == hash && node.entry.GetKey().Equals(key))
 				{
 					((PdfStreamable)this).EnsureWritable();
 					if (previous != null)
