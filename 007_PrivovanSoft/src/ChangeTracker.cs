@@ -55,7 +55,7 @@ internal static class ChangeTracker
 				{
 					TElement element = (TElement)instance;
 					(element as NodeBase)?.ApplyEntries();
-					document.AdoptNode((CompletionOption)element);
+					document.AdoptNode((CompletionOption)(object)element);
 					return element;
 				}
 			}
