@@ -34,12 +34,22 @@ internal abstract partial class ChildCollection2 : System.Collections.IList	{
 			if(!this.ContainsItem(node.CreateRange())) {
 				throw new System.NotSupportedException(EmbeddedStrings.GetString(-1351944174));
 			}
-			// The replaced child loses its parent here, but its sibling links and those of the new
-			// node are not rewritten by this setter.
+			// The replaced child is detached, and the new node takes over its parent and sibling links.
 			TreeNode2 replaced = this[index];
 			if(null != replaced) {
+				node.SetPrevious(replaced.Previous());
+				node.SetNext(replaced.Next());
+				if(null != replaced.Previous()) {
+					replaced.Previous().SetNext(node);
+				}
+				if(null != replaced.Next()) {
+					replaced.Next().SetPrevious(node);
+				}
 				replaced.SetParent(null);
+				replaced.SetPrevious(null);
+				replaced.SetNext(null);
 			}
+			node.SetParent(this);
 			this.GetInnerList()[index] = node;
 		}
 	}
