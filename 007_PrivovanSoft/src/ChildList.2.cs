@@ -275,7 +275,7 @@ internal sealed class ChildList : PdfWidget, IList<PdfFormField>, ICollection<Pd
         if (Z != u)
         {
             PdfFormField item = this[Z];
-            InsertCopy(u, item);
+            InsertCopy(u > Z ? u + 1 : u, item);
             Remove(item);
         }
     }
