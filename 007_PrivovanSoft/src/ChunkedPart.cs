@@ -45,7 +45,7 @@ internal sealed partial class ChunkedPart : ek
                     name = namePrefix + index;
                 }
                 ChunkedPart part = new ChunkedPart(reader, name);
-                part.jmh = new Uri(path);
+                part.jmh = new Uri(System.IO.Path.GetFullPath(path));
                 part.jmi = offsets[index];
                 part.jml = option;
                 // With deferLoad the part only records path and offset, and its content is read
