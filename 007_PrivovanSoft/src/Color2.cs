@@ -351,12 +351,11 @@ internal struct Color2 : IEquatable<Color2>, IComparable<Color2>, IColorKey, INo
 	}
 
 	/// <summary>
-	/// The difference of the packed ints can overflow, so the sign is not a reliable order for
-	/// values far apart.
+	/// Orders by the packed int as a signed value.
 	/// </summary>
 	int IComparable<Color2>.CompareTo(Color2 other)
 	{
-		return packed - other.packed;
+		return packed.CompareTo(other.packed);
 	}
 
 	public override int GetHashCode()
