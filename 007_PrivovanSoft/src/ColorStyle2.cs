@@ -208,7 +208,7 @@ internal sealed partial class ColorStyle2 : ClonedObject
 
 	/// <summary>
 	/// The copy starts from CreateDefault, then takes the source's values; keys absent in the
-	/// source keep the defaults.
+	/// source keep the defaults, except the mode, which keeps the source's default mode.
 	/// </summary>
 	internal override ClonedObject Clone(Document4 document)
 	{
@@ -216,6 +216,10 @@ internal sealed partial class ColorStyle2 : ClonedObject
 		ColorStyle2 copy = CreateDefault();
 		((ClonableNode)ElementExtensions2.AsYhElement(copy)).GetEmpty().ApplyValue(document);
 		copy.CopyFrom(this);
+		if (GetMode() == YI.SH)
+		{
+			copy.SetMode(YI.SH);
+		}
 		return copy;
 	}
 
