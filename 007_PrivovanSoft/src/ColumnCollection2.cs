@@ -131,7 +131,7 @@ internal sealed class ColumnCollection2 : IEnumerable
             throw new Exception(EmbeddedStrings.GetString(-1351983077));
         for (int index = 0; index < this.GetCount(); ++index)
         {
-            if (this[index] == this.defaultColumn)
+            if (this[index] == this.GetDefaultColumn())
                 return index;
         }
         throw new Exception(EmbeddedStrings.GetString(-1351983008));
