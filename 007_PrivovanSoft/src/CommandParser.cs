@@ -172,8 +172,8 @@ internal static class CommandParser
         var ttz = CharReader.ReadChar(ts);
         if (tt != null && ttz == ')')
         {
-            // Argument order here is c1, c3, c2, passed as it stands.
-            return new RotationOperation(c1, c3, c2, tt);
+            // Argument order here is c1, c2, c3, passed as it stands.
+            return new RotationOperation(c1, c2, c3, tt);
         }
 
         return null;
