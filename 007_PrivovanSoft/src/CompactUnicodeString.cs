@@ -146,7 +146,7 @@ internal class CompactUnicodeString : RecordSerializer2
 
     public override bool Equals(object obj)
     {
-        ListPayload other = (ListPayload)obj;
+        CompactUnicodeString other = (CompactUnicodeString)obj;
         if (Text == other.Text)
         {
             return Flags == other.Flags;
