@@ -40,15 +40,17 @@ sealed class CompoundDocument : IDisposable
 	{
 		// FileShare.ReadWrite lets other handles keep the file open for writing while it is read.
 		FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+		bool opened = false;
 		try
 		{
 			this.OpenStream(fileStream, keepOpen);
+			opened = true;
 		}
 		finally
 		{
 			// With keepOpen the file must outlive this call for the retained reader, and it is
-			// flagged so Dispose closes it. Otherwise it is closed as soon as loading returns.
-			if (keepOpen)
+			// flagged so Dispose closes it. Otherwise, or if loading fails, it is closed as soon as loading returns.
+			if (keepOpen && opened)
 			{
 				if (reader != null)
 				{
