@@ -136,12 +136,17 @@ internal sealed partial class CompressionStream4 : Stream
 
 	public override void Close()
 	{
+		if (innerStream == null)
+		{
+			return;
+		}
 		try
 		{
 			Finish();
 		}
 		catch (IOException)
 		{
+			throw;
 		}
 		finally
 		{
@@ -212,20 +217,20 @@ internal sealed partial class CompressionStream4 : Stream
 				}
 			}
 			num = (isCompressing ? codec.u(flushMode) : codec.Z(flushMode));
-			// At end of input, code -5 reports no progress and returns -1 rather than zero.
+			// At end of input, code -5 reports no progress and returns zero.
 			if (endOfInput && num == -5)
 			{
-				return -1;
+				return 0;
 			}
 			if (num != 0 && num != 1)
 			{
 				throw new OperationException(((isCompressing ? EmbeddedStrings.GetString(-1351901425) : EmbeddedStrings.GetString(-1352021124)) + EmbeddedStrings.GetString(-1351901436)) + codec.M);
 			}
-			// Returns -1 when the stream ended or finished without producing any byte for this
+			// Returns zero when the stream ended or finished without producing any byte for this
 			// call.
 			if ((endOfInput || num == 1) && codec.D == count)
 			{
-				return -1;
+				return 0;
 			}
 		}
 		while (codec.D == count && num == 0);
