@@ -158,7 +158,7 @@ internal sealed class ContentBox : LayoutContainer
 				}
 			}
 			// If nothing fits in a linearized pass, it is tried once more in compressed mode.
-			if (!placed && state.isLinearized)
+			if (!placed && state.isLinearized && !copy.isCompressed)
 			{
 				copy.isCompressed = true;
 				continue;
