@@ -57,6 +57,10 @@ internal sealed class PageLayoutEngine : LayoutNode2
         switch (kind)
         {
             case FieldType.Page:
+                if (state.navigation == null)
+                {
+                    return;
+                }
                 FormFieldRenderer.AppendNumberField(field, state.navigation.GetPageNumber(), state.navigation == null || state.navigation.GetSection() == null ? default(BorderStyle2) : state.navigation.GetSection().GetNumberStyle());
                 return;
             case FieldType.NumPages:
@@ -2372,8 +2376,9 @@ internal sealed class PageLayoutEngine : LayoutNode2
             context.DrawLines(wave, pen, null, transform);
             if (style == Alignment2.DoubleWave)
             {
-                transform.Translate(0d, thickness * 2.5);
-                context.DrawLines(wave, pen, null, transform);
+                AffineMatrix shifted = transform.Clone();
+                shifted.Translate(0d, thickness * 2.5);
+                context.DrawLines(wave, pen, null, shifted);
             }
         }
         else
