@@ -30,9 +30,9 @@ internal sealed class ContentLayout : LayoutItem2
 			bool flag2 = ((wq.HasValue == wq2.HasValue) ? (wq.HasValue && wq.GetValueOrDefault() != wq2.GetValueOrDefault()) : true) || first.IsPrivate() != this.IsPrivate();
 			if (flag2)
 			{
-				Border2 wc = first.GetVisualModel().U.Value;
+				Border2 wc = first.GetVisualModel().U.GetValueOrDefault();
 				double firstWidth = wc.u();
-				wc = this.GetVisualModel().U.Value;
+				wc = this.GetVisualModel().U.GetValueOrDefault();
 				num += firstWidth + wc.u();
 			}
 		}
@@ -73,7 +73,7 @@ internal sealed class ContentLayout : LayoutItem2
 			}
 			else
 			{
-				this.SetBounds(new Bounds(num, this.GetLayout().u(), this.GetLayout().u() + this.GetVisualModel().P.Value, this.GetLayout().u()));
+				this.SetBounds(new Bounds(num, this.GetLayout().u(), this.GetLayout().u() + this.GetVisualModel().P.Value, this.GetLayout().y()));
 			}
 		}
 		// Tagged output always fits; otherwise anything more than 0.05 past the owner's edge is an
