@@ -28,7 +28,7 @@ internal sealed class ContentMarker : ContentNode
             // Starting at -1 means the first Begin reached at the same level brings the depth to
             // 0, while nested End and Begin pairs cancel out.
             int depth = -1;
-            for (ContentNode node = ioq(); node != null; node = ioq())
+            for (ContentNode node = ioq(); node != null; node = node.ioq())
             {
                 ContentMarker marker = node as ContentMarker;
                 if (marker != null)
