@@ -364,6 +364,7 @@ internal sealed partial class ControlNode : ElementNode2, ContainerNode4, Contex
 				{
 					row = table.Items().Last();
 					cell = (TreeNode2)row.Context2().LastOrDefault();
+					current = null;
 					if (cell != null)
 					{
 						// Assumes every row child is a cell.
@@ -446,6 +447,7 @@ internal sealed partial class ControlNode : ElementNode2, ContainerNode4, Contex
 				{
 					row = table.Items().First();
 					cell = (TreeNode2)row.Context2().FirstOrDefault();
+					current = null;
 					if (cell != null)
 					{
 						current = (ElementNode2)(cell as GroupNode2).GetChildren().FirstOrDefault();
