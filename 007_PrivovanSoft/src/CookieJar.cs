@@ -41,7 +41,7 @@ internal sealed class CookieJar : IAttributeStore {
             valueStart = found + marker.Length;
             // The search starts four characters past the value so that a comma inside the date,
             // after the weekday, is not taken as the end of the value.
-            end = header.IndexOfAny(new char[]{';', ','}, valueStart + 4);
+            end = header.IndexOfAny(new char[]{';', ','}, System.Math.Min(valueStart + 4, header.Length));
             if (end == -1) {
                 end = header.Length;
             }
