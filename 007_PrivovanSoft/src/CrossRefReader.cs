@@ -23,6 +23,8 @@ internal sealed class CrossRefReader : TokenReader
 
 	private HashDictionary trailer;
 
+	private HashSet<long> visitedXrefStreams = new HashSet<long>();
+
 	private CrossRefReader(Stream stream, CrossRefReader other)
 		: base(stream)
 	{
@@ -161,6 +163,7 @@ internal sealed class CrossRefReader : TokenReader
 		{
 			_xrefParsing = true;
 			trailer = null;
+			visitedXrefStreams.Clear();
 			try
 			{
 				if (ReadXrefStream(xrefPosition))
@@ -174,6 +177,7 @@ internal sealed class CrossRefReader : TokenReader
 			}
 			trailer = null;
 			objectsIndex.Clear();
+			visitedXrefStreams.Clear();
 			m_pdfXrefMode = OutputFormat.XrefTable;
 			long num = xrefPosition;
 			trailer = ReadXrefTable(num);
@@ -441,6 +445,11 @@ internal sealed class CrossRefReader : TokenReader
 		if (num4 == -1)
 		{
 			return true;
+		}
+		visitedXrefStreams.Add(position);
+		if (visitedXrefStreams.Contains(num4))
+		{
+			throw new IOException("Invalid PDF structure: circular xref dependency");
 		}
 		return ReadXrefStream(num4);
 	}
