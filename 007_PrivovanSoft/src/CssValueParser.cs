@@ -263,6 +263,8 @@ internal static class CssValueParser
           return (INode[]) null;
         CharReader.Skip(value);
         item = value.ReadValue();
+        if (item == null)
+          return (INode[]) null;
         items.Add(item);
         separator = CharReader.SkipWhitespace(value);
       }
