@@ -64,13 +64,15 @@ internal sealed class DataChunkRecord : BinaryBlob
         {
             ushort recordId = reader.ReadUInt16();
             ushort recordLength = reader.ReadUInt16();
-            continuationHeaderSize += 4;
-            // Only IDs 60 and 235 are treated as continuations. Any other ID counts as length
-            // zero, which ends the loop without reading its body.
+            // Only IDs 60 and 235 are treated as continuations. Any other ID is not a continuation,
+            // so its header is returned to the stream and the loop ends without reading its body.
             if (recordId != 60 && recordId != 235)
             {
-                recordLength = 0;
+                reader.BaseStream.Seek(-4, SeekOrigin.Current);
+                break;
             }
+
+            continuationHeaderSize += 4;
 
             chunkLength = recordLength;
             buffer.WriteBytesRange(reader.ReadBytes(chunkLength), offset, 0, chunkLength);
