@@ -265,19 +265,19 @@ internal sealed class DctKernel : FloatFilterBase
     }
 
     /// <summary>
-    /// An even phase needs length ≥ 2 and count ≥ 1. An odd phase needs length ≥ 2 and count ≥ 2.
+    /// An even phase needs length ≥ 4 and count ≥ 3. An odd phase needs length ≥ 4 and count ≥ 4.
     /// </summary>
     public override bool IsValidLayout(int length, int count, int phase)
     {
         if (phase % 2 == 0)
         {
-            if (length >= 2 && count >= 1)
+            if (length >= 4 && count >= 3)
             {
                 return true;
             }
             return false;
         }
-        if (length >= 2 && count >= 2)
+        if (length >= 4 && count >= 4)
         {
             return true;
         }
