@@ -71,7 +71,7 @@ internal sealed class DecompressingReader : BinaryReader
     public override int Read()
 	{
 		// ReadBlock returns -1 only at end of input; the byte is masked to 0 to 255.
-		if (this.ReadBlock(this.singleByte, 0, 1) == -1)
+		if (this.ReadBlock(this.singleByte, 0, 1) <= 0)
 		{
 			return -1;
         }
@@ -149,14 +149,13 @@ internal sealed class DecompressingReader : BinaryReader
 
     public long Skip(long count)
 	{
-        // Skips at most 512 bytes per call, reading from the underlying stream, not through the
-        // inflater.
+        // Skips at most 512 bytes per call, reading decompressed bytes through the inflater.
         int n = 0x200;
         if (count < n)
             n = (int)count;
 
         byte[] scratch = new byte[n];
-        return StreamIo.Z(BaseStream, scratch, 0, scratch.Length);
+        return this.ReadBlock(scratch, 0, scratch.Length);
     }
 
     public override void Close()
