@@ -169,13 +169,13 @@ internal class DefaultNodeFormats : IElementFormatter
 		}
 		if (string.IsNullOrEmpty(second))
 		{
-			return "<" + first + ">";
+			return " PUBLIC \"" + first + "\"";
 		}
 		if (string.IsNullOrEmpty(first))
 		{
-			return "</" + second + ">";
+			return " SYSTEM \"" + second + "\"";
 		}
-		return $"<{first}:{second}>";
+		return $" PUBLIC \"{first}\" \"{second}\"";
 	}
 
 	public static string QualifyName(string name)
