@@ -21,7 +21,7 @@ internal sealed class DeferredQuery : IResolver
 		int index;
 		for (index = 0; index < i.Length; index++)
     {
-      i[index] = this.inner.Resolve(reader);
+      i[count] = this.inner.Resolve(reader);
       CharReader.PeekSignificantChar(reader);
       if (i[count] != null)
       {
