@@ -391,7 +391,8 @@ internal sealed partial class DeflateStream : Stream
 		}
 		if ((header[3] & 2) == 2)
 		{
-			Read(singleByte, 0, 1);
+			read = baseStream.Read(header, 0, 2);
+			totalRead += read;
 		}
 		return totalRead;
 	}
