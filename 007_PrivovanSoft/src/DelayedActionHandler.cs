@@ -41,7 +41,7 @@ internal sealed class DelayedActionHandler : IMessageHandler
 			}
 		}
 		// Non-numeric delays are silently ignored, so nothing is scheduled.
-		if (int.TryParse(delayText, out var result))
+		if (int.TryParse(delayText, out var result) && predicate(target))
 		{
 			// The navigation runs on a continuation thread after the delay, not on the caller's
 			// thread.
