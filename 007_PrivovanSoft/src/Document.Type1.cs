@@ -123,7 +123,7 @@ internal sealed class TextOutRecord : BinaryRecord6
 		base.WriteFields(writer);
 		// A nonzero stored count is written as it is, even when it no longer matches the encoded
 		// text length.
-		writer.Write((short)((this.Type() > 0) ? this.Type() : (bytes.Length + padding)));
+		writer.Write((short)((this.Type() > 0) ? this.Type() : bytes.Length));
 		writer.Write(bytes);
 		if (bytes.Length % 2 == 1)
 		{
