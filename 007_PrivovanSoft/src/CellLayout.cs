@@ -155,7 +155,8 @@ internal abstract class CellLayout
 			num3 -= num;
 			num2++;
 		}
-		cell.ColumnSpan(num2);
+		// The cell setters take a 1-based cell number, so num2 whole steps are cell num2 + 1.
+		cell.ColumnSpan(num2 + 1);
 		cell.SetLowBits(Scale(num, num3, true));
 	}
 
@@ -169,7 +170,7 @@ internal abstract class CellLayout
 			num3 -= num;
 			num2++;
 		}
-		cell.ColumnPadding(num2);
+		cell.ColumnPadding(num2 + 1);
 		cell.ColumnOffset(Scale(num, num3, true));
 	}
 
@@ -187,7 +188,7 @@ internal abstract class CellLayout
 			num3 -= num;
 			num2++;
 		}
-		cell.RowSpan(num2);
+		cell.RowSpan(num2 + 1);
 		cell.SetHighBits(Scale(num, num3, false));
 	}
 
@@ -201,7 +202,7 @@ internal abstract class CellLayout
 			num3 -= num;
 			num2++;
 		}
-		cell.RowPadding(num2);
+		cell.RowPadding(num2 + 1);
 		cell.RowOffset(Scale(num, num3, false));
 	}
 

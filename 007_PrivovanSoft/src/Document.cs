@@ -40,9 +40,8 @@ internal sealed class GridCell : FlaggedRecord
 
     public void SetLowBits(int value)
     {
-        // The trailing +1 is added to the whole word, so it raises the low-half cell number by one
-        // as a side effect of setting the offset.
-        columnStart = DataConvert.ReplaceBits(columnStart, 4294901760u, (uint)(value << 16)) + 1u;
+        // Only the high half is replaced, so the low-half cell number is kept as it was.
+        columnStart = DataConvert.ReplaceBits(columnStart, 4294901760u, (uint)(value << 16));
     }
 
     public int GetHighBits()
@@ -52,7 +51,7 @@ internal sealed class GridCell : FlaggedRecord
 
     public void SetHighBits(int value)
     {
-        rowStart = DataConvert.ReplaceBits(rowStart, 4294901760u, (uint)(value << 16)) + 1u;
+        rowStart = DataConvert.ReplaceBits(rowStart, 4294901760u, (uint)(value << 16));
     }
 
     public int ColumnOffset()
@@ -62,7 +61,7 @@ internal sealed class GridCell : FlaggedRecord
 
     public void ColumnOffset(int value)
     {
-        columnEnd = DataConvert.ReplaceBits(columnEnd, 4294901760u, (uint)(value << 16)) + 1u;
+        columnEnd = DataConvert.ReplaceBits(columnEnd, 4294901760u, (uint)(value << 16));
     }
 
     public int RowOffset()
@@ -72,7 +71,7 @@ internal sealed class GridCell : FlaggedRecord
 
     public void RowOffset(int value)
     {
-        rowEnd = DataConvert.ReplaceBits(rowEnd, 4294901760u, (uint)(value << 16)) + 1u;
+        rowEnd = DataConvert.ReplaceBits(rowEnd, 4294901760u, (uint)(value << 16));
     }
 
     public int ColumnSpan()
