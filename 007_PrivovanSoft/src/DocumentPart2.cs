@@ -140,9 +140,9 @@ internal sealed partial class DocumentPart2 : NodeBase3, ItemState, StyledNode, 
     public System.Threading.Tasks.Task<IDocument> SaveAsync()
     {
         MessageBuilder message = this.PrepareSave();
-        // The subscope result is discarded; the dispatch below uses the unscoped sheet.
-        HostExtensions.GetSubscopeOrThis(((NodeBase)this).GetStyleSheet(), this.Tag());
-        return HostExtensions.DispatchAsync(((NodeBase)this).GetStyleSheet(), message, default(System.Threading.CancellationToken));
+        // The dispatch below uses the subscope named by the form's target.
+        var scope = HostExtensions.GetSubscopeOrThis(((NodeBase)this).GetStyleSheet(), this.Tag());
+        return HostExtensions.DispatchAsync(scope, message, default(System.Threading.CancellationToken));
     }
 
     public System.Threading.Tasks.Task<IDocument> SaveAsync(StyledNode submitter)
