@@ -25,7 +25,7 @@ internal sealed class DocumentPropertyBinding
 	/// <summary>
 	/// Matches PROPERTY DOC.Name \* MERGEFORMAT; group 1 holds the name and may be empty.
 	/// </summary>
-	private static readonly Regex propertyFieldRegex = new Regex("PROPERTY\\s+DOC\\.?(\\w*)\\s+\\*\\s*MERGEFORMAT", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+	private static readonly Regex propertyFieldRegex = new Regex("PROPERTY\\s+DOC\\.?(\\w*)\\s+\\\\?\\*\\s*MERGEFORMAT", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
 	public DocumentPropertyBinding(DocumentModel document)
 	{
@@ -156,7 +156,7 @@ internal sealed class DocumentPropertyBinding
 			System.Xml.XPath.XPathExpression xPathExpression;
 			string? text;
 			// Each xmlns declaration found is registered so prefixed names in the XPath resolve.
-			foreach (Match match in namespaceRegex.Matches(GetNamespaceDeclarations()))
+			foreach (Match match in namespaceRegex.Matches(GetNamespaceDeclarations() ?? string.Empty))
 			{
 				xmlNamespaceManager.AddNamespace(match.Groups[1].Value, match.Groups[2].Value);
 			}
