@@ -139,7 +139,7 @@ internal class DomEvent : EventArgs
 	[DomName("stopImmediatePropagation")]
 	public void StopImmediatePropagation()
 	{
-		this.flags |= EventFlags.StopImmediatePropagation;
+		this.flags |= EventFlags.StopPropagation | EventFlags.StopImmediatePropagation;
 	}
 
 	/// <summary>
@@ -198,7 +198,7 @@ internal class DomEvent : EventArgs
 		{
 			this.Invoke(target);
 		}
-		if (this.bubbles)
+		if (this.bubbles && (this.flags & EventFlags.StopPropagation) != EventFlags.StopPropagation)
 		{
 			this.phase = EventPhase.Bubbling;
 			this.InvokeAll(list);
