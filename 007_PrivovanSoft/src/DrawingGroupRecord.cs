@@ -87,7 +87,7 @@ internal sealed class DrawingGroupRecord : FlaggedRecord
         d.WriteUInt32(this.shapeCount, 8);
         d.WriteUInt32(this.drawingCount, 12);
 
-        int pos = 12;
+        int pos = 16;
 
         // Add the rest of rows
         for (int i = 0; i < this.clusters.Count; i++)
