@@ -240,7 +240,7 @@ internal static class ProviderExtensions
 			{
 				// When the measurable is not a CompletionOption, or its value is null, the cast
 				// yields null and the host's own context is used.
-				ContextHolder2 context = new ContextHolder2(((CompletionOption)measurable)?.y ?? host.UAFgZ());
+				ContextHolder2 context = new ContextHolder2((measurable as CompletionOption)?.y ?? host.UAFgZ());
 				context.SetPending(measurable);
 
 				ElementFlags3 result = await channel.VAFgZ(response, context, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
