@@ -147,6 +147,7 @@ internal sealed class ElementGroup : ExpressionBase2, IEnumerable<IElementSink>
 						double height = path.Size().Height() <= 0d ? 1d : path.Size().Height();
 						matrix.Scale(1d / width, 1d / height);
 						Point2D[] points = matrix.TransformAll(ArcApproximator.Flatten(path));
+						matrix.Scale(width, height);
 						// An empty point list ends drawing for the whole group, not just this
 						// path.
 						if (points.Length == 0)
