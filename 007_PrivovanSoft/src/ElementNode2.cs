@@ -5,7 +5,7 @@ using System.Linq;
 /// Markup node with moves to neighbouring paragraph-level nodes across container and root-group
 /// boundaries.
 /// </summary>
-internal abstract class ElementNode2 : TreeNode2
+internal abstract partial class ElementNode2 : TreeNode2
 {
     protected ElementNode2(DocumentModel pDocument) : base(pDocument)
     {
@@ -249,10 +249,10 @@ internal abstract class ElementNode2 : TreeNode2
         {
             if (markupWord.ParentOwner() is ContainerNode line && line.GetOwnerBlock() != null)
             {
-                var markupHunk = line.GetOwnerBlock() as SequenceNode;
+                var markupHunk = (line.GetOwnerBlock() as SequenceNode).Ancestors(false) as SequenceNode;
                 var lineCloned = line.Ancestors(false);
-                // The cloned line is attached to the existing hunk, and that hunk is inserted
-                // rather than a fresh one.
+                // The cloned line is attached to a shallow clone of the hunk, and that clone is
+                // inserted.
                 markupHunk.Items().Add(lineCloned);
 
                 markupWord.SetParent(null);
