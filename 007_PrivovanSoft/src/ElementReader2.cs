@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
 
-sealed class ElementReader2 : TokenReader
+sealed partial class ElementReader2 : TokenReader
 {
     public ElementReader2(Stream stream) : base(stream)
     {
