@@ -135,7 +135,8 @@ internal sealed class EntryRecord2 : EntryItem, IEquatable<EntryItem>
     /// <code> False </code> otherwise. </returns>
     public bool Equals(EntryItem other)
     {
-        return StringUtil.EqualsOrdinal(Namespace(), other.U) && StringUtil.EqualsOrdinal(Suffix(), other.y) && StringUtil.EqualsOrdinal(Alias(), other.C);
+        EntryRecord2 record = other as EntryRecord2;
+        return (record == null || StringUtil.EqualsOrdinal(Name(), record.Name())) && StringUtil.EqualsOrdinal(Namespace(), other.U) && StringUtil.EqualsOrdinal(Suffix(), other.y) && StringUtil.EqualsOrdinal(Alias(), other.C);
     }
 
     /// <summary> Returns the hash code of this field. </summary>
