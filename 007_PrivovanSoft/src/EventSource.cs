@@ -201,6 +201,7 @@ internal sealed partial class EventSource : IDisposable
         // 10.
         this.FillToPosition((long)Math.Max(4096, length));
         this.position += length;
+        num = Math.Min(num, this.content.Length);
         length = Math.Min(length, this.content.Length - num);
         return this.content.ToString(num, length);
     }
