@@ -28,8 +28,8 @@ internal static class ExpressionParser3
 
     private static INode ParseParenthesized(this TokenReader2 reader)
 	{
-		// Precedence rises from sum to difference to product to quotient; each level recurses on
-		// its right, so operators group to the right.
+		// Precedence rises from sum to difference to product to quotient; sum and product recurse on
+		// their right, while difference and quotient loop so they group to the left.
 		INode result = ParseSum(reader);
         if (result != null && reader.Z() == ')')
 		{
@@ -62,10 +62,10 @@ internal static class ExpressionParser3
     private static INode ParseDifference(this TokenReader2 reader)
 	{
         INode left = ParseProduct(reader);
-        if (reader.Z() == '-')
+        while (reader.Z() == '-')
 		{
             CharReader.C(reader);
-            var right = ParseDifference(reader);
+            var right = ParseProduct(reader);
             if (right == null)
 			{
 				return null;
@@ -96,10 +96,10 @@ internal static class ExpressionParser3
 	private static INode ParseQuotient(this TokenReader2 reader)
 	{
         INode left = ParsePrimary(reader);
-        if (reader.Z() == '/')
+        while (reader.Z() == '/')
 		{
 			CharReader.C(reader);
-            var right = ParseQuotient(reader);
+            var right = ParsePrimary(reader);
             if (right == null)
 			{
 				return null;
