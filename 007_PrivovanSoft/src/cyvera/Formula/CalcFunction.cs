@@ -3005,11 +3005,11 @@ namespace cyvera.Formula
 						}
 
 						// Match type 0 wants an exact match only. Otherwise position follows the
-						// last key whose comparison result equals matchType, and the scan stops at
-						// the first key after that run.
+						// last key whose comparison sign is the negation of matchType, and the scan
+						// stops at the first key after that run.
 						if (matchType != 0)
 						{
-							if (compare == matchType)
+							if (Math.Sign(compare) == -matchType)
 							{
 								found = i;
 							}
@@ -3045,7 +3045,7 @@ namespace cyvera.Formula
 
 						if (matchType != 0)
 						{
-							if (compare == matchType)
+							if (Math.Sign(compare) == -matchType)
 							{
 								found = j;
 							}
@@ -3360,7 +3360,7 @@ namespace cyvera.Formula
 			// one with the sign flipped.
 			if (probability < 0.02425)
 			{
-				r = Math.Sqrt(-2.0 * Math.Log(probability, 10));
+				r = Math.Sqrt(-2.0 * Math.Log(probability));
 				return (((((-0.00778489400243029 * r + -0.322396458041136) * r + -2.40075827716184) * r + -2.54973253934373) * r + 4.37466414146497) * r + 2.93816398269878)
 					/ ((((0.00778469570904146 * r + 0.32246712907004) * r + 2.445134137143) * r + 3.75440866190742) * r + 1);
 			}
@@ -3373,7 +3373,7 @@ namespace cyvera.Formula
 					* p + -30.6647980661472) * p + 2.50662827745924) * r / (((((-54.4760987982241 * p + 161.585836858041) * p
 					+ -155.698979859887) * p + 66.8013118877197) * p + -13.2806815528857) * p + 1);
 			}
-			r = Math.Sqrt(-2.0 * Math.Log(1 - probability, 10));
+			r = Math.Sqrt(-2.0 * Math.Log(1 - probability));
 			return -(((((-0.00778489400243029 * r + -0.322396458041136) * r + -2.40075827716184) * r + -2.54973253934373) * r + 4.37466414146497) * r + 2.93816398269878)
 				/ ((((0.00778469570904146 * r + 0.32246712907004) * r + 2.445134137143) * r + 3.75440866190742) * r + 1);
 		}
