@@ -164,7 +164,7 @@ namespace cyvera.Core
 			    }
 			    case 8:
 				    blob.AddByte(0);
-				    blob.AddByte((byte)condition.Value);
+				    blob.AddByte(Convert.ToByte(condition.Value));
 				    blob.AddLong(0);
 				    blob.AddWord(0);
 				    break;
