@@ -124,9 +124,9 @@ namespace cyvera.Core
             // that field is removed from the drawing first.
             if (nRow + 1 == c_FirstRow)
             {
-                // This field position is computed as nCol - FirstCol - 1; it may differ from
-                // SetPosition's own 0-to-1-based conversion.
-                int nIndex = nCol - c_FirstCol - 1;
+                // The column is made 1-based and offset by FirstCol, so the first filtered
+                // column maps to field 0.
+                int nIndex = (nCol + 1) - c_FirstCol;
                 if (nIndex >= 0 && nIndex < c_FieldCount)
                 {
                     if (m_aAIs[nIndex].Shape != null)
