@@ -314,7 +314,7 @@ namespace cyvera.Formula
 			case 33:
 			case 65:
 			case 97:
-				// Newer versions store the function id as a word and older ones as a byte.
+				// The function id is stored as a word.
 				if (this.version >= 1536)
 				{
 					syntaxItem.IntValue = (int)this.data.GetWord(offset);
@@ -322,8 +322,8 @@ namespace cyvera.Formula
 				}
 				else
 				{
-					syntaxItem.IntValue = (int)this.data.GetByte(offset);
-					offset += 1;
+					syntaxItem.IntValue = (int)this.data.GetWord(offset);
+					offset += 2;
 				}
 				try
 				{
@@ -386,7 +386,10 @@ namespace cyvera.Formula
 			{
 				return -1;
 			}
+			SyntaxStack outerStack = this.stack;
+			this.stack = new SyntaxStack();
 			SyntaxItem syntaxItem2 = this.ParseTokens(ref offset, -1);
+			this.stack = outerStack;
 			if (syntaxItem2 == null)
 			{
 				return -1;
