@@ -70,12 +70,12 @@ namespace PrivovanSoft.Document.Html
         }
 
         /// <summary>
-        /// Copies into the argument, not from it, and only the image; both then refer to the same
+        /// Copies only the image from the argument; both then refer to the same
         /// System.Drawing.Image object.
         /// </summary>
         internal void Copy(HtmlBeautifierImage image)
         {
-            image.img = this.img;
+            this.img = image.img;
         }
     }
 
