@@ -487,7 +487,7 @@ namespace cyvera
 
             public void Copy(HtmlBeautifierImage image)
             {
-                image.img = this.img;
+                this.img = image.img;
             }
         };
 
