@@ -37,6 +37,8 @@ internal sealed partial class ParagraphLayout2 : ElementGroup {
     private void UpdateField(Field field, PaginationContext context) {
         switch (field.FieldType) {
         case FieldType.Page:
+            if (context.Layout == null)
+                return;
             FieldResultRenderer.UpdateNumberResult(field, context.Layout.GetPageNumber(), context.Layout == null || context.Layout.GetPageSetup() == null ? NumberStyle.Decimal : context.Layout.GetPageSetup().PageNumberStyle);
             return;
         case FieldType.NumPages:
@@ -1618,10 +1620,10 @@ internal sealed partial class ParagraphLayout2 : ElementGroup {
 
             // The second wave of a double wave reuses the same path, moved down by 2.5 times the
             // line thickness. With a thickness of 1 the second wave sits 2.5 units below the
-            // first. This Translate changes the transform that the caller passed in, so it must
-            // come after the first DrawPath.
-            transform.Translate(0d, thickness * 2.5);
-            canvas.DrawPath(path, pen, null, transform);
+            // first. A copy is moved, so the caller's transform stays as it was.
+            Matrix shifted = transform.Clone();
+            shifted.Translate(0d, thickness * 2.5);
+            canvas.DrawPath(path, pen, null, shifted);
         }
         else {
             canvas.DrawPolyline(points, pen, null, transform);
