@@ -152,9 +152,9 @@ internal sealed class LayoutGroup : LayoutNode2
             {
                break;
             }
-            // Nothing fitted and no retry is allowed, so the whole section reports that it does
-            // not fit.
-            if (!state.isLinearized)
+            // Nothing fitted and no retry is allowed or the compressed retry failed too, so the
+            // whole section reports that it does not fit.
+            if (!state.isLinearized || childState.isCompressed)
             {
                return LayoutResult.NoFit;
             }
