@@ -131,7 +131,7 @@ internal class DomEvent : EventArgs
   [P("stopImmediatePropagation")]
   public void StopImmediatePropagation()
   {
-    this.flags |= v3.StopImmediatePropagation;
+    this.flags |= v3.StopPropagation | v3.StopImmediatePropagation;
   }
 
   [P("preventDefault")]
@@ -180,7 +180,7 @@ internal class DomEvent : EventArgs
     // A StopPropagation call during capture also skips the target.
     if ((this.flags & v3.StopPropagation) != v3.StopPropagation)
       this.Notify(target);
-    if (this.bubbles)
+    if (this.bubbles && (this.flags & v3.StopPropagation) != v3.StopPropagation)
     {
       this.phase = gS.Bubbling;
       this.NotifyAll((IEnumerable<IEventTarget>) path);
