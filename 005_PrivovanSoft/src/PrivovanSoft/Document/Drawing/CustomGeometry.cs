@@ -180,8 +180,9 @@ namespace PrivovanSoft.Document.Drawing
                 // placed and the stroke shortened.
                 if (path.Stroke && (_shape.Outline.HeadEnd > 0 || _shape.Outline.TailEnd > 0))
                 {
-                    var pathCtm = ctm;
-                    // pathCtm maps the path's own size onto the unit square before the shape transform.
+                    var pathCtm = ctm.Clone();
+                    // pathCtm, a copy so that ctm stays as it was for later paths, maps the path's
+                    // own size onto the unit square before the shape transform.
                     pathCtm.Scale(1 / (path.Size.Width > 0 ? path.Size.Width : 1), 1 / (path.Size.Height > 0 ? path.Size.Height : 1));
                     var pathPoints = pathCtm.Transform(GraphicsUtils.VectorizePath(path));
                     // An empty path ends the whole Render call, so any paths after it are not
