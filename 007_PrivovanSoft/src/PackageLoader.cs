@@ -190,7 +190,7 @@ internal sealed class PackageLoader : ProfileBase
         }
     }
 
-    private static string[] themeColors = new[] { EmbeddedStrings.GetString(-1352119887), EmbeddedStrings.GetString(-1351994945), EmbeddedStrings.GetString(-1351994960), EmbeddedStrings.GetString(-1351994971), EmbeddedStrings.GetString(-1351994922), EmbeddedStrings.GetString(-1351994933), EmbeddedStrings.GetString(-1351994884), EmbeddedStrings.GetString(-1351994895), EmbeddedStrings.GetString(-1351994910), EmbeddedStrings.GetString(-1351995369), EmbeddedStrings.GetString(-1351995384), EmbeddedStrings.GetString(-1351995331) };
+    private string[] themeColors = new[] { EmbeddedStrings.GetString(-1352119887), EmbeddedStrings.GetString(-1351994945), EmbeddedStrings.GetString(-1351994960), EmbeddedStrings.GetString(-1351994971), EmbeddedStrings.GetString(-1351994922), EmbeddedStrings.GetString(-1351994933), EmbeddedStrings.GetString(-1351994884), EmbeddedStrings.GetString(-1351994895), EmbeddedStrings.GetString(-1351994910), EmbeddedStrings.GetString(-1351995369), EmbeddedStrings.GetString(-1351995384), EmbeddedStrings.GetString(-1351995331) };
 
     public override void LoadAll()
     {
@@ -663,6 +663,7 @@ internal sealed class PackageLoader : ProfileBase
     private void ReadThemeColor(XmlTextReader reader, int index)
     {
         reader.Read();
+        reader.MoveToContent();
         string text = null;
         string localName = reader.LocalName;
         if (localName == EmbeddedStrings.GetString(-1351917659))
@@ -683,7 +684,7 @@ internal sealed class PackageLoader : ProfileBase
         }
     }
 
-    private static SKColor GetThemeColor(int index)
+    private SKColor GetThemeColor(int index)
     {
         string text = null;
         switch (index)
@@ -728,7 +729,7 @@ internal sealed class PackageLoader : ProfileBase
         return DataConvert.ParseColor(text);
     }
 
-    private static void ReadColor(XmlReader reader, ref SKColor color, ref int index)
+    private void ReadColor(XmlReader reader, ref SKColor color, ref int index)
     {
         string attribute = reader.GetAttribute(EmbeddedStrings.GetString(-1352018913));
         if (attribute != null)
@@ -751,7 +752,7 @@ internal sealed class PackageLoader : ProfileBase
         }
     }
 
-    private static StrokeStyle ReadStrokeColor(XmlReader reader, StrokeStyle style)
+    private StrokeStyle ReadStrokeColor(XmlReader reader, StrokeStyle style)
     {
         string attribute = reader.GetAttribute(EmbeddedStrings.GetString(-1352018913));
         if (attribute != null)
@@ -1181,7 +1182,7 @@ internal sealed class PackageLoader : ProfileBase
                 {
                     if (reader.IsEmptyElement)
                     {
-                        return;
+                        continue;
                     }
                     OwnerRef border = new OwnerRef();
                     int side = -1;
@@ -3183,13 +3184,17 @@ internal sealed class PackageLoader : ProfileBase
 
     private MemoryStream CropImage(MemoryStream stream, int left, int top, int right, int bottom)
     {
-        int divisor = 95;
+        int divisor = 100000;
         SKBitmap source = SKBitmap.Decode(stream);
-        SKBitmap cropped = new SKBitmap(source.Width - right / divisor - left / divisor, source.Height - bottom / divisor - top / divisor, false);
+        int leftPixels = (int)((long)source.Width * left / divisor);
+        int rightPixels = (int)((long)source.Width * right / divisor);
+        int topPixels = (int)((long)source.Height * top / divisor);
+        int bottomPixels = (int)((long)source.Height * bottom / divisor);
+        SKBitmap cropped = new SKBitmap(source.Width - rightPixels - leftPixels, source.Height - bottomPixels - topPixels, false);
         using (SKCanvas canvas = new SKCanvas(cropped))
         {
             canvas.Clear(SKColor.Empty);
-            canvas.DrawBitmap(source, new SKRect(left / divisor, top / divisor, source.Width - right / divisor, source.Height - bottom / divisor), new SKRect(0f, 0f, cropped.Width, cropped.Height));
+            canvas.DrawBitmap(source, new SKRect(leftPixels, topPixels, source.Width - rightPixels, source.Height - bottomPixels), new SKRect(0f, 0f, cropped.Width, cropped.Height));
         }
         stream = new MemoryStream();
         cropped.Encode(stream, SKEncodedImageFormat.Png, 100);
