@@ -56,10 +56,11 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
             // no text wrapping in the rectangle content
             rectangle.Text.WrapText = false;
 
-            // A zero row or column in the anchor is raised to 1 before the table lookup.
+            // The zero-based row and column of the anchor are converted to one-based for the
+            // table lookup.
             int tableNo = GraphicsHelper.GetTableNum(sheetData.tables,
-                (control.From.Column == 0 ? 1 : control.From.Column),
-                (control.From.Row == 0 ? 1 : control.From.Row));
+                (control.From.Column + 1),
+                (control.From.Row + 1));
 
             // Without a matching table there is no section to attach the control to.
             if (tableNo < 0)
