@@ -316,15 +316,14 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
                 shapeElement.Text.Blocks.Add(p);
                 #endregion
 
-                // The anchor cell picks the page section the shape goes into. A zero column or row
-                // is raised to 1, so a shape anchored at the first row or column is looked up as
-                // if it were at cell (1,1). For example, From.Column = 0 and From.Row = 5 are
-                // looked up as column 1, row 5.
+                // The anchor cell picks the page section the shape goes into. The zero-based
+                // column and row are converted to one-based for the lookup. For example,
+                // From.Column = 0 and From.Row = 5 are looked up as column 1, row 6.
                 int tableNum;
                 if (shape.From != null)
-                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, shape.From.Column == 0 ? 1 : shape.From.Column, shape.From.Row == 0 ? 1 : shape.From.Row);
+                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, shape.From.Column + 1, shape.From.Row + 1);
                 else
-                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, exelDraw.ParentGroup.From.Column == 0 ? 1 : exelDraw.ParentGroup.From.Column, exelDraw.ParentGroup.From.Row == 0 ? 1 : exelDraw.ParentGroup.From.Row);
+                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, exelDraw.ParentGroup.From.Column + 1, exelDraw.ParentGroup.From.Row + 1);
 
                 // A negative index means no page section was found for the anchor cell; the shape
                 // is rejected with an exception instead of being dropped silently, so the caller
@@ -399,13 +398,13 @@ namespace Sautinsoft.ExcelToDocument.Classes.GraphicsConvert
                 shapeElement.Text.Blocks.Add(p);
                 #endregion
 
-                // The anchor cell picks the page section; a zero column or row is raised to 1
-                // before the lookup, the same as for plain shapes.
+                // The anchor cell picks the page section; the zero-based column and row are
+                // converted to one-based before the lookup, the same as for plain shapes.
                 int tableNum;
                 if (shape.From != null)
-                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, shape.From.Column == 0 ? 1 : shape.From.Column, shape.From.Row == 0 ? 1 : shape.From.Row);
+                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, shape.From.Column + 1, shape.From.Row + 1);
                 else
-                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, exelDraw.ParentGroup.From.Column == 0 ? 1 : exelDraw.ParentGroup.From.Column, exelDraw.ParentGroup.From.Row == 0 ? 1 : exelDraw.ParentGroup.From.Row);
+                    tableNum = GraphicsHelper.GetTableNum(sheetData.tables, exelDraw.ParentGroup.From.Column + 1, exelDraw.ParentGroup.From.Row + 1);
 
                 // A negative index means no page section was found for the anchor cell; the shape
                 // is rejected with an exception instead of being dropped silently.
