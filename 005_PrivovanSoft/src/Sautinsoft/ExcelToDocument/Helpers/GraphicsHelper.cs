@@ -36,9 +36,8 @@ namespace Sautinsoft.ExcelToDocument.Helpers
             coordX = draw.From.Column;
             coordY = draw.From.Row;
 
-            // A zero anchor index is looked up as 1, so a picture in the first column or row still
-            // finds its table.
-            mergedCellNum = GetTableNum(excelSheet.tables, coordX == 0 ? 1 : (int)coordX, coordY == 0 ? 1 : (int)coordY);
+            // The zero-based anchor indexes are converted to one-based for the table lookup.
+            mergedCellNum = GetTableNum(excelSheet.tables, (int)coordX + 1, (int)coordY + 1);
             if (mergedCellNum < 0) throw new Exception("Can't find table for picture: " + draw.Name);
             if (coordX == 0) coordX = 0;
             else coordX = LengthCells(excelSheet.sizesColsRows.Item1, excelSheet.tables[mergedCellNum].Start.Column - 1, (int)coordX - excelSheet.tables[mergedCellNum].Start.Column + 1);
