@@ -66,7 +66,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(64, 64, 64), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(248, 203, 173), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(252, 228, 214), ExcelFillStyle.Solid);
             }
         }
@@ -117,7 +117,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(64, 64, 64), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(219, 219, 219), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(237, 237, 237), ExcelFillStyle.Solid);
             }
         }
@@ -165,7 +165,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(64, 64, 64), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(255, 230, 153), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(255, 242, 204), ExcelFillStyle.Solid);
             }
         }
@@ -214,7 +214,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(64, 64, 64), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(180, 198, 231), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(217, 225, 242), ExcelFillStyle.Solid);
             }
         }
@@ -264,7 +264,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(64, 64, 64), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(198, 224, 180), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(226, 239, 218), ExcelFillStyle.Solid);
             }
         }
@@ -290,7 +290,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(128, 128, 128), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(140, 140, 140), ExcelFillStyle.Solid);
             }
         }
@@ -309,7 +309,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(47, 117, 181), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(91, 155, 213), ExcelFillStyle.Solid);
             }
         }
@@ -326,7 +326,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(198, 89, 17), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(237, 125, 49), ExcelFillStyle.Solid);
             }
         }
@@ -343,7 +343,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(123, 123, 123), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(165, 165, 165), ExcelFillStyle.Solid);
             }
         }
@@ -360,7 +360,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(191, 143, 0), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(255, 192, 0), ExcelFillStyle.Solid);
             }
         }
@@ -377,7 +377,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(48, 84, 150), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(68, 114, 196), ExcelFillStyle.Solid);
             }
         }
@@ -394,7 +394,7 @@ namespace Sautinsoft.ExcelToDocument.Helpers
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(0, 0, 0), ExcelFillStyle.Solid);
                 else if (iCol == Range.Start.Column && ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(84, 130, 53), ExcelFillStyle.Solid);
-                else
+                else if (ws.Cells[Range.Start.Row, iCol].Style.Fill.PatternType == ExcelFillStyle.None)
                     ws.Cells[Range.Start.Row, iCol].Style.Fill.SetBackground(Color.FromArgb(112, 173, 71), ExcelFillStyle.Solid);
             }
         }
