@@ -948,7 +948,7 @@ internal sealed class BiffWriter
 
         target.Add(new BinaryBlob(EmbeddedStrings.GetString(-1351991066), new object[]
         {
-            (ushort)sheet.GetDefaultRowHeight()
+            (ushort)(sheet.IsSelected() ? 1 : 0)
         }));
 
         mergedRanges = new System.Collections.ArrayList();
@@ -1338,7 +1338,8 @@ internal sealed class BiffWriter
 
             if (value is float)
             {
-                return new ArchiveEntry(cellHeader, BiffWriter.EncodeRk((float)value));
+                value = (double)(float)value;
+                continue;
             }
             if (value is double)
             {
