@@ -50,7 +50,7 @@ internal sealed class TileGridBuilder : DataSourceBase
 		rangeStart = bounds.GetStart().GetY();
 		for (row = 0; row < size.Height; row++)
 		{
-			if (usedHeight + trackSizes.Item2[bounds.GetStart().GetY() + row - 1] > contentSize.Height())
+			if (row > 0 && usedHeight + trackSizes.Item2[bounds.GetStart().GetY() + row - 1] > contentSize.Height())
 			{
 				usedHeight = trackSizes.Item2[bounds.GetStart().GetY() + row - 1];
 				rowRanges.Add(new Tuple<int, int>(rangeStart, row - 1 + bounds.GetStart().GetY()));
