@@ -39,7 +39,7 @@ internal class DictionaryBase : DataSourceBase
 			// A new page starts only when adding the column exceeds the width by at least 0.001;
 			// an exact fit stays. With width 100 and columns 40, 40, 40, the third starts the next
 			// page with 40 used.
-			if (usedWidth + columnWidth - contentSize.u() >= 0.001)
+			if (column > 0 && usedWidth + columnWidth - contentSize.u() >= 0.001)
 			{
 				usedWidth = columnWidth;
 				columnRanges.Add(new Tuple<int, int>(rangeStart, column - 1 + bounds.GetStart().GetX()));
@@ -63,7 +63,7 @@ internal class DictionaryBase : DataSourceBase
 		{
 			double rowHeight = trackSizes.Item2[bounds.GetStart().GetY() + row - 1] * scale;
 			// Rows use a strict comparison, with no tolerance.
-			if (usedHeight + rowHeight > contentSize.Z())
+			if (row > 0 && usedHeight + rowHeight > contentSize.Z())
 			{
 				usedHeight = rowHeight;
 				rowRanges.Add(new Tuple<int, int>(rangeStart, row - 1 + bounds.GetStart().GetY()));
