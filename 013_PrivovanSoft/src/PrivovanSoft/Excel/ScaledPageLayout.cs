@@ -43,7 +43,7 @@ namespace PrivovanSoft.Excel
                 // and 200-wide columns, 200 and 400 fit and the third column starts a new strip.
                 // Lookups use the column index minus one.
                 double w = sizes.Item1[SheetMetrics.GetUsedRange(worksheet, this.Options.lej()).FirstColumnIndex + i - 1] * scale;
-                if (usedWidth + w - page.u() < 0.001)
+                if (i == 0 || usedWidth + w - page.u() < 0.001)
                 {
                     usedWidth += w;
                     continue;
@@ -68,7 +68,7 @@ namespace PrivovanSoft.Excel
                 double h = sizes.Item2[bounds.Z().u() + i - 1] * scale;
                 // Rows have no tolerance: a row fits while the running height stays at most the
                 // page height.
-                if (usedHeight + h <= page.Z())
+                if (i == 0 || usedHeight + h <= page.Z())
                 {
                     usedHeight += h;
                     continue;
