@@ -249,7 +249,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(189, 215, 238));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(221, 235, 247));
         }
     }
@@ -299,7 +299,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(248, 203, 173));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(252, 228, 214));
         }
     }
@@ -348,7 +348,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(219, 219, 219));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(237, 237, 237));
         }
     }
@@ -397,7 +397,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(255, 230, 153));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(255, 242, 204));
         }
     }
@@ -447,7 +447,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(180, 198, 231));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(217, 225, 242));
         }
     }
@@ -496,7 +496,7 @@ internal sealed partial class CellBorderStyler
                 fill.SetColor(new SKColor(64, 64, 64));
             else if (column == range.FirstColumn() && fill.Pattern() == default)
                 fill.SetColor(new SKColor(198, 224, 180));
-            else
+            else if (fill.Pattern() == default)
                 fill.SetColor(new SKColor(226, 239, 218));
         }
     }
