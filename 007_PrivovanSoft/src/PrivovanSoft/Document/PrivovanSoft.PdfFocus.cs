@@ -97,8 +97,7 @@ namespace PrivovanSoft.Document
         }
 
         /// <summary>
-        /// This setter swaps the list entry but does not set the new item's parent collection or
-        /// sibling links. The new item is not checked for membership in another collection either.
+        /// Replacing removes the old element and inserts the new one, so the insert checks and sibling links apply.
         /// </summary>
         object IList.this[int index]
         {
@@ -109,9 +108,16 @@ namespace PrivovanSoft.Document
                 if (!IsSupportedElementType(item.ElementType))
                     throw new NotSupportedException("Specified element type is not supported in current collection.");
                 var current = this[index];
-                if (current != null)
-                    current.ParentCollection = null;
-                this.EC[index] = item;
+                RemoveItem(index);
+                try
+                {
+                    InsertItem(index, item);
+                }
+                catch
+                {
+                    InsertItem(index, current);
+                    throw;
+                }
             }
         }
 
