@@ -42,14 +42,19 @@ internal abstract partial class NodeCollection : IList, ICollection, IEnumerable
 			{
 				throw new NotSupportedException("You can't mix elements. Use one container to create one PDF.");
 			}
-			// The replaced node loses its owner but keeps its sibling links, and the new node is
-			// not linked into the chain here.
+			// Replacing removes the old node and inserts the new one, so the insert checks and
+			// sibling links apply.
 			TreeNode replaced = this[index];
-			if (replaced != null)
+			this.RemoveNodeAt(index);
+			try
 			{
-				replaced.SetOwner(null);
+				this.InsertNode(index, node);
 			}
-			this.Items()[index] = node;
+			catch
+			{
+				this.InsertNode(index, replaced);
+				throw;
+			}
 		}
 	}
 
