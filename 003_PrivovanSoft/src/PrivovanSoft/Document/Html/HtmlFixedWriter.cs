@@ -214,7 +214,7 @@ namespace PrivovanSoft.Document.Html
 			}
 			else
 			{
-				int charHash = ReferenceEquals(metrics, _currentMetrics) ? _currentHash : CalcHash(format, metrics);
+				int charHash = ReferenceEquals(metrics, _currentMetrics) && ReferenceEquals(format, _currentFormat) ? _currentHash : CalcHash(format, metrics);
 				if (charHash != _currentHash
 					|| _letterSpacing != letterSpacing
 					|| _textBuffer.Length > 0
