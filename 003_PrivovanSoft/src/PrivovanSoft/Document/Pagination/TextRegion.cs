@@ -70,7 +70,7 @@ namespace PrivovanSoft.Document.Pagination
                     UpdatePageReference(field, state);
                     break;
                 case FieldType.Page:
-                    AutoUpdateFields.UpdateNumericField(field, state.Page.PageNumber, state.Page == null ? NumberStyle.Decimal : state.Page.PageSetup.PageNumberStyle);
+                    AutoUpdateFields.UpdateNumericField(field, state.Page == null ? 1 : state.Page.PageNumber, state.Page == null ? NumberStyle.Decimal : state.Page.PageSetup.PageNumberStyle);
                     break;
                 case FieldType.Date:
                     AutoUpdateFields.UpdateDateTimeField(field, DateTime.Now, true);
