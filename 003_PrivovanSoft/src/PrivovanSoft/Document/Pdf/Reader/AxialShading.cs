@@ -77,8 +77,8 @@ namespace PrivovanSoft.Document.Pdf.Reader
             int end = start + (int)((n * full_domain) / full);
 
             float x = domain[0];
-            // The step divides by the slot count plus one, so in the example x runs 0, 1/6 … 4/6.
-            float step = (domain[1] - domain[0]) / (end - start + 1);
+            // The step divides by the slot count minus one, so in the example x runs 0, 1/4 … 1.
+            float step = (domain[1] - domain[0]) / (end - start - 1);
             
             for (int i = start; i < end; i++)
             {
