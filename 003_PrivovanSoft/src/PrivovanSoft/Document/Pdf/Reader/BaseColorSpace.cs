@@ -69,7 +69,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             {
                 return DeviceRGB;
             }
-            else if (PdfName.DEVICECMYK.Equals(type) || PdfName.DEFAULTCMYK.Equals(type))
+            else if (PdfName.DEVICECMYK.Equals(type) || PdfName.DEFAULTCMYK.Equals(type) || PdfName.CMYK.Equals(type))
             {
                 return DeviceCMYK;
             }
