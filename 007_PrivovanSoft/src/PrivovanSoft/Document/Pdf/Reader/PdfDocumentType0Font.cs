@@ -31,9 +31,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             PdfObject obj;
 
             PdfObject cMapEncoding = PdfContentReader.GetPdfObject(fontDict.Get(PdfName.ENCODING));
-            // A null Encoding also enters this branch, so ToString is called on null and throws
-            // before the descendant font is read.
-            if (cMapEncoding == null || cMapEncoding.IsName())
+            if (cMapEncoding != null && cMapEncoding.IsName())
             {
                 Encoding = cMapEncoding.ToString().Substring(1);
             }
