@@ -121,9 +121,8 @@ namespace PrivovanSoft.Document.Pdf.Reader
                     {
                         this.CapHeight = (int)float.Parse(tok.NextToken(), System.Globalization.NumberFormatInfo.InvariantInfo) / 1000F;
                     }
-                    else if (key.Equals("XHeight"))
+                    else if (key.Equals("Ascender"))
                     {
-                        // The XHeight value is stored as Ascender.
                         this.Ascender = (int)float.Parse(tok.NextToken(), System.Globalization.NumberFormatInfo.InvariantInfo) / 1000F;
                     }
                     else if (key.Equals("Descender"))
