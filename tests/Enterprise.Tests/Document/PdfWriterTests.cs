@@ -60,5 +60,25 @@ namespace Enterprise.Tests.Document
                 Assert.Equal("Smith & Sons <Sales>", xml.Descendants(rdf + "li").Single().Value);
             }
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task TextAfterATableWhoseLastRowHasNoCellsIsSaved()
+        {
+            var document = new DocumentCore();
+            var section = new Section(document);
+            document.Sections.Add(section);
+            var table = new PrivovanSoft.Document.Tables.Table(document, 1, 1);
+            table.Rows.Add(new PrivovanSoft.Document.Tables.TableRow(document));
+            section.Blocks.Add(table);
+            section.Blocks.Add(new Paragraph(document, "After the table"));
+            var stream = new MemoryStream();
+
+            var save = System.Threading.Tasks.Task.Run(() => document.Save(stream, new PdfSaveOptions()));
+            Assert.Same(save, await System.Threading.Tasks.Task.WhenAny(save, System.Threading.Tasks.Task.Delay(30000)));
+            await save;
+
+            using (var pdf = PdfDocument.Open(stream.ToArray()))
+                Assert.Contains("After the table", pdf.GetPage(1).Text);
+        }
     }
 }
