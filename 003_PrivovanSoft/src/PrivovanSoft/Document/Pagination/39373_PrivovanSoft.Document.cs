@@ -419,6 +419,7 @@ namespace PrivovanSoft.Document.Pagination
                 if (!isColumnCalc.All<bool>(f => f) && !flag2)
                 {
                     item++;
+                    flag2 = true;
                 }
                 if (item > isColumnCalc.Count)
                 {
