@@ -240,14 +240,14 @@ namespace PrivovanSoft.Document.Pagination
 				// gap.
 				if ((border.HasValue != nullable1.HasValue ? true : (!border.HasValue ? false : border.GetValueOrDefault() != nullable1.GetValueOrDefault())))
 				{
-					right = (right + (nullable1.HasValue ? nullable1.Value.RenderedWidth : 0)) + (border.HasValue ? border.Value.RenderedWidth : 0);
+					right = (right + nullable1.GetValueOrDefault(SingleBorder.None).RenderedWidth) + border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
 				}
 			}
 			else
 			{
 				// A character with nothing before it starts after its own border width. A character
 				// with no border starts at zero.
-				right = (this.CharacterFormat.Border.HasValue ? this.CharacterFormat.Border.Value.RenderedWidth : 0);
+				right = this.CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
 			}
 			base.Bounds = new Rectangle(right, -base.Metrics.Ascender, this.CharWidth + this.CharacterFormat.Spacing.Value, base.Metrics.Linespacing);
             if (state.AllowHorizontalOverflow)
@@ -255,7 +255,7 @@ namespace PrivovanSoft.Document.Pagination
                 return FormatResult.DoneAndContinue;
             }
 			Rectangle bounds2 = base.Bounds;
-			var a = bounds2.Right + (this.CharacterFormat.Border.HasValue ? this.CharacterFormat.Border.Value.RenderedWidth : 0);
+			var a = bounds2.Right + this.CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
 			bounds2 = this.Parent.Bounds;
 			if (a - bounds2.Width >= 0.05)
 			{

@@ -36,10 +36,10 @@ namespace PrivovanSoft.Document.Pagination
 				// When the border differs from the previous frame's, both border widths are added
 				// so that neither border overlaps the other.
 				if (CharacterFormat.Border != (((InlineFrame)previous).CharacterFormat).Border)
-					left = left + ((((InlineFrame)previous).CharacterFormat.Border.HasValue ? ((InlineFrame)previous).CharacterFormat.Border.Value.RenderedWidth : 0) + (CharacterFormat.Border.HasValue ? CharacterFormat.Border.Value.RenderedWidth : 0));
+					left = left + (((InlineFrame)previous).CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth + CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth);
 			}
 			else
-				left = (CharacterFormat.Border.HasValue ? CharacterFormat.Border.Value.RenderedWidth : 0);
+				left = CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
 			ShapeGeometryRenderer geometryRenderer = new ShapeGeometryRenderer();
 			RenderState renderState = new RenderState
 			{
@@ -61,7 +61,7 @@ namespace PrivovanSoft.Document.Pagination
 
 			// A tolerance of 0.05 lets rounding error pass without pushing the frame out of the
 			// line.
-			if (Bounds.Right + (this.CharacterFormat.Border.HasValue ? this.CharacterFormat.Border.Value.RenderedWidth : 0) - this.Parent.Bounds.Width < 0.05)
+			if (Bounds.Right + this.CharacterFormat.Border.GetValueOrDefault(SingleBorder.None).RenderedWidth - this.Parent.Bounds.Width < 0.05)
 				return FormatResult.DoneAndContinue;
 
 			return FormatResult.OutOfBounds;
