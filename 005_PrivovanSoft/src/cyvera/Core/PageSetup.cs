@@ -1130,10 +1130,9 @@ namespace cyvera.Core
             }
         }
 
-        private void ProcessHeader(BlobList Coll, XlFileFormat fileFormat)
+        // Writes the header (0x0014) or the footer (0x0015) record with the given text.
+        private void ProcessHeader(BlobList Coll, XlFileFormat fileFormat, int recordType, string strHF)
 		{
-            string strHF = HeaderString;
-
             // This is a character count, not a byte count. The record sizes below turn it into
             // bytes.
             int byteCount = strHF.Length;
@@ -1149,7 +1148,7 @@ namespace cyvera.Core
                 byteSize = 7 + byteCount * 2;
             Blob Header = Coll.GetBuff(byteSize);
             // The length given to the record header excludes the 4 bytes of the header itself.
-            Header.AddBiffHeader(0x0014, byteSize - 4);
+            Header.AddBiffHeader(recordType, byteSize - 4);
             if(fileFormat == XlFileFormat.xlExcel5)
             {
                 // The length is cast to a byte here, so a header of 256 or more characters wraps
@@ -1223,31 +1222,10 @@ namespace cyvera.Core
 			ProcessHCenter(Coll, fileFormat);
 
 			// Header string
-			ProcessHeader(Coll, fileFormat);
+			ProcessHeader(Coll, fileFormat, 0x0014, HeaderString);
 
 			// Footer string
-			ProcessFooter(Coll, fileFormat);
+			ProcessHeader(Coll, fileFormat, 0x0015, HeaderFooterString);
 		}
-
-        private void ProcessFooter(BlobList Coll, XlFileFormat fileFormat)
-        {
-            string strHF = HeaderFooterString;
-            int byteCount = strHF.Length;
-            int byteSize = (fileFormat == XlFileFormat.xlExcel5) ? 5 + byteCount : 7 + byteCount * 2;
-            Blob Footer = Coll.GetBuff(byteSize);
-            Footer.AddBiffHeader(0x0015, byteSize - 4);
-            if(fileFormat == XlFileFormat.xlExcel5)
-            {
-                Footer.AddByte((byte)byteCount);
-                Footer.AddAnsiString(strHF);
-            }
-            else
-            {
-                Footer.AddWord((ushort)byteCount);
-                Footer.AddByte(1);
-                Footer.AddWideString(strHF);
-            }
-            Coll.Append(Footer);
-        }
     }
 }
