@@ -197,7 +197,7 @@ internal sealed class ExtraChunkReader
         // End of the header box. A length of 0 gives an empty range, which then fails the image
         // header check.
         long runningLength = offset + value;
-        if (value == 1)
+        if (RecordHeader4.ReadBigEndianInt32(buf, 0) == 1)
         {
             offset = offset + 8;
         }
