@@ -1095,7 +1095,9 @@ using SkiaSharp;
 			BinaryBlob blob = (BinaryBlob)record;
 			if (((BiffRecord)blob).Bytes().Length - 1 > 0)
 			{
-				string text = Encoding.ASCII.GetString(((BiffRecord)blob).Bytes(), 1, ((BiffRecord)blob).Bytes().Length - 1);
+				byte[] bytes = ((BiffRecord)blob).Bytes();
+				Encoding encoding = (bytes[0] & 1) != 0 ? Encoding.Unicode : Encoding.GetEncoding(28591);
+				string text = encoding.GetString(bytes, 1, bytes.Length - 1);
 				collection_note_text.Add(text);
 			}
 		}
