@@ -564,6 +564,7 @@ internal sealed partial class FieldMerger
             // Joins consecutive text runs, ignoring breaks, into one string to tokenise. The index
             // is then stepped back one so the outer for loop's increment lands on the next node
             // that is not text.
+            int runStart = index;
             while (index < content.Count && (content[index] is TextRun5 || content[index] is LineBreak))
             {
                 if (content[index] is TextRun5)
@@ -573,7 +574,10 @@ internal sealed partial class FieldMerger
                 }
                 index++;
             }
-            index--;
+            if (index > runStart)
+            {
+                index--;
+            }
             double number;
             foreach (Match match in this.tokenRegex.Matches(text.ToString()))
             {
@@ -605,7 +609,7 @@ internal sealed partial class FieldMerger
                 {
                     comparison = 6;
                 }
-                else if (Double.TryParse(match.Value, out number))
+                else if (Double.TryParse(match.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
                 {
                     operands.Add(number);
                 }
@@ -1428,7 +1432,7 @@ internal sealed partial class FieldMerger
                 }
                 // The region name is used as a child relation name. An unknown relation throws,
                 // and the catch turns that into null.
-                return new FieldMerger.DataTableSource(this.row.Row.Table, this.row.Row.GetChildRows(name).GetEnumerator());
+                return new FieldMerger.DataTableSource(this.row.Row.Table.ChildRelations[name].ChildTable, this.row.Row.GetChildRows(name).GetEnumerator());
             }
             catch
             {
@@ -1997,7 +2001,7 @@ internal sealed partial class FieldMerger
                 {
                     return null;
                 }
-                return new FieldMerger.DataTableSource(this.row.Table, this.row.GetChildRows(name).GetEnumerator());
+                return new FieldMerger.DataTableSource(this.row.Table.ChildRelations[name].ChildTable, this.row.GetChildRows(name).GetEnumerator());
             }
             catch
             {
