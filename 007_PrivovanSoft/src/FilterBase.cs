@@ -289,6 +289,10 @@ internal abstract class FilterBase
                         index++;
                     }
                     string text = value.Substring(num6, index - num6);
+                    if (text.Length == 0)
+                    {
+                        return null;
+                    }
                     num3 = int.Parse(text, CultureInfo.InvariantCulture) * (int)Math.Pow(10.0, 3 - text.Length);
                 }
             }
