@@ -12,6 +12,8 @@ internal sealed class FlowLayoutNode : LayoutNode2
 
     private Bounds savedBounds;
 
+    private bool hasSavedBounds;
+
     private TextStyle style;
 
     private Margins margins;
@@ -139,14 +141,13 @@ internal sealed class FlowLayoutNode : LayoutNode2
 
         internal bool IsTerminal(LinkedNode node)
         {
-            // Callers filter with this, so a node that is not a PageLayoutEngine makes the cast
-            // yield null and the call fail.
-            return (node as PageLayoutEngine).HasChildren();
+            // Callers filter with this, so a node that is not a PageLayoutEngine is skipped.
+            return node is PageLayoutEngine && ((PageLayoutEngine)node).HasChildren();
         }
 
         internal bool IsTerminalSecondary(LinkedNode node)
         {
-            return (node as PageLayoutEngine).HasChildren();
+            return node is PageLayoutEngine && ((PageLayoutEngine)node).HasChildren();
         }
 
         internal bool IsMarkerWithFlag(LinkedNode node)
@@ -743,6 +744,7 @@ internal sealed class FlowLayoutNode : LayoutNode2
         if (state.annotations != null && block != null && control.Metadata().nlp() && state.outlines == null)
         {
             savedBounds = new Bounds(((LinkedNode)this).GetBounds().Z(), ((LinkedNode)this).GetBounds().C(), ((LinkedNode)this).GetBounds().U(), ((LinkedNode)this).GetBounds().b());
+            hasSavedBounds = true;
             SetBounds(new Bounds(0.0, (GetPreviousSiblingInOwner() != null) ? GetPreviousSiblingInOwner().GetBounds().y() : 0.0, 0.0, 0.0));
         }
         if (result == LayoutResult.Break)
@@ -801,7 +803,7 @@ internal sealed class FlowLayoutNode : LayoutNode2
     {
         // Framed paragraphs are painted at the bounds saved during layout, not at the zero-size
         // placeholder.
-        if (control.Metadata().nlp() && state.y == null && !Node.Ancestors(false).Any(PredicateCache.LinkEndpointPredicate ?? (PredicateCache.LinkEndpointPredicate = PredicateCache.Instance.IsLinkEndpoint)))
+        if (hasSavedBounds && control.Metadata().nlp() && state.y == null && !Node.Ancestors(false).Any(PredicateCache.LinkEndpointPredicate ?? (PredicateCache.LinkEndpointPredicate = PredicateCache.Instance.IsLinkEndpoint)))
         {
             SetBounds(savedBounds);
         }
