@@ -193,9 +193,10 @@ internal sealed class FontRecord2 : BinaryRecord6 {
 		OutputPrecision((Xe)reader.ReadByte());
 		ClipPrecision((hp)reader.ReadByte());
 		Quality((FontQuality)reader.ReadByte());
-		// The pitch-and-family byte is read but discarded, so both properties keep their previous
-		// values.
-		reader.ReadByte();
+		// The pitch-and-family byte holds pitch in the low nibble and family in the high nibble.
+		byte pitchAndFamilyByte = reader.ReadByte();
+		PitchAndFamily((Ke)(pitchAndFamilyByte & 0xF));
+		Family((Yp)((pitchAndFamilyByte >> 4) & 0xF));
 		FaceName((string)null);
 		// Face name length is the record size minus 6 header bytes and 18 fixed field bytes; for
 		// example, size 40 leaves 16 name bytes.
