@@ -480,10 +480,10 @@ internal sealed class FormField : TextFieldBase, IInputElement, StyledNode, IMea
 	internal override void ResetState()
 	{
 		base.ResetState();
-		// Clears the override and rebuilds the filter from the current label, so the field returns
+		// Clears the override and rebuilds the filter from the stored label, so the field returns
 		// to its attribute-driven state.
 		requiredOverride = null;
-		LoadSource(Label());
+		LoadSource(PropertyStore.Z((NodeBase)(object)this, PropertyKeys.x));
 	}
 
 	protected override void ApplyState(FlagSet2 state)
