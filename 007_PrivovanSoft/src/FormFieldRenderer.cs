@@ -381,7 +381,13 @@ internal static class FormFieldRenderer
         try
         {
             System.Threading.CancellationToken cancellationToken = new System.Threading.CancellationToken();
-            int num = (int)new NCalc.Expression(field.ToText()).Evaluate<double>(cancellationToken);
+            double value = new NCalc.Expression(field.ToText()).Evaluate<double>(cancellationToken);
+            if (value % 1.0 != 0.0)
+            {
+                FormFieldRenderer.AppendTextField(field, value.ToString());
+                return;
+            }
+            int num = (int)value;
             FormFieldRenderer.AppendNumberField(field, num, BorderStyle2.Arabic);
         }
         catch
