@@ -174,7 +174,8 @@ internal sealed class FormattedField : RecordBase
         base.CopyFrom(source);
 
         FormattedField control = (FormattedField)source;
-        // The format string is not copied from the source.
+        // The format string is copied from the source.
+        format = control.format;
         maxLength = control.maxLength;
         text = control.text;
         kind = control.kind;
