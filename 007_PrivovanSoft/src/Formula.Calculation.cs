@@ -186,7 +186,7 @@ sealed class FormulaEvaluator
                 polsk = NextToken();
             }
             else
-            if (TryParseCell(polsk, out int r, out int c))
+            if (TryParseCell(polsk, out int r, out int c) && r > 0)
             {
                 if (asReference)
                     stack = new int[] { r, c };//link
@@ -300,12 +300,24 @@ sealed class FormulaEvaluator
         try
         {
             FormulaEvaluator r = new FormulaEvaluator(sheet, name.Value(), 0, 0);
-            return r.Evaluate(-1, false);
+            return EvaluateOnce(r);
         }
         catch
         {
         }
         return null;
+    }
+
+    static object EvaluateOnce(FormulaEvaluator fe)
+    {
+        try
+        {
+            return fe.Evaluate(-1, false);
+        }
+        finally
+        {
+            if (fe.formula != string.Empty) ActiveCellKeys.Remove(fe.formula);
+        }
     }
 
     /// <summary>
@@ -558,7 +570,7 @@ sealed class FormulaEvaluator
             rt = ((Renderer)p.GetSelection().GetCell(r - 1, u - 1)).sKFgZ();
             try
             {
-                rt = new FormulaEvaluator(p, p.GetSelection().GetCell(r - 1, u - 1).jwd().lwh(), r, u).Evaluate(-1, false);
+                rt = EvaluateOnce(new FormulaEvaluator(p, p.GetSelection().GetCell(r - 1, u - 1).jwd().lwh(), r, u));
                 if (rt != null)
                 {
                     p.GetSelection().GetCell(r - 1, u - 1).DrawText((string)null);
@@ -1129,7 +1141,7 @@ sealed class FormulaEvaluator
             ar = (int[])range;
             for (r = ar[0]; r <= ar[2]; r++)
             {
-                for (c = ar[1]; c <= ar[3]; c++)
+                for (c = ar[1]; c <= ar[1]; c++)
                 {
                     cell = GetCellValue(r, c, ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet);
                     if (cell != null && cell.ToString() == key && exact.ToString() == EmbeddedStrings.GetString(-1351913337))
@@ -1272,14 +1284,14 @@ sealed class FormulaEvaluator
             string u = unit as string;
             if (u != null)
             {
-                // The difference is start minus end, so a later end date gives a negative count.
+                // The difference is end minus start, so a later end date gives a positive count.
                 // Months and years are approximated as 30 and 365 days.
                 if (u == EmbeddedStrings.GetString(-1351913239))
-                    return ((DateTime)start - (DateTime)end).Days;
+                    return ((DateTime)end - (DateTime)start).Days;
                 if (u == EmbeddedStrings.GetString(-1351913247))
-                    return ((DateTime)start - (DateTime)end).Days / 30;
+                    return ((DateTime)end - (DateTime)start).Days / 30;
                 if (u == EmbeddedStrings.GetString(-1351912679))
-                    return ((DateTime)start - (DateTime)end).Days / 365;
+                    return ((DateTime)end - (DateTime)start).Days / 365;
             }
         }
         return null;
@@ -1450,7 +1462,7 @@ sealed class FormulaEvaluator
                     double v;
                     // Any cell in the range that is empty or not numeric makes the whole rank
                     // null.
-                    if (double.TryParse(GetCellValue(r, c, ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet).ToString(), out v))
+                    if (double.TryParse(GetCellValue(r, c, ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet)?.ToString(), out v))
                         values.Add(v);
                     else
                         return null;
@@ -1852,7 +1864,7 @@ sealed class FormulaEvaluator
             return null; //error
         object ret = Evaluate(-1, false);
         // The optional count defaults to 1; a count longer than the text throws.
-        object val = formula[position] != ')' ? Evaluate(-1, false) : (object)1;
+        object val = formula[position - 1] != ')' ? Evaluate(-1, false) : (object)1;
         int lew;
         if (val != null && ret != null && int.TryParse(val.ToString(), out lew))
             return ret.ToString().Substring(ret.ToString().Length - lew, lew);
@@ -1867,7 +1879,7 @@ sealed class FormulaEvaluator
         else
             return null; //error
         object ret = Evaluate(-1, false);
-        object val = formula[position] != ')' ? Evaluate(-1, false) : (object)1;
+        object val = formula[position - 1] != ')' ? Evaluate(-1, false) : (object)1;
         int lew;
         if (val != null && ret != null && int.TryParse(val.ToString(), out lew))
             return ret.ToString().Substring(0, lew);
@@ -2164,6 +2176,8 @@ sealed class FormulaEvaluator
             }
             if (hj1 == 0 || hj == 0 || hj1 != hj) return null;
             if (hj1 == 1) return 0;
+            sr /= hj;
+            sr1 /= hj1;
             double sr2 = 0;
             double sr3 = 0;
             for (int hj2 = 0; hj2 < hj1; hj2++)
@@ -2380,7 +2394,7 @@ sealed class FormulaEvaluator
         object pte = Evaluate(-1, false);
         int rt; int sr;
         if (int.TryParse(nte.ToString(), out rt) && int.TryParse(pte.ToString(), out sr))
-            return ggf.ToString().Substring(rt - 1, Math.Min(ggf.ToString().Length - rt, sr));
+            return ggf.ToString().Substring(rt - 1, Math.Min(ggf.ToString().Length - rt + 1, sr));
         return null;
     }
 
@@ -2673,7 +2687,7 @@ sealed class FormulaEvaluator
                 }
             }
             else
-                if (qp == null || qp.ToString() == string.Empty)
+                if (qp != null && double.TryParse(qp.ToString(), out double d))
             {
                 s++;
             }
@@ -2745,7 +2759,7 @@ sealed class FormulaEvaluator
                 }
             }
             else
-                if (qp == null || qp.ToString() == string.Empty)
+                if (qp != null && qp.ToString() != string.Empty)
             {
                 s++;
             }
@@ -2818,7 +2832,7 @@ sealed class FormulaEvaluator
                     object qw = GetCellValue(r, c, ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet);
                     if (qw != null)
                     {
-                        object gh = new FormulaEvaluator(ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet, string.Concat(qw.ToString(), param.ToString()), startRow, startColumn).Evaluate(-1, false);
+                        object gh = EvaluateOnce(new FormulaEvaluator(ar.Length == 5 ? sheet.GetParentBook()[ar[4]] : sheet, string.Concat(qw.ToString(), param.ToString()), startRow, startColumn));
                         if (gh != null && int.TryParse(gh.ToString(), out int l) && l == 1)
                         {
                             cond++;
@@ -2839,10 +2853,10 @@ sealed class FormulaEvaluator
         object ret = Evaluate(-1, false);
         if (formula[position - 1] != ',') return null;
         object within = Evaluate(-1, false);
-        // The start position is zero-based and must already be an int; a value from a formula cell
-        // may throw at the cast.
+        // The start position is zero-based and is converted to an int, so a parsed number is
+        // accepted.
         object start = formula[position] != ')' ? Evaluate(-1, false) : (object)0;
-        int index = within.ToString().IndexOf(ret.ToString(), (int)start);
+        int index = within.ToString().IndexOf(ret.ToString(), Convert.ToInt32(start));
         if (index < 0)
             return EmbeddedStrings.GetString(-1352009952);
         return index;
@@ -3018,7 +3032,7 @@ sealed class FormulaEvaluator
         if (formula[position - 1] != ',') return null;
         object ddd1 = Evaluate(-1, false);
         // Without a third argument the false result is an empty string.
-        object ddd2 = formula[position] != ')' ? Evaluate(-1, false) : string.Empty;
+        object ddd2 = formula[position - 1] != ')' ? Evaluate(-1, false) : string.Empty;
         if (ddd == null) return null;
         // An integer condition is true when non-zero; other values are true when they parse to a
         // non-zero number, so text like "yes" is false.
