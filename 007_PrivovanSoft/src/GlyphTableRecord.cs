@@ -70,6 +70,11 @@ internal sealed class GlyphTableRecord : BinaryBlob
 
     protected override void WriteBody(BinaryWriter writer)
     {
+        if (Bytes() != null)
+        {
+            writer.Write(Bytes());
+            return;
+        }
         this.BuildData();
         writer.Write(this.data);
     }
