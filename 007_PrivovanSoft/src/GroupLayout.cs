@@ -174,7 +174,7 @@ internal sealed class GroupLayout : LayoutNode2
         // contents are redone, sized from the row where the span starts down to this row's bottom.
         if (this.HasChildren())
         {
-            foreach (TableCell cell in this.Children().Where(x => (x as TableCell).GetPartner() != null && (x as TableCell).GetCellCount() != 1))
+            foreach (TableCell cell in this.Children().Where(x => (x as TableCell).GetPartner() != null && (x as TableCell).GetCellCount() == 1))
             {
                 // Cells whose partner has a non-default priority are skipped here and in the loop
                 // at the end.
@@ -217,7 +217,7 @@ internal sealed class GroupLayout : LayoutNode2
                 int span = 1;
                 // Keeps going while rows are headers or a header's row span reaches further down.
                 // The loop stops when the placed header rows run out.
-                for (int i = 0; i < span || ownerSequence.Items()[i].GetChildList().IsHeader(); i++)
+                for (int i = 0; headerGroup != null && (i < span || ownerSequence.Items()[i].GetChildList().IsHeader()); i++)
                 {
                     ContainerNode headerRow = ownerSequence.Items()[i];
                     span = Math.Max(span, i + ((IEnumerable<GroupNode2>)headerRow.Context2()).Max(x => x.Range()));
