@@ -153,7 +153,7 @@ internal sealed class HashDictionary : TreeNodeBase, IDictionary, ICollection, I
 		int i = (hash & 0x7FFFFFFF) % arr.Length;
 		for (ChainNode e = arr[i]; e != null; e = e.Next)
 		{
-			if (e.Entry.Key().GetHashCode() == hash)
+			if (e.Entry.Key().GetHashCode() == hash && e.Entry.Key().Equals(key))
 			{
 				return e;
 			}
@@ -222,7 +222,7 @@ internal sealed class HashDictionary : TreeNodeBase, IDictionary, ICollection, I
 		ChainNode node = arr[index], previous = null;
 		for (; node != null; node = node.Next)
 		{
-			if (node.Entry.Key().GetHashCode() == hash)
+			if (node.Entry.Key().GetHashCode() == hash && node.Entry.Key().Equals(key))
 			{
 				// The write check runs only once the key is found, so removing a missing key
 				// returns false on a read-only dictionary instead of throwing.
