@@ -299,7 +299,17 @@ internal sealed class HeaderFooterRenderer
                             blockHeight = 0.0;
                             breakIndex++;
                             if (breakIndex == sheet.GetPrintSetup().mav())
+                            {
+                                double tailHeight = 0.0;
+                                for (int r = i + 1; r < sizes.Item2.Count; r++)
+                                    tailHeight += sizes.Item2[r];
+                                if (maxBlockHeight < tailHeight)
+                                {
+                                    maxBlockHeight = tailHeight;
+                                    rowsInBlock = sizes.Item2.Count - 1 - i;
+                                }
                                 break;
+                            }
                         }
 
                         // What is left after the last break is padded at 15 pt for each row up to
@@ -333,7 +343,14 @@ internal sealed class HeaderFooterRenderer
                             blockWidth = 0.0;
                             columnBreakIndex++;
                             if (columnBreakIndex == sheet.GetPrintOptions().mav())
+                            {
+                                double tailWidth = 0.0;
+                                for (int c = j + 1; c < sizes.Item1.Count; c++)
+                                    tailWidth += sizes.Item1[c];
+                                if (maxBlockWidth < tailWidth)
+                                    maxBlockWidth = tailWidth;
                                 break;
+                            }
                         }
 
                         if (maxBlockWidth < blockWidth)
