@@ -183,7 +183,7 @@ internal sealed partial class HtmlDocumentConverter : ParserBase
             if (string.IsNullOrEmpty(fullName))
                 fullName = Directory.GetCurrentDirectory();
 
-            if ((fullName.Length > 1) && (fullName[0] == '.') && (fullName[1] == '.'))
+            if (!Path.IsPathRooted(fullName) && !Uri.TryCreate(fullName, UriKind.Absolute, out _))
                 fullName = Path.GetFullPath(fullName);
 
             if (fullName.Last() != '/' && fullName.Last() != '\\' && !fullName.StartsWith(EmbeddedStrings.GetString(-1352035500)))
@@ -680,7 +680,7 @@ internal sealed partial class HtmlDocumentConverter : ParserBase
         }
         if (style.BorderWidth().HasValue || style.BorderSpace().HasValue || style.CellMargin().HasValue || style.CellPadding().HasValue)
         {
-            properties.SetCursor(new Margins(style.BorderWidth().GetValueOrDefault(), style.PageBreakBefore().GetValueOrDefault(), style.CellMargin().GetValueOrDefault(), style.CellPadding().GetValueOrDefault(), UnitKind.Point));
+            properties.SetCursor(new Margins(style.BorderWidth().GetValueOrDefault(), style.BorderSpace().GetValueOrDefault(), style.CellMargin().GetValueOrDefault(), style.CellPadding().GetValueOrDefault(), UnitKind.Point));
         }
         properties.SetContext(ApplyBorders(style, properties.GetContext2()));
         return properties;
@@ -906,7 +906,7 @@ internal sealed partial class HtmlDocumentConverter : ParserBase
         style.ApplyElement((IMeasurable)element);
         if (style.LeftIndentUnit().HasValue)
         {
-            section.FillStyleValue().GetBackground().SetColor(new Color((byte)0, style.LeftIndentUnit().Value.Red(), style.LeftIndentUnit().Value.Green(), style.LeftIndentUnit().Value.Blue()));
+            section.FillStyleValue().GetBackground().SetColor(new Color((byte)255, style.LeftIndentUnit().Value.Red(), style.LeftIndentUnit().Value.Green(), style.LeftIndentUnit().Value.Blue()));
         }
     }
 
@@ -2112,7 +2112,7 @@ internal sealed partial class HtmlDocumentConverter : ParserBase
             }
             else
             {
-                paragraph.PrimaryLink().SetFontSize(style.Tracking().GetValueOrDefault() + style.CellPadding().GetValueOrDefault() + listStyle.PageBreakBefore().Value + listStyle.CellPadding().GetValueOrDefault());
+                paragraph.PrimaryLink().SetFontSize(style.Tracking().GetValueOrDefault() + style.CellPadding().GetValueOrDefault() + listStyle.Tracking().GetValueOrDefault() + listStyle.CellPadding().GetValueOrDefault());
             }
         }
         #endregion
