@@ -149,7 +149,7 @@ internal sealed class HtmlMarkupWriter : DefaultNodeFormats
       if (this.AlwaysQuote())
         flag = true;
       else
-        flag = value.Any<char>(HtmlMarkupWriter.RequiresQuote);
+        flag = value.Length == 0 || value.Any<char>(HtmlMarkupWriter.RequiresQuote);
       if (flag)
         sb.Append('"');
       DefaultNodeFormats.WriteAttributeValue(attribute, sb);
