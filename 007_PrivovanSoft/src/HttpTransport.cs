@@ -100,6 +100,7 @@ internal sealed class HttpTransport : AsyncResolverBase
         private readonly HttpWebRequest _wr;
         private readonly ClientRequest _context;
         private readonly byte[] _buffer;
+        private readonly Cookie[] _baselineCookies;
 
         /// <param name="context">The context for the request.</param>
         /// <param name="extraHeaders">The headers to include with the request.</param>
@@ -130,6 +131,8 @@ internal sealed class HttpTransport : AsyncResolverBase
             // Runs last, so the callback sees and can override every header, cookie and default
             // set above.
             intercept(_wr);
+
+            _baselineCookies = _wrCookies.GetCookies((Uri)context.Options()).OfType<Cookie>().ToArray();
         }
 
         /// <summary>
@@ -173,7 +176,7 @@ internal sealed class HttpTransport : AsyncResolverBase
             {               
                 // Cookies already in the container for the request URI before the response, used
                 // as the baseline for working out which cookies the response added.
-                var cookies = _wrCookies.GetCookies((Uri)_context.Options()).OfType<Cookie>();
+                var cookies = _baselineCookies;
                 // Set difference against the baseline; Cookie equality is by name, domain, path
                 // and version, so a cookie whose value changed but keeps those fields is not
                 // counted as new.
@@ -206,7 +209,7 @@ internal sealed class HttpTransport : AsyncResolverBase
             if (cookieCanonicalizeMethod == null)
             {
                 //caching Cookie ToString method as an internal method and it's exposed as protected normally.
-                var methods = typeof(Cookie).GetMethods();
+                var methods = typeof(Cookie).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 var privateCanonicalizeMethod =
                     methods.FirstOrDefault(m => m.Name.Equals("getCookieInternal"));
 
@@ -278,9 +281,8 @@ internal sealed class HttpTransport : AsyncResolverBase
             var cookies = CollectionExtensions.GetValueOrDefault<string, string>(_context.Headers(), StringKeys.StringConstant16, string.Empty);
 
             // SetCookies expects Set-Cookie syntax with commas between cookies, so semicolons are
-            // turned into commas. Removing "session=" leaves the remaining text as the cookie; an
-            // empty string adds no cookie.
-            _wrCookies.SetCookies(_wr.RequestUri, cookies.Replace(';', ',').Replace("session=", string.Empty));
+            // turned into commas. An empty string adds no cookie.
+            _wrCookies.SetCookies(_wr.RequestUri, cookies.Replace(';', ','));
         }
 
         /// <summary>
