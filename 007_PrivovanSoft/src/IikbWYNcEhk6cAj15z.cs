@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -564,11 +565,11 @@ internal sealed class ByteHelper
                                     UnreadChar(ch);
                                 }
                                 // Parse failures are swallowed, so a numeric token that cannot be
-                                // parsed keeps NumberValue at 0. double.Parse uses the current
+                                // parsed keeps NumberValue at 0. double.Parse uses the invariant
                                 // culture.
                                 try
                                 {
-                                    NumberValue = double.Parse(_buffer.ToString());
+                                    NumberValue = double.Parse(_buffer.ToString(), CultureInfo.InvariantCulture);
                                 }
                                 catch (FormatException)
                                 {
@@ -614,7 +615,7 @@ internal sealed class ByteHelper
                             {
                                 try
                                 {
-                                    NumberValue = double.Parse(token);
+                                    NumberValue = double.Parse(token, CultureInfo.InvariantCulture);
                                 }
                                 catch (FormatException)
                                 {
@@ -637,7 +638,7 @@ internal sealed class ByteHelper
                             }
                             try
                             {
-                                NumberValue = double.Parse(_buffer.ToString());
+                                NumberValue = double.Parse(_buffer.ToString(), CultureInfo.InvariantCulture);
                             }
                             catch (FormatException)
                             {
@@ -1287,7 +1288,7 @@ internal sealed class ByteHelper
         }
     }
     /// <summary>
-    /// A StringReader with a one-character pushback buffer; pushing back more than one character
+    /// A StringReader with a two-character pushback buffer; pushing back more than two characters
     /// before reading throws IndexOutOfRangeException.
     /// </summary>
     private sealed class PushbackStringReader : StringReader
@@ -1296,6 +1297,7 @@ internal sealed class ByteHelper
         private int _position = 1;
         public PushbackStringReader(string text) : base(text)
         {
+            _position = 2;
             _buffer = new char[_position];
         }
         public override int Read()
