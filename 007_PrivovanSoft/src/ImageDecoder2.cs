@@ -181,9 +181,9 @@ internal sealed class ImageDecoder2
                     // Samples come back signed around zero. Adding 2^(depth-1) shifts them into
                     // the unsigned range, so at depth 8 the level is 128 and the clamp mask is
                     // 255.
-                    data_levels[b] = 1 << (decompressor.Clamp(0) - 1);
-                    masks[b] = (1 << decompressor.Clamp(0)) - 1;
-                    lshifts[b] = decompressor.ComputeIndex(0);
+                    data_levels[b] = 1 << (decompressor.Clamp(b) - 1);
+                    masks[b] = (1 << decompressor.Clamp(b)) - 1;
+                    lshifts[b] = decompressor.ComputeIndex(b);
                 }
 
                 int[] bitOffsets;
