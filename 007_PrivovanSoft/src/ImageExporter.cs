@@ -155,7 +155,7 @@ internal static class ImageExporter
 				// zero-width or zero-height appearance box gives an infinite scale.
 				Matrix2D placement = Matrix2D.CreateTranslation(target.MinX() - bounds.kuj(), target.MinY() - bounds.kuk());
 				placement.ScaleAt(target.Width() / (bounds.kul() - bounds.kuj()), target.Height() / (bounds.kum() - bounds.kuk()), 0.0, 0.0);
-				Matrix2D combined = placement * feature.GetBounds();
+				Matrix2D combined = feature.GetBounds() * placement;
 				// Renderer state is cleared so that one widget's state does not carry into the
 				// next.
 				renderer.Reset();
