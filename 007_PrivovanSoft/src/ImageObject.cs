@@ -348,10 +348,10 @@ internal sealed partial class ImageObject : HX
 					stream2?.Dispose();
 				}
 			}
-			// Only the first value of each resolution tag is used; a missing tag throws, and the
-			// catch below turns that into null.
-			int num2 = tiff.jyh(mv.XRESOLUTION)[0].jcc();
-			int num3 = tiff.jyh(mv.YRESOLUTION)[0].jcc();
+			// Only the first value of each resolution tag is used; a missing tag falls back to
+			// 96 dpi.
+			int num2 = tiff.jyh(mv.XRESOLUTION)?[0].jcc() ?? 96;
+			int num3 = tiff.jyh(mv.YRESOLUTION)?[0].jcc() ?? 96;
 			ImageObject image = FromDictionary(container);
 			image.SetSize(new yG(ys.u(rgbaImage.jft(), num2), ys.u(rgbaImage.u(), num3)));
 			return image;
