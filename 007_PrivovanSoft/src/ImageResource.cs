@@ -179,10 +179,10 @@ internal sealed class ImageResource : DataNode
         int hResolution = 96;
         int vResolution = 96;
 
-        if (sKCodec.EncodedFormat == SKEncodedImageFormat.Png)
-            ImageDimensionReader.TryGetPngDimensions(stream, out hResolution, out vResolution);
-        else if (sKCodec.EncodedFormat == SKEncodedImageFormat.Bmp)
-            ImageDimensionReader.TryGetFixedDimensions(stream, out hResolution, out vResolution);
+        if (sKCodec.EncodedFormat == SKEncodedImageFormat.Png && !ImageDimensionReader.TryGetPngDimensions(stream, out hResolution, out vResolution))
+            hResolution = vResolution = 96;
+        else if (sKCodec.EncodedFormat == SKEncodedImageFormat.Bmp && !ImageDimensionReader.TryGetFixedDimensions(stream, out hResolution, out vResolution))
+            hResolution = vResolution = 96;
 
         var imageBox = Create(imageData);
         // The size depends on both the pixel count and the resolution, so the same pixels at a
