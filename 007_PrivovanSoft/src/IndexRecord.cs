@@ -17,8 +17,8 @@ sealed class IndexRecord: FourCcChunk
 	{
 		offset = RecordHeader4.ReadBigEndianInt32(data, position);
 		length = RecordHeader4.ReadBigEndianInt32(data, position + 4);
-		startAddress = RecordHeader4.ReadRange(data, position + 4);
-		endAddress = RecordHeader4.ReadRange(data, position + 12);
-		flags = RecordHeader4.ReadBigEndianInt32(data, position + 12);
+		startAddress = RecordHeader4.ReadRange(data, position + 8);
+		endAddress = RecordHeader4.ReadRange(data, position + 20);
+		flags = RecordHeader4.ReadBigEndianInt32(data, position + 32);
 	}
 }
