@@ -15,9 +15,9 @@ internal sealed class IndexedStringValue : FieldBase
   {
     string name = arguments[0] as string;
     Worksheet worksheet = arguments[1] as Worksheet;
-    // Stores the 1-based position of name; a name that is not found gives IndexOf −1, so 0 is
-    // stored.
-    this.sheetIndex = (ushort) (Array.IndexOf<string>(worksheet.GetAutoFilter().Z(), name) + 1);
+    // Stores the 0-based position of name, as LoadBytes does; a name that is not found gives
+    // IndexOf −1, which wraps to 65535 and is written as 0.
+    this.sheetIndex = (ushort) Array.IndexOf<string>(worksheet.GetAutoFilter().Z(), name);
   }
 
   public override void LoadBytes(byte[] data, int offset)
@@ -29,8 +29,8 @@ internal sealed class IndexedStringValue : FieldBase
   public override byte[] GetSize()
   {
     byte[] numArray = base.GetSize();
-    // The index is written at byte 1 of the base buffer in host byte order.
-    BitConverter.GetBytes(this.sheetIndex).CopyTo((Array) numArray, 1);
+    // The index plus 1 is written at byte 1 of the base buffer in host byte order.
+    BitConverter.GetBytes((ushort) (this.sheetIndex + 1)).CopyTo((Array) numArray, 1);
     return numArray;
   }
 
