@@ -9,16 +9,18 @@ internal sealed class InternPool : System.Collections.Generic.IEnumerable<Refere
     /// </summary>
     public ReferenceCounted Intern(ReferenceCounted item) {
         ReferenceCounted existing;
-        // The lookup and insert are two separate steps, so two threads interning equal items at
-        // once can both insert, the later one replacing the earlier entry.
-        if (items.TryGetValue(item, out existing)) {
-            return existing;
+        // The lookup and insert are done under one lock, so two threads interning equal items at
+        // once receive the same instance.
+        lock (items) {
+            if (items.TryGetValue(item, out existing)) {
+                return existing;
+            }
+            // Ownership is set only on the first instance of an equal item; duplicates are returned
+            // unchanged and not owned.
+            item.SetOwner(this);
+            items[item] = item;
+            return item;
         }
-        // Ownership is set only on the first instance of an equal item; duplicates are returned
-        // unchanged and not owned.
-        item.SetOwner(this);
-        items[item] = item;
-        return item;
     }
     public void Remove(ReferenceCounted item) {
         ReferenceCounted removed;
