@@ -17,11 +17,11 @@ internal sealed class InternedSet : IEnumerable<CacheItem>, IEnumerable
     {
         int hash = item.GetHashCode();
         CacheItem existing;
-        // The first item stored for a hash is returned for every later item with that hash. The
+        // The first item stored for a hash is returned for every later equal item with that hash. The
         // later item is not stored.
         if (items.TryGetValue(hash, out existing))
         {
-            return existing;
+            return item.Equals(existing) ? existing : item;
         }
         item.SetOwner(this);
         items[hash] = item;
