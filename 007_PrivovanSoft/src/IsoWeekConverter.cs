@@ -63,10 +63,11 @@ internal sealed class IsoWeekConverter : FilterBase
     /// <returns>The string value.</returns>
     public override string FormatDate(DateTime date)
     {
-        var week = FilterBase.GetWeekOfYear(date);
+        // ISO weeks, as ParseNumber reads them, so 1 January 2021 (a Friday) is in week 53 of 2020.
+        var week = ISOWeek.GetWeekOfYear(date);
         // Invariant culture keeps the year and week digits unlocalized.
         return string.Format(CultureInfo.InvariantCulture, EmbeddedStrings.GetString(-1352067496),
-                             date.Year, week);
+                             ISOWeek.GetYear(date), week);
     }
 
     /// <summary>
@@ -127,15 +128,16 @@ internal sealed class IsoWeekConverter : FilterBase
             {
                 var date = new DateTime(year, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
                 var dayOfWeek = date.DayOfWeek;
-                // Moves back to the Monday on or before 1 January; Sunday is 0 in DayOfWeek, hence
-                // the separate -6. If 1 January is a Thursday (4), 1 - 4 = -3 days.
+                // Moves to the Monday that starts week 1: the one on or before 1 January when it falls
+                // Monday to Thursday, else the one after it; Sunday is 0 in DayOfWeek, hence the
+                // separate +1. If 1 January is a Thursday (4), 1 - 4 = -3 days.
                 if (dayOfWeek == DayOfWeek.Sunday)
                 {
-                    date = date.AddDays(-6);
+                    date = date.AddDays(1);
                 }
                 else if (dayOfWeek > DayOfWeek.Monday)
                 {
-                    date = date.AddDays(1 - (int)dayOfWeek);
+                    date = date.AddDays(dayOfWeek >= DayOfWeek.Friday ? 8 - (int)dayOfWeek : 1 - (int)dayOfWeek);
                 }
                 // Week 3 lands 14 days after that Monday. The result keeps Utc kind.
                 var result = date.AddDays(7 * week);
