@@ -1,18 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-internal static class IteratorHelpers
+internal static partial class IteratorHelpers
 {
 	internal static IEnumerable<IMeasurable> AppendNode(this IEnumerable<IMeasurable> source, IMeasurable node)
 	{
 		foreach (IMeasurable item in source)
 		{
-			// Despite the name, this filters out every item equal by reference to the node.
-			if (item != node)
-			{
-				yield return item;
-			}
+			// Yields every source item, then the node itself.
+			yield return item;
 		}
+		yield return node;
 	}
 
 	internal static IEnumerable<IMeasurable> ExpandSelection(this IEnumerable<IMeasurable> source, Func<IMeasurable, IMeasurable> next, IRule rule)
