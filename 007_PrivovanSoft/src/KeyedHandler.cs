@@ -54,6 +54,6 @@ internal struct KeyedHandler<T0> : IColorKey, INode, IEquatable<KeyedHandler<T0>
     public override int GetHashCode()
     {
         T0 val = value;
-        return val.GetHashCode();
+        return val == null ? 0 : val.GetHashCode();
     }
 }
