@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-internal abstract class LayoutContainer : LayoutNode2
+internal abstract partial class LayoutContainer : LayoutNode2
 {
 	internal IEnumerable<ClippedLayer> EnumerateLayers(bool filter)
 	{
