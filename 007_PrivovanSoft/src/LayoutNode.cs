@@ -310,7 +310,7 @@ internal sealed class LayoutNode : LayoutNode2
             GroupNode2 firstCell = ((LinkedNode)this).Element.Leaves(true).FirstOrDefault(node => node is GroupNode2) as GroupNode2;
             // The last cell is taken from the first row only, and it is read only when a first
             // cell exists.
-            GroupNode2 lastCell = (((LinkedNode)this).Element.Leaves(true).FirstOrDefault(node => node is ContainerNode) as ContainerNode).Leaves(true).LastOrDefault(node => node is GroupNode2) as GroupNode2;
+            GroupNode2 lastCell = (((LinkedNode)this).Element.Leaves(true).FirstOrDefault(node => node is ContainerNode) as ContainerNode)?.Leaves(true).LastOrDefault(node => node is GroupNode2) as GroupNode2;
             if (firstCell != null)
             {
                 width += CacheExtensions.GetOrCreate<NullableSettingsSet>((BoundNode)firstCell.GetAppearance(), state.layers).Mode.Value.Left();
@@ -324,8 +324,8 @@ internal sealed class LayoutNode : LayoutNode2
     /// Fixes column widths and percents from the cells' own preferred widths. It works in passes.
     /// Cells covering at most spanLimit free columns are applied first, so single-column cells
     /// settle widths before spanning cells divide the remainder. When a pass changes nothing and
-    /// some columns are still free, spanLimit grows by one. The loop ends once nothing changes or
-    /// spanLimit exceeds the column count.
+    /// some columns are still free, spanLimit grows by one. The loop ends once a pass changes
+    /// nothing with every column fixed, or spanLimit exceeds the column count.
     /// </summary>
     private void CollectColumnWidths(List<double> widths, List<double> percents, List<bool> isFixed, DocumentState state)
     {
@@ -462,6 +462,7 @@ internal sealed class LayoutNode : LayoutNode2
             if (!isFixed.All(flag => flag) && !changed)
             {
                 spanLimit++;
+                changed = true;
             }
             if (spanLimit > isFixed.Count)
             {
