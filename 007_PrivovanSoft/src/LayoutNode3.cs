@@ -60,8 +60,8 @@ internal abstract partial class LayoutNode3
 	{
 		return new ChildScopeEnumerator(-2)
 		{
-			owner = this,
-			includeSelf = includeSelf
+			source = this,
+			includeSelfParameter = includeSelf
 		};
 	}
 }
