@@ -25,9 +25,11 @@ internal sealed class LazyResource
             using (Stream stream = source.OpenStream(StreamMode.Read, access))
             {
                 byte[] bytes = new byte[stream.Length];
-                // Uses a single Read call and ignores its return value, so the whole length must
-                // be returned at once.
-                stream.Read(bytes, 0, bytes.Length);
+                // Reads repeatedly until the whole length has been filled or the stream ends.
+                int offset = 0;
+                int read;
+                while (offset < bytes.Length && (read = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
+                    offset += read;
                 return bytes;
             }
         });
