@@ -63,11 +63,16 @@ internal sealed partial class MarkupAttributeCollection : System.Collections.IEn
         {
             return this.items[index];
         }
-        // Writes the list slot only. The name lookup, OwnerNode and the change flags are left as
-        // they were.
+        // Replaces the list slot, updates the name lookup, binds the new attribute to the owner
+        // and raises the change flags.
         set
         {
+            this.itemsByName.Remove(this.items[index].GetName());
+            this.itemsByName[value.GetName()] = value;
+            value.OwnerNode = this.owner;
             this.items[index] = value;
+            this.owner.AttributesChanged = true;
+            this.owner.MarkupChanged = true;
         }
     }
 
