@@ -101,12 +101,16 @@ internal sealed partial class MarkupNavigator : XPathNavigator
     }
 
     /// <summary>
-    /// Always the node name, even when positioned on an attribute, unlike LocalName.
+    /// The attribute name when positioned on an attribute, otherwise the node name.
     /// </summary>
     public override string Name
     {
         get
         {
+            if (this.attributeIndex != -1)
+            {
+                return this.LocalName;
+            }
             this.Trace(StringResources.Get(-1042312671) + this.currentNode.GetName());
             return this.nameTable.Atomize(this.currentNode.GetName());
         }
@@ -238,8 +242,8 @@ internal sealed partial class MarkupNavigator : XPathNavigator
     }
 
     /// <summary>
-    /// Compares only the current node, so two navigators on different attributes of one element
-    /// count as the same position.
+    /// Compares the current node and the attribute index, so two navigators on different
+    /// attributes of one element count as different positions.
     /// </summary>
     public override bool IsSamePosition(XPathNavigator other)
     {
@@ -250,7 +254,7 @@ internal sealed partial class MarkupNavigator : XPathNavigator
             return false;
         }
         this.Trace(StringResources.Get(-1042312671) + (navigator.currentNode == this.currentNode));
-        return navigator.currentNode == this.currentNode;
+        return navigator.currentNode == this.currentNode && navigator.attributeIndex == this.attributeIndex;
     }
 
     /// <summary>
@@ -413,10 +417,16 @@ internal sealed partial class MarkupNavigator : XPathNavigator
     }
 
     /// <summary>
-    /// Leaves attributeIndex as it is, so moving up from an attribute keeps the index.
+    /// Moving up from an attribute goes to the owning element and clears attributeIndex.
     /// </summary>
     public override bool MoveToParent()
     {
+        if (this.attributeIndex != -1)
+        {
+            this.attributeIndex = -1;
+            this.Trace(StringResources.Get(-1042746952));
+            return true;
+        }
         if (this.currentNode.GetParent() == null)
         {
             this.Trace(StringResources.Get(-1042747108));
