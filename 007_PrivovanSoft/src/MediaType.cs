@@ -16,7 +16,7 @@ internal sealed class MediaType : System.IEquatable<MediaType>
             slash++;
         }
         int plus = slash;
-        while (plus < text.Length && text[plus] != '+')
+        while (plus < text.Length && text[plus] != '+' && text[plus] != ';')
         {
             plus++;
         }
@@ -28,10 +28,10 @@ internal sealed class MediaType : System.IEquatable<MediaType>
             semicolon++;
         }
         type = text.Substring(0, slash);
-        // The subtype ends at the earlier of '+' and ';'. For "a/b;c" plus reaches the end (3),
+        // The subtype ends at the earlier of '+' and ';'. For "a/b;c" plus stops at the ';' (3),
         // semicolon is 3, so the subtype is "b".
         subtype = slash < text.Length ? text.Substring(slash + 1, System.Math.Min(plus, semicolon) - slash - 1) : string.Empty;
-        suffix = plus < text.Length ? text.Substring(plus + 1, semicolon - plus - 1) : string.Empty;
+        suffix = plus < text.Length && text[plus] == '+' ? text.Substring(plus + 1, semicolon - plus - 1) : string.Empty;
         // Parameters are stored after passing through StringUtil.U; GetParameter and
         // ParameterNames split that stored text on ';'.
         parameters = semicolon < text.Length ? StringUtil.U(text.Substring(semicolon + 1)) : string.Empty;
