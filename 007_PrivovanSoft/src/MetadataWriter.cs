@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -52,10 +53,10 @@ internal static class MetadataWriter
                 {
                     writer.WriteText(EmbeddedStrings.GetString(-1352013637));
                     // Text whose characters all fit in one byte is written directly; anything
-                    // wider goes through the encoding codec. Array items on the direct path are
-                    // not passed through the replacement below.
+                    // wider goes through the encoding codec. Array items on both paths are
+                    // passed through the replacement, as single values are.
                     if (item.All(ch => ch < 256))
-                        writer.WriteText(item);
+                        writer.WriteText(item.Replace(EmbeddedStrings.GetString(-1351913223), EmbeddedStrings.GetString(-1351971344)));
                     else
                         writer.WriteTextEncoded(item.Replace(EmbeddedStrings.GetString(-1351913223), EmbeddedStrings.GetString(-1351971344)), (ICodec)CMapType.t());
                     writer.WriteText(EmbeddedStrings.GetString(-1352013645));
@@ -91,7 +92,7 @@ internal static class MetadataWriter
 
     /// <summary>
     /// Builds the same entries as XML text and parses it before saving, so the output is well
-    /// formed or LoadXml throws. Names and values are appended without escaping.
+    /// formed or LoadXml throws. Names and values are appended with markup characters escaped.
     /// </summary>
     public static void WriteXmlMetadata(Stream stream, ElementCollection3 nodes)
     {
@@ -112,21 +113,21 @@ internal static class MetadataWriter
                 continue;
 
             xml.Append(EmbeddedStrings.GetString(-1351790024));
-            xml.Append(node.GetFullName());
+            xml.Append(SecurityElement.Escape(node.GetFullName()));
             xml.Append(EmbeddedStrings.GetString(-1351948408));
             if (value.GetType().Name == EmbeddedStrings.GetString(-1351789717))
             {
                 foreach (string item in (string[])value)
                 {
                     xml.Append(EmbeddedStrings.GetString(-1351790044));
-                    xml.Append(item);
+                    xml.Append(SecurityElement.Escape(item));
                     xml.Append(EmbeddedStrings.GetString(-1351789994));
                 }
             }
             else
             {
                 xml.Append(EmbeddedStrings.GetString(-1351790044));
-                xml.Append(value.ToString());
+                xml.Append(SecurityElement.Escape(value.ToString()));
                 xml.Append(EmbeddedStrings.GetString(-1351789994));
             }
             xml.Append(EmbeddedStrings.GetString(-1351790007));
