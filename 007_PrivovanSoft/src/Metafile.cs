@@ -141,7 +141,7 @@ internal sealed class PathBoundsCollector : RenderContext
         // Cloned because Scale mutates it and the caller's matrix must stay unchanged.
         // Non-positive sizes are treated as 1 to avoid dividing by zero.
         transform = transform.Clone();
-        transform.Scale(1d / (shape.GetSize().Height() <= 0d ? 1d : shape.GetSize().Height()), 1d / (shape.GetSize().Width() <= 0d ? 1d : shape.GetSize().Width()));
+        transform.Scale(1d / (shape.GetSize().Width() <= 0d ? 1d : shape.GetSize().Width()), 1d / (shape.GetSize().Height() <= 0d ? 1d : shape.GetSize().Height()));
         paths.Add(transform.TransformAll(ArcApproximator.ToPolygon(shape)));
         if (settings != null && !settings.Owner().Accepts())
         {
