@@ -15,6 +15,7 @@ internal sealed class MidlineRenderer : LayoutNode2
 
 	public override void RenderChildren(RenderContext context, PaintState paint, AffineMatrix transform)
 	{
+		AffineMatrix parentTransform = transform;
 		// Cloned so the translation does not leak into the caller's transform.
 		transform = transform.Clone();
 		transform.Translate(((LinkedNode)this).GetBounds().Z(), ((LinkedNode)this).GetBounds().C());
@@ -33,7 +34,7 @@ internal sealed class MidlineRenderer : LayoutNode2
 			DocumentSettings pen = new DocumentSettings(Color.fkt);
 			// Half-scale pen keeps the divider thin.
 			pen.SetScale(0.5);
-			context.aWFgZ(points, pen, null, transform);
+			context.aWFgZ(points, pen, null, parentTransform);
 		}
 	}
 }
