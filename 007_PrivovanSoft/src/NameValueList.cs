@@ -169,7 +169,7 @@ internal sealed partial class NameValueList : DynamicList<FirstSecondPair>, ILis
 		{
 			throw ExceptionFactory.ArgumentFormatted(EmbeddedStrings.GetString(-1351756490));
 		}
-		FirstSecondPair entry = new FirstSecondPair(name, value);
+		FirstSecondPair entry = new FirstSecondPair(value, name);
 		Add(entry);
 		return entry;
 	}
