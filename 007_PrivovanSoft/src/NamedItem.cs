@@ -56,12 +56,12 @@ internal sealed class NamedItem
 
 	/// <summary>
 	/// Another group member with the same name under invariant case-insensitive comparison is
-	/// rejected. A null name is never checked. A member whose own name is null would throw inside
-	/// the comparison.
+	/// rejected. A null name is never checked. A member whose own name is null never matches
+	/// in the comparison.
 	/// </summary>
 	public void SetName(string name)
 	{
-		if (name != null && this.GetGroup() != null && this.GetGroup().Any(item => item != this && item.GetName().Equals(name, StringComparison.InvariantCultureIgnoreCase)))
+		if (name != null && this.GetGroup() != null && this.GetGroup().Any(item => item != this && string.Equals(item.GetName(), name, StringComparison.InvariantCultureIgnoreCase)))
 		{
 			throw new ArgumentException(EmbeddedStrings.GetString(-1351909870));
 		}
