@@ -76,8 +76,8 @@ internal abstract class Node : NodeBase3, IFolder, IFormValidity {
     }
 
     public bool CheckValidity() {
-        // Never true for a node that can't be edited, whatever its validity flags hold.
-        return CanEdit && Validity.m;
+        // Always true for a node that can't be edited, whatever its validity flags hold.
+        return !CanEdit || Validity.m;
     }
 
     public void SetCustomValidity(string message) {
