@@ -1,10 +1,10 @@
 internal sealed partial class NodeCollection2 : SceneNode, System.Collections.Generic.IList<RotatedElement>, System.Collections.Generic.ICollection<RotatedElement>, System.Collections.Generic.IEnumerable<RotatedElement>, System.Collections.IEnumerable {
     /// <summary>
-    /// Walks the parent's children, not this node's, yielding RotatedElement leaves depth-first and
-    /// recursing into anything else.
+    /// Walks this node's children, yielding RotatedElement leaves depth-first and recursing into
+    /// anything else.
     /// </summary>
     internal System.Collections.Generic.IEnumerable<RotatedElement> EnumerateLeaves() {
-        foreach (SceneNode node in GetParent().GetChildren()) {
+        foreach (SceneNode node in GetChildren()) {
             RotatedElement leaf = node as RotatedElement;
             if (leaf != null) {
                 yield return leaf;
