@@ -91,7 +91,7 @@ internal sealed class NodeList : ListBase<cr>, IList, ICollection, IEnumerable, 
         }
         else
         {
-            InsertBefore(this[index], item);
+            InsertAfter(this[index - 1], item);
         }
     }
 
