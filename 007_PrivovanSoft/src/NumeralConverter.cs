@@ -232,6 +232,10 @@ internal static class NumeralConverter
         else
         {
             prefix += AppendWords(number % 1000, AppendWords(number / 1000, string.Empty, scale + 1), 0);
+            if (number % 1000 == 0)
+            {
+                return prefix;
+            }
         }
 
         return prefix + Scales[scale];
