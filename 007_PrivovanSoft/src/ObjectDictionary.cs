@@ -117,9 +117,12 @@ internal sealed class ObjectDictionary : MappedCollection<StringValue, Dictionar
             if (kids != null)
             {
                 // Lazy query: the search stops at the first child subtree that removed the key.
-                foreach (HashDictionary kid in from child in kids.Select(delegate (VisitableNode item)
+                foreach (HashDictionary kid in from child in Enumerable.Range(0, kids.Count).Select(delegate (int index)
                 {
-                    return item.CanMerge();
+                    return ValueHelpers.GetResolvedObject(kids, index, true, new ValueKind[]
+                    {
+                        ValueKind.Dictionary
+                    });
                 }).OfType<HashDictionary>()
                                                where ObjectDictionary.RemoveKeyFrom(child, key)
                                                select child)
