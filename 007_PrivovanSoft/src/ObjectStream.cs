@@ -37,9 +37,15 @@ internal sealed class ObjectStream : FilterBase2
         {
             using System.IO.Stream stream = globals.OpenStream(default(StreamMode), default(StreamAccess));
             byte[] array = new byte[stream.Length];
-            // The global data is passed on only when a read returns bytes, and a single Read call
-            // may return fewer bytes than the stream length.
-            if (stream.Read(array, 0, array.Length) > 0)
+            // The global data is read until the buffer is full or the stream ends, and is passed on
+            // only when bytes were read.
+            int total = 0;
+            int read;
+            while (total < array.Length && (read = stream.Read(array, total, array.Length - total)) > 0)
+            {
+                total += read;
+            }
+            if (total > 0)
             {
                 // The global segments must be fed in before the page data.
                 decoder.Z(array);
