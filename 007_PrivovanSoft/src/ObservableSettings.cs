@@ -75,7 +75,12 @@ internal sealed class ObservableSettings : ILocation, IReadable
 
 	public void SetHost(string value)
 	{
+		string oldValue = store.GetString();
 		store.SetUserName(value);
+		if (!StringUtil.AreEqual(oldValue, store.GetString()))
+		{
+			RaiseChanged(oldValue);
+		}
 	}
 
 	public string GetPort()
@@ -85,7 +90,12 @@ internal sealed class ObservableSettings : ILocation, IReadable
 
 	public void SetPort(string value)
 	{
+		string oldValue = store.GetString();
 		store.SetPassword(value);
+		if (!StringUtil.AreEqual(oldValue, store.GetString()))
+		{
+			RaiseChanged(oldValue);
+		}
 	}
 
 	public string GetPath()
