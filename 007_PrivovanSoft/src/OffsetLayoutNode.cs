@@ -41,10 +41,12 @@ internal sealed class OffsetLayoutNode : LayoutItem2
 		if (control.GetKind() == ContainerKind2.ComboBox || control.GetKind() == ContainerKind2.ListBox)
 		{
 			// Width is the widest option text plus 20. For example, a widest option of 60 gives 80
-			// before padding. Max needs at least one option, and an empty list throws.
+			// before padding. An empty list counts as a widest option of 0.
 			double width = ((IEnumerable<NamePair>)control.GetOptions().Items())
 				.Select(item => item.GetFirst())
-				.Max(text => state.filter.MeasureText(text, GetVisualModel())) + 20d;
+				.Select(text => (double)state.filter.MeasureText(text, GetVisualModel()))
+				.DefaultIfEmpty(0d)
+				.Max() + 20d;
 			SetBounds(new Bounds(left, GetLayout().EmSize(), width + GetVisualModel().HorizontalPadding.Value, GetLayout().LineHeight()));
 		}
 		else if (control.GetKind() == ContainerKind2.TextBox || control.GetKind() == ContainerKind2.TextArea)
