@@ -94,13 +94,12 @@ internal sealed class OutputEncoder
     }
     public void WriteSegments()
     {
-        // In arithmetic mode this method writes only the conditioning segment and then returns.
+        // In arithmetic mode this method writes the conditioning segment instead of Huffman tables.
         if (header.r)
         {
             WriteArithmeticConditioning();
-            return;
         }
-        for (int i = 0; i < header.UA; i++)
+        for (int i = 0; !header.r && i < header.UA; i++)
         {
             RegionCell am = header.oqw()[header.bA[i]];
             // DC tables are written only when header.mA and header.pA are both zero, and AC tables
