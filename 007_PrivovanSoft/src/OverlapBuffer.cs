@@ -226,7 +226,7 @@ internal sealed class OverlapBuffer
     {
         for (int i = start; i < end; i++)
         {
-            BitmapOps.Z(rows, offset + start - 1, rows, i, 1, width);
+            BitmapOps.Z(rows, offset + start - 1, rows, offset + i, 1, width);
         }
     }
 }
