@@ -143,6 +143,7 @@ sealed class OwnedItemCollection : INamedNodeMap, System.Collections.Generic.IEn
 				if ( string.Equals( name, _attrList[i].sRFgu() ) ) {
 					EntryRecord2 old = _attrList[i];
 					_attrList[i] = record;
+					old.Z( (OwnedItemCollection)null );
 					// update the cache.
 					NotifyOwner( record, record.sRFgC(), old.sRFgC() );
 					return old;
@@ -169,6 +170,7 @@ sealed class OwnedItemCollection : INamedNodeMap, System.Collections.Generic.IEn
 					  && string.Equals( name, _attrList[i].sRFgy() ) ) {
 					EntryRecord2 old = _attrList[i];
 					_attrList[i] = record;
+					old.Z( (OwnedItemCollection)null );
 					if ( !silent ) {
 						NotifyOwner( record, record.sRFgC(), old.sRFgC() );
 					}
