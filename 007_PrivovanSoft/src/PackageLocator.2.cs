@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal static class PackageLocator
+internal static partial class PackageLocator
 {
 	public static IEnumerable<FontFace> GetPrimaryEntries()
 	{
