@@ -76,10 +76,9 @@ internal sealed partial class PackageWriter : IStreamSerializer {
 			XmlAttributeConverter.WriteAttributeNoNs<string>(drawingProperties, EmbeddedStrings.GetString(-1352025810), node.GetType().Name + EmbeddedStrings.GetString(-1352011435) + this.NextIndex.ToString());
 			if (imageReference.Target.GetUri() != null)
 			{
-				// Looks up the existing relationship that matches the image target. First throws
-				// when nothing matches, so a relationship for this URI has to be created before
-				// this runs; the null check after it never catches a missing one.
-				PackageRelationship relationship = this.currentPart.GetRelationships().First(new Func<PackageRelationship, bool>(imageReference.MatchesTarget));
+				// Looks up the existing relationship that matches the image target. When nothing
+				// matches the lookup gives null, and the hyperlink element is left out.
+				PackageRelationship relationship = this.currentPart.GetRelationships().FirstOrDefault(new Func<PackageRelationship, bool>(imageReference.MatchesTarget));
 				if (relationship != null)
 				{
 					XElement hyperlink = XmlNamespaces.ElementInNamespace(EmbeddedStrings.GetString(-1351921090), XmlNamespaces.DrawNamespace);
