@@ -738,7 +738,7 @@ internal sealed partial class PackageWriter : IStreamSerializer
             else if (keyValuePair.Value is string)
             {
                 valueElement = XmlNamespaces.ElementInNamespace(EmbeddedStrings.GetString(-1351922126), XmlNamespaces.TemplateNamespace);
-                valueElement.Value = (string)keyValuePair.Value;
+                valueElement.Value = StripInvalidChars((string)keyValuePair.Value);
             }
             else if (keyValuePair.Value is DateTime)
             {
