@@ -328,9 +328,13 @@ internal sealed partial class PackageWriter : IStreamSerializer
         int fontIndex = 0;
         foreach (KeyValuePair<string, FontReader[]> entry in fontsByName)
         {
-            // First throws if every variant of a family is null or a symbol font. Every entry in
-            // fontsByName must therefore hold at least one usable non-symbol variant.
-            FontReader font = entry.Value.First((FontReader y) => y != null && !y.IsSymbolFont());
+            // A family whose variants are all null or symbol fonts has nothing to embed and is
+            // skipped.
+            FontReader font = entry.Value.FirstOrDefault((FontReader y) => y != null && !y.IsSymbolFont());
+            if (font == null)
+            {
+                continue;
+            }
             XElement fontElement = XmlNamespaces.ElementInDefault(EmbeddedStrings.GetString(-1352019285));
             root.Add(fontElement);
             XmlAttributeConverter.WriteAttribute<string>(fontElement, XmlNamespaces.DefaultNamespace, EmbeddedStrings.GetString(-1352025810), font.FamilyName());
