@@ -574,6 +574,11 @@ internal sealed class PacketRegistry
             // from the stream instead.
             values[index] = RecordFactory2.ReadRecord(reader);
           }
+          else if (type == typeof (byte[]))
+          {
+            // A raw byte array takes every byte that is left in the stream.
+            values[index] = (object) reader.ReadBytes(checked ((int) (reader.BaseStream.Length - reader.BaseStream.Position)));
+          }
           else
           {
             // Creates a default instance only to test its type. This requires a public
@@ -704,6 +709,8 @@ internal sealed class PacketRegistry
             writer.Write((float) value);
           else if (value is double)
             writer.Write((double) value);
+          else if (value is byte[])
+            writer.Write((byte[]) value);
           else if (value is SerializableBlock)
             ((SerializableBlock) value).WriteTo(writer);
           else if (value is ListPayload)
