@@ -2486,8 +2486,9 @@ internal static class PageLayout
         var index = 0;
         var candidates = new LayoutNode5();
         var consumed = new LayoutNode5();
-        for (; index < renderer.GetTextLayer().GetChildCount(); index++)
+        for (; index < renderer.GetTextLayer().GetChildCount();)
         {
+            var runStart = index;
             for (var stamp = renderer.GetTextLayer()[index].Stamp(); index < renderer.GetTextLayer().GetChildCount() && renderer.GetTextLayer()[index].Stamp() == stamp; stamp++, index++)
             {
                 // A path over 150 units in size that is not dense enough ends the current run.
@@ -2522,6 +2523,8 @@ internal static class PageLayout
                 }
             }
             candidates.ClearChildren();
+            if (index == runStart)
+                index++;
         }
         renderer.GetTextLayer().RemoveItems(consumed.GetChildren());
     }
