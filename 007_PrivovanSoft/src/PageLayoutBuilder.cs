@@ -1945,6 +1945,8 @@ internal sealed partial class PageLayoutBuilder
                             builder.SetPageBackground(parent, ConversionExtensions.ToColor(MF2, num3));
                         }
 
+                        builder.floatingRoot = new LayoutNode5();
+
                         switch (@x.settings.CreateInstance())
                         {
                             case StorageMode.Flowing:
