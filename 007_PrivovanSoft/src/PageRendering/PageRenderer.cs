@@ -200,7 +200,7 @@ namespace PageRendering
             }
             pen = new Pen(
                 state.wDtmlQ1jc,
-                state.W0nopYsxt * state.Pdh3k5Vme.GetXScale()
+                state.W0nopYsxt
             );
             // A null or empty dash array gives a solid line, a single entry gives dots, and two or
             // more entries give a pattern with offset QnI6ZHKsp.
@@ -208,8 +208,12 @@ namespace PageRendering
                 state.rHuBAIJ8s.Length == 0) {
                 pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             } else if (state.rHuBAIJ8s.Length > 1) {
-                pen.DashOffset = state.QnI6ZHKsp;
-                pen.DashPattern = state.rHuBAIJ8s;
+                float[] dashPattern = new float[state.rHuBAIJ8s.Length];
+                for (int i = 0; i < dashPattern.Length; i++) {
+                    dashPattern[i] = Math.Max(state.rHuBAIJ8s[i], pixelSize) / pen.Width;
+                }
+                pen.DashOffset = state.QnI6ZHKsp / pen.Width;
+                pen.DashPattern = dashPattern;
             } else {
                 pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
             }
