@@ -100,6 +100,6 @@ sealed class PageSetup2
         SetOffsetY(0.0); SetOffsetX(0.0); SetScale(0.0); SetViewSize(new Size(0, 0)); SetLayout((CqFlag)0); bQ newMargins = new bQ(); newMargins.Z(-1.0); newMargins.U(-1.0); newMargins.b(-1.0); newMargins.D(-1.0); newMargins.u(0.0); newMargins.y(0.0); newMargins.C(0.0); SetMargins(newMargins);
         // A new List and Dictionary are created on each reset, so nothing is shared with an
         // earlier state.
-        SetMode((OutputFormat2)8); SetStyle((PaperSize)4); SetColumns(new List<int>()); SetLimit(1000); Regions = new Dictionary<int, PageSetup2.CellBounds>();
+        SetMode((OutputFormat2)8); SetStyle((PaperSize)4); SetColumns(new List<int>()); SetLimit(1000); SetEnabled(true); Regions = new Dictionary<int, PageSetup2.CellBounds>();
     }
 }
