@@ -82,6 +82,7 @@ internal sealed class PageSetupOptions
         this.topMargin = source.topMargin;
         this.bottomMargin = source.bottomMargin;
         this.firstPage = source.firstPage;
+        this.marginsChanged = source.marginsChanged;
         // The margin transform is assigned by value from the source.
         this.margins = source.margins;
         this.SetOptionD(source.GetOptionD());
