@@ -15,6 +15,6 @@ internal sealed class PairRecord3 : FourCcChunk
         // Each value is a 4-byte big-endian integer.
         FirstValue = RecordHeader4.ReadBigEndianInt32(data, offset);
         SecondValue = RecordHeader4.ReadBigEndianInt32(data, offset + 4);
-        ThirdValue = RecordHeader4.ReadBigEndianInt32(data, offset + 4);
+        ThirdValue = RecordHeader4.ReadBigEndianInt32(data, offset + 8);
     }
 }
