@@ -115,9 +115,9 @@ internal sealed class PaletteTable : VersionedRecord
 		writer.Write(this.RegionType());
 		writer.Write(EntryCount());
 		writer.Write(this.StartIndex());
-		// A color count of zero or less is replaced by the array length, so the written count
+		// The array length is written as the color count, so the written count
 		// matches the entries written below.
-		writer.Write((short)((this.ColorCount() > 0) ? this.ColorCount() : ((Entries() != null) ? Entries().Length : 0)));
+		writer.Write((short)((Entries() != null) ? Entries().Length : 0));
 		writer.Write(this.Reserved());
 		BinaryWriterExtensions.WriteValue<RectangleRecord>(writer, Header());
 		if (Entries() != null)
