@@ -16,7 +16,7 @@ internal sealed class ParameterXmlLoader
     /// </summary>
     private readonly Dictionary<string, List<object[]>> guides;
     /// <summary>
-    /// Memoizes resolved arguments by token text for one Load call; a token's first value is reused
+    /// Memoizes resolved arguments by token text for one path size in a Load call; a token's first value is reused
     /// even if a later guide redefines the name.
     /// </summary>
     private readonly Dictionary<string, double> cache;
@@ -338,6 +338,7 @@ internal sealed class ParameterXmlLoader
                 height = Resolve(int.MaxValue, heightText);
             }
 
+            cache.Clear();
             var sink = group.AddItem(new SizeD(UnitConverter2.ToPoints(width, UnitKind.Emu), UnitConverter2.ToPoints(height, UnitKind.Emu)));
             // The same attribute name is read once as text for the size and again as a flag, first
             // unqualified and then in the drawing namespace.
@@ -360,6 +361,7 @@ internal sealed class ParameterXmlLoader
     {
         // Clearing the cache keeps values from an earlier Load from leaking into this shape.
         cache.Clear();
+        guides.Clear();
         var guideList = element.Elements().FirstOrDefault(e => e.Name.LocalName == "avLst");
         if (guideList != null)
         {
