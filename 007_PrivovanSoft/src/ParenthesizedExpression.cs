@@ -14,6 +14,6 @@ internal sealed class ParenthesizedExpression : ExpressionBase, INode
 	}
 	public string Text()
 	{
-		return "(" + this.inner.Text() + " ";
+		return "(" + this.inner.Text() + ")";
 	}
 }
