@@ -354,6 +354,10 @@ internal sealed class ParsedUri : IEquatable<ParsedUri>
     void CopyBase(ParsedUri baseUri)
     {
         this.opaque = string.Empty;
+        this.query = null;
+        this.fragment = null;
+        this.userName = null;
+        this.password = null;
         this.scheme = baseUri.scheme;
         this.host = baseUri.host;
         this.path = baseUri.path;
