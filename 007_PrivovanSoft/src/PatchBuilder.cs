@@ -56,7 +56,7 @@ internal sealed class PatchBuilder : BaseSolver
                         {
                             // The removal index stays fixed because each RemoveAt shifts the next
                             // covered cell into the same place.
-                            table.Items()[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i].Z().RemoveAt(rCoordinates.GetStart().Z() - coordinates.GetStart().Z() + 1);
+                            table.Items()[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i].Z().RemoveAt(rCoordinates.GetStart().Z() - coordinates.GetStart().Z() + 1 - removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i] + y);
                             removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i]++;
                         }
                     }
@@ -65,9 +65,14 @@ internal sealed class PatchBuilder : BaseSolver
 
                 if (rowSpan != 0)
                 {
-                    // Row span is set on the first cell only. The cells below it are removed by
-                    // the column loop only when the merge also spans columns.
-                    table.Items()[rCoordinates.GetStart().u() - coordinates.GetStart().u()].Z()[rCoordinates.GetStart().Z() - coordinates.GetStart().Z() - removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u()]].u(rCoordinates.GetEnd().u() - rCoordinates.GetStart().u() + 1);
+                    // Row span is set on the first cell only. The cells below it at the start
+                    // column are removed here.
+                    table.Items()[rCoordinates.GetStart().u() - coordinates.GetStart().u()].Z()[rCoordinates.GetStart().Z() - coordinates.GetStart().Z() - removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u()] + columnSpan].u(rCoordinates.GetEnd().u() - rCoordinates.GetStart().u() + 1);
+                    for (i = 1; i <= rowSpan; i++)
+                    {
+                        table.Items()[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i].Z().RemoveAt(rCoordinates.GetStart().Z() - coordinates.GetStart().Z() - removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i] + columnSpan);
+                        removedCells[rCoordinates.GetStart().u() - coordinates.GetStart().u() + i]++;
+                    }
                 }
             }
         }
