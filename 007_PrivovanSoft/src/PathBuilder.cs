@@ -127,14 +127,15 @@ internal sealed class PathBuilder
     }
 
     /// <summary>
-    /// The checksum is set first so the header that gets written carries it. A terminator is
-    /// appended only when none is in the list, so saving twice adds only one.
+    /// The checksum is set first so the header that gets written carries it. A single terminator
+    /// is kept as the last record, so saving twice adds only one.
     /// </summary>
     public void SaveToStream(Stream stream)
     {
         this.FindStartCommand().SetChecksum(this.FindStartCommand().ComputeChecksum());
-        if (!this.Commands().OfType<TerminatorRecord>().Any())
+        if (!(this.Commands().LastOrDefault() is TerminatorRecord))
         {
+            this.Commands().RemoveAll(command => command is TerminatorRecord);
             this.Commands().Add(new TerminatorRecord());
         }
         using (var finalizer = new StreamFinalizer(stream))
