@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SkiaSharp;
 
-internal static class PathFlattener {
+internal static partial class PathFlattener {
     private static readonly Dictionary<FontWeight, SKFontStyleWeight> weightMap = new Dictionary<FontWeight, SKFontStyleWeight>() {
         { FontWeight.Thin, SKFontStyleWeight.Thin },
         { FontWeight.ExtraLight, SKFontStyleWeight.ExtraLight },
