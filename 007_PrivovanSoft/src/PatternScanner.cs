@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal sealed class PatternScanner
+internal sealed partial class PatternScanner
 {
 	private CharBuffer buffer;
 
