@@ -503,9 +503,9 @@ internal sealed partial class PdfCanvasRenderer : RenderContext
             SceneNode2 linked = this.elementStack.FirstOrDefault(node => node is SceneNode2 element && element.GetUri() != (Uri)null) as SceneNode2;
             if (linked != null)
             {
-                // Absolute URIs are used whole and file URIs by path. Any other relative URI gives
-                // an empty string, and no link is added.
-                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : linked.GetUri().IsFile ? linked.GetUri().AbsolutePath : string.Empty;
+                // Absolute URIs are used whole. A relative URI gives an empty string, and no link
+                // is added.
+                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : string.Empty;
                 if (!string.IsNullOrEmpty(uri))
                 {
                     Rectangle area = GraphTraversal.GetBounds(points.Select(point => GraphTraversal.ToPoint(matrix.Transform(point)))).GetValueOrDefault();
@@ -532,7 +532,7 @@ internal sealed partial class PdfCanvasRenderer : RenderContext
             SceneNode2 linked = this.elementStack.FirstOrDefault(node => node is SceneNode2 element && element.GetUri() != (Uri)null) as SceneNode2;
             if (linked != null)
             {
-                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : linked.GetUri().IsFile ? linked.GetUri().AbsolutePath : string.Empty;
+                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : string.Empty;
                 if (!string.IsNullOrEmpty(uri))
                 {
                     // The path is flattened to points before the bounds are taken, so curves are
@@ -594,7 +594,7 @@ internal sealed partial class PdfCanvasRenderer : RenderContext
             SceneNode2 linked = this.elementStack.FirstOrDefault(node => node is SceneNode2 element && element.GetUri() != (Uri)null) as SceneNode2;
             if (linked != null)
             {
-                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : linked.GetUri().IsFile ? linked.GetUri().AbsolutePath : string.Empty;
+                string uri = linked.GetUri().IsAbsoluteUri ? linked.GetUri().AbsoluteUri : string.Empty;
                 if (!string.IsNullOrEmpty(uri))
                 {
                     Rectangle area = TransformBounds(bounds, matrix);
@@ -632,9 +632,9 @@ internal sealed partial class PdfCanvasRenderer : RenderContext
         {
             skip = false;
         }
-        // The flag follows the element most recently begun. EndElement clears it once the matching
+        // Once set, the flag stays on for nested elements. EndElement clears it once the matching
         // field or control has been turned into an annotation.
-        this.skipContent = skip;
+        this.skipContent = this.skipContent || skip;
     }
 
     private static Rectangle TransformBounds(Bounds bounds, AffineMatrix matrix)
