@@ -138,7 +138,7 @@ internal sealed class CumulativeSeries : SegmentChain
             return;
         }
         ((LayoutItem)this).TopBound(((LayoutItem)this.GetFirstSeries()).TopBound());
-        ((LayoutItem)this).Baseline(((LayoutItem)this).TopBound() + this.SortByWidth() * GetChildren().Count);
+        ((LayoutItem)this).Baseline(((LayoutItem)this.GetLastSeries()).Baseline());
     }
 
     public override string ToString()
