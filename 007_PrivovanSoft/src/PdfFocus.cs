@@ -830,7 +830,7 @@ internal sealed class CacheSettings : BoundNode {
         return other.state.Equals(state) && (((object)GetProvider() == (object)other.GetProvider()) || (GetProvider() != null && GetProvider().Equals(other.GetProvider())));
     }
     public override int GetHashCode() {
-        return base.GetHashCode();
+        return state.GetHashCode() ^ (GetProvider() != null ? GetProvider().GetHashCode() : 0);
     }
     /// <summary>
     /// Keeps the record's pooling in step with the node's placement. With a host the record is
