@@ -66,7 +66,7 @@ internal sealed class PdfSaveOptions : FileHandler
 
 	public override string GetFormatName()
 	{
-		return "RTF";
+		return "PDF";
 	}
 
 	public ResourceInfo GetImageOptions()
