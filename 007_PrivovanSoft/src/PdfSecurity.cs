@@ -117,11 +117,11 @@ internal sealed class PdfSecurity : OwnedNodeBase
     {
         var result = handler.CheckPassword(password);
 
-        if ((result & 1) != 0) userPassword = password;
-        if ((result & 2) != 0) ownerPassword = password;
+        if ((result & 1) != 0) ownerPassword = password;
+        if ((result & 2) != 0) userPassword = password;
 
-        // A handler result of 0 means no match. Bit 1 and bit 2 record which password was set, and
-        // their meaning depends on the handler.
+        // A handler result of 0 means no match. Bit 1 marks an owner password match and bit 2 a
+        // user password match.
         initialized = result != 0;
         return initialized;
     }
@@ -259,16 +259,14 @@ internal sealed class PdfSecurity : OwnedNodeBase
                 break;
             case 3:
                 keyLengthBits = DictionaryChain.GetValueOrDefault<IntegerValue>(dictionary, Symbol.Length, IntegerValue.Create(40)).GetEmpty();
-                // Revision 3 key lengths must be a whole number of bytes from 40 to 128 bits; 40
-                // bits uses the plain revision 2 key handling.
+                // Revision 3 key lengths must be a whole number of bytes from 40 to 128 bits; every
+                // length uses the revision 3 key handling.
                 if (keyLengthBits > 128 || keyLengthBits < 40 || keyLengthBits % 8 != 0)
                     throw new IOException(EmbeddedStrings.GetString(-1351781503));
 
                 security = new PdfSecurity(dictionary)
                            { encryptionMethod = new CipherSpec(CipherMode.RC4, keyLengthBits) };
-                security.handler = keyLengthBits == 40
-                    ? new Rc4Handler(security)
-                    : new Rc4ExtendedHandler(security);
+                security.handler = new Rc4ExtendedHandler(security);
                 break;
             case 4:
             case 5:
@@ -534,10 +532,8 @@ internal sealed class PdfSecurity : OwnedNodeBase
             int result;
             if (Enumerable.SequenceEqual(Enumerable.Take(hashKey, 32), Enumerable.Take(ownerEntry, 32)))
             {
-                // Here 1 means the owner password matched, which is the reverse of the RC4
-                // handlers, where 1 means the user password matched. TryPassword stores
-                // userPassword for bit 1 and ownerPassword for bit 2, so an owner password opening
-                // an AES-256 file lands in userPassword.
+                // Here 1 means the owner password matched, as in the RC4 handlers, and
+                // TryPassword stores it in ownerPassword.
                 result = 1;
                 // Bytes 40 to 47 of O are the key salt, so the hash taken over them, not the
                 // validation hash, is the key that unwraps OE into the 32-byte file key.
@@ -720,15 +716,34 @@ internal sealed class PdfSecurity : OwnedNodeBase
             for (var index = 0; index < 50; index++)
                 Array.Copy(ComputeMd5(hash, 0, key.Length), hash, key.Length);
             Array.Copy(userKey, 0, result, 0, 32);
-            // Only the last pass, index 19, survives in key, and RC4 runs once after the loop.
+            // RC4 runs 20 times, each pass keyed with the hash XORed with the pass number.
             for (var index = 0; index < 20; index++)
             {
                 for (var bc = 0; bc < key.Length; bc++) key[bc] = (byte)(hash[bc] ^ index);
+                var rc4 = new Rc4Cipher();
+                rc4.InitializeKey(key);
+                rc4.TransformInPlace(result);
             }
 
-            var rc4 = new Rc4Cipher();
-            rc4.InitializeKey(key);
-            rc4.TransformInPlace(result);
+            return result;
+        }
+
+        private byte[] DecryptOwnerEntry(byte[] ownerEntry, byte[] ownerPadded)
+        {
+            var result = new byte[32];
+            var hash = ComputeMd5(ownerPadded, 0, ownerPadded.Length);
+            var key = new byte[Owner.GetEncryptionMethod().GetKeySize() / 8];
+            for (var index = 0; index < 50; index++)
+                Array.Copy(ComputeMd5(hash, 0, key.Length), hash, key.Length);
+            Array.Copy(ownerEntry, 0, result, 0, 32);
+            for (var index = 19; index >= 0; index--)
+            {
+                for (var bc = 0; bc < key.Length; bc++) key[bc] = (byte)(hash[bc] ^ index);
+                var rc4 = new Rc4Cipher();
+                rc4.InitializeKey(key);
+                rc4.TransformInPlace(result);
+            }
+
             return result;
         }
 
@@ -775,7 +790,7 @@ internal sealed class PdfSecurity : OwnedNodeBase
             // First the password is tried as owner: decrypting O with it gives the padded user
             // password. If that password rebuilds U, the result is 1; otherwise the input itself
             // is tried as the user password and the result is 2.
-            var userPadded = ComputeOwnerKey(ownerEntry, hash);
+            var userPadded = DecryptOwnerEntry(ownerEntry, hash);
             BaseKey = ComputeEncryptionKey(userPadded, ownerEntry);
             var computed = ComputeUserEntry(BaseKey);
 
