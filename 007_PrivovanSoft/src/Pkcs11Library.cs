@@ -76,7 +76,7 @@ internal sealed class Pkcs11Library : IDisposable
         {
             if (_pkcs11Library != null)
             {
-                foreach (Pkcs11Token slot in GetSlots())
+                foreach (Pkcs11Token slot in GetSlots() ?? new Pkcs11Token[0])
                 {
                     slot.CloseSession();
                 }
