@@ -73,7 +73,7 @@ internal sealed class Pkcs11Signer : CertificateSource
                         }
                         // If the token does not list the hash-and-sign mechanism, fall back to the
                         // raw mechanism of the same padding, which signs the data as given.
-                        if (!allowedMechanisms.Contains(mechanism))
+                        if (allowedMechanisms != null && allowedMechanisms.Count > 0 && !allowedMechanisms.Contains(mechanism))
                         {
                             mechanism = PrivateKeyParameters.Pss().Equals(parameters) ? CKM.CKM_RSA_PKCS_PSS : CKM.CKM_RSA_PKCS;
                             break;
@@ -95,9 +95,10 @@ internal sealed class Pkcs11Signer : CertificateSource
                                 mechanism = CKM.CKM_DSA;
                                 break;
                         }
-                        if (!allowedMechanisms.Contains(mechanism))
+                        if (allowedMechanisms != null && allowedMechanisms.Count > 0 && !allowedMechanisms.Contains(mechanism))
                         {
                             mechanism = CKM.CKM_DSA;
+                            data = Digest(data, hashAlgorithm);
                             break;
                         }
                         break;
@@ -117,9 +118,10 @@ internal sealed class Pkcs11Signer : CertificateSource
                                 mechanism = CKM.CKM_ECDSA;
                                 break;
                         }
-                        if (!allowedMechanisms.Contains(mechanism))
+                        if (allowedMechanisms != null && allowedMechanisms.Count > 0 && !allowedMechanisms.Contains(mechanism))
                         {
                             mechanism = CKM.CKM_ECDSA;
+                            data = Digest(data, hashAlgorithm);
                             break;
                         }
                         break;
@@ -134,5 +136,28 @@ internal sealed class Pkcs11Signer : CertificateSource
 
         // Reached when no private key with this id has a supported type.
         throw new InvalidOperationException(EmbeddedStrings.GetString(-1351781414));
+    }
+
+    private static byte[] Digest(byte[] data, HashAlgorithm hashAlgorithm)
+    {
+        System.Security.Cryptography.HashAlgorithm digest;
+        switch (hashAlgorithm)
+        {
+            case HashAlgorithm.SHA256:
+                digest = System.Security.Cryptography.SHA256.Create();
+                break;
+            case HashAlgorithm.SHA384:
+                digest = System.Security.Cryptography.SHA384.Create();
+                break;
+            case HashAlgorithm.SHA512:
+                digest = System.Security.Cryptography.SHA512.Create();
+                break;
+            default:
+                return data;
+        }
+        using (digest)
+        {
+            return digest.ComputeHash(data);
+        }
     }
 }
