@@ -4,7 +4,7 @@ using System.Collections.Generic;
 internal static class PolygonClipper
 {
 	/// <summary>
-	/// Even-odd ray test toward smaller x. A point on an edge line, or on the vertex of a
+	/// Even-odd ray test toward smaller x. A point on an edge, or on the vertex of a
 	/// zero-length edge, counts as inside.
 	/// </summary>
 	private static bool IsInside(PageSize point, PageSize[] polygon)
@@ -34,7 +34,7 @@ internal static class PolygonClipper
 			}
 			else
 			{
-				bool onEdge = (point.GetWidth() - start.GetWidth()) * (end.GetHeight() - start.GetHeight()) - (end.GetWidth() - start.GetWidth()) * (point.GetHeight() - start.GetHeight()) == 0.0;
+				bool onEdge = (point.GetWidth() - start.GetWidth()) * (end.GetHeight() - start.GetHeight()) - (end.GetWidth() - start.GetWidth()) * (point.GetHeight() - start.GetHeight()) == 0.0 && (point.GetWidth() - start.GetWidth()) * (point.GetWidth() - end.GetWidth()) <= 0.0 && (point.GetHeight() - start.GetHeight()) * (point.GetHeight() - end.GetHeight()) <= 0.0;
 				if (onEdge)
 				{
 					return true;
