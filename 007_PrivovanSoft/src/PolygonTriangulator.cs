@@ -225,7 +225,7 @@ internal class PolygonTriangulator
 
         int last = 0;
 
-        for (int c = 1; c < count; c++)
+        for (int c = 0; c < count; c++)
         {
             long result;
 
@@ -315,7 +315,7 @@ internal class PolygonTriangulator
             end = last + 1;
         }
 
-        if (end < 3)
+        if (last < 2)
             return false;
 
         var edges = new List<TreeNode>(end);
