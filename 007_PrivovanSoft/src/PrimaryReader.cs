@@ -202,6 +202,7 @@ internal sealed class PrimaryReader
             case ImageKind.Custom:
                 if (source.bpo == ImageKind.Custom)
                 {
+                    source.c = source.bpn;
                     converter = NullConvert;
                 }
                 else
