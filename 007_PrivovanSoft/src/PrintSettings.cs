@@ -594,11 +594,11 @@ internal sealed class PrintSettings
 			height = 257f * pointsPerMillimeter;
 		}
 
-		/// <summary>B size, 176 x 250 mm.</summary>
+		/// <summary>B4 size, 250 x 353 mm.</summary>
 		public void SetB4()
 		{
-			width = 176f * pointsPerMillimeter;
-			height = 250f * pointsPerMillimeter;
+			width = 250f * pointsPerMillimeter;
+			height = 353f * pointsPerMillimeter;
 		}
 
 		/// <summary>B6 size, 128 x 182 mm.</summary>
