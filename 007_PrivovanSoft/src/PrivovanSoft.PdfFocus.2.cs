@@ -224,8 +224,8 @@ internal sealed class LinkedShape : StyledObject2
                 else
                 {
                     // A flattened linked shape becomes a group clipped to the linked root box. Its
-                    // content is copied with identity because the group already holds the
-                    // placement.
+                    // content and clip are placed with the source bounds matrix because the group
+                    // already holds the placement.
                     ChartLayout group = target.AddGroup(null);
                     group.SetStyle(linked.GetStyleAccessor());
                     group.SetFormat(transform * linked.GetFormat());
@@ -233,10 +233,11 @@ internal sealed class LinkedShape : StyledObject2
                     BoundingBox box = linked.Key().GetRoot();
                     clip.AddRectangle(box.MinX(), box.MinY(), box.Width(), box.Height());
                     clip.GetStyleAccessor().Fill().SetEnabled(true);
+                    ((StyledObject2)clip).SetFormat(linked.Key().GetBounds());
                     Document3 linkedDocument = linked.ResolveResult();
                     if (linkedDocument != null)
                     {
-                        this.CopyElements(((ChartLayout)linkedDocument).Key(), group.Key(), Matrix2D.Identity(), true, onCopied);
+                        this.CopyElements(((ChartLayout)linkedDocument).Key(), group.Key(), linked.Key().GetBounds(), true, onCopied);
                     }
                 }
             }
