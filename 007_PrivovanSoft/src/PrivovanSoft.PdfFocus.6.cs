@@ -773,10 +773,9 @@ internal abstract class RecordBase5 : RecordData {
 	}
 
 	public virtual void ReadFrom(System.IO.BinaryReader reader) {
-		// The subtraction is unsigned, so this is true for every ByteSize other than 8, including
-		// values below 8, which wrap.
-		if (this.ByteSize() - 8u > 0u) {
-			reader.BaseStream.Seek(0L, System.IO.SeekOrigin.Current);
+		// The body past the 8-byte header is skipped only when ByteSize exceeds 8.
+		if (this.ByteSize() > 8u) {
+			reader.BaseStream.Seek((long)(this.ByteSize() - 8u), System.IO.SeekOrigin.Current);
 		}
 	}
 
