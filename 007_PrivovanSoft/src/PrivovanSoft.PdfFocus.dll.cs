@@ -289,6 +289,11 @@ internal sealed class BlockDecoder : Decoder
 		}
 		}
 		format = LoadBlock(format, component);
+		object tileData = format.VzFgZ();
+		for (int k = 0; k < format.Offset; k++)
+		{
+			Array.Copy((Array)tileData, format.Padding + k * format.Depth, (Array)buffer, k * format.Length, format.Length);
+		}
 		format.WriteValue(buffer);
 		format.Padding = 0;
 		format.Depth = format.Length;
