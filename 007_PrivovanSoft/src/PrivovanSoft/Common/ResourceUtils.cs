@@ -44,11 +44,11 @@ namespace PrivovanSoft.Common
                 return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path);
             else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("pdfnet") > -1)
                 return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.PdfForWindowsFormsNetSDK.Resources.Bundle_Res.res." + path);
+            else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("walkinpdf") > -1)
+                return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.Xpress.Res." + path);
             else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("pdf") > -1)
                 return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path);
             else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("xpress") > -1)
-                return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.Xpress.Res." + path);
-            else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("walkinpdf") > -1)
                 return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.Xpress.Res." + path);
             else if (Assembly.GetExecutingAssembly().GetName().Name.ToLower().IndexOf("docx") > -1)
                 return GetOwnAssembly().GetManifestResourceStream("PrivovanSoft.Document.Res." + path);
@@ -81,11 +81,11 @@ namespace PrivovanSoft.Common
                 basePath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res.";
             else if (assemblyNameLower.Contains("pdfnet"))
                 basePath = "PrivovanSoft.PdfForWindowsFormsNetSDK.Resources.Bundle_Res.res.";
+            else if (assemblyNameLower.Contains("walkinpdf"))
+                basePath = "PrivovanSoft.Xpress.Res.";
             else if (assemblyNameLower.Contains("pdf"))
                 basePath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res.";
             else if (assemblyNameLower.Contains("xpress"))
-                basePath = "PrivovanSoft.Xpress.Res.";
-            else if (assemblyNameLower.Contains("walkinpdf"))
                 basePath = "PrivovanSoft.Xpress.Res.";
             else if (assemblyNameLower.Contains("docx"))
                 basePath = "PrivovanSoft.Document.Res.";
@@ -136,11 +136,11 @@ namespace PrivovanSoft.Common
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isPdfNet)
                 targetPath = "PrivovanSoft.PdfForWindowsFormsNetSDK.Resources.Bundle_Res.res." + path;
+            else if (isWalkinPdf)
+                targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isPdf)
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isXpress)
-                targetPath = "PrivovanSoft.Xpress.Res." + path;
-            else if (isWalkinPdf)
                 targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isDocx)
                 targetPath = "PrivovanSoft.Document.Res." + path;
@@ -185,10 +185,9 @@ namespace PrivovanSoft.Common
                 }
             }
 
-            // The sequence always ends with a null element after the matched parts, so callers
-            // that walk it to the end receive that null. With no matching resources, the sequence
-            // is that single null.
-            yield return null;
+            // The sequence ends after the matched parts. With no matching resources, the sequence
+            // is empty.
+            yield break;
 
         }
 
@@ -214,11 +213,11 @@ namespace PrivovanSoft.Common
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isPdfNet)
                 targetPath = "PrivovanSoft.PdfForWindowsFormsNetSDK.Resources.Bundle_Res.res." + path;
+            else if (isWalkinPdf)
+                targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isPdf)
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isXpress)
-                targetPath = "PrivovanSoft.Xpress.Res." + path;
-            else if (isWalkinPdf)
                 targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isDocx)
                 targetPath = "PrivovanSoft.Document.Res." + path;
@@ -273,11 +272,11 @@ namespace PrivovanSoft.Common
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isPdfNet)
                 targetPath = "PrivovanSoft.PdfForWindowsFormsNetSDK.Resources.Bundle_Res.res." + path;
+            else if (isWalkinPdf)
+                targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isPdf)
                 targetPath = "PrivovanSoft.PdfNetSDK.Resources.Bundle_Res.res." + path;
             else if (isXpress)
-                targetPath = "PrivovanSoft.Xpress.Res." + path;
-            else if (isWalkinPdf)
                 targetPath = "PrivovanSoft.Xpress.Res." + path;
             else if (isDocx)
                 targetPath = "PrivovanSoft.Document.Res." + path;
@@ -315,9 +314,8 @@ namespace PrivovanSoft.Common
                 yield return (streamFunc, new Uri($"{srcUri}/{destDir}/{resourceName}"));
             }
 
-            // As in EnumerateResourceStreams, the sequence always ends with a (null, null) pair
-            // after the matched entries.
-            yield return (null, null);
+            // As in EnumerateResourceStreams, the sequence ends after the matched entries.
+            yield break;
 
         }
     }
