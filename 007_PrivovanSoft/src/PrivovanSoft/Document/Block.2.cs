@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace PrivovanSoft.Document
 {
-    internal abstract class Block : Element
+    internal abstract partial class Block : Element
 	{
 		internal IEnumerable<Block> GetAllPreviousRenderableBlocks(bool includeSelf, bool includeFirstInlines = false)
 		{

@@ -8,7 +8,7 @@ namespace PrivovanSoft.Document
     /// Base for paragraphs, tables and container blocks. Walks across nested containers and
     /// sections to find the neighbouring paragraph or table.
     /// </summary>
-    internal abstract class Block : Element
+    internal abstract partial class Block : Element
     {
         protected Block(DocumentCore dc)
             : base(dc)
