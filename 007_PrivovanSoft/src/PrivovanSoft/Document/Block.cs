@@ -137,8 +137,9 @@ namespace PrivovanSoft.Document
                         {
                             if(parent.Parent != block.Parent)
                             {
-                                break;
+                                yield break;
                             }
+                            break;
                         }
 
                         parent = parent.Parent;
@@ -167,8 +168,9 @@ namespace PrivovanSoft.Document
                         {
                             if (parent.Parent != block.Parent)
                             {
-                                break;
+                                yield break;
                             }
+                            break;
                         }
 
                         parent = parent.Parent;
