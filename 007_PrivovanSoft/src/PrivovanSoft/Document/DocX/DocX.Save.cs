@@ -115,11 +115,11 @@ namespace PrivovanSoft.Document.DocX
             // Row and column band sizes are written only for default table properties.
             if (isDefault == true)
                 if (tf.RowBandSize != null)
-                    DocXProperty.AddValProperty(tblPr, xmlns.w, "tblRowBandSize", tf.RowBandSize.Value);
+                    DocXProperty.AddValProperty(tblPr, xmlns.w, "tblStyleRowBandSize", tf.RowBandSize.Value);
 
             if (isDefault == true)
                 if (tf.ColumnBandSize != null)
-                    DocXProperty.AddValProperty(tblPr, xmlns.w, "tblColBandSize", tf.ColumnBandSize.Value);
+                    DocXProperty.AddValProperty(tblPr, xmlns.w, "tblStyleColBandSize", tf.ColumnBandSize.Value);
 
             if (tf.DefaultCellPadding != null)
             {
@@ -235,10 +235,10 @@ namespace PrivovanSoft.Document.DocX
             // Note settings go first in sectPr, before page setup. With isDefault false, the
             // separator note references are never added here.
             WriteNoteSettings(sectPr, qca.FootnoteSettings, false);
-            // A column count of zero means the w15 footnotecolumns element is not written at all.
+            // A column count of zero means the w15 footnoteColumns element is not written at all.
             if (qca.FootnoteSettings.ColumnCount != 0)
             {
-                var footnoteColumns = xmlns.xe("footnotecolumns", xmlns.w15);
+                var footnoteColumns = xmlns.xe("footnoteColumns", xmlns.w15);
                 sectPr.Add(footnoteColumns);
                 DocXProperty.SetValAttr(footnoteColumns, xmlns.w, qca.FootnoteSettings.ColumnCount);
             }
@@ -536,7 +536,7 @@ namespace PrivovanSoft.Document.DocX
                         // if qbv does not have it yet. If qbv already has it, or it is not found,
                         // embedId is cleared and the picture is saved again as a new part.
                         PackageRelationship pr = qbt.GetParts().Where(p => p.ContentType == packageRelationship).
-                            FirstOrDefault(p => p.GetRelationship(embedId) != null)?.GetRelationship(embedId);
+                            FirstOrDefault(p => p.RelationshipExists(embedId))?.GetRelationship(embedId);
 
                         if (pr != null && !qbv.RelationshipExists(pr.Id))
                         {
