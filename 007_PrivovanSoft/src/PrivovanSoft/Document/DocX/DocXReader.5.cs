@@ -466,12 +466,13 @@ namespace PrivovanSoft.Document.DocX
         private void ReadNotes(XDocument part, Dictionary<string, Note> notes, NoteType noteType)
 		{
 
-			// Separator and continuation separator elements are kept only for footnotes. Every
-			// other note with id "0" is dropped for both note types.
+			// Separator and continuation separator notes are kept for both note types. Every
+			// other note with id "0" is dropped.
 			foreach (XElement xElement in part.Root.Elements().Where(xEl => 
 			{
-				if (xEl.Name.LocalName == "separator" || xEl.Name.LocalName == "continuationSeparator")
-					return noteType == NoteType.Footnote;
+				string noteKind = DocXProperty.GetAttr<string>(xEl, xmlns.w, "type");
+				if (noteKind == "separator" || noteKind == "continuationSeparator")
+					return true;
 				return DocXProperty.GetAttr<string>(xEl, xmlns.w, "id") != "0";
 			}))
 			{
