@@ -558,9 +558,9 @@ namespace PrivovanSoft.Document.DocX
 
             ShapeAutoFit shapeAutoFit = ShapeAutoFit.NoAutoFit;
             bool vertical = false;
-            // This defaults to true, so a vertical style with no direction entry ends up
-            // bottom-to-top.
-            bool bottomToTop = true;
+            // This defaults to false, so a vertical style with no direction entry ends up
+            // top-to-bottom.
+            bool bottomToTop = false;
             string[] entries = style.Split(new char[]
             {
                 ';',
