@@ -47,7 +47,7 @@ namespace PrivovanSoft.Document.DocX
                 switch (keyVal[0])
                 {
                     case "position":
-                        if (keyVal[1] == StConstants.STYLE_POSITION_STATIC || keyVal[1] == StConstants.STYLE_POSITION_RELATIVE)
+                        if (keyVal[1] == "absolute" || keyVal[1] == StConstants.STYLE_POSITION_RELATIVE)
                             isInLine = false;
                         break;
                     case nameof(StAttributes.left):
@@ -68,7 +68,7 @@ namespace PrivovanSoft.Document.DocX
                         // Only the square wrap style sets this flag. Other styles leave the text
                         // wrap setting untouched.
                         if (keyVal[1] == StConstants.STYLE_WRAP_SQUARE)
-                            wrapText = false;
+                            wrapText = true;
                         break;
                     case "mso-wrap-distance-left":
                         paddingL = keyVal[1].ST_UniversalMeasure_R();
@@ -116,7 +116,7 @@ namespace PrivovanSoft.Document.DocX
                     case "mso-position-vertical":
                         switch (keyVal[1])
                         {
-                            case StConstants.STYLE_ALIGN_LEFT: verticalPositionType = VerticalPositionType.Top; break;
+                            case "top": verticalPositionType = VerticalPositionType.Top; break;
                             case StConstants.STYLE_ALIGN_CENTER: verticalPositionType = VerticalPositionType.Center; break;
                             case StConstants.STYLE_ALIGN_BOTTOM: verticalPositionType = VerticalPositionType.Bottom; break;
                             case StConstants.STYLE_ALIGN_OUTSIDE: verticalPositionType = VerticalPositionType.Outside; break;
