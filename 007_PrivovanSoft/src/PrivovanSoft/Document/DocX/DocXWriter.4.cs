@@ -44,9 +44,9 @@ namespace PrivovanSoft.Document.DocX
                     case ElementType.TableOfEntries:
                         var tContents = (TableOfEntries)block;
 
-                        // The field-character markers are built as "p" elements carrying a fldChar
+                        // The field-character markers are built as "r" elements carrying a fldChar
                         // property. They are inserted next to runs further down.
-                        var fldCharBegin = xmlns.xe_w("p");
+                        var fldCharBegin = xmlns.xe_w("r");
                         DocXProperty.AddProperty<ST_FldCharType?>(fldCharBegin, xmlns.w, "fldChar", "fldCharType", ST_FldCharType.Begin);
 
                         // The instruction text is the FieldType enum name followed by the
@@ -55,9 +55,9 @@ namespace PrivovanSoft.Document.DocX
                         var fieldType2 = Enum.GetName(typeof(FieldType), tContents.FieldType);
                         var begin = AddRun(" " + fieldType2 + " " + tContents.InstructionText, null, null);
 
-                        var fieldSeparate = xmlns.xe_w("p");
+                        var fieldSeparate = xmlns.xe_w("r");
                         DocXProperty.AddProperty<ST_FldCharType?>(fieldSeparate, xmlns.w, "fldChar", "fldCharType", ST_FldCharType.Separate);
-                        var fieldEnd = xmlns.xe_w("p");
+                        var fieldEnd = xmlns.xe_w("r");
                         DocXProperty.AddProperty<ST_FldCharType?>(fieldEnd, xmlns.w, "fldChar", "fldCharType", ST_FldCharType.End);
 
                         if (tContents.Entries.Count > 0)
@@ -198,7 +198,7 @@ namespace PrivovanSoft.Document.DocX
             {
                 var xelement7 = xmlns.xe_w("abstractNum");
                 DocXProperty.SetAttr<int>(xelement7, xmlns.w, "abstractNumId", c);
-                DocXProperty.AddValProperty<string>(xelement7, xmlns.w, "multiLevelType", listStyle.Name);
+                DocXProperty.AddValProperty<string>(xelement7, xmlns.w, "multiLevelType", "hybridMultilevel");
                 DocXProperty.AddValProperty<string>(xelement7, xmlns.w, "nsid", "6B3F50F8");
                 if (!string.IsNullOrEmpty(listStyle.Name))
                 {
