@@ -67,9 +67,11 @@ namespace PrivovanSoft.Document.DocX
 
                             // Write a section properties.
                             XElement sectPr = xmlns.xe_w("sectPr");
-                            // The new sectPr is appended as the last child of the root element,
-                            // after the content already present.
-                            mainDocXml.Root.Add(sectPr);
+                            // The new sectPr replaces the body's existing one as the last child of
+                            // the body, after the content already present.
+                            XElement body = mainDocXml.Root.Element(XName.Get("body", xmlns.w.NamespaceName));
+                            body.Elements(XName.Get("sectPr", xmlns.w.NamespaceName)).Remove();
+                            body.Add(sectPr);
                             this.WriteSectionProperties(sectPr);
 
                             // Truncate before saving. Otherwise a shorter new XML would leave
@@ -398,7 +400,7 @@ namespace PrivovanSoft.Document.DocX
                 XElement docPartPr = xmlns.xe_w("docPartPr");
                 docPart.Add(docPartPr);
 
-                DocXProperty.AddValProperty(docPartPr, xmlns.w, "val", glossaryDocumentPart.Name);
+                DocXProperty.AddValProperty(docPartPr, xmlns.w, "name", glossaryDocumentPart.Name);
                 if (!string.IsNullOrEmpty(glossaryDocumentPart.Description))
                 {
                     DocXProperty.AddValProperty(docPartPr, xmlns.w, "description", glossaryDocumentPart.Description);
@@ -406,7 +408,7 @@ namespace PrivovanSoft.Document.DocX
 
                 XElement category = xmlns.xe_w("category");
                 docPartPr.Add(category);
-                DocXProperty.AddValProperty(category, xmlns.w, "val", glossaryDocumentPart.Category);
+                DocXProperty.AddValProperty(category, xmlns.w, "name", glossaryDocumentPart.Category);
                 DocXProperty.AddValProperty(category, xmlns.w, "gallery", glossaryDocumentPart.Gallery);
 
                 XElement types = xmlns.xe_w("types");
@@ -475,8 +477,8 @@ namespace PrivovanSoft.Document.DocX
 
             // Package's API dosen't support to look for a part by uri.
             this._mainDocument = this._package.GetParts().Where((part) => part.Uri.OriginalString.Equals("/word/glossary/document.xml")).FirstOrDefault();
-            // When this branch runs, the existing glossary document is kept and a new glossary
-            // element is appended to its root.
+            // When this branch runs, the existing glossary document is kept and its docParts
+            // element is filled with the new entries.
             if (this._mainDocument != null)
             {
                 using (Stream docGlossStream = this._mainDocument.GetStream(FileMode.Open, FileAccess.ReadWrite))
@@ -484,8 +486,13 @@ namespace PrivovanSoft.Document.DocX
                     XDocument docGlossXml = XDocument.Load(docGlossStream);
 
                     // Prepare a changes elemnt.
-                    XElement changes = xmlns.xe_w("glossary");
-                    docGlossXml.Root.Add(changes);
+                    XElement changes = docGlossXml.Root.Element(XName.Get("docParts", xmlns.w.NamespaceName));
+                    if (changes == null)
+                    {
+                        changes = xmlns.xe_w("docParts");
+                        docGlossXml.Root.Add(changes);
+                    }
+                    changes.RemoveNodes();
 
                     // Write all glossary elements here.
                     this.WriteGlossaryDocumentXml(changes);
