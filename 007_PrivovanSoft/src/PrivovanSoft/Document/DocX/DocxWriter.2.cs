@@ -78,10 +78,10 @@ namespace PrivovanSoft.Document.DocX
                 // Distances are converted from points to EMU at 12700 EMU per point. For example,
                 // 9 pt becomes 114300. The double is cast to uint and then to long, so any
                 // fraction of an EMU is dropped.
-                DocXProperty.SetAttr(anchor1, "distB", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Left, LengthUnit.Point, LengthUnit.Emu));
+                DocXProperty.SetAttr(anchor1, "distB", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Bottom, LengthUnit.Point, LengthUnit.Emu));
                 DocXProperty.SetAttr(anchor1, "distT", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Top, LengthUnit.Point, LengthUnit.Emu));
-                DocXProperty.SetAttr(anchor1, "distL", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Right, LengthUnit.Point, LengthUnit.Emu));
-                DocXProperty.SetAttr(anchor1, "distR", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Bottom, LengthUnit.Point, LengthUnit.Emu));
+                DocXProperty.SetAttr(anchor1, "distL", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Left, LengthUnit.Point, LengthUnit.Emu));
+                DocXProperty.SetAttr(anchor1, "distR", (long)(uint)LengthUnitConverter.Convert(floatLayout.DistanceFromText.Right, LengthUnit.Point, LengthUnit.Emu));
 
                 XElement simplePos = xmlns.xe("simplePos", xmlns.wp);
                 DocXProperty.SetAttr(simplePos, "x", 0);
@@ -309,11 +309,11 @@ namespace PrivovanSoft.Document.DocX
             // Both flags together map to a single lock value, because only one lock element is
             // written.
             if (properties.LockDeleting && properties.LockEditing)
-                DocXProperty.AddValProperty(sdtPr, xmlns.w, "lock", "contentLocked");
+                DocXProperty.AddValProperty(sdtPr, xmlns.w, "lock", "sdtContentLocked");
             else if (properties.LockDeleting)
                 DocXProperty.AddValProperty(sdtPr, xmlns.w, "lock", "sdtLocked");
             else if (properties.LockEditing)
-                DocXProperty.AddValProperty(sdtPr, xmlns.w, "lock", "unlocked");
+                DocXProperty.AddValProperty(sdtPr, xmlns.w, "lock", "contentLocked");
 
             // A placeholder is linked by the name of a glossary part. The glossary document is
             // created on first use, and the text is looked up or added, so repeated placeholder
