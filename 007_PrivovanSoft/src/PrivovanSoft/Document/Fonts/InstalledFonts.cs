@@ -51,6 +51,7 @@ namespace PrivovanSoft.Document.Fonts
         }
         void EnumFiles(string directory, SearchOption option, bool IsSystemOnly)
         {
+            directory = System.Environment.ExpandEnvironmentVariables(directory);
             try
             {
                 if (!System.IO.Directory.Exists(directory))
