@@ -39,7 +39,7 @@ namespace PrivovanSoft.Document
                 var bookmarkStart = (BookmarkStart)item;
                 DocumentCore document = Parent.Document;
                 var bookmark = document.Bookmarks[bookmarkStart.Name];
-                if (bookmark != null)
+                if (bookmark != null && bookmark.Start == bookmarkStart)
                 {
                     bookmark.Start = null;
                     if (bookmark.End == null)
@@ -51,7 +51,7 @@ namespace PrivovanSoft.Document
                 var bookmarkEnd = (BookmarkEnd)item;
                 DocumentCore document = Parent.Document;
                 var bookmark = document.Bookmarks[bookmarkEnd.Name];
-                if (bookmark != null)
+                if (bookmark != null && bookmark.End == bookmarkEnd)
                 {
                     bookmark.End = null;
                     if (bookmark.Start == null)
