@@ -17,7 +17,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
       if ((encoding == null) || (encoding.Length == 0) || PdfName.STANDARD_ENCODING.Equals(encoding))
         encodingName = "";
       else if (PdfName.MAC_ROMAN_ENCODING.Equals(encoding))
-        encodingName = "Cp437";
+        encodingName = "MacRoman";
       else if (PdfName.WIN_ANSI_ENCODING.Equals(encoding))
         encodingName = "Cp1252";
       else if (PdfName.PDFDOCENCODING.Equals(encoding))
