@@ -123,6 +123,9 @@ namespace PrivovanSoft.Document.Pdf.Reader
 					//	close contour
 					if (state.clippingPath.LastPoint == state.clippingPath.Points[0] && clipPoints.First() != clipPoints.Last())
 						clipPoints.Add(clipPoints.First());
+					pathIterator.Dispose();
+					pathIterator = ssr.CreateIterator(true);
+					pathPoints.Clear();
 					while (true)
 					{
 						var pathVerb = pathIterator.Next(pathBuffer);
