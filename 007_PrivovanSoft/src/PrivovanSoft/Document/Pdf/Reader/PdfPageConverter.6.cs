@@ -418,17 +418,18 @@ namespace PrivovanSoft.Document.Pdf.Reader
                     canvas.Clear();
                     // Pictures are drawn in z-order so later ones paint over earlier ones, as on
                     // the page.
+                    var collected = items.list.ToList();
                     items.SortByZOrder();
                     for (int i = 0; i < items.ItemsCount; i++)
                     {
                         item = items[i] as CPicture;
                         SKBitmap o = item.Picture;
-                        rotation = rotations[i];
+                        rotation = rotations[collected.IndexOf(item)];
                         if (rotation != 0)
                         {
                             o = this.RotateImage(o, rotation);
                         }
-                        SKRect destinationRectangle = new SKRect((item.Left - items.Left), (items.Top - item.Top), (item.Left - items.Left) + item.Picture.Width, (items.Top - item.Top) + item.Picture.Height);
+                        SKRect destinationRectangle = new SKRect((item.Left - items.Left), (items.Top - item.Top), (item.Left - items.Left) + o.Width, (items.Top - item.Top) + o.Height);
                         canvas.DrawImage(SKImage.FromBitmap(o), destinationRectangle);
                     }
                 }
