@@ -428,7 +428,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
                         }
                         else  // блок состоит из текстовых фрагментов
                         {
-                            item.list.Add(textblock.list[0]);
+                            item.list.AddRange(textblock.list);
                         }
 
                         textblock.list.Clear();
