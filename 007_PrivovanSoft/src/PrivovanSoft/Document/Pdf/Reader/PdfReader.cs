@@ -65,7 +65,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
                 }
             for (int pageNr = first; pageNr <= last; ++pageNr)
             {
-                if (o.SelectedPages.Length == 0 || o.SelectedPages.Any(page => page == pageNr))
+                if (o.SelectedPages.Length == 0 || o.SelectedPages.Any(page => page == pageNr - 1))
                     {   
                         converter.mediaBox = doc.GetMediaBox(pageNr);
 
@@ -225,7 +225,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
             int count = 0;
             for (int pageNr = first; pageNr <= last; ++pageNr)
             {
-                if (o.SelectedPages.Length == 0 || o.SelectedPages.Any(page => page == pageNr))
+                if (o.SelectedPages.Length == 0 || o.SelectedPages.Any(page => page == pageNr - 1))
                 {
                     converter.mediaBox = doc.GetMediaBox(pageNr);
 
