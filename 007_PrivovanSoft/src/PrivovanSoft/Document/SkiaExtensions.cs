@@ -21,7 +21,7 @@ namespace PrivovanSoft.Document
             using (var canvas = new SKCanvas(newBmp))
             {
                 canvas.Clear();
-                canvas.DrawBitmap(bitmap, new SKPoint());
+                canvas.DrawBitmap(bitmap, new SKRect(0, 0, (float) scale.Width, (float) scale.Height));
             }
             return newBmp;
         }
@@ -620,11 +620,11 @@ namespace PrivovanSoft.Document
                     {
                         stream = tryCreateStream();
                         using (var ttcData = SKData.Create(stream))
-                        using (var offset = ttcData.Subset(8, 2))
+                        using (var offset = ttcData.Subset(8, 4))
                         {
-                            // The font count is read as the two bytes at offset 8 of the
+                            // The font count is read as the four bytes at offset 8 of the
                             // collection header, big-endian.
-                            var fontCount = offset.Bytes[0] << 8 | offset.Bytes[1];
+                            var fontCount = offset.Bytes[0] << 24 | offset.Bytes[1] << 16 | offset.Bytes[2] << 8 | offset.Bytes[3];
                             uint[] offsets = new uint[fontCount];
                             for (int i = 0; i < offsets.Length; ++i)
                             {
@@ -944,6 +944,12 @@ namespace PrivovanSoft.Document
                                 for (Int32 x = 0, l = 0; x < widthStep; x += 4, l += 3)
                                 {
                                     Array.Copy(pixels, k + x, buffer, l, samplesPerPixel);
+                                    if (copy.ColorType == SKColorType.Bgra8888)
+                                    {
+                                        byte blue = buffer[l];
+                                        buffer[l] = buffer[l + 2];
+                                        buffer[l + 2] = blue;
+                                    }
                                 }
 
                                 tiff.WriteScanline(buffer, y, 0);
