@@ -492,7 +492,7 @@ namespace PrivovanSoft.Document
         {
             // Uses the same shaded layout as the other LightShading styles, with its own accent
             // colours.
-            PrivovanSoft.Document.Tables.TableStyle ts = new PrivovanSoft.Document.Tables.TableStyle("GridTable4Accent2")
+            PrivovanSoft.Document.Tables.TableStyle ts = new PrivovanSoft.Document.Tables.TableStyle("LightShadingAccent2")
             {
                 BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal),
                 CharacterFormat =
