@@ -31,6 +31,9 @@ internal sealed class CellFormatter
         private string fractionPattern;
         public readonly string GetFractionPattern() => this.fractionPattern;
         public void SetFractionPattern(string value) => this.fractionPattern = value; 
+        private CultureInfo culture;
+        public readonly CultureInfo GetCulture() => this.culture;
+        public void SetCulture(CultureInfo value) => this.culture = value;
         private FormatKind kind;
         public readonly FormatKind GetKind() => this.kind;
         public void SetKind(FormatKind value) => this.kind = value; 
@@ -42,8 +45,8 @@ internal sealed class CellFormatter
 
     /// <summary>
     /// Culture used when formatting numbers and dates. FormatValue resets it to null before parsing
-    /// each new format code, and a bracketed locale section may set it. A cached format reuses
-    /// whatever culture the last parse left behind.
+    /// each new format code, and a bracketed locale section may set it. A cached format restores
+    /// the culture stored with it.
     /// </summary>
     private static System.Globalization.CultureInfo formatCulture = System.Globalization.CultureInfo.CurrentCulture;
     /// <summary>
@@ -662,10 +665,10 @@ internal sealed class CellFormatter
                             {
                             }
 
-                            // The outer loop's ++ then skips the character at end as well. That is
-                            // the character right after the denominator, often a space or the end
+                            // Stepping back one lets the outer loop's ++ land on the character at
+                            // end, the one right after the denominator, often a space or the end
                             // of the string.
-                            index = end;
+                            index = end - 1;
                             spec.SetFractionPattern(formatCode.Substring(start + 1, end - start - 1));
                             builder.Append('?');
                         }
@@ -708,11 +711,13 @@ internal sealed class CellFormatter
             }
 
             spec.GetTokens().Add(builder.ToString() + (twelveHour ? EmbeddedStrings.GetString(-1352034338) : string.Empty));
+            spec.SetCulture(CellFormatter.formatCulture);
             CellFormatter.formatCache.Add(cacheKey, spec);
         }
         else
         {
             spec = CellFormatter.formatCache[formatCode];
+            CellFormatter.formatCulture = spec.GetCulture();
         }
 
         // format is always the first section. Other sections are chosen only for numbers below.
@@ -1003,9 +1008,8 @@ internal sealed class CellFormatter
     /// </summary>
     private static string FormatFraction(double value, string pattern, string wholeFormat)
     {
-        // The cast truncates toward zero, so for negative values the whole part stays negative.
-        // The separate sign prefix can then repeat the minus.
-        var wholePart = (int)value;
+        // The whole part is taken from the magnitude; the sign is added separately as a prefix.
+        var wholePart = (int)Math.Abs(value);
         var parts = pattern.Split('/');
         if (!int.TryParse(parts[1], out var fixedDenominator))
         {
@@ -1013,7 +1017,7 @@ internal sealed class CellFormatter
         }
 
         // Zero or NaN shows blanks when both parts have no digit placeholders. Otherwise it shows
-        // "0/1" using the numerator pattern.
+        // "0/1" padded to each part's pattern.
         if (value == 0d || double.IsNaN(value))
         {
             if (parts[0].Trim() == string.Empty && parts[1].Trim() == string.Empty)
@@ -1021,7 +1025,7 @@ internal sealed class CellFormatter
                 return new string(' ', pattern.Length);
             }
 
-            return 0.ToString(parts[0]) + EmbeddedStrings.GetString(-1352030071) + 1.ToString(parts[0]);
+            return CellFormatter.PadFractionPart(0, parts[0]) + EmbeddedStrings.GetString(-1352030071) + CellFormatter.PadFractionPart(1, parts[1]);
         }
 
         var length = parts[1].Length;
@@ -1057,9 +1061,9 @@ internal sealed class CellFormatter
                 maxDigits += 9 * (int)Math.Pow(10d, index);
             }
 
-            var remainder = 1d / Math.Abs(value - wholePart);
+            var remainder = 1d / (Math.Abs(value) - wholePart);
             var previous = double.NaN;
-            var best = 2;
+            var best = 1;
             var step = 1;
             while (true)
             {
@@ -1099,7 +1103,7 @@ internal sealed class CellFormatter
         }
         else
         {
-            numerator = (int)Math.Round((value - wholePart) / (1d / fixedDenominator), 0);
+            numerator = (int)Math.Round((Math.Abs(value) - wholePart) / (1d / fixedDenominator), 0);
             denominator = fixedDenominator;
         }
 
@@ -1168,7 +1172,7 @@ internal sealed class CellFormatter
     }
     /// <summary>
     /// Copies rotation, stacking and vertical alignment of a cell style onto the group appearance.
-    /// The fill colour is applied even when hasStyle is false, so style must be non-null here.
+    /// The fill colour is applied even when hasStyle is false, provided style is non-null.
     /// </summary>
     public static void WriteAlignment(StyleHandle style, ElementStyle appearance, bool hasStyle)
     {
@@ -1207,7 +1211,7 @@ internal sealed class CellFormatter
             appearance.SetEnabled(false);
         }
 
-        if (style.GetBorders().Z() != 0)
+        if (style != null && style.GetBorders().Z() != 0)
         {
             appearance.SetSize(CellFormatter.ToArgbColor(style.GetBorders().lxy()));
         }
