@@ -240,7 +240,8 @@ using System.IO;
             var result = new ImagePage(target, false);
             result.SetStyle(this.GetStyleAccessor());
             result.SetFormat(this.GetFormat());
-            result.SetClipPath(this.Key());
+            if (this.Key() != null)
+                result.SetClipPath(this.Key());
             result.Descendants(this.IsLocked());
 
             return result;
