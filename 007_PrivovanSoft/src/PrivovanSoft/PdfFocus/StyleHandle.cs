@@ -274,7 +274,7 @@ internal sealed class StyleHandle
 	public void Rotation(int value)
 	{
 		// Leaving the value unchanged returns early, so no copy is made and no flag is set.
-		if (value == Rotation())
+		if (value == entry.t)
 		{
 			return;
 		}
