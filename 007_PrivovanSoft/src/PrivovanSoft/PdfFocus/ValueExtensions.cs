@@ -205,9 +205,9 @@ internal static class ValueExtensions
         {
             return true;
         }
-        // Compares against the open generic type, which a runtime object's type never equals, so
-        // this branch never matches.
-        if (node?.GetType() == typeof(KeyedHandler<>) && StringUtil.u(node.K9FgZ(), name))
+        // Compares the runtime type's generic definition against the open generic type, so
+        // any closed keyed handler matches.
+        if (node != null && node.GetType().IsGenericType && node.GetType().GetGenericTypeDefinition() == typeof(KeyedHandler<>) && StringUtil.u(node.K9FgZ(), name))
         {
             return true;
         }
