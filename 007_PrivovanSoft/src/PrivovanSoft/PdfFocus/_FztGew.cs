@@ -1119,6 +1119,7 @@ using System.Threading.Tasks;
 			CancellationToken token = source.Token;
 			while (!token.IsCancellationRequested)
 			{
+				await Task.Yield();
 				await DelayedInvokeAsync(handler, timeout, source).ConfigureAwait(continueOnCapturedContext: false);
 			}
 		}
