@@ -475,7 +475,7 @@ namespace PrivovanSoft.Sources
                 }
                 for (int i = be.Count - 1; i >= 0; i--)
                 {
-                    TmpEdge e = te[i];
+                    TmpEdge e = be[i];
                     if (e.val <= t.txt.Bottom && e.val >= t.cb.val && e.rv > 1)
                     {
                         t.cb.lv--;
@@ -505,7 +505,7 @@ namespace PrivovanSoft.Sources
                 {
                     for (int i = be.Count - 1; i >= 0; i--)
                     {
-                        TmpEdge e = te[i];
+                        TmpEdge e = be[i];
                         if (e.val <= t.txt.Bottom && e.val >= t.Bottom && e.lv >= 1 && t.cb != e)
                         {
                             t.cb.lv = 0;
