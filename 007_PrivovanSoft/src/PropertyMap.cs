@@ -176,14 +176,15 @@ internal sealed partial class PropertyMap<TValue> : MappedCollection<StringValue
     }
 
     /// <summary>
-    /// Rewrites the map as a sorted, flat Names array. When merge is false the given entries are
-    /// ignored and only the current ones are re-sorted.
+    /// Rewrites the map as a sorted, flat Names array. When merge is false the given entries
+    /// replace the current ones; when true they are added, a current entry keeping its value over a
+    /// given one with the same key.
     /// </summary>
     internal void ReplaceEntries(IEnumerable<KeyValuePair<StringValue, TValue>> entries, bool merge)
     {
         NodeList2 names;
         HashDictionary dictionary;
-        (string Text, StringValue Key, TValue Value)[] sorted = (merge ? GetEntries().Concat(entries).Distinct(new KeyComparer()) : GetEntries())
+        (string Text, StringValue Key, TValue Value)[] sorted = (merge ? GetEntries().Concat(entries).Distinct(new KeyComparer()) : entries)
             .Select(p => (p.Key.Decode((ICodec)CMapType.GetDefault()), p.Key, p.Value))
             .ToArray();
         Array.Sort(sorted, (x, y) => string.Compare(x.Text, y.Text, StringComparison.Ordinal));
