@@ -72,7 +72,7 @@ internal static class RangeSerializer
 						// An area reference is taken only right after the operand pair and a '/'.
 						if (c == '/' && area == null)
 						{
-							c = CharReader.u(reader);
+							c = CharReader.C(reader);
 							area = ParserExtensions.ParseAreaReference(reader);
 							c = CharReader.u(reader);
 						}
