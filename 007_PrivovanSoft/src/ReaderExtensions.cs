@@ -42,7 +42,7 @@ static class ReaderExtensions
 				if (length.HasValue)
 				{
 					array[i++] = length.Value;
-					CharReader.AdvanceSignificantChar(reader);
+					CharReader.PeekSignificantChar(reader);
 				}
 			}
 			if (!flag)
