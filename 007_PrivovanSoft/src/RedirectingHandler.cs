@@ -131,6 +131,10 @@ internal abstract class RedirectingHandler : IRequestHandler
 			}
 		}
 		while (response != null && ContextFactory.IsRedirect(response.StatusCode()) && redirects < GetMaxRedirects());
+		if (response != null)
+		{
+			StoreCookies(response);
+		}
 		return response;
 	}
 
