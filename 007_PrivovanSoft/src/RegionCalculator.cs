@@ -130,7 +130,7 @@ internal sealed class RegionCalculator
                 clSize.Height = (clTile.LastRow() - clTile.FirstRow()) + 1;
                 break;
             }
-            else if (pOrigin.Z() > clTile.FirstColumn() && pOrigin.Z() <= clTile.LastColumn() &&
+            else if (pOrigin.Z() >= clTile.FirstColumn() && pOrigin.Z() <= clTile.LastColumn() &&
                      pOrigin.u() >= clTile.FirstRow() && pOrigin.u() <= clTile.LastRow())
             {
                 clSize.Width = clSize.Height = 0;
