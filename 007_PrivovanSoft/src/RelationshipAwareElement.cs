@@ -46,9 +46,9 @@ internal sealed class RelationshipAwareElement : ExpressionNode
                         Mode = relationship.TargetMode,
                         TargetUri = ((relationship.TargetMode == TargetMode.Internal) ? PackUriHelper.ResolvePartUri(part.Uri, relationship.TargetUri) : relationship.TargetUri)
                     };
-                    // Add throws if the same id appears on two attributes in the fragment. In that
-                    // case construction fails rather than silently keeping one of them.
-                    _relationships.Add(item2.Value, value2);
+                    // The same id may appear on several attributes in the fragment. Each occurrence
+                    // resolves to the same relationship, so one entry per id is kept.
+                    _relationships[item2.Value] = value2;
                 }
             }
         }
