@@ -982,7 +982,7 @@ internal sealed class SheetReader
         byte[] data = ((IRecord)textRecord).GetData();
         if (data.Length - 1 > 0)
         {
-            string text = (data[0] & 1) != 0 ? System.Text.Encoding.Unicode.GetString(data, 1, data.Length - 1) : System.Text.Encoding.ASCII.GetString(data, 1, data.Length - 1);
+            string text = (data[0] & 1) != 0 ? System.Text.Encoding.Unicode.GetString(data, 1, data.Length - 1) : System.Text.Encoding.GetEncoding(28591).GetString(data, 1, data.Length - 1);
             this.noteTexts.Add((object)text);
         }
     }
