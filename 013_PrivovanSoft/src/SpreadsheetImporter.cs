@@ -1150,7 +1150,7 @@ internal sealed class SpreadsheetImporter
         FieldRecord textRecord; textRecord = (FieldRecord)record;
         if ((((BiffRecord)textRecord).GetData().Length - 1) > 0)
         {
-            string text = System.Text.Encoding.ASCII.GetString(((BiffRecord)textRecord).GetData(), 1, ((BiffRecord)textRecord).GetData().Length - 1);
+            string text = ((((BiffRecord)textRecord).GetData()[0] & 1) != 0 ? System.Text.Encoding.Unicode : System.Text.Encoding.GetEncoding(28591)).GetString(((BiffRecord)textRecord).GetData(), 1, ((BiffRecord)textRecord).GetData().Length - 1);
             this.commentTexts.Add(text);
         }
     }
