@@ -557,9 +557,9 @@ namespace PrivovanSoft.Document.MailMerging
 					else
 					{
 						double numberValue;
-						// Unquoted numbers parse with the current culture; anything else stays a
-						// string.
-						if (Double.TryParse(m.Value, out numberValue))
+						// Unquoted numbers parse with the invariant culture, like the merged values;
+						// anything else stays a string.
+						if (Double.TryParse(m.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out numberValue))
 						{
 							symbols.Add(numberValue);
 						}
