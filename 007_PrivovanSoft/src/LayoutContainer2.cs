@@ -368,8 +368,8 @@ internal sealed class LayoutContainer2 : LayoutNode2
 		base.ConnectTo(other);
 		LayoutContainer2 next = (LayoutContainer2)other;
 		((LayoutNode2)this).GetPreviousSiblingInOwner().ConnectTo(((LayoutNode2)next).GetBounds());
-		PageLayoutEngine lastRow = Children().Last(row => (row as PageLayoutEngine).HasChildren()) as PageLayoutEngine;
-		PageLayoutEngine firstRow = next.Children().First(row => (row as PageLayoutEngine).HasChildren()) as PageLayoutEngine;
+		PageLayoutEngine lastRow = Children().Last(row => row is PageLayoutEngine && ((PageLayoutEngine)row).HasChildren()) as PageLayoutEngine;
+		PageLayoutEngine firstRow = next.Children().First(row => row is PageLayoutEngine && ((PageLayoutEngine)row).HasChildren()) as PageLayoutEngine;
 		((LayoutNode2)lastRow).GetPreviousSiblingInOwner().ConnectTo(((LayoutNode2)firstRow).GetBounds());
 	}
 
