@@ -1186,7 +1186,7 @@ internal sealed partial class FontReader
                 if (os2Table.FirstPpem < 32 || os2Table.LastPpem < 32)
                 {
                     state.writer.WriteUInt16(32);
-                    int[] codes = characterMap.SortedKeys();
+                    int[] codes = characterMap != null ? characterMap.SortedKeys() : new int[0];
                     if (codes.Length != 0)
                         state.writer.WriteUInt16(Math.Max(32, codes.Max()));
                     else
