@@ -429,6 +429,11 @@ internal static partial class FieldUpdater
 		try
 		{
 			double result = new NCalc.Expression(field.kno()).Evaluate<double>(CancellationToken.None);
+			if (result % 1.0 != 0.0)
+			{
+				SetTextField(field, result.ToString());
+				return;
+			}
 			SetNumberField(field, (int)result, NumberFormatKind.Arabic);
 		}
 		catch
