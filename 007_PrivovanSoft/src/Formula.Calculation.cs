@@ -2855,7 +2855,7 @@ sealed class FormulaEvaluator
         object within = Evaluate(-1, false);
         // The start position is zero-based and is converted to an int, so a parsed number is
         // accepted.
-        object start = formula[position] != ')' ? Evaluate(-1, false) : (object)0;
+        object start = formula[position - 1] != ')' ? Evaluate(-1, false) : (object)0;
         int index = within.ToString().IndexOf(ret.ToString(), Convert.ToInt32(start));
         if (index < 0)
             return EmbeddedStrings.GetString(-1352009952);
