@@ -1981,12 +1981,12 @@ sealed class FormulaEvaluator
             }
             if (hj1 == 0 || hj == 0 || hj1 != hj) return null;
             if (hj1 == 1) return 0;
+            sr /= hj;
+            sr1 /= hj1;
             double sr2 = 0;
             double sr4 = 0;
             for (int hj2 = 0; hj2 < hj1; hj2++)
             {
-                // sr and sr1 are sums, not means, at this point, and the products use them as they
-                // stand.
                 sr2 += (ecs1[hj2] - sr1) * (ecs[hj2] - sr);
                 sr4 += (ecs1[hj2] - sr1) * (ecs1[hj2] - sr1);
             }
@@ -2045,6 +2045,8 @@ sealed class FormulaEvaluator
             }
             if (hj1 == 0 || hj == 0 || hj1 != hj) return null;
             if (hj1 == 1) return 0;
+            sr /= hj;
+            sr1 /= hj1;
             double sr2 = 0;
             double sr4 = 0;
             double sr3 = 0;
@@ -2110,6 +2112,8 @@ sealed class FormulaEvaluator
             }
             if (hj1 == 0 || hj == 0 || hj1 != hj) return null;
             if (hj1 == 1) return 0;
+            sr /= hj;
+            sr1 /= hj1;
             double sr2 = 0;
             double sr4 = 0;
             double sr3 = 0;
