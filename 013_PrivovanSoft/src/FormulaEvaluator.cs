@@ -165,7 +165,7 @@ sealed class FormulaEvaluator
                 currValue = this.CalculateOperation(currValue, token, null);
                 token = GetNextToken();
             }
-            else if (TryParseCellAdress(token, out int rowTmp, out int colTmp))
+            else if (TryParseCellAdress(token, out int rowTmp, out int colTmp) && rowTmp > 0)
             {
                 if (!mode)
                 {
@@ -280,11 +280,24 @@ sealed class FormulaEvaluator
         try
         {
             FormulaEvaluator tmpEvaluator = new FormulaEvaluator(_currentSheet, name.u(), 0, 0);
-            return tmpEvaluator.Evaluate(-1, false);
+            return EvaluateOnce(tmpEvaluator);
         }
         catch { }
 
         return null;
+    }
+
+    private static object EvaluateOnce(FormulaEvaluator evaluator)
+    {
+        try
+        {
+            return evaluator.Evaluate(-1, false);
+        }
+        finally
+        {
+            if (evaluator._source != string.Empty)
+                EvaluatingFormulas.Remove(evaluator._source);
+        }
     }
 
     private object ParseNamedRange(string value, ExcelWorksheet sheet)
@@ -781,7 +794,7 @@ sealed class FormulaEvaluator
             try
             {
                 FormulaEvaluator evaluator = new FormulaEvaluator(sheet, sheet.Cells[row - 1, col - 1].jkv().hyu(), row, col);
-                value = evaluator.Evaluate(-1, false);
+                value = EvaluateOnce(evaluator);
                 if (value != null)
                 {
                     sheet.Cells[row - 1, col - 1].Formula = null;
@@ -1312,7 +1325,7 @@ sealed class FormulaEvaluator
             reference = (int[])table;
             for (i = reference[0]; i <= reference[2]; i++)
             {
-                for (j = reference[1]; j <= reference[3]; j++)
+                for (j = reference[1]; j <= reference[1]; j++)
                 {
                     curr = GetCellValue(i, j, reference.Length == 5 ? _currentSheet.jlx()[reference[4]] : _currentSheet);
                     if (curr != null && curr.ToString() == target && rangeLookup.ToString() == "NULL")
@@ -1472,11 +1485,11 @@ sealed class FormulaEvaluator
             if (unitText != null)
             {
                 if (unitText == StringTable.Z(401841597))
-                    return ((DateTime)firstDate - (DateTime)secondDate).Days;
+                    return ((DateTime)secondDate - (DateTime)firstDate).Days;
                 if (unitText == StringTable.Z(401841733))
-                    return ((DateTime)firstDate - (DateTime)secondDate).Days / 30;
+                    return ((DateTime)secondDate - (DateTime)firstDate).Days / 30;
                 if (unitText == StringTable.Z(401841741))
-                    return ((DateTime)firstDate - (DateTime)secondDate).Days / 365;
+                    return ((DateTime)secondDate - (DateTime)firstDate).Days / 365;
             }
         }
 
@@ -1676,7 +1689,7 @@ sealed class FormulaEvaluator
                 for (j = range[1]; j <= range[3]; j++)
                 {
                     double cellValue;
-                    if (double.TryParse(GetCellValue(i, j, range.Length == 5 ? _currentSheet.jlx()[range[4]] : _currentSheet).ToString(), out cellValue))
+                    if (double.TryParse(GetCellValue(i, j, range.Length == 5 ? _currentSheet.jlx()[range[4]] : _currentSheet)?.ToString(), out cellValue))
                         values.Add(cellValue);
                     else
                         return null;
@@ -3240,7 +3253,7 @@ sealed class FormulaEvaluator
                     }
                 }
             }
-            else if (value == null || value.ToString() == string.Empty)
+            else if (value != null && double.TryParse(value.ToString(), out double number))
             {
                 count++;
             }
@@ -3316,7 +3329,7 @@ sealed class FormulaEvaluator
                     }
                 }
             }
-            else if (value == null || value.ToString() == string.Empty)
+            else if (value != null && value.ToString() != string.Empty)
             {
                 count++;
             }
@@ -3395,7 +3408,7 @@ sealed class FormulaEvaluator
                     if (curr != null)
                     {
                         FormulaEvaluator conditionEvaluator = new FormulaEvaluator(conditionDiapason.Length == 5 ? _currentSheet.jlx()[conditionDiapason[4]] : _currentSheet, curr.ToString() + criteria.ToString(), _currRow, _currCol);
-                        object conditionResult = conditionEvaluator.Evaluate(-1, false);
+                        object conditionResult = EvaluateOnce(conditionEvaluator);
                         int test;
                         if (conditionResult != null && int.TryParse(conditionResult.ToString(), out test) && test == 1)
                             count++;
@@ -3427,7 +3440,7 @@ sealed class FormulaEvaluator
         object param2 = Evaluate(-1, false);
         object param3 = _source[_position - 1] != ')' ? Evaluate(-1, false) : (object)0;
 
-        int firstSymbol = param2.ToString().IndexOf(param1.ToString(), (int)param3);
+        int firstSymbol = param2.ToString().IndexOf(param1.ToString(), Convert.ToInt32(param3));
         if (firstSymbol < 0)
             return "#VALUE!";
         else
