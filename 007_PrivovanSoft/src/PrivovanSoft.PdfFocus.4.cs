@@ -299,6 +299,11 @@ internal sealed class RecordBlock3 : BinaryBlob
     }
     protected override void WriteBody(BinaryWriter writer)
     {
+        if (Bytes() != null)
+        {
+            writer.Write(Bytes());
+            return;
+        }
         BuildData();
         writer.Write(this.data);
     }
