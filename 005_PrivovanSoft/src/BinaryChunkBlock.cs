@@ -50,6 +50,11 @@ internal sealed class BinaryChunkBlock : Record
 
 	protected override void WritePayload(BinaryWriter writer)
 	{
+		if (((IRecord)this).SJFgZ() != null)
+		{
+			writer.Write(((IRecord)this).SJFgZ());
+			return;
+		}
 		BuildData();
 		writer.Write(data);
 	}
