@@ -185,7 +185,7 @@ internal sealed class ContainerNode2 : ElementGroup
 		// whole spanned height.
 		if (HasChildren())
 		{
-			foreach (CellLayout2 cell in Descendants().Where(node => (node as CellLayout2).GetMergedCell() != null && (node as CellLayout2).GetRowSpan() != 1))
+			foreach (CellLayout2 cell in Descendants().Where(node => (node as CellLayout2).GetMergedCell() != null && (node as CellLayout2).GetRowSpan() == 1))
 			{
 				if (cell.GetMergedCell().GetFormatting().Direction.Value == default)
 				{
@@ -222,7 +222,7 @@ internal sealed class ContainerNode2 : ElementGroup
 				double headerHeight = 0.0;
 				// Header rows run while marked RepeatOnEachPage and at least until their vertical
 				// spans end. Row 0 marked, with a cell spanning 3, takes rows 0 to 2.
-				for (int rowsNeeded = 1, index = 0; index < rowsNeeded || ownerTable.Rows[index].RowFormat.RepeatOnEachPage; index++)
+				for (int rowsNeeded = 1, index = 0; headerRow != null && (index < rowsNeeded || ownerTable.Rows[index].RowFormat.RepeatOnEachPage); index++)
 				{
 					TableRow tableRow = ownerTable.Rows[index];
 					rowsNeeded = Math.Max(rowsNeeded, index + tableRow.Cells.Max(c => c.RowSpan));
