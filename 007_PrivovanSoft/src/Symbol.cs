@@ -1173,10 +1173,10 @@ internal abstract class Symbol : ReferenceBase, IEquatable<Symbol>
     private int? cachedHash;
 
     /// <summary>
-    /// Two names are equal exactly when their hash values are equal. The byte arrays are not
-    /// compared element by element. A null argument gives false.
+    /// Two names are equal when their hash values are equal and they hold the same kind and the
+    /// same bytes. A null argument gives false.
     /// </summary>
-    public bool Equals(Symbol other) => other != null && GetHashCode() == other.GetHashCode();
+    public bool Equals(Symbol other) => other != null && GetHashCode() == other.GetHashCode() && IsRoot() == other.IsRoot() && this.data.SequenceEqual(other.data);
 
     /// <summary>
     /// Anything that is not a Symbol becomes null through the as-cast, and the typed overload then
