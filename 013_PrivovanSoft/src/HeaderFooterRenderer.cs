@@ -301,9 +301,17 @@ internal sealed class HeaderFooterRenderer
                                 }
                                 height = 0d;
                                 breakIndex++;
-                                // Stops after the last break, so rows below it are not measured.
+                                // Stops after the last break; the rows below it form a last block.
                                 if (breakIndex == worksheet.jlv().inf())
                                 {
+                                    double tailHeight = 0d;
+                                    for (int r = row + 1; r < sizes.Item2.Count; r++)
+                                        tailHeight += sizes.Item2[r];
+                                    if (maxHeight < tailHeight)
+                                    {
+                                        maxHeight = tailHeight;
+                                        rowsOnPage = sizes.Item2.Count - 1 - row;
+                                    }
                                     break;
                                 }
                             }
@@ -341,6 +349,11 @@ internal sealed class HeaderFooterRenderer
                                 breakIndex++;
                                 if (breakIndex == worksheet.jlw().inf())
                                 {
+                                    double tailWidth = 0d;
+                                    for (int c = column + 1; c < sizes.Item1.Count; c++)
+                                        tailWidth += sizes.Item1[c];
+                                    if (maxWidth < tailWidth)
+                                        maxWidth = tailWidth;
                                     break;
                                 }
                             }
