@@ -105,7 +105,7 @@ internal sealed partial class HtmlToDocxConverter : DocumentLoaderBase
             baseAddress = Directory.GetCurrentDirectory();
         }
 
-        if (baseAddress.Length > 1 && baseAddress[0] == '.' && baseAddress[1] == '.')
+        if (!System.IO.Path.IsPathRooted(baseAddress) && !Uri.TryCreate(baseAddress, UriKind.Absolute, out _))
         {
             baseAddress = System.IO.Path.GetFullPath(baseAddress);
         }
@@ -879,7 +879,7 @@ internal sealed partial class HtmlToDocxConverter : DocumentLoaderBase
         if (fontStyle.GetCellBorderColor().HasValue)
         {
             Color color = fontStyle.GetCellBorderColor().Value;
-            section.PageSetup.PageColor.SetSolid(new Color((byte)0, color.R, color.G, color.B));
+            section.PageSetup.PageColor.SetSolid(new Color((byte)255, color.R, color.G, color.B));
         }
     }
 
