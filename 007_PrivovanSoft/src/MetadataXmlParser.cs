@@ -554,7 +554,11 @@ internal sealed class ItemList4 : StatefulEntry, ISelectElement, StyledNode, IMe
 
 	public void SelectIndex(int index)
 	{
-		Options().hCFgZ(index);
+		CompletionOption option = Options().hCFgZ(index) as CompletionOption;
+		if (option != null)
+		{
+			option.Remove();
+		}
 	}
 
 	internal override StringTriple GetHandle()
