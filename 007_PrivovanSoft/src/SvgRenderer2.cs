@@ -713,7 +713,7 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
         // A zero or negative extent is replaced by 1 to avoid division by zero in the scale.
         double height = size.u() <= 0.0 ? 1.0 : path.Z().u();
         double width = path.Z().Z() <= 0.0 ? 1.0 : path.Z().Z();
-        scaled.Scale(1.0 / height, 1.0 / width);
+        scaled.Scale(1.0 / width, 1.0 / height);
         double strokeWidth = (stroke != null && !stroke.Owner().Accepts()) ? stroke.Scale() : 0.0;
         Bounds bounds = ArcApproximator.Z((IEnumerable<Point2D>)matrix.TransformAll(ArcApproximator.Z(path)), strokeWidth);
 
