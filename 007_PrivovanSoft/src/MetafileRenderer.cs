@@ -48,11 +48,14 @@ internal sealed class MetafileRenderer
 					double lastRow = Math.Min(dibStretch.DestHeight(), Math.Ceiling(visible.Bottom - dibStretch.DestY()));
 					double firstColumn = Math.Max(0, Math.Floor(visible.Left - dibStretch.DestX()));
 					double lastColumn = Math.Min(dibStretch.DestWidth(), Math.Ceiling(visible.Right - dibStretch.DestX()));
+					var source = dibStretch.Bits().nxs();
+					float scaleX = (float)dibStretch.Size() / dibStretch.DestWidth();
+					float scaleY = (float)dibStretch.SourceHeight() / dibStretch.DestHeight();
 					for (int row = (int)firstRow; row < lastRow; row++)
 					{
 						for (int column = (int)firstColumn; column < lastColumn; column++)
 						{
-							canvas.DrawBitmap(dibStretch.Bits().nxs(), new SKRect(dibStretch.SourceX(), dibStretch.SourceY(), dibStretch.SourceX() + dibStretch.Size(), dibStretch.SourceY() + dibStretch.SourceHeight()), new SKRect(dibStretch.DestX() + column, dibStretch.DestY() + row, dibStretch.DestX() + column + 1, dibStretch.DestY() + row + 1), null);
+							canvas.DrawBitmap(source, new SKRect(dibStretch.SourceX() + column * scaleX, dibStretch.SourceY() + row * scaleY, dibStretch.SourceX() + (column + 1) * scaleX, dibStretch.SourceY() + (row + 1) * scaleY), new SKRect(dibStretch.DestX() + column, dibStretch.DestY() + row, dibStretch.DestX() + column + 1, dibStretch.DestY() + row + 1), null);
 						}
 					}
 				}
