@@ -301,7 +301,7 @@ internal sealed class MetafileRenderer
 			else if (record is SetWindowOrgRecord)
 			{
 				SetWindowOrgRecord origin = record as SetWindowOrgRecord;
-				canvas.Translate(origin.Type(), origin.Size());
+				canvas.Translate(-origin.Size(), -origin.Type());
 			}
 			else if ((header = record as PlaceableHeader) != null)
 			{
