@@ -305,7 +305,7 @@ internal sealed class MetafileRenderer
 			}
 			else if ((header = record as PlaceableHeader) != null)
 			{
-				if (header.GetLeft() - header.GetRight() <= 0 || header.GetTop() - header.GetBottom() <= 0)
+				if (header.GetRight() - header.GetLeft() <= 0 || header.GetBottom() - header.GetTop() <= 0)
 				{
 					if (bitmap == null)
 					{
@@ -315,18 +315,18 @@ internal sealed class MetafileRenderer
 					}
 					continue;
 				}
-				if (Math.Max(header.GetLeft() - header.GetRight(), header.GetTop() - header.GetBottom()) < 1000)
+				if (Math.Max(header.GetRight() - header.GetLeft(), header.GetBottom() - header.GetTop()) < 1000)
 				{
-					bitmap = new SKBitmap(header.GetLeft() - header.GetRight(), header.GetTop() - header.GetBottom(), false);
+					bitmap = new SKBitmap(header.GetRight() - header.GetLeft(), header.GetBottom() - header.GetTop(), false);
 					canvas = new SKCanvas(bitmap);
 					canvas.Clear(new SKColor(255, 255, 255));
 				}
 				else
 				{
-					bitmap = new SKBitmap(1000 * (header.GetLeft() - header.GetRight()) / (header.GetTop() - header.GetBottom()), 1000, false);
+					bitmap = new SKBitmap(1000 * (header.GetRight() - header.GetLeft()) / (header.GetBottom() - header.GetTop()), 1000, false);
 					canvas = new SKCanvas(bitmap);
 					canvas.Clear(new SKColor(255, 255, 255));
-					canvas.Scale(1000F / (header.GetTop() - header.GetBottom()));
+					canvas.Scale(1000F / (header.GetBottom() - header.GetTop()));
 				}
 			}
 			else if (record is Wl)
