@@ -16,6 +16,7 @@ internal sealed class ChildNode2 : NodeWrapper
   /// <param name="matrix">Coordinate transformation matrix.</param>
   public override void RenderChildren(RenderContext context, PaintState state, AffineMatrix matrix)
   {
+    AffineMatrix parentMatrix = matrix;
     matrix = matrix.Clone();
     matrix.Translate(((LinkedNode) this).GetBounds().Z(), ((LinkedNode) this).GetBounds().C());
     base.RenderChildren(context, state, matrix);
@@ -30,7 +31,7 @@ internal sealed class ChildNode2 : NodeWrapper
       DocumentSettings settings = new DocumentSettings(Color.Black);
       // Black line at scale 0.5, running from y 0 to this node's b().
       settings.SetScale(0.5);
-      target.Process(points1, settings, (ChainBuilder) null, matrix);
+      target.Process(points1, settings, (ChainBuilder) null, parentMatrix);
     }
   }
 }
