@@ -370,10 +370,9 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
                 ValueConverter.WriteAttributeNoNamespace(xElement5, "name", shapeBase.GetType().Name + " " + commentCounter);
                 if (picture.Hyperlink != null)
                 {
-                    // First throws when no relationship matches the hyperlink, so the null test
-                    // after it never sees a missing match. The hyperlink relationship has to exist
-                    // on the current part before this runs.
-                    PackageRelationship packageRelationship = currentPart.GetRelationships().First(relationship => relationship.TargetUri.Equals(picture.Hyperlink));
+                    // When no relationship matches the hyperlink the lookup gives null, and the
+                    // hyperlink element is left out.
+                    PackageRelationship packageRelationship = currentPart.GetRelationships().FirstOrDefault(relationship => relationship.TargetUri.Equals(picture.Hyperlink));
                     if (packageRelationship != null)
                     {
                         XElement item4 = WordNamespaces.Z("a" + ":hlinkClick", WordNamespaces.k);
