@@ -123,7 +123,7 @@ namespace PrivovanSoft.Document
 				else if (item.Value is string)
 				{
 					xElement2 = WordNamespaces.Z(StringTable.Z(-1806848275), WordNamespaces.T);
-					xElement2.Value = (string)item.Value;
+					xElement2.Value = FilterXmlChars((string)item.Value);
 				}
 				else if (item.Value is DateTime)
 				{
