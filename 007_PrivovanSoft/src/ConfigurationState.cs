@@ -276,6 +276,11 @@ internal sealed class ConfigurationState : BoundNode
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return options.GetHashCode();
+    }
+
     /// <summary>
     /// With a host, options are moved into the document's style pool; without one, the pool
     /// reference is dropped and a detached copy kept.
