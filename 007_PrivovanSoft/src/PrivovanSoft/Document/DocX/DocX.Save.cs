@@ -246,7 +246,7 @@ namespace PrivovanSoft.Document.DocX
             WriteNoteSettings(sectPr, qca.EndnoteSettings, false);
             if (qca.EndnoteSettings.ColumnCount != 0)
             {
-                var endnoteColumns = xmlns.xe("endnotecolumns", xmlns.w15);
+                var endnoteColumns = xmlns.xe("endnoteColumns", xmlns.w15);
                 sectPr.Add(endnoteColumns);
                 DocXProperty.SetValAttr(endnoteColumns, xmlns.w, qca.EndnoteSettings.ColumnCount);
             }
