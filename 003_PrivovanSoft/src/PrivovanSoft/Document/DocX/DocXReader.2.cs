@@ -345,9 +345,9 @@ namespace PrivovanSoft.Document.DocX
 
             ShapeAutoFit autoFit = ShapeAutoFit.NoAutoFit;
             bool textFlow = false;
-            // This defaults to bottom-to-top, so a vertical layout flow without an alternate flow
-            // value reads as bottom-to-top.
-            bool textFlowBtoT = true;
+            // This defaults to top-to-bottom, so a vertical layout flow without an alternate flow
+            // value reads as top-to-bottom.
+            bool textFlowBtoT = false;
             string[] props = style.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var item in props)
             {
