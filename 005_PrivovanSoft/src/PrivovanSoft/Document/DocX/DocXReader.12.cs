@@ -474,7 +474,7 @@ namespace PrivovanSoft.Document.DocX
 
 			var autoFit = ShapeAutoFit.NoAutoFit;
 			var vert = false;
-			var upright = true;
+			var upright = false;
 			// The attribute is a list of "key:value" pairs separated by ';'. Entries without both
 			// a key and a value are ignored, and for repeated keys the last one wins.
 			foreach (var item in vertOverflow.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
