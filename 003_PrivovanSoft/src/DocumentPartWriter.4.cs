@@ -335,19 +335,19 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
             ValueConverter.AddValueElement(sdtPr, WordNamespaces.gje, "id", CC.Id.Value);
         }
 
-        // Both locks together map to contentLocked. Deleting alone maps to sdtContentLocked, and
-        // editing alone maps to sdtLocked. With neither lock set, no lock element is written.
+        // Both locks together map to sdtContentLocked. Deleting alone maps to sdtLocked, and
+        // editing alone maps to contentLocked. With neither lock set, no lock element is written.
         if (CC.LockDeleting == true && CC.LockEditing == true)
-        {
-            ValueConverter.AddValueElement(sdtPr, WordNamespaces.gje, "lock", "contentLocked");
-        }
-        else if (CC.LockDeleting == true)
         {
             ValueConverter.AddValueElement(sdtPr, WordNamespaces.gje, "lock", "sdtContentLocked");
         }
-        else if (CC.LockEditing == true)
+        else if (CC.LockDeleting == true)
         {
             ValueConverter.AddValueElement(sdtPr, WordNamespaces.gje, "lock", "sdtLocked");
+        }
+        else if (CC.LockEditing == true)
+        {
+            ValueConverter.AddValueElement(sdtPr, WordNamespaces.gje, "lock", "contentLocked");
         }
 
         // A null or empty placeholder text writes no placeholder element.
