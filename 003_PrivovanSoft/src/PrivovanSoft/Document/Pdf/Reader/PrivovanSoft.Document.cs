@@ -346,7 +346,7 @@ namespace PrivovanSoft.Document.Pdf.Reader
 								}
 								else
 								{
-									column.list.Add(group.list[0]);
+									column.list.AddRange(group.list);
 								}
 								group.list.Clear();
 							}
