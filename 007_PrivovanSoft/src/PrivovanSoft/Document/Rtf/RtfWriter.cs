@@ -1025,7 +1025,7 @@ namespace PrivovanSoft.Document.Rtf
                 switch (vtf.RelativeTo)
                 {
                     case VerticalPositionAnchor.Page:
-                        this.Write(@"phpg");
+                        this.Write(@"pvpg");
                         break;
                     case VerticalPositionAnchor.Paragraph:
                         this.Write(@"phpara");
@@ -3432,7 +3432,7 @@ namespace PrivovanSoft.Document.Rtf
                 Write();
                 Write(@"background", 1);
                 Write('{');
-                Write('*');
+                Write(@"*");
                 Write(@"shpbkgPicchartO");
                 Shape background = new Shape(this.m_document, Layout.Floating(new HorizontalPosition(HorizontalPositionType.Absolute, HorizontalPositionAnchor.Page), new VerticalPosition(VerticalPositionType.Absolute, VerticalPositionAnchor.Page), new Size()));
                 background.Geometry.SetPreset(Figure.Rectangle);
@@ -3530,25 +3530,25 @@ namespace PrivovanSoft.Document.Rtf
             }
 
             Write('{');
-            Write('*');
+            Write(@"*");
             Write(@"ftnsep");
             this.Write(this.m_document.Settings.FootnoteSeparator, 0, null, 0, null, true, true);
             Write('}');
 
             Write('{');
-            Write('*');
+            Write(@"*");
             Write(@"ftnsepc");
             this.Write(this.m_document.Settings.FootnoteContinuationSeparator, 0, null, 0, null, true, true);
             Write('}');
 
             Write('{');
-            Write('*');
+            Write(@"*");
             Write(@"aftnsep");
             this.Write(this.m_document.Settings.EndnoteSeparator, 0, null, 0, null, true, true);
             Write('}');
 
             Write('{');
-            Write('*');
+            Write(@"*");
             Write(@"aftnsepc");
             this.Write(this.m_document.Settings.EndnoteContinuationSeparator, 0, null, 0, null, true, true);
             Write('}');
@@ -3887,7 +3887,7 @@ namespace PrivovanSoft.Document.Rtf
         {
             this.Write('{');
             this.Write(@"*");
-            this.Write(@"template");
+            this.Write(@"revtbl");
             this.Write('{');
             // The fixed first entry fills revision-table slot 0, which is why author indices start
             // at 1.
