@@ -1028,7 +1028,7 @@ namespace PrivovanSoft.Document.Rtf
                         this.Write(@"pvpg");
                         break;
                     case VerticalPositionAnchor.Paragraph:
-                        this.Write(@"phpara");
+                        this.Write(@"pvpara");
                         break;
                 }
 
