@@ -376,8 +376,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// Converts a value to display text using a spreadsheet format code. The parse of each code
         /// is cached in the static dict and keyed by the unmodified code. A repeated code therefore
-        /// skips parsing, but the cached entry keeps whatever culture was current when it was first
-        /// parsed.
+        /// skips parsing and restores the culture stored with its entry.
         /// </summary>
         internal static string FormatValue(object value, string formatCode, bool fromCell)
         {
@@ -601,9 +600,9 @@ namespace PrivovanSoft.Excel
                                 int end = i + 1;
                                 while (end < formatCode.Length && (formatCode[end] == '?' || formatCode[end] == '#' || formatCode[end] >= '0' && formatCode[end] <= '9'))
                                     end++;
-                                // The loop increments i afterwards, so the character right after
-                                // the denominator is skipped as well.
-                                i = end;
+                                // Stepping back one lets the loop's increment land on the character
+                                // right after the denominator.
+                                i = end - 1;
                                 parsed.SetFractionPattern(formatCode.Substring(start + 1, end - start - 1));
                                 section.Append('?');
                             }
@@ -644,6 +643,7 @@ namespace PrivovanSoft.Excel
                     QuoteDecimalPoints(decimalPositions, section);
 
                 parsed.GetSections().Add(section.ToString() + (hasTimeMarker ? StringDecoder.Z(-1320708733) : string.Empty));
+                parsed.SetCulture(culture);
                 // A code with duplicate keys cannot reach this point, because the ContainsKey
                 // check above it prevents that.
                 dict.Add(key, parsed);
@@ -652,6 +652,7 @@ namespace PrivovanSoft.Excel
             else
             {
                 descriptor = dict[formatCode];
+                culture = descriptor.GetCulture();
             }
 
             string format = descriptor.GetSections()[0];
@@ -879,7 +880,7 @@ namespace PrivovanSoft.Excel
                 fixedDenominator = 0;
 
             // Zero or NaN gives blanks when both masks are empty. Otherwise it is shown as 0 over
-            // 1 using the numerator mask.
+            // 1, each padded to its own mask.
             if (value == 0.0 || Double.IsNaN(value))
             {
                 if (parts[0].Trim() == string.Empty && parts[1].Trim() == string.Empty)
@@ -887,7 +888,7 @@ namespace PrivovanSoft.Excel
                     return new string(' ', pattern.Length);
                 }
                 else
-                    return (0.ToString(parts[0]) + StringDecoder.Z(-1320703276) + 1.ToString(parts[0]));
+                    return (FormatConverter.Cover(0, parts[0]) + StringDecoder.Z(-1320703276) + FormatConverter.Cover(1, parts[1]));
             }
 
             int denominatorDigits = parts[1].Length;
@@ -921,7 +922,7 @@ namespace PrivovanSoft.Excel
                 // the caller reaches this point only for non-zero values.
                 double remainder = 1.0 / ((double)Math.Abs(value) - whole);
                 double previous = Double.NaN;
-                int best = 2;
+                int best = 1;
                 int index = 1;
                 while (true)
                 {
@@ -1052,7 +1053,7 @@ namespace PrivovanSoft.Excel
                 canvas.u(false);
             }
 
-            if (textFormat.ntz().Z() != 0)
+            if (textFormat != null && textFormat.ntz().Z() != 0)
             {
                 canvas.Z(FormatConverter.ToArgbColor(textFormat.ntz().jto()));
             }
@@ -1324,6 +1325,7 @@ namespace PrivovanSoft.Excel
             private List<string> sections;
             private bool hasText;
             private string fractionPattern;
+            private CultureInfo culture;
             private FormatKind sectionKind;
 
             public DateStyle GetDateStyle()
@@ -1364,6 +1366,16 @@ namespace PrivovanSoft.Excel
             public void SetFractionPattern(string value)
             {
                 fractionPattern = value;
+            }
+
+            public CultureInfo GetCulture()
+            {
+                return culture;
+            }
+
+            public void SetCulture(CultureInfo value)
+            {
+                culture = value;
             }
 
             public FormatKind GetSectionKind()
