@@ -89,8 +89,8 @@ internal sealed class RangeHelper
 	}
 
 	/// <summary>
-	/// The top-left cell of a merge gets its full width and height, and a cell right of the merge's
-	/// first column gets 0 by 0. mergedRange is left unchanged when no range holds the position.
+	/// The top-left cell of a merge gets its full width and height, and any other cell of the merge
+	/// gets 0 by 0. mergedRange is left unchanged when no range holds the position.
 	/// </summary>
 	public static Size GetCellSpan(ExcelWorksheet worksheet, CellPosition2 position, ref CellRange mergedRange)
 	{
@@ -107,7 +107,7 @@ internal sealed class RangeHelper
 				result.Height = item.LastRowIndex - item.FirstRowIndex + 1;
 				break;
 			}
-			if (position.GetColumn() > item.FirstColumnIndex && position.GetColumn() <= item.LastColumnIndex && position.GetRow() >= item.FirstRowIndex && position.GetRow() <= item.LastRowIndex)
+			if (position.GetColumn() >= item.FirstColumnIndex && position.GetColumn() <= item.LastColumnIndex && position.GetRow() >= item.FirstRowIndex && position.GetRow() <= item.LastRowIndex)
 			{
 				result.Width = 0;
 				result.Height = 0;
