@@ -134,7 +134,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
         }
         /// <summary>
         /// Returns (1,1) for an unmerged cell, the full span for a merge's top-left cell, and (0,0)
-        /// for a covered cell past the merge's first column; ExAddress is set to the last range
+        /// for any other cell of the merge; ExAddress is set to the last range
         /// seen that contains the cell.
         /// </summary>
         public static Size CheckMergedCell(ExcelWorksheet MySheet, Address Cell, ref ExcelAddress ExAddress)
@@ -160,7 +160,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                     break;
                 }
                 //check whether this cell exist like merged with previously merged cells
-                if ((Cell.Column > curMergedCell.Start.Column) && (Cell.Column <= curMergedCell.End.Column) &&
+                if ((Cell.Column >= curMergedCell.Start.Column) && (Cell.Column <= curMergedCell.End.Column) &&
                     (Cell.Row >= curMergedCell.Start.Row) && (Cell.Row <= curMergedCell.End.Row))
                 {
                     MergedSize.Width = 0;
