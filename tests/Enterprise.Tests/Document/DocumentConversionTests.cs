@@ -116,6 +116,26 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void VmlTextBoxWithAVerticalFlowAndNoAlternateFlowLoadsTopToBottom()
+        {
+            // The load step of 012's WordToPdf: a text box as Word writes it in VML.
+            string path = MakeDocx("textbox.docx");
+            using (var package = ZipFile.Open(path, ZipArchiveMode.Update))
+            {
+                package.GetEntry("word/document.xml").Delete();
+                using (var writer = new StreamWriter(package.CreateEntry("word/document.xml").Open()))
+                    writer.Write("<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" xmlns:v=\"urn:schemas-microsoft-com:vml\">"
+                        + "<w:body><w:p><w:r><w:pict><v:shape style=\"width:100pt;height:200pt\"><v:textbox style=\"layout-flow:vertical\">"
+                        + "<w:txbxContent><w:p><w:r><w:t>Down</w:t></w:r></w:p></w:txbxContent></v:textbox></v:shape></w:pict></w:r></w:p></w:body></w:document>");
+            }
+
+            var document = PrivovanSoft.Document.DocumentCore.Load(path);
+
+            var shape = (PrivovanSoft.Document.Drawing.Shape)document.GetChildElements(true, PrivovanSoft.Document.ElementType.Shape).Single();
+            Assert.Equal(PrivovanSoft.Document.TextDirection.TopToBottom, shape.Text.TextDirection);
+        }
+
+        [Fact]
         public void WordToPdfPicksAFreeNameWhenTheTargetExists()
         {
             string source = MakeDocx("report.docx");
