@@ -139,7 +139,7 @@ internal sealed class GroupLayout2 : NodeWrapper
 				childState.y = group.GetChildren();
 				TableCell owner = GetOwner() as TableCell;
 				TableCell partner = owner.GetPartner();
-				// A partnered cell lays out the partner's children, unless a next fragment exists.
+				// A partnered cell lays out the partner's children only when a next fragment exists.
 				if (FindNext() != null || partner == null || partner == owner)
 				{
 					if (partner != null && partner != owner)
