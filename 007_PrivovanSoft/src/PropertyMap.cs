@@ -108,7 +108,7 @@ internal sealed partial class PropertyMap<TValue> : MappedCollection<StringValue
             {
                 // Kids that do not yield a dictionary are skipped here, whereas enumeration
                 // requires every kid to be one.
-                foreach (HashDictionary kid in kids.Select(n => n.CanMerge()).OfType<HashDictionary>())
+                foreach (HashDictionary kid in Enumerable.Range(0, kids.Count).Select(i => ValueHelpers.GetResolvedObject(kids, i, true, new ValueKind[] { ValueKind.Dictionary })).OfType<HashDictionary>())
                 {
                     if (RemoveFromNode(kid, key))
                     {
