@@ -2464,7 +2464,7 @@ internal sealed class PageLayoutEngine : LayoutNode2
 
             // Layout continues from where the previous engine stopped. Its last item becomes the
             // compression marker, at which the walker stops.
-            PageLayoutEngine previous = this.GetRoots(false).FirstOrDefault(node => (node as PageLayoutEngine).HasChildren()) as PageLayoutEngine;
+            PageLayoutEngine previous = this.GetRoots(false).FirstOrDefault(node => node is PageLayoutEngine && ((PageLayoutEngine)node).HasChildren()) as PageLayoutEngine;
             LinkedNode lastItem = null;
             if (previous != null)
             {
