@@ -870,7 +870,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private static string FormatFraction(double value, string pattern, string format)
         {
-            int whole = (int)value;
+            int whole = (int)Math.Abs(value);
             string[] parts = pattern.Split(new char[]
                 {
                     '/'
@@ -963,7 +963,7 @@ namespace PrivovanSoft.Excel
             {
                 // With a fixed denominator the fraction is rounded to the nearest step, for
                 // example 0.3 with /8 gives round(2.4) = 2, so 2/8.
-                nom = (int)Math.Round((value - (double)whole) / (1.0 / fixedDenominator), 0);
+                nom = (int)Math.Round((Math.Abs(value) - (double)whole) / (1.0 / fixedDenominator), 0);
                 denom = fixedDenominator;
             }
 
