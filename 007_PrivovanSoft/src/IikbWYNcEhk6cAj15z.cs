@@ -1294,10 +1294,9 @@ internal sealed class ByteHelper
     private sealed class PushbackStringReader : StringReader
     {
         private char[] _buffer;
-        private int _position = 1;
+        private int _position = 2;
         public PushbackStringReader(string text) : base(text)
         {
-            _position = 2;
             _buffer = new char[_position];
         }
         public override int Read()
