@@ -707,6 +707,15 @@ internal sealed class PdfSecurity : OwnedNodeBase
 
         protected override byte[] ComputeOwnerKey(byte[] userKey, byte[] ownerKey)
         {
+            return ComputeOwnerKey(userKey, ownerKey, false);
+        }
+
+        /// <summary>
+        /// Encrypts with the RC4 passes 0 to 19, or, to decrypt the owner entry, runs them from 19
+        /// down to 0.
+        /// </summary>
+        private byte[] ComputeOwnerKey(byte[] userKey, byte[] ownerKey, bool decrypt)
+        {
             byte[] key;
             var result = new byte[32];
             var hash = ComputeMd5(ownerKey, 0, ownerKey.Length);
@@ -717,27 +726,9 @@ internal sealed class PdfSecurity : OwnedNodeBase
                 Array.Copy(ComputeMd5(hash, 0, key.Length), hash, key.Length);
             Array.Copy(userKey, 0, result, 0, 32);
             // RC4 runs 20 times, each pass keyed with the hash XORed with the pass number.
-            for (var index = 0; index < 20; index++)
+            for (var pass = 0; pass < 20; pass++)
             {
-                for (var bc = 0; bc < key.Length; bc++) key[bc] = (byte)(hash[bc] ^ index);
-                var rc4 = new Rc4Cipher();
-                rc4.InitializeKey(key);
-                rc4.TransformInPlace(result);
-            }
-
-            return result;
-        }
-
-        private byte[] DecryptOwnerEntry(byte[] ownerEntry, byte[] ownerPadded)
-        {
-            var result = new byte[32];
-            var hash = ComputeMd5(ownerPadded, 0, ownerPadded.Length);
-            var key = new byte[Owner.GetEncryptionMethod().GetKeySize() / 8];
-            for (var index = 0; index < 50; index++)
-                Array.Copy(ComputeMd5(hash, 0, key.Length), hash, key.Length);
-            Array.Copy(ownerEntry, 0, result, 0, 32);
-            for (var index = 19; index >= 0; index--)
-            {
+                var index = decrypt ? 19 - pass : pass;
                 for (var bc = 0; bc < key.Length; bc++) key[bc] = (byte)(hash[bc] ^ index);
                 var rc4 = new Rc4Cipher();
                 rc4.InitializeKey(key);
@@ -790,7 +781,7 @@ internal sealed class PdfSecurity : OwnedNodeBase
             // First the password is tried as owner: decrypting O with it gives the padded user
             // password. If that password rebuilds U, the result is 1; otherwise the input itself
             // is tried as the user password and the result is 2.
-            var userPadded = DecryptOwnerEntry(ownerEntry, hash);
+            var userPadded = ComputeOwnerKey(ownerEntry, hash, true);
             BaseKey = ComputeEncryptionKey(userPadded, ownerEntry);
             var computed = ComputeUserEntry(BaseKey);
 
