@@ -73,14 +73,15 @@ internal sealed class RequestBuilder : RequestBase
 		var document = new Document2((Host)null);
 		((ContainerNode3)document).AppendChild((CompletionOption)new LabeledElement(document, KeyNames.Html));
 		((ContainerNode3)document).AppendChild((CompletionOption)((DocumentContext)document).CreateElement(KeyNames.Html));
-		((CompletionOption)((DocumentContext)document).GetDefaultSheet()).AppendChild((CompletionOption)((DocumentContext)document).CreateElement(KeyNames.Head));
+		IMeasurable headElement = ((DocumentContext)document).CreateElement(KeyNames.Head);
+		((CompletionOption)((DocumentContext)document).GetDefaultSheet()).AppendChild((CompletionOption)headElement);
 
 		// A null or empty title adds no title element, so head stays empty.
 		if (!string.IsNullOrEmpty(title))
 		{
 			IMeasurable titleElement = ((DocumentContext)document).CreateElement(KeyNames.Title);
 			((CompletionOption)titleElement).AppendChild((CompletionOption)((DocumentContext)document).CreateElement(title));
-			((CompletionOption)((DocumentContext)document).GetDefaultSheet()).AppendChild((CompletionOption)titleElement);
+			((CompletionOption)headElement).AppendChild((CompletionOption)titleElement);
 		}
 
 		((CompletionOption)((DocumentContext)document).GetDefaultSheet()).AppendChild((CompletionOption)((DocumentContext)document).CreateElement(KeyNames.Body));
