@@ -293,7 +293,7 @@ internal sealed class ResolverTable : Registry2
         // The single-argument StartsWith compares with the current culture and is case-sensitive.
         // Prefix matching here can therefore differ from the ordinal, case-insensitive matching
         // the table uses for keys.
-        if (name.StartsWith(EmbeddedStrings.GetString(-1352013774)))
+        if (name != null && name.StartsWith(EmbeddedStrings.GetString(-1352013774)))
         {
             // Names with the prefix get the Inherited mode.
             return new RegistryEntry(name, RuleSets.EmptyMatcher, DisplayMode2.Inherited, null, null, null);
