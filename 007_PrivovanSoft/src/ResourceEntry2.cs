@@ -19,7 +19,7 @@ internal sealed class ResourceEntry2 : NamedValueCollection, IResourceFields, El
 
     internal string GetDocument()
     {
-        return ReadValue(StringTable.ELEMENT_SENDER);
+        return ReadValue(StringTable.ELEMENT_DOCUMENT);
     }
 
     string IResourceFields.Sender
