@@ -211,15 +211,15 @@ internal abstract partial class RotatableElement : AnnotationBase
         {
             if (color.Z() is GrayColorSpace)
             {
-                _ = builder.Append($"{color[0]}{EmbeddedStrings.GetString(-1351756431)}");
+                _ = builder.Append(FormattableString.Invariant($"{color[0]}{EmbeddedStrings.GetString(-1351756431)}"));
             }
             else if (color.Z() is CmykColorSpace)
             {
-                _ = builder.Append($"{color[0]}{EmbeddedStrings.GetString(-1352011435)}{color[1]}{EmbeddedStrings.GetString(-1352011435)}{color[2]}{EmbeddedStrings.GetString(-1352011435)}{color[3]}{EmbeddedStrings.GetString(-1351756441)}");
+                _ = builder.Append(FormattableString.Invariant($"{color[0]}{EmbeddedStrings.GetString(-1352011435)}{color[1]}{EmbeddedStrings.GetString(-1352011435)}{color[2]}{EmbeddedStrings.GetString(-1352011435)}{color[3]}{EmbeddedStrings.GetString(-1351756441)}"));
             }
             else if (color.u(out var red, out var green, out var blue))
             {
-                _ = builder.Append($"{red}{EmbeddedStrings.GetString(-1352011435)}{green}{EmbeddedStrings.GetString(-1352011435)}{blue}{EmbeddedStrings.GetString(-1351756387)}");
+                _ = builder.Append(FormattableString.Invariant($"{red}{EmbeddedStrings.GetString(-1352011435)}{green}{EmbeddedStrings.GetString(-1352011435)}{blue}{EmbeddedStrings.GetString(-1351756387)}"));
             }
         }
 
@@ -250,7 +250,7 @@ internal abstract partial class RotatableElement : AnnotationBase
         }
 
         currentSource = source;
-        _ = builder.Append($"{fontName}{EmbeddedStrings.GetString(-1352011435)}{source.FontSize()}{EmbeddedStrings.GetString(-1351756400)}");
+        _ = builder.Append(FormattableString.Invariant($"{fontName}{EmbeddedStrings.GetString(-1352011435)}{source.FontSize()}{EmbeddedStrings.GetString(-1351756400)}"));
         var appearance = StringValue.Z(builder.ToString());
         // mg is removed rather than written when an inherited value or the document default
         // already matches, so the appearance stays inherited.
