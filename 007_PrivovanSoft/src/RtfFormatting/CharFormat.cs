@@ -350,7 +350,7 @@ namespace RtfFormatting
 			if (a is CharFormat)
 			{
 				CharFormat other = a as CharFormat;
-				return TextStyle() == other.TextStyle() && AsciiFont() == other.AsciiFont() && HighAnsiFont() == other.HighAnsiFont() && Scale() == other.Scale() && BaselineOffset() == other.BaselineOffset() && ForeColor() == other.ForeColor() && FontSize() == other.FontSize() && AllCaps() == other.AllCaps() && Strikeout() == other.Strikeout() && Superscript() == other.Superscript() && Subscript() == other.Subscript() && OtherFont() == other.OtherFont() && Underline() == other.Underline() && CharacterSpacing() == other.CharacterSpacing() && NoProofing() == other.NoProofing() && Shadow() == other.Shadow();
+				return TextStyle() == other.TextStyle() && Hidden() == other.Hidden() && AsciiFont() == other.AsciiFont() && HighAnsiFont() == other.HighAnsiFont() && Scale() == other.Scale() && BaselineOffset() == other.BaselineOffset() && ForeColor() == other.ForeColor() && FontSize() == other.FontSize() && AllCaps() == other.AllCaps() && Strikeout() == other.Strikeout() && Superscript() == other.Superscript() && Subscript() == other.Subscript() && OtherFont() == other.OtherFont() && Underline() == other.Underline() && CharacterSpacing() == other.CharacterSpacing() && NoProofing() == other.NoProofing() && Shadow() == other.Shadow();
 			}
 			return false;
 		}
