@@ -479,7 +479,7 @@ internal static class ValueParser2 {
             if (CharClassifier.IsDigit(c)) {
                 u.Append(c);
             } else {
-                if (!CharClassifier.IsNameStart(c) && !CssReaderExtensions.IsEscapeSequence(Z)) {
+                if ((!CharClassifier.IsNameStart(c) || c == 'e' || c == 'E') && !CssReaderExtensions.IsEscapeSequence(Z)) {
                     break;
                 }
                 string text = u.ToString();
@@ -515,7 +515,7 @@ internal static class ValueParser2 {
             if (CharClassifier.IsDigit(c)) {
                 u.Append(c);
             } else {
-                if (!CharClassifier.IsNameStart(c) && !CssReaderExtensions.IsEscapeSequence(Z)) {
+                if ((!CharClassifier.IsNameStart(c) || c == 'e' || c == 'E') && !CssReaderExtensions.IsEscapeSequence(Z)) {
                     break;
                 }
                 string text = u.ToString();
