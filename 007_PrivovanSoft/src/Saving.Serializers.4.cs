@@ -324,7 +324,7 @@ internal sealed class HtmlBookWriter : DocumentWriterBase, IStreamSerializer
 			}
 			else
 			{
-				styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), node.GetUri().AbsolutePath));
+				styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), node.GetUri().OriginalString));
 			}
 			styleBuffer.Append('>');
 		}
