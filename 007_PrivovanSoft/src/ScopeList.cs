@@ -122,8 +122,6 @@ internal sealed class ScopeList : NodeCollection3<ElementNode2>
 			if (control.Attachment() is not null)
 			{
 				((TreeNode2)control).Context2().Bookmarks().Unregister(control.Attachment()!);
-				// Cleared so the same attachment is not unregistered a second time.
-				control.SetAttachment(null);
 			}
 		}
 
