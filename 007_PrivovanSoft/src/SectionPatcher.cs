@@ -65,11 +65,12 @@ internal sealed partial class SectionPatcher
 		{
 			// computeOnly skips rewriting and scans the already written dictionary for the
 			// position just after the Contents '<'.
-			position = new LengthFinder(session.GetStream(), offset).CurrentKind();
+			position = new LengthFinder(session.GetStream(), offset + session.GetBytesWritten()).CurrentKind();
 			if (position == -1)
 			{
 				throw new InvalidOperationException(EmbeddedStrings.GetString(-1351764255));
 			}
+			position -= session.GetBytesWritten();
 			array = GetStream().Sign(contents.GetDataStream());
 		}
 		else
