@@ -5,9 +5,9 @@ using cyvera;
 internal sealed class SelectionState
 {
     /// <summary>
-    /// Never assigned here, so GetInstance returns null.
+    /// Shared instance returned by GetInstance.
     /// </summary>
-    private static readonly SelectionState instance;
+    private static readonly SelectionState instance = new SelectionState();
     private ObjectType? _current;
 
     public SelectionState()
