@@ -70,9 +70,12 @@ internal sealed class SheetCellReference : CellReference
 		// 1, 3, 5 and 6 hold index, column, row and flags.
 		byte[] bytes = new byte[((FieldBase)this).GetSize()];
 		bytes[0] = GetCode();
-		// The sheet index is looked up again from the name so a renamed or moved sheet is written
-		// with its current index.
-		ResolveSheetIndex(sheetName);
+		// When a name is known, the sheet index is looked up again from it so a renamed or moved
+		// sheet is written with its current index.
+		if (sheetName != null)
+		{
+			ResolveSheetIndex(sheetName);
+		}
 		BitConverter.GetBytes(sheetIndex).CopyTo((Array)bytes, 1);
 		BitConverter.GetBytes(Column2).CopyTo((Array)bytes, 3);
 		bytes[5] = Row2();
