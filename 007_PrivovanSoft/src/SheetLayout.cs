@@ -184,8 +184,8 @@ internal sealed class SheetLayout
         double pos, wert;
 
         region = GetOrCreateRegion(sheet, maxColumn);
-        maxCol = region.LastColumn();
-        maxRow = region.LastRow();
+        maxCol = region != null ? region.LastColumn() : 0;
+        maxRow = region != null ? region.LastRow() : 0;
 
         // An InvalidCastException while reading drawings ends the scan. The bounds gathered up to
         // that point are kept.
@@ -236,9 +236,9 @@ internal sealed class SheetLayout
                     i = drawing.GetMinAnchor().jnb().khm();
                     while (wert < drawingBounds.b())
                     {
-                        // A stored height of 255 counts as 15 here. Other heights are in
-                        // twentieths of a point.
-                        wert += sheet.GetRows()[i].ooj() == 255 ? 15d : sheet.GetRows()[i].ooj() / 20d;
+                        // A stored height of 255 counts as 15 here, and -1 takes the default row
+                        // height. Other heights are in twentieths of a point.
+                        wert += sheet.GetRows()[i].ooj() == 255 ? 15d : sheet.GetRows()[i].ooj() == -1 ? sheet.GetDefaultRowPoints() : sheet.GetRows()[i].ooj() / 20d;
                         i++;
                     }
                     if (i - 1 > maxRow)
@@ -364,7 +364,7 @@ internal sealed class SheetLayout
             for (col3 = region.FirstColumn(); col3 <= region.LastColumn(); col3++)
             {
                 // Cells with a jwb value, a nonzero lqa or U set are skipped and never spill.
-                if (sheet.GetSelection().GetCell(col, col3).jwb() != null || ((Renderer)sheet.GetSelection().GetCell(col, col3)).Font().lqa() != 0 || ((Renderer)sheet.GetSelection().GetCell(col, col3)).Font().U())
+                if (sheet.GetSelection().GetCell(col, col3).jwb() != null || (((Renderer)sheet.GetSelection().GetCell(col, col3)).Font() != null && (((Renderer)sheet.GetSelection().GetCell(col, col3)).Font().lqa() != 0 || ((Renderer)sheet.GetSelection().GetCell(col, col3)).Font().U())))
                     continue;
 
                 if (((Renderer)sheet.GetSelection().GetCell(col, col3)).Font() == null || ((Renderer)sheet.GetSelection().GetCell(col, col3)).Font() is TextPartCollection || !double.TryParse(((Renderer)sheet.GetSelection().GetCell(col, col3)).Font().ToString(), out _))
@@ -413,7 +413,7 @@ internal sealed class SheetLayout
                                     if (borderColor.Equals(new SKColor(255, 255, 255)))
                                         continue;
                                 }
-                            if (((Renderer)sheet.GetSelection().GetCell(col, col2)).Font().lpv().Z() != ((Renderer)sheet.GetSelection().GetCell(col, col2 - 1)).Font().lpv().Z())
+                            if (((Renderer)sheet.GetSelection().GetCell(col, col2)).Font().lpv().Z() == ((Renderer)sheet.GetSelection().GetCell(col, col2 - 1)).Font().lpv().Z())
                             {
                                 borderColor = ((Renderer)sheet.GetSelection().GetCell(col, col2)).Font().lpv().u();
                                 if (borderColor.Equals(((Renderer)sheet.GetSelection().GetCell(col, col2 - 1)).Font().lpv().u()))
@@ -422,10 +422,9 @@ internal sealed class SheetLayout
                                     if (borderColor.Equals(((Renderer)sheet.GetSelection().GetCell(col, col2 - 1)).Font().lpv().lxy()))
                                         continue;
                                 }
-
-                                drumrum.Item2 = col2 - 1;
-                                break;
                             }
+                            drumrum.Item2 = col2 - 1;
+                            break;
                         }
                     }
                     else
