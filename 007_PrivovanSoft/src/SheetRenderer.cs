@@ -439,6 +439,12 @@ internal class SheetRenderer : ContextualBase
 		shifted = string.Empty;
 		while (position < formula.Length)
 		{
+			if (formula[position] == ' ')
+			{
+				shifted += ' ';
+				position++;
+				continue;
+			}
 			string token = ReadToken(formula, position);
 			if (TryParseReference(token, out var row, out var column, out var rowRelative, out var columnRelative))
 			{
@@ -587,6 +593,10 @@ internal class SheetRenderer : ContextualBase
 			}
 			if (formula[index] == ' ')
 			{
+				if (text != string.Empty)
+				{
+					return text;
+				}
 				index++;
 				continue;
 			}
