@@ -81,7 +81,7 @@ internal sealed class SheetWriter
                     if (!skipImages)
                     {
                         // Pictures are placed in order of the bounds value that `mfn` returns.
-                        IOrderedEnumerable<LinkedNode> orderedEnumerable = images.OrderBy((LinkedNode node) => ((ContainerElement)(object)node).GetBounds().mfn());
+                        IOrderedEnumerable<LinkedNode> orderedEnumerable = (images ?? Enumerable.Empty<LinkedNode>()).OrderBy((LinkedNode node) => ((ContainerElement)(object)node).GetBounds().mfn());
                         foreach (ContainerElement item in orderedEnumerable)
                         {
                             AddImage(item, 0.0);
@@ -118,7 +118,7 @@ internal sealed class SheetWriter
                     CollectPage(walker.Z()[j], z2);
                     // The key is the vertical offset this page's pictures must be shifted by. Two
                     // pages at the same offset, as with zero-height pages, would make Add throw.
-                    pageImages.Add(pageOffset, images);
+                    pageImages.Add(pageOffset, images ?? Enumerable.Empty<LinkedNode>());
                     pageOffset += z2.b();
                 }
                 ApplyBorders();
@@ -528,11 +528,11 @@ internal sealed class SheetWriter
             }
             // Spans left in the previous-row map did not continue into this row, so they end at
             // row i - 1. Example: a span carried with a value of 2 and closed at i = 5 merges rows
-            // 2 to 4.
+            // 3 to 4.
             foreach (KeyValuePair<(int, int), int> item in dictionary2)
             {
                 // A single cell that was never extended is not merged on its own.
-                if (item.Value == 0 && item.Key.Item1 == item.Key.Item2)
+                if (item.Value == 1 && item.Key.Item1 == item.Key.Item2)
                 {
                     continue;
                 }
@@ -540,7 +540,7 @@ internal sealed class SheetWriter
                 {
                     // A failed merge, such as one overlapping an existing merge, is ignored so
                     // that the other spans still go through.
-                    new CellRange(sheet, i - item.Value - 1, item.Key.Item1, i - 1, item.Key.Item2).SetMerged(true);
+                    new CellRange(sheet, i - item.Value, item.Key.Item1, i - 1, item.Key.Item2).SetMerged(true);
                 }
                 catch
                 {
@@ -1000,7 +1000,7 @@ internal sealed class SheetWriter
         {
             // A frame is recorded with its border settings and then also walked. Its contents can
             // still add cells, and those cells get their borders after the frame's.
-            frames.Add(new Bounds(left, top, right - left, bottom - top), (((LinkedNode)(object)layout).GetDefaultValue() as SequenceNode)!.Binding());
+            frames[new Bounds(left, top, right - left, bottom - top)] = (((LinkedNode)(object)layout).GetDefaultValue() as SequenceNode)!.Binding();
             foreach (LinkedNode item2 in layout.Children())
             {
                 CollectNode(item2, new Bounds(left, top, right - left, bottom - top));
@@ -1018,7 +1018,7 @@ internal sealed class SheetWriter
         if (node is TableCell tableCell)
         {
             // Table cells and controls are keyed by their snapped rectangle. A second element with
-            // the same rectangle is dropped, while a frame with the same rectangle would throw.
+            // the same rectangle is dropped, while a frame with the same rectangle replaces the earlier one.
             if (!groups.ContainsKey(new Bounds(left, top, right - left, bottom - top)))
             {
                 groups.Add(new Bounds(left, top, right - left, bottom - top), ((LinkedNode)(object)tableCell).GetDefaultValue() as GroupNode2);
