@@ -34,7 +34,6 @@ internal sealed partial class SkiaRenderer : IDrawingVisitor
         this.fontResolver = fontResolver ?? new Func<StyleBase, FontReader>(ResolveDefaultFont);
         clipper = new SegmentBuilder();
         clipStack = new Stack<List<PageSize[]>>();
-        this.extractText = true;
         nextId = 1u;
         fillLayer = new SegmentChain();
         strokeLayer = new SegmentChain();
