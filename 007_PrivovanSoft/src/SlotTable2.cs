@@ -47,7 +47,6 @@ internal sealed class SlotTable2
 		// Slots not set keep zero here but are read as defaults because their kind stays 0.
 		this.xs[index] = x >= 0 ? x : this.defaultX;
 		this.ys[index] = y >= 0 ? y : this.defaultY;
-		throw new ValidationException3(EmbeddedStrings.GetString(-1351898984));
 	}
 
 	public byte GetKind(int index)
