@@ -94,6 +94,8 @@ internal sealed class SpreadsheetWriter : ProfileBase {
 
 		var sheets = idg.GetWorksheets();
 		var num = sheets.GetCount();
+		// One slot per workbook sheet; a skipped sheet keeps a null relationship id.
+		list.AddRange(new string[num]);
 		// The loop index stays the sheet's position in the workbook, even when sheets are skipped.
 		for (var i = 0; i < num; i++) {
 			// A first dimension of -1 keeps only even-indexed sheets.
@@ -117,7 +119,7 @@ internal sealed class SpreadsheetWriter : ProfileBase {
 
 			// Sheet parts are numbered from 1, so index 0 gives part 1.
 			var text = EmbeddedStrings.GetString(-1351999209) + (i + 1) + EmbeddedStrings.GetString(-1352089571);
-			list.Add(rels.Z(EmbeddedStrings.GetString(-1351997781), text));
+			list[i] = rels.Z(EmbeddedStrings.GetString(-1351997781), text);
 			WriteSheet(sheets[i], EmbeddedStrings.GetString(-1351998328) + text);
 		}
 
@@ -2361,6 +2363,9 @@ internal sealed class SpreadsheetWriter : ProfileBase {
 				break;
 
 		for (var i = 0; i < sheetRelations.Length; i++) {
+			if (sheetRelations[i] == null)
+				continue;
+
 			var sheet = sheets[i];
 			writer.WriteStartElement(EmbeddedStrings.GetString(-1351992194));
 			writer.WriteAttributeString(EmbeddedStrings.GetString(-1352025810), sheets[i].GetName());
@@ -2655,11 +2660,11 @@ internal sealed class SpreadsheetWriter : ProfileBase {
 
 				if (item2.footer != StrokeStyle.Default) {
 					if (item2.footer.GetJoin() > -1) {
-						xmlTextWriter.WriteStartElement(EmbeddedStrings.GetString(-1351994514));
+						xmlTextWriter.WriteStartElement(EmbeddedStrings.GetString(-1351994500));
 						xmlTextWriter.WriteAttributeString(EmbeddedStrings.GetString(-1351994584), item2.footer.GetJoin().ToString());
 						xmlTextWriter.WriteEndElement();
 					} else {
-						WriteColor(xmlTextWriter, EmbeddedStrings.GetString(-1351994514), item2.footer.GetColor(), new SKColor(0, 0, 0));
+						WriteColor(xmlTextWriter, EmbeddedStrings.GetString(-1351994500), item2.footer.GetColor(), new SKColor(0, 0, 0));
 					}
 				}
 
