@@ -46,10 +46,9 @@ internal sealed class StatefulItem : ScopedNode, IStatefulItem, StyledNode, IMea
 
     public bool Enabled
     {
-        // Enabled reads and writes the same attribute as Title, so setting one changes what the
-        // other returns.
-        get => PropertyStore.GetBoolAttribute(this, PropertyKeys.Name);
-        set => PropertyStore.SetBoolAttribute(this, PropertyKeys.Name, value);
+        // Enabled reads and writes its own attribute, separate from the one behind Title.
+        get => PropertyStore.GetBoolAttribute(this, PropertyKeys.Enabled);
+        set => PropertyStore.SetBoolAttribute(this, PropertyKeys.Enabled, value);
     }
 
     public bool IsVisible
