@@ -860,6 +860,10 @@ internal class StreamReader2
                     {
                         types[i] = 2;
                     }
+                    else
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
