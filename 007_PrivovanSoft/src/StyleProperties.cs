@@ -579,6 +579,7 @@ internal sealed class StyleProperties
         FirstLineIndent(default(ElementKind3?));
         StyleName(null);
         LeftIndentUnit(default(Color?));
+        LeftIndentUnit(default(double?));
         StyleBasedOn(null);
         FontSize(default(Color?));
         BorderStyle(default(BlendToken?));
@@ -589,6 +590,7 @@ internal sealed class StyleProperties
         BorderStyle(default(TextToken2?));
         ColumnWidth(default(double?));
         columnWidthUnit = default(LengthUnit);
+        ColorHex(null);
         HangingIndent(default(double?));
         hangingUnit = default(LengthUnit);
         ShadeColor(default(double?));
@@ -596,8 +598,10 @@ internal sealed class StyleProperties
         BorderStyle(default(ListMarker?));
         BorderStyle(default(Underline?));
         OutlineLevel(null);
+        KeepWithNext(false);
         PageBreakBefore(null);
         PageBreakAfter(null);
+        Hidden(false);
         Tracking(null);
         Kerning(null);
         rightUnit = default(LengthUnit);
