@@ -144,10 +144,9 @@ using System;
 							// cannot spill outside it.
 							captionClip.AddRectangle(contentArea.Left(), Math.Max(contentArea.Bottom(), y), Math.Min(contentArea.Width(), caption.Width()), Math.Min(contentArea.Height(), caption.Height()));
 							captionGroup.DrawText(caption, new PdfPoint(contentArea.Left(), y));
-							// This subtraction is not clamped at zero. A caption wider than the
-							// area gives a negative width, and the icon is then skipped by the
-							// later size test only if that test is repeated.
-							contentArea = PdfRectangle.Create(contentArea.Left() + caption.Width(), contentArea.Bottom(), contentArea.Width() - caption.Width(), contentArea.Height());
+							// The remaining width is clamped at zero, so a caption wider than the
+							// area leaves no room for the icon.
+							contentArea = PdfRectangle.Create(Math.Min(contentArea.Right(), contentArea.Left() + caption.Width()), contentArea.Bottom(), Math.Max(0.0, contentArea.Width() - caption.Width()), contentArea.Height());
 							break;
 						}
 						case CaptionPosition.CaptionRightOfIcon:
