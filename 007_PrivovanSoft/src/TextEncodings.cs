@@ -224,7 +224,7 @@ internal static class TextEncodings
          { EmbeddedStrings.GetString(-1352085909), ISO_8859_4 },
          { EmbeddedStrings.GetString(-1352085867), ISO_8859_4 },
          { EmbeddedStrings.GetString(-1352085878), ISO_8859_4 },
-         { EmbeddedStrings.GetString(-1352086354), ISO_8859_4 },
+         { EmbeddedStrings.GetString(-1352086354), WINDOWS_1258 },
          { EmbeddedStrings.GetString(-1352086069), ISO_8859_4 },
          { EmbeddedStrings.GetString(-1352085825), ISO_8859_4 },
          { EmbeddedStrings.GetString(-1352085842), ISO_8859_5 },
