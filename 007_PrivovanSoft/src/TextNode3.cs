@@ -95,14 +95,16 @@ internal sealed class TextNode3 : StyledObject
     }
 
     /// <summary>
-    /// Turning on stores the shared value on the parent when siblings exist, so exactly one widget
-    /// in the group shows its on state.
+    /// Turning on stores the shared value on the parent when siblings exist, so only the widgets
+    /// whose on state is that value show it.
     /// </summary>
     private protected override void SetFillEnabled(bool enabled)
     {
         HashDictionary parent = GetFirstEntry();
         if (enabled)
         {
+            string ownName = ((IEnumerable<KeyValuePair<NameToken, ShapeFeature>>)((AnnotationBase)base.GetNodeSet()).GetAppearanceEntries(AppearanceKind.Normal)).Where(entry => entry.Key != NameToken.PrimaryName).Select(entry => entry.Key.GetValue()).FirstOrDefault();
+            Symbol state = string.IsNullOrEmpty(ownName) ? Symbol.Yes : Symbol.FromText(ownName);
             bool found = false;
             if (parent != null)
             {
@@ -110,14 +112,13 @@ internal sealed class TextNode3 : StyledObject
                 {
                     ElementExtensions2.AsYhElement(sibling).Remove(Symbol.Value);
                     // A sibling's on-state name is its first normal appearance entry other than
-                    // the primary one, falling back to Yes when it has none.
+                    // the primary one, falling back to Yes when it has none. Only a sibling whose
+                    // on state is this widget's shows it; every other sibling is set to Off.
                     string name = ((IEnumerable<KeyValuePair<NameToken, ShapeFeature>>)((AnnotationBase)sibling.GetRoot()).GetAppearanceEntries(AppearanceKind.Normal)).Where(entry => entry.Key != NameToken.PrimaryName).Select(entry => entry.Key.GetValue()).FirstOrDefault();
-                    ElementExtensions2.AsYhElement(sibling)[Symbol.AppearanceState] = string.IsNullOrEmpty(name) ? Symbol.Yes : Symbol.FromText(name);
+                    ElementExtensions2.AsYhElement(sibling)[Symbol.AppearanceState] = state.Equals(string.IsNullOrEmpty(name) ? Symbol.Yes : Symbol.FromText(name)) ? state : Symbol.Off;
                     found = true;
                 }
             }
-            string ownName = ((IEnumerable<KeyValuePair<NameToken, ShapeFeature>>)((AnnotationBase)base.GetNodeSet()).GetAppearanceEntries(AppearanceKind.Normal)).Where(entry => entry.Key != NameToken.PrimaryName).Select(entry => entry.Key.GetValue()).FirstOrDefault();
-            Symbol state = string.IsNullOrEmpty(ownName) ? Symbol.Yes : Symbol.FromText(ownName);
             // With siblings the value belongs to the parent, and this widget's own copy is removed
             // so it cannot override the parent.
             if (found)
