@@ -188,13 +188,13 @@ internal abstract class TextNode4 : ContainerNode3, TextNode2, CompletionOption,
         ChangeTracker.Z(document, RecordBuilder.CreateNamed(this, oldText));
         ChangeTracker.Z(document,
             range => (object)range.StartContainer == this && range.StartOffset > offset && !(range.StartOffset > offset + count),
-            range => range.ComparePoint(this, offset));
+            range => range.SetStart(this, offset));
         ChangeTracker.Z(document,
             range => (object)range.EndContainer == this && range.EndOffset > offset && !(range.EndOffset > offset + count),
             range => range.SetEnd(this, offset));
         ChangeTracker.Z(document,
             range => (object)range.StartContainer == this && range.StartOffset > offset + count,
-            range => range.ComparePoint(this, range.StartOffset + data.Length - count));
+            range => range.SetStart(this, range.StartOffset + data.Length - count));
         ChangeTracker.Z(document,
             range => (object)range.EndContainer == this && range.EndOffset > offset + count,
             range => range.SetEnd(this, range.EndOffset + data.Length - count));
