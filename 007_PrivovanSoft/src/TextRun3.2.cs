@@ -78,6 +78,7 @@ internal sealed partial class TextRun3
 		IEnumerator<Glyph> IEnumerable<Glyph>.GetEnumerator()
 		{
 			GlyphEnumerator obj = ((Z != -2 || C != Environment.CurrentManagedThreadId) ? new GlyphEnumerator(0) : this);
+			obj.Z = 0;
 			obj.y = y;
 			return obj;
 		}
@@ -162,7 +163,7 @@ internal sealed partial class TextRun3
 					}
 					// The match end is widened forward the same way, but never past the run's last
 					// element.
-					if (run.elements[end].Z() != null)
+					if (end >= start && run.elements[end].Z() != null)
 					{
 						int last = run.offset + run.length - 1;
 						while (end < last && (object)run.elements[end].Z() == (object)run.elements[end + 1].Z())
@@ -222,6 +223,7 @@ internal sealed partial class TextRun3
 		IEnumerator<TextRun3> IEnumerable<TextRun3>.GetEnumerator()
 		{
 			MatchEnumerator obj = ((Z != -2 || C != Environment.CurrentManagedThreadId) ? new MatchEnumerator(0) : this);
+			obj.Z = 0;
 			obj.b = b;
 			obj.y = U;
 			return obj;
