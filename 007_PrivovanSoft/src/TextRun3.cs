@@ -79,7 +79,7 @@ internal sealed class TextRun3
         Match match = regex.Match(ToString());
         while (match.Success)
         {
-            TextRun3 found = Slice(match.Index, match.Length);
+            TextRun3 found = Slice(offset + match.Index, match.Length);
             // Zero-length matches yield nothing but still advance through NextMatch, so a pattern
             // that can match empty does not loop forever.
             if (found.GetLength() != 0)
@@ -234,9 +234,8 @@ internal sealed class TextRun3
 
     public TextRun3 SliceFrom(int start)
     {
-        // The start is absolute in the shared array, so length - start is only within bounds while
-        // offset is 0.
-        return Slice(start, length - start);
+        // The start is absolute in the shared array, so the count runs to the end of this view.
+        return Slice(start, offset + length - start);
     }
 
     public TextRun3 Slice(int start, int count)
