@@ -187,7 +187,7 @@ internal sealed partial class TextSelection
 									yield return new object[] { EmbeddedStrings.GetString(-1352016227), ((TreeNode2)node).Range().Start() };
 									break;
 								case BreakKind.Paragraph:
-									ContainerElement2 owner = ((TreeNode2)node).Ancestors(false).FirstOrDefault(FilterCache.Instance.IsInlineNode) as ContainerElement2;
+									ContainerElement2 owner = ((TreeNode2)node).Ancestors(false).FirstOrDefault(FilterCache.Instance.IsBlockNode) as ContainerElement2;
 									if (owner != null)
 									{
 										yield return new object[] { hideText ? EmbeddedStrings.GetString(-1351912739) : owner.GetDecorations().GetNodeRange().ToString(), ((TreeNode2)node).Range().Start() };
