@@ -51,7 +51,6 @@ internal sealed partial class TextShaper : IDisposable
         (uint)Script.Cham,      // 'Cham'
         (uint)Script.Chakma,    // 'Cakm'
         (uint)Script.Hangul,    // 'Hang'
-        (uint)Script.Han,       // 'Hani'
     };
 
     // -------- font cache --------
