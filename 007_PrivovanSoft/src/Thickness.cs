@@ -30,11 +30,11 @@ internal struct Thickness : System.IEquatable<Thickness>
 	}
 
 	/// <summary>
-	/// The first value is applied to left and top, and the second to right and bottom, because the
+	/// The first value is applied to left and right, and the second to top and bottom, because the
 	/// four-value constructor takes left, right, top, bottom.
 	/// </summary>
 	public Thickness(double first, double second, PointUnit unit)
-		: this(UnitConverter.ToPoints(first, unit), UnitConverter.ToPoints(second, unit), UnitConverter.ToPoints(first, unit), UnitConverter.ToPoints(second, unit))
+		: this(UnitConverter.ToPoints(first, unit), UnitConverter.ToPoints(first, unit), UnitConverter.ToPoints(second, unit), UnitConverter.ToPoints(second, unit))
 	{
 	}
 
