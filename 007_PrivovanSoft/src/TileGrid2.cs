@@ -308,8 +308,8 @@ internal sealed class TileGrid2 : DelegatingNodeBase, ICellTransform, ICodec2
 		{
 			HandlerRegistry4.CurrentFormat().Log(1, EmbeddedStrings.GetString(-1351890880) + this.gridX + EmbeddedStrings.GetString(-1352019671) + this.gridY + EmbeddedStrings.GetString(-1351890813));
 		}
-		// The counts cover the extent from zero to the image end, rounded up to whole tiles.
-		columns = (int)Math.Ceiling((double)(this.imageX + ((ICodec2)source).GetRight()) / (double)this.tileWidth);
-		rows = (int)Math.Ceiling((double)(this.imageY + ((ICodec2)source).GetBottom()) / (double)this.tileHeight);
+		// The counts cover the extent from the grid origin to the image end, rounded up to whole tiles.
+		columns = (int)Math.Ceiling((double)(this.imageX + ((ICodec2)source).GetRight() - this.gridX) / (double)this.tileWidth);
+		rows = (int)Math.Ceiling((double)(this.imageY + ((ICodec2)source).GetBottom() - this.gridY) / (double)this.tileHeight);
 	}
 }
