@@ -20,6 +20,7 @@ internal static class TokenParser
                 return ReadSingleQuoted(reader);
 
             case ')':
+                reader.Advance();
                 return new StringValueNode(string.Empty);
 
             case '\uFFFF':
@@ -102,6 +103,7 @@ internal static class TokenParser
                     return new StringValueNode(BuilderPool.ReturnBuilder(sb));
 
                 default:
+                    reader.Retreat();
                     sb.Append(CssReaderExtensions.ReadUnicodeEscape(reader));
                     break;
                 
