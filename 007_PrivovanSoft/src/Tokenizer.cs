@@ -518,9 +518,9 @@ sealed class Tokenizer : MA
 			if (c == '*')
 			{
 				c = (char)this.C();
-				this.kno().Append(c);
 				if (c == '/')
 				{
+					this.kno().Append(c);
 					return this.CreateCommentToken(this.knq(), false);
 				}
 				continue;
@@ -983,7 +983,6 @@ sealed class Tokenizer : MA
 			// After whitespace only more whitespace may come before ')'.
 			if (CharClassifier.IsAsciiWhitespace(current))
 			{
-				this.kno().Append(current);
 				return this.ReadUrlEnd();
 			}
 			if (current == ')')
@@ -1101,6 +1100,7 @@ sealed class Tokenizer : MA
 	{
 		// Reads up to six hex digits, then either '?' wildcards or a '-' with an end value of up
 		// to six hex digits, never both.
+		int prefixLength = this.kno().Length;
 		for (int i = 0; i < 6; i++)
 		{
 			if (!CharClassifier.IsHexDigit(current))
@@ -1110,9 +1110,10 @@ sealed class Tokenizer : MA
 			this.kno().Append(current);
 			current = (char)this.C();
 		}
-		if (this.kno().Length != 6)
+		int digitCount = this.kno().Length - prefixLength;
+		if (digitCount != 6)
 		{
-			for (int j = 0; j < 6 - this.kno().Length; j++)
+			for (int j = 0; j < 6 - digitCount; j++)
 			{
 				if (current != '?')
 				{
