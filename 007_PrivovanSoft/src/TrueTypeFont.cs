@@ -479,9 +479,10 @@ internal sealed class TrueTypeFont : StyleBase
             var codePoint = codePoints[0];
             if (glyphMap.ContainsKey(codePoint)) continue;
 
+            var cid = this.codeToCid != null ? this.codeToCid[mapping.Key] : mapping.Key;
             var glyph = this.cidToGid != null
-                ? this.cidToGid[mapping.Key]
-                : mapping.Key;
+                ? this.cidToGid[cid]
+                : cid;
 
             if (glyph == 0) continue;
 
