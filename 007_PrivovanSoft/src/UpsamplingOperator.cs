@@ -105,6 +105,11 @@ internal sealed class UpsamplingOperator : ComponentDecoder
 				rowEnd = destStart + block.Length;
 				int src = srcStart;
 				int dest = destStart;
+				if (scaleX == 1)
+				{
+					Array.Copy(lowIndices[component], src, intData, dest, block.Length);
+					continue;
+				}
 				// An odd first column is the second copy of its source sample, so it is written
 				// once and the source index advances.
 				if ((firstColumn & 1) == 1)
@@ -153,6 +158,11 @@ internal sealed class UpsamplingOperator : ComponentDecoder
 				rowEnd = destStart + block.Length;
 				int src = srcStart;
 				int dest = destStart;
+				if (scaleX == 1)
+				{
+					Array.Copy(lowCoefficients[component], src, floatData, dest, block.Length);
+					continue;
+				}
 				if ((firstColumn & 1) == 1)
 				{
 					floatData[dest++] = lowCoefficients[component][src++];
