@@ -312,13 +312,13 @@ internal sealed class WideInteger
 			Negate(magnitude);
 			if (magnitude.low < 0)
 			{
-				return (double)magnitude.low - 9.223372036854776E+18 - (double)magnitude.high * 1.8446744073709552E+19;
+				return (0.0 - (double)(magnitude.low & long.MaxValue)) - 9.223372036854776E+18 - (double)magnitude.high * 1.8446744073709552E+19;
 			}
 			return (0.0 - (double)magnitude.low) - (double)magnitude.high * 1.8446744073709552E+19;
 		}
 		if (low < 0)
 		{
-			return (0.0 - (double)low) + 9.223372036854776E+18 + (double)high * 1.8446744073709552E+19;
+			return (double)(low & long.MaxValue) + 9.223372036854776E+18 + (double)high * 1.8446744073709552E+19;
 		}
 		return (double)low + (double)high * 1.8446744073709552E+19;
 	}
