@@ -906,7 +906,7 @@ internal sealed class Workbook
                                 {
                                     System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(text);
                                     stringBuilder.Replace(EmbeddedStrings.GetString(-1352068081), EmbeddedStrings.GetString(-1351976680)).Replace(EmbeddedStrings.GetString(-1352016235), EmbeddedStrings.GetString(-1351971351));
-                                    text = stringBuilder.ToString();
+                                    text = "\"" + stringBuilder.ToString() + "\"";
                                 }
                                 writer.Write(text);
                             }
