@@ -72,7 +72,7 @@ internal sealed class WorkerPool
             this.available++;
             if (this.available == 1)
             {
-                Monitor.Pulse(this.workers);
+                Monitor.PulseAll(this.workers);
             }
         }
     }
