@@ -1056,6 +1056,7 @@ internal static class XmlAttributeConverter
         if (value == EmbeddedStrings.GetString(-1351915791)) return DashStyle.DashDot;
         if (value == EmbeddedStrings.GetString(-1351917282)) return DashStyle.DashDotDot;
         if (value == EmbeddedStrings.GetString(-1351917299)) return DashStyle.DashDotDot;
+        if (value == EmbeddedStrings.GetString(-1351917255)) return DashStyle.DashDotDot;
         return DashStyle.Solid;
     }
 
@@ -1066,7 +1067,7 @@ internal static class XmlAttributeConverter
             case DashStyle.Dot: return EmbeddedStrings.GetString(-1351916058);
             case DashStyle.Dash: return EmbeddedStrings.GetString(-1351915866);
             case DashStyle.DashDot: return EmbeddedStrings.GetString(-1351915825);
-            // DashDotDot is written with a text that is not one of the two the parser checks.
+            // DashDotDot is written with a text that the parser also checks.
             case DashStyle.DashDotDot: return EmbeddedStrings.GetString(-1351917255);
             default: return EmbeddedStrings.GetString(-1352013887);
         }
@@ -1760,9 +1761,9 @@ internal static class XmlAttributeConverter
                 else
                     divisor = 50d;
 
-                // This uses the current culture. A text that fails to parse leaves the amount at
+                // This uses the invariant culture. A text that fails to parse leaves the amount at
                 // 0, and the unit stays Percent.
-                if (double.TryParse(text, out double parsed))
+                if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out double parsed))
                     amount = parsed / divisor;
             }
         }
