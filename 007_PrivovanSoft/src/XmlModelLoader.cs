@@ -495,8 +495,8 @@ internal sealed class XmlModelLoader
                         continue;
                     }
                     string underline = attr.Value;
-                    // One value maps to Double; every other value, including the one tested first,
-                    // gives Single. Once the attribute is present, the run is never left at None.
+                    // The value tested first maps to Single and one other value to Double; every
+                    // other value, including the one meaning no underline, gives None.
                     if (!(underline == EmbeddedStrings.GetString(-1351984118)))
                     {
                         if (underline == EmbeddedStrings.GetString(-1351984128))
@@ -504,7 +504,7 @@ internal sealed class XmlModelLoader
                             properties.Alignment(UnderlineStyle.Double);
                             continue;
                         }
-                        properties.Alignment(UnderlineStyle.Single);
+                        properties.Alignment(UnderlineStyle.None);
                         continue;
                     }
                     properties.Alignment(UnderlineStyle.Single);
@@ -573,13 +573,13 @@ internal sealed class XmlModelLoader
             if (localName == EmbeddedStrings.GetString(-1351920924))
             {
                 pos = (AttributeValueConverters.ReadNamedAttribute<int>(styleAtt, EmbeddedStrings.GetString(-1351918326)));
-                // Line style indices are zero-based; an index outside the list leaves the current
-                // paint and page index untouched.
-                if (pos >= 0 && pos < numbering12.Count)
+                // Line style indices are one-based; zero or an index outside the list leaves the
+                // current paint and page index untouched.
+                if (pos > 0 && pos <= numbering12.Count)
                 {
                     // A clone is stored so that the colour written below does not change the
                     // shared style in numbering12.
-                    state.SetPaint((numbering12[pos].Clone()));
+                    state.SetPaint((numbering12[pos - 1].Clone()));
                     styleAng = state.GetPaint().GetFill();
                     state.SetPageIndex(pos);
                 }
@@ -603,8 +603,8 @@ internal sealed class XmlModelLoader
                 }
                 else if (pos > 0 && pos <= styles12.Count)
                 {
-                    // The fill list is one-based here while the line list above is zero-based,
-                    // which is why this uses pos - 1 and the line branch does not.
+                    // The fill list is one-based here, like the line list above, which is why
+                    // this uses pos - 1.
                     state.SetFrame(styles12[pos - 1].Create(state));
                     styleAng = state.GetFrame();
                     state.SetLevel(pos);
