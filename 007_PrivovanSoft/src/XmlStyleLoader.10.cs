@@ -340,8 +340,14 @@ internal sealed partial class XmlStyleLoader : ParserBase
                 data.Position = 0L;
                 item.SetValue(new byte[data.Length]);
                 // The buffer is sized from the stream length, and the cast assumes the part is
-                // below 2 GB; the count returned by Read is not checked.
-                data.Read(item.GetValue(), 0, (int)data.Length);
+                // below 2 GB; Read is repeated until the buffer is full or the stream ends.
+                byte[] bytes = item.GetValue();
+                int total = 0;
+                int read;
+                while (total < bytes.Length && (read = data.Read(bytes, total, bytes.Length - total)) > 0)
+                {
+                    total += read;
+                }
             }
             using (Stream descriptorStream = package.GetPart(PackUriHelper.ResolvePartUri(embeddedPart.Uri, descriptorRelationship.TargetUri)).GetStream())
             {
