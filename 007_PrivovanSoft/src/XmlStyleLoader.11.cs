@@ -270,7 +270,7 @@ internal sealed partial class XmlStyleLoader : ParserBase
             }
             else if (parameter == EmbeddedStrings.GetString(-1351928099))
             {
-                if (value == EmbeddedStrings.GetString(-1352009606))
+                if (value == EmbeddedStrings.GetString(-1352009813))
                 {
                     verticalAlign = AxisAlign.Start;
                 }
