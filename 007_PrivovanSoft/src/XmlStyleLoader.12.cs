@@ -379,7 +379,10 @@ internal sealed partial class XmlStyleLoader : ParserBase
 		if (!string.IsNullOrWhiteSpace(opacityText))
 		{
 			double opacity = 1.0;
-			double.TryParse(opacityText, NumberStyles.Any, CultureInfo.InvariantCulture, out opacity);
+			if (!double.TryParse(opacityText, NumberStyles.Any, CultureInfo.InvariantCulture, out opacity))
+			{
+				opacity = 1.0;
+			}
 			if (opacity >= 0.0 && opacity <= 1.0 && brush is NestedStyleState)
 			{
 				Color baseColor = (brush as NestedStyleState).Fork();
