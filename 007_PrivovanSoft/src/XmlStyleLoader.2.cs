@@ -297,12 +297,12 @@ internal sealed partial class XmlStyleLoader : ParserBase
             {
                 if (ownerSize.Width() != 0d)
                 {
-                    extent = new SizeD(extent.Width() * ownerSize.Height() / ownerSize.Width(), extent.Width());
+                    extent = new SizeD(extent.Width(), extent.Width() * ownerSize.Height() / ownerSize.Width());
                 }
             }
             else if (ownerSize.Height() != 0d)
             {
-                extent = new SizeD(extent.Height(), extent.Height() * ownerSize.Width() / ownerSize.Height());
+                extent = new SizeD(extent.Height() * ownerSize.Width() / ownerSize.Height(), extent.Height());
             }
             // Anchored layers keep their full settings, with the size from the extent element.
             // Inline layers, where no settings were made, get a plain size-only owner.
