@@ -780,7 +780,12 @@ internal sealed partial class XmlStyleLoader : ParserBase {
 			else
 			{
 				blob.data = new byte[stream.Length];
-				stream.Read(blob.data, 0, (int)stream.Length);
+				int offset = 0;
+				int read;
+				while (offset < blob.data.Length && (read = stream.Read(blob.data, offset, blob.data.Length - offset)) > 0)
+				{
+					offset += read;
+				}
 			}
 			byte[] array = new byte[16];
 			// The font key must parse as a Guid. A malformed key throws, and the method returns
