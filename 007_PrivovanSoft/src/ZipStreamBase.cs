@@ -747,11 +747,11 @@ internal class ZipStreamBase : ValidationRuleBase
 		}
 		// Prediction is applied to a copy, leaving the caller's buffer unchanged.
 		byte[] workingCopy = new byte[count];
-		Array.Copy(buffer, 0, workingCopy, 0, count);
+		Array.Copy(buffer, offset, workingCopy, 0, count);
 		int remaining = count;
 		while (remaining > 0)
 		{
-			ApplyTransform(workingCopy, offset, rowSize);
+			ApplyTransform(workingCopy, count - remaining, rowSize);
 			remaining -= rowSize;
 			offset += rowSize;
 		}
