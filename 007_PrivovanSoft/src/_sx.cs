@@ -60,22 +60,22 @@ internal sealed class FlagValueSet : System.Collections.IEnumerable
     }
 
     /// <summary>
-    /// Disabled sides always read as null. The value is indexed by the side's numeric value, not by
-    /// its position in the key list.
+    /// Disabled sides always read as null. The value is indexed by the side's position in the key
+    /// list, not by its numeric value.
     /// </summary>
     internal Border2? GetStored(BorderSide side)
     {
         if (((Enum)enabledFlags).HasFlag((Enum)(BorderFlag)(1 << (int)side)))
-            return this.values[(int)side];
+            return this.values[Array.IndexOf(this.keys, side)];
         return default(Border2?);
     }
 
     /// <summary>
-    /// Indexes by the side's numeric value and does not check the enabled flags.
+    /// Indexes by the side's position in the key list and does not check the enabled flags.
     /// </summary>
     internal void SetValue(BorderSide side, Border2 value)
     {
-        this.values[(int)side] = value;
+        this.values[Array.IndexOf(this.keys, side)] = value;
     }
 
     /// <summary>
