@@ -92,9 +92,9 @@ namespace cyvera
                             {
                                 k = k + 3;
                                 RC4Engine.Revision = XObject.ReadIntFwd(pdfFile.b, ref k);
-                                // strongEncryption is set only for revision 3; any other revision
+                                // strongEncryption is set for revision 3 and above; a lower revision
                                 // clears it.
-                                RC4Engine.strongEncryption = RC4Engine.Revision == 3; // дополнительные расчеты
+                                RC4Engine.strongEncryption = RC4Engine.Revision >= 3; // дополнительные расчеты
                             }
                             else if (keyValue == "/O")
                             {
@@ -245,8 +245,8 @@ namespace cyvera
                     ArrayList arRef = pdfFile.ReadArrayRef(i, arObj);
                     for (int j = 0; j < arRef.Count; j++)
                     {
-                        // Searches from the end with no break, so every object carrying that
-                        // number adds its own Pages entry.
+                        // Searches from the end and stops at the first match, so only the last
+                        // object carrying that number adds a Pages entry.
                         for (int j2 = arObj.Count - 1; j2 >= 0; j2--)
                         {
                             if (((StuObject)arObj[j2]).numObj == (int)arRef[j])
@@ -258,6 +258,7 @@ namespace cyvera
                                 Pages p = new Pages();
                                 p.CreatePages(pdfFile, arObj, j2, RC4Engine);
                                 arPages.Add(p);
+                                break;
                             }
                         }
                     }
