@@ -67,7 +67,7 @@ namespace cyvera
                 if (pdfFile.b[i] == ']' || pdfFile.b[i] == '>' && pdfFile.b[i + 1] == '>') nScope--;
 
                     if (pdfFile.b[i] == '>' && pdfFile.b[i + 1] == '>' ||
-                        Encoding.Default.GetString(pdfFile.b).Substring(i, 6) == "endobj")
+                        ArraySubString(pdfFile.b, i, 6) == "endobj")
                         break;
                     {
 
@@ -83,7 +83,7 @@ namespace cyvera
                                 i += 3;
                                 for (; pdfFile.b[i] != '>' && pdfFile.b[i + 1] != '>'; i++)
                                 {
-                                    if (Encoding.Default.GetString(pdfFile.b).Substring(i, 11) == "/WhitePoint")
+                                    if (ArraySubString(pdfFile.b, i, 11) == "/WhitePoint")
                                     {
                                         i += 11;
                                         XWh = ReadNumbToRight(pdfFile.b, ref i);
@@ -91,7 +91,7 @@ namespace cyvera
                                         ZWh = ReadNumbToRight(pdfFile.b, ref i);
                                     }
 
-                                    if (Encoding.Default.GetString(pdfFile.b).Substring(i, 11) == "/BlackPoint")
+                                    if (ArraySubString(pdfFile.b, i, 11) == "/BlackPoint")
                                     {
                                         i += 11;
                                         XBl = ReadNumbToRight(pdfFile.b, ref i);
