@@ -125,7 +125,7 @@ namespace cyvera.Core
                     n++;
                 }
 
-                if (theCol1 >= 0 && theCol1 >= c1 && r1 <= r2 && c1 <= c2)
+                if (theCol1 >= 0 && theCol1 > c1 && r1 <= r2 && c1 <= c2)
                 {
                     result.Add(new TCondRange(r1, c1, r2, theCol1 - 1));
                 }
