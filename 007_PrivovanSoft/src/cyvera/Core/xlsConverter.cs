@@ -15,7 +15,7 @@ namespace cyvera.Core
 
         public static System.DateTime FromOADate(double d, bool date1904)
         {
-            if ( (d >= 0.0) && (d < 60.0) )
+            if ( !date1904 && (d >= 0.0) && (d < 60.0) )
 			{
                 d += 1;
 			}
