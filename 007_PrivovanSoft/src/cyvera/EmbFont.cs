@@ -51,6 +51,8 @@ namespace cyvera
 					while(true)
 					{
 						i++;
+						if (i > ((StuObject)arObj[numArObj]).posEnd)
+							return encoding;
 						if (pdfFile.b[i] == '/' && pdfFile.b[i + 1] == 'F' && pdfFile.b[i + 2] == 'l' && pdfFile.b[i + 3] == 'a' && pdfFile.b[i + 4] == 't' 
 						 && pdfFile.b[i + 5] == 'e' && pdfFile.b[i + 6] == 'D' && pdfFile.b[i + 7] == 'e' && pdfFile.b[i + 8] == 'c' && pdfFile.b[i + 9] == 'o'
 						 && pdfFile.b[i + 10] == 'd' && pdfFile.b[i + 11] == 'e')
@@ -97,7 +99,7 @@ namespace cyvera
 					&& pdfFile.b[i + 10] == 'r')
 				{
 					i = i + 11;
-					int _stPos = i - ((StuObject)arObj[numArObj]).posStart;
+					int _stPos = i;
 					string[] map1 = null;
 					string[] map_all = null;
 					map1 = this.ParseUnicodeSingleCharMap(pdfFile, arObj, numArObj, _stPos);
@@ -123,7 +125,7 @@ namespace cyvera
 					&& pdfFile.b[i + 10] == 'g' && pdfFile.b[i + 11] == 'e')
 				{
 					i = i + 12;
-					int _stPos = i - ((StuObject)arObj[numArObj]).posStart;
+					int _stPos = i;
 					string[] map1 = null;
 
 					map1 = this.ParseUnicodeRangeCharMap(pdfFile, arObj, numArObj, _stPos);
@@ -207,13 +209,15 @@ namespace cyvera
 									_eCode = "";
 									break;
 								case 1:
-									_enc.Add(_endEl);
+									_enc.Add(String.Format("{0:X4}", StreamText.Hex2Dec(_startEl) + stc));
 									_enc.Add(_eCode);
 									_eCode = "";
 									break;
 
 								default:
-									stc = 0;
+									_enc.Add(String.Format("{0:X4}", StreamText.Hex2Dec(_startEl) + stc));
+									_enc.Add(_eCode);
+									_eCode = "";
 									break;
 
 							}
@@ -595,7 +599,7 @@ namespace cyvera
 					_str = _str + (char)pdfFile.b[pos];
 					pos = pos + 1;
 				}
-				if (pdfFile.b[pos] == ' ' || pdfFile.b[pos] == ']' && _str.Length>0) // cwide. Короче если у нас одна цифра
+				if (pdfFile.b[pos] == ' ' || pdfFile.b[pos] == '\x0A' || pdfFile.b[pos] == '\x0D' || pdfFile.b[pos] == ']' && _str.Length>0) // cwide. Короче если у нас одна цифра
 				{
 					if (_str.Length > 0)
 					{
