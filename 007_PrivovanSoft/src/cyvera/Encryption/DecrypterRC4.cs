@@ -44,11 +44,21 @@ namespace cyvera.Encryption
                 System.Buffer.BlockCopy(header, 6, salt, 0, 16);
                 System.Buffer.BlockCopy(header, 22, verifier, 0, 16);
                 System.Buffer.BlockCopy(header, 38, verifierHash, 0, 16);
-                System.Array.Clear(workBuffer, 0, 64);
-                System.Buffer.BlockCopy(Encoding.Unicode.GetBytes(password), 0, workBuffer, 0, length * 2);
-                workBuffer[length * 2] = 128;
-                workBuffer[56] = (byte)(length << 4);
-                MD5Hash.Calculate(workBuffer, 64, digest);
+                byte[] padded = new byte[128];
+                System.Buffer.BlockCopy(Encoding.Unicode.GetBytes(password), 0, padded, 0, length * 2);
+                padded[length * 2] = 128;
+                int end = (length * 2 < 56) ? 64 : 128;
+                padded[end - 8] = (byte)(length << 4);
+                padded[end - 7] = (byte)(length >> 4);
+                mD = new MD5Hash();
+                System.Buffer.BlockCopy(padded, 0, workBuffer, 0, 64);
+                mD.Update(workBuffer, 64);
+                if (end == 128)
+                {
+                    System.Buffer.BlockCopy(padded, 64, workBuffer, 0, 64);
+                    mD.Update(workBuffer, 64);
+                }
+                mD.Store(digest);
                 int offset = 0;
                 int sourceOffset = 0;
                 int chunk = 5;
