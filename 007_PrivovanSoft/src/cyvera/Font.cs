@@ -29,7 +29,7 @@ namespace cyvera
         public byte[] ReadNameFont( ByteClass pdfFile, ref int pos)
         {
 		    int n=0;
-		    while (pdfFile.b[pos+n] != (byte)' ' && pdfFile.b[pos+n] != 10 && pdfFile.b[pos+n] != (byte)'/'){ n++; }
+		    while (pdfFile.b[pos+n] != (byte)' ' && pdfFile.b[pos+n] != 10 && pdfFile.b[pos+n] != 13 && pdfFile.b[pos+n] != (byte)'>' && pdfFile.b[pos+n] != (byte)'/'){ n++; }
 		    byte[] c_byte=new byte[n];
 		    for (int x=0; x<n;x++)
 			    c_byte[x]=pdfFile.b[pos+x];
