@@ -14,6 +14,8 @@ namespace cyvera
 		    // width. C# rejects a duplicate case label at compile time, so to change a listed
 		    // code's width, edit its existing case rather than adding another. The order of the
 		    // cases has no effect on the result.
+		    int cp1252 = System.Array.IndexOf(new int[] { 8364, 0, 8218, 402, 8222, 8230, 8224, 8225, 710, 8240, 352, 8249, 338, 0, 381, 0, 0, 8216, 8217, 8220, 8221, 8226, 8211, 8212, 732, 8482, 353, 8250, 339, 0, 382, 376 }, bytesimvol);
+		    if (cp1252 >= 0 && bytesimvol != 0) bytesimvol = 128 + cp1252;
 		    switch (bytesimvol)
             {
 				// Codes below 32 and code 127 have no case, so they fall to the default and
@@ -210,10 +212,10 @@ namespace cyvera
 					return 334;
                 case 126:
 					return 584;
-                // In Unicode, codes 128 to 159 are C1 control characters. These widths therefore
-                // apply only when the code passed is a single-byte value widened to char, not the
-                // Unicode code point of the character drawn at that byte. Codes 129, 141, 143, 144
-                // and 157 have no case and measure 0.
+                // In Unicode, codes 128 to 159 are C1 control characters. These widths apply when
+                // the code passed is a single-byte value widened to char, and also to the Unicode
+                // code point of the character drawn at that byte, which is mapped to that byte
+                // before the switch. Codes 129, 141, 143, 144 and 157 have no case and measure 0.
                 case 128:
 					return 556;
                 case 130:
@@ -658,8 +660,9 @@ namespace cyvera
 					return 778;
                 case 1103:
 					return 558;
-                // Every code without a case returns 0. This includes all codes from 256 to 1024
-                // and everything above 1169 except 8470. A caller cannot tell an unlisted
+                // Every code without a case returns 0. This includes the codes from 256 to 1024
+                // and above 1169 that are neither 8470 nor mapped to a byte code before the
+                // switch. A caller cannot tell an unlisted
                 // character from a zero-width one, and text made only of such characters measures
                 // 0 wide.
                 default:
