@@ -11,17 +11,17 @@ namespace cyvera
 		{  int bytesimvol=byteSimvol; 
 		    // The char widens to int without loss, so any code is accepted and none throws. This
 		    // table has no case above 255, so Cyrillic codes from 1024 up measure 0 in italic.
-		    // From 32 to 126 the widths match the regular table except at 32 and 34.
+		    // From 32 to 126 the widths match the regular table.
 		    switch (bytesimvol)
             {
-				// The space is 300 here, against 278 in Arial. A run of ten spaces therefore gives
-				// 3000 here and 2780 in the regular style.
+				// The space is 278 here, as in Arial. A run of ten spaces therefore gives
+				// 2780 here and in the regular style.
 				case 32:
-					return 300;
+					return 278;
                 case 33:
 					return 278;
                 case 34:
-					return 191;
+					return 355;
                 case 35:
 					return 556;
                 case 36:
