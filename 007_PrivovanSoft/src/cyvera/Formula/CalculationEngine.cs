@@ -631,13 +631,14 @@ return ConvertValue(ref value, dimType);
         {
             try
             {
-                // value is reset here, but the reference is still resolved against the current
-                // workbook and evaluation goes on.
+                // A reference to another workbook cannot be resolved here and gives a reference
+                // error.
                 if (
                     !externalAccessor.IsTheSameWorkbook(syntaxItem.RangeValue.ExternId)
                     )
                 {
                     value = null;
+                    return CalcRetCode.xlsErrorRef;
                 }
                 CalcRange range = new CalcRange(externalAccessor, bookSheetIndex, curRow, curCol, syntaxItem.RangeValue);
                 int cellsCount = range.CellsCount;
