@@ -179,7 +179,7 @@ namespace cyvera
                                 for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                                 Width = -ReadFloatEnd(pdfFile.b, Pos - 1);
                                 Pos++;
-                                while (pdfFile.b[Pos] <= 48 && pdfFile.b[Pos] >= 57)
+                                while (!Char.IsDigit((char)pdfFile.b[Pos]))
                                     Pos++;
                                 for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                                 Height = -ReadFloatEnd(pdfFile.b, Pos - 1);
@@ -189,7 +189,7 @@ namespace cyvera
                                 for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                                 Width += ReadFloatEnd(pdfFile.b, Pos - 1);
                                 Pos++;
-                                while (pdfFile.b[Pos] <= 48 && pdfFile.b[Pos] >= 57)
+                                while (!Char.IsDigit((char)pdfFile.b[Pos]))
                                     Pos++;
                                 for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                                 Height += ReadFloatEnd(pdfFile.b, Pos - 1);
@@ -309,17 +309,17 @@ namespace cyvera
                             for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                             Width = -ReadFloatEnd(pdfFile.b, Pos - 1);
                             Pos++;
-                            while (pdfFile.b[Pos] <= 48 && pdfFile.b[Pos] >= 57)
+                            while (!Char.IsDigit((char)pdfFile.b[Pos]))
                                 Pos++;
                             for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                             Height = -ReadFloatEnd(pdfFile.b, Pos - 1);
                             Pos++;
-                            while (pdfFile.b[Pos] <= 48 && pdfFile.b[Pos] >= 57)
+                            while (!Char.IsDigit((char)pdfFile.b[Pos]))
                                 Pos++;
                             for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                             Width += ReadFloatEnd(pdfFile.b, Pos - 1);
                             Pos++;
-                            while (pdfFile.b[Pos] <= 48 && pdfFile.b[Pos] >= 57)
+                            while (!Char.IsDigit((char)pdfFile.b[Pos]))
                                 Pos++;
                             for (; pdfFile.b[Pos] >= 48 && pdfFile.b[Pos] <= 57 || pdfFile.b[Pos] == 46; Pos++) ;
                             Height += ReadFloatEnd(pdfFile.b, Pos - 1);
@@ -480,6 +480,12 @@ namespace cyvera
                     if (((StuObject)arObj[i]).numObj == mediaRoot)
                     {
                         this.SearchMedia(pdfFile, arObj, i, mFound);
+                        if (Rotate == 90 || Rotate == 270)
+                        {
+                            float tempHorizontalRotation = this.Width;
+                            this.Width = this.Height;
+                            this.Height = tempHorizontalRotation;
+                        }
                         return 0;
                     }
                 }
