@@ -125,24 +125,24 @@ namespace cyvera
 
             if (opr > 0)
             {
-                if (vy1x11 * vy2y11 - vy1y11 * vx12x11 < 0)
+                if (vy1x11 * vy2y11 - vy1y11 * vx12x11 < 0 || vy1x11 * vy2y11 - vy1y11 * vx12x11 > opr)
                 {
                     return false;
                 }
             
-                if (vx2x21 * vy2y11 - vy2y21 * vx12x11 < 0)
+                if (vx2x21 * vy2y11 - vy2y21 * vx12x11 < 0 || vx2x21 * vy2y11 - vy2y21 * vx12x11 > opr)
                 {
                     return false;
                 }
             }
             else
             {
-                if (-(vy1x11 * vy2y11 - vy1y11 * vx12x11) < 0)
+                if (-(vy1x11 * vy2y11 - vy1y11 * vx12x11) < 0 || -(vy1x11 * vy2y11 - vy1y11 * vx12x11) > -opr)
                 {
                     return false;
                 }
             
-                if (-(vx2x21 * vy2y11 - vy2y21 * vx12x11) < 0)
+                if (-(vx2x21 * vy2y11 - vy2y21 * vx12x11) < 0 || -(vx2x21 * vy2y11 - vy2y21 * vx12x11) > -opr)
                 {
                     return false;
                 }
@@ -191,7 +191,7 @@ namespace cyvera
                 }
                 return -1;
             }
-            return 0;
+            return (x12 - x11) * (y21 - y22) - (x21 - x22) * (y12 - y11) == 0 && (x12 - x11) * (y21 - y11) - (x21 - x11) * (y12 - y11) == 0 ? 0 : -1;
         }
 
         public float Peresechenie(float x1, float y1, float x2, float y2, ref float x, ref float y)
