@@ -145,10 +145,8 @@ namespace cyvera.ReadEngine
             {
                 if (streamPlainMode)
                 {
-                    // Plain mode assumes the full 4 bytes were read, since the returned count is
-                    // ignored.
-                    xlsStreamPlain.Read(data.Buff, 0, 4);
-                    readed = 4;
+                    // Plain mode takes the returned count as the number of bytes read.
+                    readed = xlsStreamPlain.Read(data.Buff, 0, 4);
                 }
                 else
                 {
@@ -205,7 +203,7 @@ namespace cyvera.ReadEngine
 
                 if (streamPlainMode)
                 {
-                    // The returned count is ignored here too, so a short read at end of file is
+                    // The returned count is ignored here, so a short read at end of file is
                     // not detected in plain mode.
                     xlsStreamPlain.Read(data.Buff, 0, _length);
                     readed = _length;
