@@ -179,7 +179,7 @@ namespace cyvera.ReadEngine
                 cyvera.Core.XLSFileStorage xLSFileStorage;
                 if (biffVersion >= 1536)
                 {
-                    xLSFileStorage = new cyvera.Core.XLSFileStorage("Macros");
+                    xLSFileStorage = new cyvera.Core.XLSFileStorage("_VBA_PROJECT_CUR");
                 }
                 else
                 {
@@ -274,7 +274,7 @@ namespace cyvera.ReadEngine
                     }
                 }
                 while (isContinued && status == 1);
-                if (status > 0)
+                if (status > 0 || partCount > 0)
                 {
                     processResult = ProcessRecord(opcode, blobList);
                     if (processResult != 1)
@@ -1425,7 +1425,7 @@ namespace cyvera.ReadEngine
             rightText = text;
             while (true)
             {
-                int index = rightText.IndexOf("&L");
+                int index = rightText.IndexOf("&R");
                 if (index < 0)
                 {
                     rightText = string.Empty;
@@ -1465,7 +1465,7 @@ namespace cyvera.ReadEngine
             leftText = text;
             while (true)
             {
-                int index = leftText.IndexOf("&R");
+                int index = leftText.IndexOf("&L");
                 if (index < 0)
                 {
                     leftText = string.Empty;
@@ -1577,8 +1577,8 @@ namespace cyvera.ReadEngine
             {
                 int rowId = (int)record.GetWord(0);
                 int colId = (int)record.GetWord(2);
-                ushort shapeId = record.GetWord(4);
-                ushort flags = record.GetWord(6);
+                ushort shapeId = record.GetWord(6);
+                ushort flags = record.GetWord(4);
                 currentSheet.Drawing.SetNoteData(flags, (ushort)rowId, (ushort)colId, shapeId, string.Empty);
             }
             return 1;
