@@ -32,8 +32,8 @@ namespace cyvera
                     System.Collections.ArrayList arFont = pdfFile.ReadArrayRef(i, arObj);
                     for (int j = 0; j < arFont.Count; j++)
                     {
-                        // Searched from the end, and every entry whose number matches is used, so
-                        // an object number listed twice yields one Fonts entry per copy.
+                        // Searched from the end, and only the last entry whose number matches is
+                        // used, so an object number listed twice yields one Fonts entry.
                         for (int k = (arObj.Count - 1); k >= 0; k--)
                         {
                             if (((StuObject)arObj[k]).numObj == (int)arFont[j])
@@ -47,6 +47,7 @@ namespace cyvera
                                 // Fonts when CreateFonts reads it.
                                 fonts.CreateFonts(pdfFile, arObj, k);
                                 arFonts.Add(fonts);
+                                break;
                             }
                         }
                     }
@@ -73,6 +74,7 @@ namespace cyvera
                                 XObjects xobjects = new XObjects();
                                 xobjects.CreateXObjects(pdfFile, arObj, k);
                                 arXObjects.Add(xobjects);
+                                break;
                             }
                         }
                     }
@@ -97,6 +99,7 @@ namespace cyvera
                                 ColorSpaces colorSapces = new ColorSpaces();
                                 colorSapces.CreateColorSpaces(pdfFile, arObj, k);
                                 arColorSpaces.Add(colorSapces);
+                                break;
                             }
                         }
                     }
