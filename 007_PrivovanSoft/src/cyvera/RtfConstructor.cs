@@ -155,10 +155,10 @@ namespace cyvera
             al = arPages;
             for (; i < arPages.Count; i++)
             {
-                for (int j = 0; j < al.Count; j++)
+                for (int j = 0; j < ((Pages)al[i]).arPage.Count; j++)
                 {
-                    // The same index i is used to pick a page from every list in al.
-                    page = (Page)(((Pages)al[j]).arPage[i]);
+                    // Every page of every list in al is visited.
+                    page = (Page)(((Pages)al[i]).arPage[j]);
                     for (int k = 0; k < page.arStreamPage.Count; k++)
                     {
                         StreamPage b3 = ((StreamPage)page.arStreamPage[k]);
@@ -174,9 +174,9 @@ namespace cyvera
                             }
                         }
                     }
+                    if (page.arPages.Count > 0)
+                        SubsidiaryFunc2(page.arPages, colors);
                 }
-                if (page.arPages.Count > 0)
-                    SubsidiaryFunc2(page.arPages, colors);
             }
         }
 
@@ -204,13 +204,13 @@ namespace cyvera
                         return;
                     }
                     // A page break goes before every page except the first one written. When i is
-                    // 0 but an earlier subtree has already emitted a page, the buffer already
-                    // holds "\page" past position 0, so a break is still needed here.
+                    // 0 but an earlier subtree has already emitted a page, count is already
+                    // above 1, so a break is still needed here.
                     if (i > 0)
                     {
                         RtfContent.Add("\\page");
                     }
-                    else if (Encoding.Default.GetString(RtfContent.b).IndexOf("\\page") > 0)
+                    else if (count > 1)
                     {
                         RtfContent.Add("\\page");
                     }
@@ -232,7 +232,7 @@ namespace cyvera
                         // The right margin is the part of the page width beyond DWidth. For
                         // example, Width 612 and DWidth 600 give (612 - 600) * 20 = 240 twips.
                         // With no positive DWidth the margin is 0.
-                        pageprops.rightmargin = (page.Width - page.DWidth) * 20;
+                        pageprops.rightmargin = pageprops.width - page.DWidth * 20;
                     }
                     else
                     {
@@ -243,7 +243,7 @@ namespace cyvera
                     {
                         // The bottom margin is built the same way as the right one, from Height
                         // and DHeight.
-                        pageprops.bottommargin = (page.Height - page.DHeight) * 20;
+                        pageprops.bottommargin = pageprops.height - page.DHeight * 20;
                     }
                     else
                     {
