@@ -83,7 +83,7 @@ namespace cyvera
                     {
                         if (((StuObject)arObj[j]).numObj == (int)arParent[i])
                         {
-                            this.CreateStreamPage(pdfFile, arObj, j, _tParams, RC4Engine);
+                            tArStream.AddRange(this.CreateStreamPage(pdfFile, arObj, j, _tParams, RC4Engine));
                             break;
                         }
                     }
