@@ -165,6 +165,8 @@ namespace cyvera
                 i++;
                 PosString++;
             }
+            if (al.Count == 0)
+                return 0;
             iResult = (float)Convert.ToDouble(System.Text.Encoding.Default.GetString((byte[])al.ToArray(typeof(byte))));
 
 
@@ -854,7 +856,7 @@ namespace cyvera
                             positionStart = i + 3;
 
                             bool CSc = false;
-                            if (strem[i] == 83)
+                            if (strem[i + 1] == 83)
                             {
                                 CSc = true;
                             }
@@ -949,7 +951,7 @@ namespace cyvera
 						{
 							positionStart = i + 2;
 
-							bool CSc = strem[i] == 83; // SC
+							bool CSc = strem[i + 1] == 83; // SC
 
 							var values = new ArrayList();
 							int count = 0;
@@ -1233,7 +1235,7 @@ namespace cyvera
                             if (strem[i] == (byte)'W' && strem[i + 1] == (byte)'*')
                             {
                                 ((StreamWord)arStreamWord[arStreamWord.Count - 1]).evenoddrule = true;
-                                for (int ii = 0; ii < this.arStreamWord.Count
+                                for (int ii = this.arStreamWord.Count - 1; ii < this.arStreamWord.Count
                                             && ii >= 0; ii--)
                                 {
                                     ((StreamWord)this.arStreamWord[ii]).ClipArea = true;
@@ -1245,7 +1247,7 @@ namespace cyvera
                             {
                                 ((StreamWord)arStreamWord[arStreamWord.Count - 1]).evenoddrule = false;
 
-                                for (int ii = 0; ii < arStreamWord.Count && ii >= 0; ii--)
+                                for (int ii = arStreamWord.Count - 1; ii < arStreamWord.Count && ii >= 0; ii--)
                                 {
                                     ((StreamWord)arStreamWord[ii]).ClipArea = true;
                                     if (((StreamWord)arStreamWord[ii]).Start4Clip) break;
