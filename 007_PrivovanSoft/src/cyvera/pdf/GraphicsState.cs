@@ -148,7 +148,7 @@ namespace cyvera.pdf
 			m_fontSize = 0.0F;
 			m_renderMode = 0;
 			m_rise = 0.0F;
-			m_isContourMode = true;
+			m_isContourMode = false;
 			// A parameterless Region is infinite, so nothing is clipped until a clipping path is
 			// set.
 			m_clippingPath = new System.Drawing.Region();
