@@ -103,8 +103,8 @@ internal sealed class SummaryStreamWriter : PropertySetBase
         string suffix = EmbeddedStrings.GetString(-1351912739);
         System.Text.ASCIIEncoding ascIIEncoding = new System.Text.ASCIIEncoding();
         byte[] bytes = ascIIEncoding.GetBytes(value + suffix);
-        // Grows the array by Length % 4 zero bytes; e.g. 5 bytes become 6 and 6 bytes become 8.
-        int num = bytes.Length % 4;
+        // Grows the array with zero bytes up to the next multiple of four; e.g. 5 bytes become 8 and 8 bytes stay 8.
+        int num = (4 - bytes.Length % 4) % 4;
         System.Array.Resize(ref bytes, bytes.Length + num);
         return bytes;
     }
@@ -255,8 +255,8 @@ internal sealed class SummaryStreamWriter : PropertySetBase
         System.Collections.Generic.SortedDictionary<int, byte[]> sortedDictionary = new System.Collections.Generic.SortedDictionary<int, byte[]>();
 
         System.Collections.Generic.IDictionary<string, object> list = DocumentInfo.GetProperties();
-        // Keys are numbered in the same enumeration order as BuildDictionary, but values of an
-        // unhandled type are skipped without taking a number, while BuildDictionary still lists
+        // Keys are numbered in the same enumeration order as BuildDictionary; values of an
+        // unhandled type are skipped but still take a number, since BuildDictionary still lists
         // their names.
         int num = 0x02;
         foreach (string text in list.Keys)
@@ -302,7 +302,10 @@ internal sealed class SummaryStreamWriter : PropertySetBase
                 list2.AddRange(ToBytes(value2, 4)); //date and time
             }
             else
+            {
+                num++;
                 continue;
+            }
 
             sortedDictionary.Add(num++, list2.ToArray());
         }
