@@ -545,6 +545,7 @@ internal sealed class ItemCollection5 : System.Collections.Generic.IList<Edge>, 
             }
             ((LayoutNode3)this.GetOwner()).Refresh();
             this.items[index].Owner(null);
+            value.Owner(this);
             this.items[index] = value;
         }
     }
@@ -809,7 +810,7 @@ internal sealed class EncryptedStream : Stream
         int blockLength = (remaining > 16) ? 16 : remaining;
         // The final block is recognized only when a total length was given; it finalizes the HMAC
         // and sets finished.
-        if (this.length > 0L && this.position + (long)end == this.length && blockLength == remaining)
+        if (this.length > 0L && this.position == this.length && blockLength == remaining)
         {
             this.isLastBlock = true;
         }
@@ -879,9 +880,18 @@ internal sealed class EncryptedStream : Stream
         {
             toRead = (int)left;
         }
-        int read = this.baseStream.Read(data, offset, toRead);
-        this.TransformBuffer(data, offset, toRead);
+        int read = 0;
+        while (read < toRead)
+        {
+            int chunk = this.baseStream.Read(data, offset + read, toRead - read);
+            if (chunk == 0)
+            {
+                break;
+            }
+            read += chunk;
+        }
         this.position += read;
+        this.TransformBuffer(data, offset, read);
         return read;
     }
     /// <summary>
@@ -960,6 +970,7 @@ internal sealed class EncryptedStream : Stream
             this.EncryptBlock(this.buffer, 0, this.bufferedCount);
             this.baseStream.Write(this.buffer, 0, this.bufferedCount);
             this.position += (long)this.bufferedCount;
+            this.bufferedCount = 0;
         }
         // Closing this stream also closes the base stream.
         this.baseStream.Close();
