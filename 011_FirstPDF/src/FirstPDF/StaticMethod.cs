@@ -40,7 +40,11 @@ namespace FirstPDF
                 if (File.Exists(pathFile))
                     File.Delete(pathFile);
                 else
-                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pathFile));
+                {
+                    string tDir = System.IO.Path.GetDirectoryName(pathFile);
+                    if (!string.IsNullOrEmpty(tDir))
+                        Directory.CreateDirectory(tDir);
+                }
 
                 FileStream tFs = File.OpenWrite(pathFile);
                 tFs.Write(data, 0, data.Length);
@@ -166,8 +170,8 @@ namespace FirstPDF
                 //изображение из массива байт во временный поток
                 MemoryStream memstr = new MemoryStream(imageData);
                 //временный поток заносим в картинку
+                // The stream stays open for the image's lifetime, as FromStream requires.
                 System.Drawing.Image tImage = System.Drawing.Image.FromStream(memstr);
-                memstr.Close();
                 return tImage;
             }
             catch
