@@ -9,9 +9,9 @@ internal sealed class ContainsTextFilter : TextFilter2
 
     public override bool Matches(string value, System.Text.Encoding encoding)
     {
-        // False when no text is stored; otherwise a case-sensitive search for value inside the
-        // text.
-        return this.text != null && this.text.Contains(value);
+        // False when no text is stored or no value is given; otherwise a case-sensitive search
+        // for the text inside value.
+        return this.text != null && value != null && value.Contains(this.text);
     }
 
     public override void Accept(FilterVisitor visitor)
