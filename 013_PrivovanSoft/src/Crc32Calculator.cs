@@ -66,6 +66,7 @@ internal sealed class Crc32Calculator
 		byte[] buffer = new byte[8192];
 		int bufferSize = 8192;
 		this.bytesProcessed = 0L;
+		this.crc = 0xFFFFFFFFu;
 		// The first block is copied before the loop. Output may be null to compute the checksum
 		// only.
 		int count = input.Read(buffer, 0, bufferSize);
