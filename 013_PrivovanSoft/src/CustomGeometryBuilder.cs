@@ -321,7 +321,7 @@ internal sealed class CustomGeometryBuilder
 
 	public void ReadShape (XElement custGeomEl)
 	{
-		XElement gdLst = custGeomEl.Elements ().FirstOrDefault (x => x.Name.LocalName == "avLst");
+		XElement gdLst = custGeomEl.Elements ().FirstOrDefault (x => x.Name.LocalName == "gdLst");
 		if (gdLst != null)
 		{
 			this.LoadGuides (gdLst);
