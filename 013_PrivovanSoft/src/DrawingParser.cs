@@ -83,7 +83,7 @@ internal sealed class DrawingParser
 
         // The style reference is read before geometry and text. It sets Text.Color from fontRef,
         // and ParseParagraphs hands that colour to every block and run.
-        XElement xfrm = element.Element(ShapeDefaults2.M + "xfrm");
+        XElement xfrm = element.Element(ShapeDefaults2.M + "style");
         if (xfrm != null)
         {
             DrawingParser.ParseStyleReference(xfrm, r);
@@ -186,7 +186,7 @@ internal sealed class DrawingParser
 
         // A missing wrap attribute counts as "square".
         var wrap = ValueConverters.GetAttributeByName<string>(element, "wrap") ?? "square";
-        if (string.IsNullOrEmpty(wrap) || wrap == "square" || wrap == "none")
+        if (string.IsNullOrEmpty(wrap) || wrap == "square")
             text.WrapText = true;
         else
             text.WrapText = false;
@@ -409,6 +409,9 @@ internal sealed class DrawingParser
                                     case "dbl":
                                         style.UnderlineStyle = UnderlineStyle.Double;
                                         break;
+                                    case "none":
+                                        style.UnderlineStyle = UnderlineStyle.None;
+                                        break;
                                     default:
                                         style.UnderlineStyle = UnderlineStyle.Single;
                                         break;
@@ -475,7 +478,7 @@ internal sealed class DrawingParser
 
             switch (xel.Name.LocalName)
             {
-                case "solidFill":
+                case "lnRef":
                     int penIndex = ValueConverters.GetAttributeByName<int>(xel, "val");
                     // The val attribute indexes the pen list loaded by LoadFormatScheme. A value
                     // outside the list sets neither outline, colour nor z-index.
@@ -701,7 +704,7 @@ internal sealed class DrawingParser
                 int redMax = 255;
                 byte red = (byte)(redMax * (int)(ValueConverters.GetNamedAttribute<Measure?>(element, ns, "r") ?? default(Measure)) / 100d);
                 int greenMax = 255;
-                byte green = (byte)(greenMax * (int)(ValueConverters.GetNamedAttribute<Measure?>(element, ns, "lumMod") ?? default(Measure)) / 100d);
+                byte green = (byte)(greenMax * (int)(ValueConverters.GetNamedAttribute<Measure?>(element, ns, "g") ?? default(Measure)) / 100d);
                 int blueMax = 255;
                 byte blue = (byte)(blueMax * (int)(ValueConverters.GetNamedAttribute<Measure?>(element, ns, "b") ?? default(Measure)) / 100d);
 
