@@ -391,6 +391,12 @@ internal class ExcelSheetExporter : ExportStepBase
     bool hasRelative = false;
     while (index < formula.Length)
     {
+      if (formula[index] == ' ')
+      {
+        result += " ";
+        ++index;
+        continue;
+      }
       string token = this.ReadToken(formula, index);
       bool isRelativeRow;
       bool isRelativeColumn;
@@ -446,7 +452,7 @@ internal class ExcelSheetExporter : ExportStepBase
       }
       else if (ch == '$')
       {
-        if (columnAbsoluteSeen)
+        if (columnAbsoluteSeen || column != 0)
         {
           isRelativeRow = false;
           readingRow = true;
