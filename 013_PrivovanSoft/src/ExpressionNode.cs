@@ -151,7 +151,7 @@ internal sealed class ExpressionNode : MQ
 
 	public override NQ Layout(HQ context)
 	{
-		MQ previous = (MQ)this.C(false).FirstOrDefault(node => !(node is dQ) && (node as MQ).HasTerms());
+		MQ previous = (MQ)this.b(false).FirstOrDefault(node => !(node is dQ) && (node as MQ).HasTerms());
 		double savedWidth = 0.0;
 		double totalWeight = this.SumWeights();
 		double left;
