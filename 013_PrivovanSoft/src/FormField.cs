@@ -370,6 +370,7 @@ internal sealed class FormField : FieldElement, IPartContainer, IFieldOwner
 	{
 		FormField clone = new FormField(context.GetDocument(), GetFieldType());
 		clone.SetContainer((ElementContainer)GetContainer().CloneInContext(context));
+		clone.SetFormat(GetFormat()?.Clone());
 		clone.SetLocked(IsLocked());
 		clone.SetReadOnly(IsReadOnly());
 		if (clone.GetFormControl() != null)
