@@ -186,21 +186,25 @@ internal sealed class GlyphLayout : GlyphProvider
 					{
 						((IDisposable)fileStream).Dispose();
 					}
-					// The temp file is deleted right after the family is built, and a failed
-					// delete is ignored so lookup goes on.
+					// The temp file is kept until the process exits, since the font is read from it
+					// lazily, and a failed delete is ignored.
 					try
 					{
 						fontFamily = new FontFamily(new Uri(text), key.GetFamilyName());
 					}
 					finally
 					{
-						try
+						string tempPath = text;
+						AppDomain.CurrentDomain.ProcessExit += delegate
 						{
-							System.IO.File.Delete(text);
-						}
-						catch
-						{
-						}
+							try
+							{
+								System.IO.File.Delete(tempPath);
+							}
+							catch
+							{
+							}
+						};
 					}
 				}
 			}
