@@ -588,12 +588,17 @@ internal sealed class HeaderFooterRenderer
                             }
                             else if (foundSize)
                             {
-                                // The first non-digit ends the size and is kept as text. A digit
+                                // The first non-digit ends the size and is kept as text unless it
+                                // is '&', which starts the next code. A digit
                                 // run too long for int makes int.Parse throw OverflowException.
                                 // Digits at the end of a line never change the size.
                                 foundSize = false;
                                 fontSize = int.Parse(digit);
                                 digit = string.Empty;
+                                if (u == '&')
+                                {
+                                    continue;
+                                }
                                 block += u.ToString();
                                 foundDigit = false;
                             }
@@ -775,6 +780,10 @@ internal sealed class HeaderFooterRenderer
                                 foundSize = false;
                                 fontSize = int.Parse(digit);
                                 digit = string.Empty;
+                                if (u == '&')
+                                {
+                                    continue;
+                                }
                                 block += u.ToString();
                                 foundDigit = false;
                             }
