@@ -133,8 +133,7 @@ internal sealed partial class DocumentNode : ElementBase2, IFormElement, IRender
 		// Builds the request synchronously before any task starts. A null result, such as when
 		// forms are blocked, is still passed on to DA.u.
 		RenderResult result = Submit();
-		DA.iej(((IPropertyHost)this).Z(), GetTag());
-		return DA.u(((IPropertyHost)this).Z(), result, default(CancellationToken));
+		return DA.u(DA.iej(((IPropertyHost)this).Z(), GetTag()), result, default(CancellationToken));
 	}
 
 	public Task<RenderTask> SubmitAsync(IRenderContext context)
