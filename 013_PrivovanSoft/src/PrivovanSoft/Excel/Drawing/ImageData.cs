@@ -234,7 +234,11 @@ namespace PrivovanSoft.Excel.Drawing
             else
             {
                 data = new byte[stream.Length];
-                stream.Read(data, 0, (int)stream.Length);
+                int total = 0, read;
+                while (total < data.Length && (read = stream.Read(data, total, data.Length - total)) > 0)
+                {
+                    total += read;
+                }
             }
 
             // Load image.
