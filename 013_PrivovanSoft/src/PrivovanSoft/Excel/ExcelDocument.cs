@@ -1160,7 +1160,17 @@ namespace PrivovanSoft.Excel
             {
                 int length = (int)input.Length;
                 byte[] buffer = new byte[length];
-                input.Read(buffer, 0, length);
+                input.Position = 0;
+                int total = 0;
+                while (total < length)
+                {
+                    int count = input.Read(buffer, total, length - total);
+                    if (count <= 0)
+                    {
+                        break;
+                    }
+                    total += count;
+                }
                 input = new MemoryStream(buffer);
             }
             this.ReadPackage(new JK(input, FileAccess.Read), path, mode);
