@@ -592,10 +592,11 @@ namespace PrivovanSoft.Excel
 		{
 			// While this is set, ',' and ' ' act as argument separators rather than union and
 			// intersection, and names become Name1 tokens.
+			bool wasInsideFunction = this.insideFunction;
 			this.insideFunction = true;
 			this.currentFunction = FunctionRegistry2.Z().Z(name);
 			byte count = this.ParseArguments();
-			this.insideFunction = false;
+			this.insideFunction = wasInsideFunction;
 			this.TryRead(')');
 			FunctionInfo info = FunctionRegistry2.Z().Z(name);
 			byte expected = info.keq();
@@ -615,7 +616,7 @@ namespace PrivovanSoft.Excel
 					}));
 				}
 			}
-			this.AddToken(TokenFactory.Z(name, this.currentFunction.Z(), count));
+			this.AddToken(TokenFactory.Z(name, info.Z(), count));
 		}
 
 		private void ParseBoolean(string text)
@@ -748,23 +749,23 @@ namespace PrivovanSoft.Excel
 				return CodeType.Empty;
 			}
 			char first = this.tokenizer.u();
-			if (OperatorMap.AllCodes.Contains(first.ToString()))
-			{
-				CodeType single = (CodeType)OperatorMap.OperatorByCode[first.ToString()];
-				this.tokenizer.ihv();
-				return single;
-			}
 			if (this.tokenizer.Z(1) == '@')
 			{
 				return CodeType.Empty;
 			}
 			char second = this.tokenizer.Z(1);
-			if (OperatorMap.AllCodes.Contains((first + second).ToString()))
+			if (OperatorMap.AllCodes.Contains(first.ToString() + second.ToString()))
 			{
-				CodeType pair = (CodeType)OperatorMap.OperatorByCode[(first + second).ToString()];
+				CodeType pair = (CodeType)OperatorMap.OperatorByCode[first.ToString() + second.ToString()];
 				this.tokenizer.ihv();
 				this.tokenizer.ihv();
 				return pair;
+			}
+			if (OperatorMap.AllCodes.Contains(first.ToString()))
+			{
+				CodeType single = (CodeType)OperatorMap.OperatorByCode[first.ToString()];
+				this.tokenizer.ihv();
+				return single;
 			}
 			return CodeType.Empty;
 		}
