@@ -95,7 +95,28 @@ namespace PrivovanSoft.Excel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + H(Core);
+                hash = hash * 31 + H(Background);
+                hash = hash * 31 + H(Foreground);
+                hash = hash * 31 + H(Margin);
+                hash = hash * 31 + H(Padding);
+                hash = hash * 31 + H(Spacing);
+                hash = hash * 31 + H(Offsets);
+                hash = hash * 31 + H(Left);
+                hash = hash * 31 + H(Top);
+                hash = hash * 31 + H(Right);
+                hash = hash * 31 + H(Bottom);
+                hash = hash * 31 + H(Pattern);
+                hash = hash * 31 + H(Width);
+                return hash;
+            }
+        }
+        private static int H(object o)
+        {
+            return o == null ? 0 : o.GetHashCode();
         }
     }
 }
