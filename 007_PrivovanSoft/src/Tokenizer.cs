@@ -712,7 +712,7 @@ sealed class Tokenizer : MA
 			{
 				// A name-start character or escape after the digits makes a dimension, as in
 				// "12px".
-				if (CharClassifier.IsXmlNameStartChar(current))
+				if (CharClassifier.IsXmlNameStartChar(current) && current != 'e' && current != 'E')
 				{
 					this.kno().Append(current);
 					return this.ReadUnitRest();
@@ -774,7 +774,7 @@ sealed class Tokenizer : MA
 			}
 			else
 			{
-				if (CharClassifier.IsXmlNameStartChar(current))
+				if (CharClassifier.IsXmlNameStartChar(current) && current != 'e' && current != 'E')
 				{
 					this.kno().Append(current);
 					return this.ReadUnitRest();
