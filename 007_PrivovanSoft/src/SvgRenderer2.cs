@@ -647,7 +647,7 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
             }
             else
             {
-                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().AbsolutePath));
+                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().OriginalString));
             }
             styleBuffer.Append('>');
         }
@@ -758,7 +758,7 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
             }
             else
             {
-                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().AbsolutePath));
+                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().OriginalString));
             }
             styleBuffer.Append('>');
         }
@@ -861,7 +861,7 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
             }
             else
             {
-                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().AbsolutePath));
+                styleBuffer.Append(string.Format(EmbeddedStrings.GetString(-1351948546), anchor.GetUri().OriginalString));
             }
             styleBuffer.Append('>');
         }
