@@ -534,6 +534,8 @@ internal class ExcelSheetExporter : ExportStepBase
       }
       if (formula[position] == ' ')
       {
+        if (token != string.Empty)
+          return token;
         ++position;
       }
       else
