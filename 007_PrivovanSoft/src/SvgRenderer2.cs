@@ -360,9 +360,9 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
         }
         else
         {
-            // The key is recomputed only when a different metrics object arrives; for the same
-            // instance the cached key is reused.
-            int key = (object)metrics != (object)currentMetrics ? ComputeKey(style, metrics) : this.currentKey;
+            // The key is recomputed for every run, since the style can change while the metrics
+            // instance stays the same.
+            int key = ComputeKey(style, metrics);
 
             // A run continues only while font key, letter spacing and gap all match; a gap is the
             // distance from the previous run's end, scaled back by the horizontal ratio, and it
