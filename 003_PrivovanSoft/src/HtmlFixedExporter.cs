@@ -282,7 +282,7 @@ internal sealed class HtmlFixedExporter : HtmlExporter, IPageExporter, RtfWriter
         }
         else
         {
-            int key = !ReferenceEquals(textFont, this.font) ? ComputeKey(style, textFont) : this.styleKey;
+            int key = ComputeKey(style, textFont);
             if (key != this.styleKey || (this.offset != charOffset || (pendingText.Length() > 0) && Math.Abs((xPos - this.lastX) / scale - charOffset) >= 5e-1))
             {
                 FlushText();
