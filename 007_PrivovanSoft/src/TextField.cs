@@ -195,9 +195,9 @@ internal sealed class TextField : KeyNode
 						double y = area.kuk() + (area.b() - caption.GetTotalAdvance()) / 2.0;
 						clip.Z(area.kuj(), Math.Max(area.kuk(), y), Math.Min(area.U(), caption.GetMaxWidth()), Math.Min(area.b(), caption.GetTotalAdvance()));
 						layer.DrawAt(caption, new PageSize(area.kuj(), y));
-						// This case has no clamp, so a caption wider than the area leaves a
-						// negative width. The positive-size test above does not run again.
-						area = Rectangle.Z(area.kuj() + caption.GetMaxWidth(), area.kuk(), area.U() - caption.GetMaxWidth(), area.b());
+						// The remaining width is clamped at zero, so a caption wider than the area
+						// leaves no room for the icon.
+						area = Rectangle.Z(Math.Min(area.kul(), area.kuj() + caption.GetMaxWidth()), area.kuk(), Math.Max(0.0, area.U() - caption.GetMaxWidth()), area.b());
 						break;
 					}
 					}
