@@ -2716,8 +2716,8 @@ internal static class ValueConverter
                     divisor = 50;
                 }
 
-                // Uses the current culture. An unparseable value leaves the width at 0.
-                if (double.TryParse(text, out double parsed))
+                // Uses the invariant culture. An unparseable value leaves the width at 0.
+                if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out double parsed))
                 {
                     value = parsed / divisor;
                 }
