@@ -258,7 +258,12 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 					// The custom XML part is kept as raw bytes. Only its properties part is
 					// parsed, for the id and the schema list.
 					part.Data = new byte[stream3.Length];
-					stream3.Read(part.Data, 0, (int)stream3.Length);
+					int total = 0;
+					int read;
+					while (total < part.Data.Length && (read = stream3.Read(part.Data, total, part.Data.Length - total)) > 0)
+					{
+						total += read;
+					}
 				}
 				finally
 				{
