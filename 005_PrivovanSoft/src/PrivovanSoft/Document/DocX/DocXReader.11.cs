@@ -150,7 +150,12 @@ namespace PrivovanSoft.Document.DocX
 					else
 					{
 						array = new byte[stream.Length];
-						stream.Read(array, 0, (int)stream.Length);
+						int offset = 0;
+						int read;
+						while (offset < array.Length && (read = stream.Read(array, offset, array.Length - offset)) > 0)
+						{
+							offset += read;
+						}
 					}
 
 					byte[] array2 = new byte[16];
