@@ -31,13 +31,14 @@ namespace cyvera
                     {
                         for (int k = (arObj.Count - 1); k >= 0; k--)
                         {
-                            // Each matching entry adds a Page, so an object number present twice
-                            // adds two pages.
+                            // Searches from the end and stops at the first match, so only the
+                            // last object carrying that number adds a Page.
                             if (((StuObject)arObj[k]).numObj == (int)arKids[j])
                             {
                                 Page page = new Page(this);
                                 page.CreatePage(pdfFile, arObj, k, RC4Engine);
                                 arPage.Add(page);
+                                break;
                             }
                         }
                     }
