@@ -26,11 +26,11 @@ namespace cyvera
         {
             // Длина имени
             int i = 0;
-            // A name ends at a space (32), a line feed (10) or the end of the buffer; a carriage
-            // return stays in the name.
+            // A name ends at a space (32), a line feed (10), a carriage return (13) or the end of
+            // the buffer.
             while (pos + i < pdfFile.b.Length)
             {
-                if (pdfFile.b[pos + i] == 32 || pdfFile.b[pos + i] == 10) break;
+                if (pdfFile.b[pos + i] == 32 || pdfFile.b[pos + i] == 10 || pdfFile.b[pos + i] == 13) break;
                 i++;
             }
             // Результат
