@@ -12,6 +12,8 @@ namespace cyvera
 		    // The char widens to int without loss, so any code is accepted and none throws. The
 		    // cases run in numeric order from 32 to 255 with gaps. There is no case above 255, so
 		    // the Cyrillic codes the regular table covers measure 0 in bold.
+		    int cp1252 = System.Array.IndexOf(new int[] { 8364, 0, 8218, 402, 8222, 8230, 8224, 8225, 710, 8240, 352, 8249, 338, 0, 381, 0, 0, 8216, 8217, 8220, 8221, 8226, 8211, 8212, 732, 8482, 353, 8250, 339, 0, 382, 376 }, bytesimvol);
+		    if (cp1252 >= 0 && bytesimvol != 0) bytesimvol = 128 + cp1252;
 		    switch (bytesimvol)
             {
 				// The space is 278, the same as in Arial. Many capitals and small letters are
@@ -207,9 +209,11 @@ namespace cyvera
 					return 389;
                 case 126:
 					return 584;
-                // In Unicode, codes 128 to 159 are C1 control characters, so these widths apply
-                // only when the code passed is a single-byte value widened to char. Codes 129,
-                // 141, 143, 144 and 157 have no case and measure 0, the same gaps as in Arial.
+                // In Unicode, codes 128 to 159 are C1 control characters. These widths apply when
+                // the code passed is a single-byte value widened to char, and also to the Unicode
+                // code point of the character drawn at that byte, which is mapped to that byte
+                // before the switch. Codes 129, 141, 143, 144 and 157 have no case and measure 0,
+                // the same gaps as in Arial.
                 case 128:
 					return 556;
                 case 130:
@@ -460,7 +464,8 @@ namespace cyvera
                 case 255:
 					return 556;
                 // Codes below 32, code 127, the five gaps within 128 to 159, and everything above
-                // 255 return 0. That value cannot be told apart from a real zero width.
+                // 255 that is not mapped to a byte code before the switch return 0. That value
+                // cannot be told apart from a real zero width.
                 default:
 					return 0;
             }
