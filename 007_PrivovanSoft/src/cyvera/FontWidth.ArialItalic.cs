@@ -10,8 +10,12 @@ namespace cyvera
 		public int ArialItalic(char byteSimvol)
 		{  int bytesimvol=byteSimvol; 
 		    // The char widens to int without loss, so any code is accepted and none throws. This
-		    // table has no case above 255, so Cyrillic codes from 1024 up measure 0 in italic.
-		    // From 32 to 126 the widths match the regular table.
+		    // table has no case above 255, so Cyrillic codes from 1024 up measure 0 in italic
+		    // unless mapped below. From 32 to 126 the widths match the regular table.
+		    // Bytes 128 to 159 here follow code page 1251, so the Unicode code of a character
+		    // drawn at one of them is first mapped to that byte.
+		    int cp1251 = System.Array.IndexOf(new int[] { 1026, 1027, 8218, 1107, 8222, 8230, 8224, 8225, 8364, 8240, 1033, 8249, 1034, 1036, 1035, 1039, 1106, 8216, 8217, 8220, 8221, 8226, 8211, 8212, 0, 8482, 1113, 8250, 1114, 1116, 1115, 1119 }, bytesimvol);
+		    if (cp1251 >= 0 && bytesimvol != 0) bytesimvol = 128 + cp1251;
 		    switch (bytesimvol)
             {
 				// The space is 278 here, as in Arial. A run of ten spaces therefore gives
@@ -462,7 +466,8 @@ namespace cyvera
                 case 185:
 					return 1083;
                 // Codes below 32, code 127, the four gaps within 128 to 255, and everything above
-                // 255 return 0. That value cannot be told apart from a real zero width.
+                // 255 that is not mapped to a byte code before the switch return 0. That value
+                // cannot be told apart from a real zero width.
                 default:
 					return 0;
             }
