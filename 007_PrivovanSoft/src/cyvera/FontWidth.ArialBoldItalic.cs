@@ -11,7 +11,11 @@ namespace cyvera
 		{  int bytesimvol=byteSimvol; 
 		    // The char widens to int without loss, so any code is accepted and none throws. This
 		    // table has no case above 255. Cyrillic codes from 1024 up, which the regular table
-		    // lists, therefore measure 0 in this style.
+		    // lists, therefore measure 0 in this style unless mapped below.
+		    // Bytes 128 to 159 here follow code page 1251, so the Unicode code of a character
+		    // drawn at one of them is first mapped to that byte.
+		    int cp1251 = System.Array.IndexOf(new int[] { 1026, 1027, 8218, 1107, 8222, 8230, 8224, 8225, 8364, 8240, 1033, 8249, 1034, 1036, 1035, 1039, 1106, 8216, 8217, 8220, 8221, 8226, 8211, 8212, 0, 8482, 1113, 8250, 1114, 1116, 1115, 1119 }, bytesimvol);
+		    if (cp1251 >= 0 && bytesimvol != 0) bytesimvol = 128 + cp1251;
 		    switch (bytesimvol)
             {
 				// The space is 320 here, against 278 in Arial and ArialBold and 300 in
@@ -463,7 +467,8 @@ namespace cyvera
                 case 185:
 					return 1146;
                 // Codes below 32, code 127, the four gaps within 128 to 255, and everything above
-                // 255 return 0. That value cannot be told apart from a real zero width.
+                // 255 that is not mapped to a byte code before the switch return 0. That value
+                // cannot be told apart from a real zero width.
                 default:
 					return 0;
             }
