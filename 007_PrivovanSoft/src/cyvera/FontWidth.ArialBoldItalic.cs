@@ -18,15 +18,15 @@ namespace cyvera
 		    if (cp1251 >= 0 && bytesimvol != 0) bytesimvol = 128 + cp1251;
 		    switch (bytesimvol)
             {
-				// The space is 320 here, against 278 in Arial and ArialBold and 300 in
-				// ArialItalic. The same run of spaces therefore lays out to different widths
-				// across styles: four spaces give 1280 here but 1112 in Arial.
+				// The space is 278 here, as in Arial, ArialBold and ArialItalic. The same run of
+				// spaces therefore lays out to the same width across styles: four spaces give
+				// 1112 here and in Arial.
 				case 32:
-					return 320;
+					return 278;
                 case 33:
 					return 333;
                 case 34:
-					return 238;
+					return 474;
                 case 35:
 					return 556;
                 case 36:
