@@ -539,10 +539,12 @@ namespace cyvera.Formula
 		{
 			try 
 			{
-				// Value is only cleared for a reference outside this workbook, and the code still
-				// goes on to build the range.
+				// A reference outside this workbook cannot be resolved here and gives #REF!.
 				if ((!Extern.IsTheSameWorkbook(item.RangeValue.ExternId)))
+				{
 					Value = null;
+					return CalcRetCode.xlsErrorRef;
+				}
 
                 CalcRange Range = new CalcRange(Extern, SheetIndex, CurRow, CurCol, item.RangeValue);
 				// A single cell is unwrapped to its value. A larger range is returned whole only
