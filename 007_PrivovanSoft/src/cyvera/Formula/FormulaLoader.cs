@@ -560,6 +560,18 @@ namespace cyvera.Formula
 				syntaxItem.RangeValue.Relative = ((type & 8) == 8);
 				status = this.ReadAreaRef(ref offset, syntaxItem);
 				break;
+			case 42:
+			case 74:
+			case 106:
+				syntaxItem.RangeValue.RangeType = SyntaxRangeType.REF2DERR;
+				status = this.ReadCellRefError(ref offset, syntaxItem);
+				break;
+			case 43:
+			case 75:
+			case 107:
+				syntaxItem.RangeValue.RangeType = SyntaxRangeType.RANGE2DERR;
+				status = this.ReadAreaRefError(ref offset, syntaxItem);
+				break;
 			case 58:
 			case 59:
 			case 60:
