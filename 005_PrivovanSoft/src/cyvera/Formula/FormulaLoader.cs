@@ -664,6 +664,18 @@ namespace cyvera.Formula
 					range.Relative = (token & 0x08) == 0x08;
 					result = PtgRef_2area(ref pos, item);
 					break;
+				case PtgRefErr:
+				case PtgRefErr + PtgClassValue:
+				case PtgRefErr + PtgClassArray:
+					range.RangeType = SyntaxRangeType.REF2DERR;
+					result = PtgRef_2den(ref pos, item);
+					break;
+				case PtgAreaErr:
+				case PtgAreaErr + PtgClassValue:
+				case PtgAreaErr + PtgClassArray:
+					range.RangeType = SyntaxRangeType.RANGE2DERR;
+					result = PtgRef_2darea(ref pos, item);
+					break;
 				case PtgRef3d:
 				case PtgRef3d + PtgClassValue:
 				case PtgRef3d + PtgClassArray:
