@@ -181,7 +181,7 @@ sealed class FormulaEvaluator
                 }
                 token = GetNextToken();
             }
-            else if (double.TryParse(CultureInfo.CurrentCulture.TwoLetterISOLanguageName == "ru" ? token.Replace('.', ',') : token, out double currValDouble))
+            else if (double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out double currValDouble))
             {
                 currValue = currValDouble;
                 token = GetNextToken();
@@ -483,9 +483,9 @@ sealed class FormulaEvaluator
                         _position++;
                     }
 
-                if (_source.Length - 1 > _position && _source[_position + 1] == '>' && result == ">")
+                if (_source.Length - 1 > _position && _source[_position + 1] == '>' && result == "<")
                 {
-                    result += "<";
+                    result += ">";
                     _position++;
                 }
 
@@ -551,11 +551,11 @@ sealed class FormulaEvaluator
     private object CalculateOperation(object value1, string operation, object value2)
     {
         decimal curDec1 = 0, curDec2 = 0;
-        _position++;
         bool result;
 
         if (value2 == null)
         {
+            _position++;
             value2 = this.Evaluate(operation == StringTable.Z(401841468) ? 2 : operation == StringTable.Z(401671543) || operation == StringTable.Z(401688052) ? 1 : operation == StringTable.Z(401677313) || operation == StringTable.Z(401671459) ? 0 : -1, false);
 
             if (_position < _source.Length)
@@ -1192,7 +1192,7 @@ sealed class FormulaEvaluator
             if (width.ToString() == StringTable.Z(401841589) && height.ToString() == StringTable.Z(401841589))
                 return GetCellValue(reference[0] + rowOffset, reference[1] + colOffset, _currentSheet) ?? (object)0;
 
-            return new int[] { reference[0] + rowOffset, reference[1] + colOffset, reference[0] + rowOffset + int.Parse(height.ToString()), reference[1] + colOffset + int.Parse(width.ToString()) };
+            return new int[] { reference[0] + rowOffset, reference[1] + colOffset, reference[0] + rowOffset + int.Parse(height.ToString()) - 1, reference[1] + colOffset + int.Parse(width.ToString()) - 1 };
         }
 
         return null;
@@ -1421,7 +1421,7 @@ sealed class FormulaEvaluator
             curDate = (DateTime)value;
             double dateInOADate = curDate.ToOADate();
             curDate = (DateTime)value;
-            curDate = curDate.AddMonths(1);
+            curDate = new DateTime(curDate.Year, curDate.Month, 1).AddMonths(1).AddDays(curDate.Day - 1);
 
             double nextMonthInOADate = dateInOADate + curDate.ToOADate();
             curDate = (DateTime)value;
@@ -2558,7 +2558,7 @@ sealed class FormulaEvaluator
                 xVariance += (xValues[k] - xMean) * (xValues[k] - xMean);
                 yVariance += (yValues[k] - yMean) * (yValues[k] - yMean);
             }
-            return 1d / (xCount - 2) * (yVariance - covariance * covariance / xVariance);
+            return Math.Sqrt(1d / (xCount - 2) * (yVariance - covariance * covariance / xVariance));
         }
 
         return null;
@@ -2811,31 +2811,38 @@ sealed class FormulaEvaluator
         else
             return null;
 
-        double max;
+        double max = double.MinValue;
         int[] diapason;
         int i, j;
 
-        object value = Evaluate(0, true);
-        if (value is int[])
+        do
         {
-            max = double.MinValue;
-            diapason = (int[])value;
-            for (i = diapason[0]; i <= diapason[2]; i++)
+            object value = Evaluate(-1, false);
+            if (value is int[])
             {
-                for (j = diapason[1]; j <= diapason[3]; j++)
+                diapason = (int[])value;
+                for (i = diapason[0]; i <= diapason[2]; i++)
                 {
-                    object curVal = GetCellValue(i, j, _currentSheet);
-                    double val;
-                    if (curVal != null && double.TryParse(curVal.ToString(), out val))
-                        max = Math.Max(max, val);
+                    for (j = diapason[1]; j <= diapason[3]; j++)
+                    {
+                        object curVal = GetCellValue(i, j, _currentSheet);
+                        double val;
+                        if (curVal != null && double.TryParse(curVal.ToString(), out val))
+                            max = Math.Max(max, val);
+                    }
                 }
             }
+            else
+            {
+                double val;
+                if (value != null && double.TryParse(value.ToString(), out val))
+                    max = Math.Max(max, val);
+            }
 
-            if (max == double.MinValue)
-                return 0;
+            if (_source[_position - 1] == ')')
+                return max == double.MinValue ? (object)0 : max;
 
-            return max;
-        }
+        } while (_source[_position - 1] == ',');
 
         return null;
     }
@@ -2995,7 +3002,8 @@ sealed class FormulaEvaluator
         int count;
         if (double.TryParse(value.ToString(), out val) && int.TryParse(countDigits.ToString(), out count))
         {
-            return Math.Round(val + 0.000001, count);
+            double factor = Math.Pow(10d, count);
+            return Math.Sign(val) * Math.Ceiling(Math.Abs(val) * factor - 0.000001) / factor;
         }
 
         return null;
