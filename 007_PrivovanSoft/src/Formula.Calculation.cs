@@ -998,8 +998,8 @@ sealed class FormulaEvaluator
 
     /// <summary>
     /// OFFSET(ref, rows, cols[, height[, width]]). A 1-by-1 result returns the shifted cell value,
-    /// or 0 when empty; otherwise a range that starts at the shifted cell and ends height rows and
-    /// width columns further on, e.g. B2 with 1,1,2,3 gives {3,3,5,6}.
+    /// or 0 when empty; otherwise a range that starts at the shifted cell and spans height rows and
+    /// width columns, e.g. B2 with 1,1,2,3 gives {3,3,4,5}.
     /// </summary>
     object Offset()
     {
@@ -1026,7 +1026,7 @@ sealed class FormulaEvaluator
             ar = (int[])reference;
             if (width.ToString() == "1" && height.ToString() == "1")
                 return GetCellValue(ar[0] + dr, ar[1] + dc, sheet) ?? (object)0;
-            return new int[] { ar[0] + dr, ar[1] + dc, ar[0] + dr + int.Parse(height.ToString()), ar[1] + dc + int.Parse(width.ToString()) };
+            return new int[] { ar[0] + dr, ar[1] + dc, ar[0] + dr + int.Parse(height.ToString()) - 1, ar[1] + dc + int.Parse(width.ToString()) - 1 };
         }
         return null;
     }
@@ -1233,7 +1233,7 @@ sealed class FormulaEvaluator
             vir = (DateTime)ro;
             double ret = vir.ToOADate();
             vir = (DateTime)ro;
-            vir = vir.AddMonths(1);
+            vir = new DateTime(vir.Year, vir.Month, 1).AddMonths(1).AddDays(vir.Day - 1);
             double ret1 = ret + vir.ToOADate();
             vir = (DateTime)ro;
             double ret2 = ret1 - vir.ToOADate();
@@ -2124,7 +2124,7 @@ sealed class FormulaEvaluator
                 sr3 += (ecs[hj2] - sr) * (ecs[hj2] - sr);
             }
             // The 1/(n-2) factor divides by zero when there are exactly two points.
-            return 1d / (hj1 - 2) * (sr3 - sr2 * sr2 / sr4);
+            return Math.Sqrt(1d / (hj1 - 2) * (sr3 - sr2 * sr2 / sr4));
         }
         return null;
     }
@@ -2325,27 +2325,35 @@ sealed class FormulaEvaluator
         else
             return null; //error
         int ri; int ci;
-        double s;
-        object qqq = Evaluate(0, true);
-        if (qqq is int[])
+        // Arguments with no numbers leave double.MinValue and return 0.
+        double s = double.MinValue;
+        do
         {
-            // A range with no numeric cells leaves double.MinValue and returns 0. Only the first
-            // argument is read.
-            s = double.MinValue;
-            for (ri = ((int[])qqq)[0]; ri <= ((int[])qqq)[2]; ri++)
+            object qqq = Evaluate(-1, false);
+            if (qqq is int[])
             {
-                for (ci = ((int[])qqq)[1]; ci <= ((int[])qqq)[3]; ci++)
+                for (ri = ((int[])qqq)[0]; ri <= ((int[])qqq)[2]; ri++)
                 {
-                    object qw = GetCellValue(ri, ci, sheet);
-                    if (qw != null && double.TryParse(qw.ToString(), out double l))
+                    for (ci = ((int[])qqq)[1]; ci <= ((int[])qqq)[3]; ci++)
                     {
-                        s = Math.Max(s, l);
+                        object qw = GetCellValue(ri, ci, sheet);
+                        if (qw != null && double.TryParse(qw.ToString(), out double l))
+                        {
+                            s = Math.Max(s, l);
+                        }
                     }
                 }
             }
-            if (s == double.MinValue) return 0;
-            return s;
-        }
+            else
+            {
+                if (qqq != null && double.TryParse(qqq.ToString(), out double l))
+                {
+                    s = Math.Max(s, l);
+                }
+            }
+            if (formula[position - 1] == ')')
+                return s == double.MinValue ? (object)0 : s;
+        } while (formula[position - 1] == ',');
         return null;
     }
 
@@ -2457,7 +2465,10 @@ sealed class FormulaEvaluator
         double r1;
         int r2;
         if (double.TryParse(ret.ToString(), out r1) && int.TryParse(dg.ToString(), out r2))
-            return Math.Round(r1 + 0.000001, r2);
+        {
+            double factor = Math.Pow(10d, r2);
+            return Math.Sign(r1) * Math.Ceiling(Math.Abs(r1) * factor - 0.000001) / factor;
+        }
         return null;
     }
 
