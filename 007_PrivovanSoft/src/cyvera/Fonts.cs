@@ -78,8 +78,8 @@ namespace cyvera
                     {
                         for (int j2 = arObj.Count - 1; j2 >= 0; j2--)
                         {
-                            // Every object with the referenced number is retyped as Font and
-                            // added, so duplicate numbers give duplicate entries.
+                            // Searched from the end, and only the last object with the referenced
+                            // number is retyped as Font and added.
                             if (((StuObject)arObj[j2]).numObj == (int)ar2[j])
                             {
                                 if (((StuObject)arObj[j2]).typeObj != eTypeObjectPdf.Font)
@@ -88,6 +88,7 @@ namespace cyvera
                                 f.fontCod = fontT;
                                 f.CreateFont(pdfFile, arObj, j2);
                                 arFont.Add(f);
+                                break;
                             }
                         }
                     }
