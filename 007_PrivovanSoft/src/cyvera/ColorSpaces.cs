@@ -56,8 +56,8 @@ namespace cyvera
                     ArrayList list = pdfFile.ReadArrayRef(posStart, arObj);
                     for (int j = 0; j < list.Count; j++)
                     {
-                        // Every object whose numObj matches adds its own ColorSpace, all under the
-                        // same name.
+                        // Searched from the end, and only the last object whose numObj matches
+                        // adds a ColorSpace.
                         for (int k = arObj.Count - 1; k >= 0; k--)
                         {
                             if (((StuObject)arObj[k]).numObj == ((int)list[j]))
@@ -66,6 +66,7 @@ namespace cyvera
                                 space.fontCod = fontCod;
                                 space.CreateColorSpace(pdfFile, arObj, k);
                                 this.arColorSpace.Add(space);
+                                break;
                             }
                         }
                     }
