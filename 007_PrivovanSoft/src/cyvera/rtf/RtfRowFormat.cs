@@ -153,8 +153,8 @@ namespace cyvera.rtf
         }
 
         /// <summary>
-        /// Restores the borders, cell list, gap, padding, flags and direction; indexes, left position
-        /// and justification keep their previous values.
+        /// Restores the borders, cell list, gap, padding, flags, justification and direction; indexes
+        /// and left position keep their previous values.
         /// </summary>
         void Reset()
         {
@@ -180,6 +180,7 @@ namespace cyvera.rtf
             this.paddingLeftUnit = 0;
             this.paddingRightUnit = 0;
             this.paddingTopUnit = 0;
+            this.justification = RowJust.Left;
             this.writeDirection = default(RowWrite);
         }
 
