@@ -795,10 +795,11 @@ internal sealed class FormulaParser2
 
   private void ParseFunction(string name)
   {
+    bool wasInArguments = this.inArguments;
     this.inArguments = true;
     this.currentFunction = ItemRegistry.GetInstance().FindByName(name);
     byte num1 = this.ParseArguments();
-    this.inArguments = false;
+    this.inArguments = wasInArguments;
     this.TryRead(')');
     IdentifiedItem function = ItemRegistry.GetInstance().FindByName(name);
     // byte.MaxValue means the function takes a variable number of arguments; any other value must
@@ -812,7 +813,7 @@ internal sealed class FormulaParser2
       if ((int) num2 != (int) num3)
         this.ReportError(EmbeddedStrings.GetString(-1351980396) + ItemRegistry.GetInstance()[(int) function.GetId()].GetName() + EmbeddedStrings.GetString(-1351980411) + ((int) expectedArgs).ToString() + str);
     }
-    this.AddToken(TokenFactory.CreateFunction(name, this.currentFunction.GetOwner(), num1));
+    this.AddToken(TokenFactory.CreateFunction(name, function.GetOwner(), num1));
   }
 
   private void ParseBoolean(string text)
@@ -907,7 +908,7 @@ internal sealed class FormulaParser2
   private void AddAreaReference(string reference) => this.AddOpcode(FieldKind2.Area, (object) reference);
 
   /// <summary>
-  /// Tries a one-character operator first, then two characters. '@' from the scanner means no
+  /// Tries a two-character operator first, then one character. '@' from the scanner means no
   /// character is available.
   /// </summary>
   private FieldKind2 ReadOperator()
@@ -915,21 +916,21 @@ internal sealed class FormulaParser2
     if (this.scanner.PeekAhead(1) == '@')
       return FieldKind2.Empty;
     char c1 = this.scanner.PeekChar();
+    if (this.scanner.PeekAhead(1) == '@')
+      return FieldKind2.Empty;
+    char c2 = this.scanner.PeekAhead(1);
+    if (OperatorToken2.AllSymbols.Contains((object) (c1.ToString() + c2.ToString())))
+    {
+      FieldKind2 kind2 = (FieldKind2) OperatorToken2.OperatorBySymbol[(object) (c1.ToString() + c2.ToString())];
+      this.scanner.Advance();
+      this.scanner.Advance();
+      return kind2;
+    }
     if (OperatorToken2.AllSymbols.Contains((object) c1.ToString()))
     {
       FieldKind2 kind = (FieldKind2) OperatorToken2.OperatorBySymbol[(object) c1.ToString()];
       this.scanner.Advance();
       return kind;
-    }
-    if (this.scanner.PeekAhead(1) == '@')
-      return FieldKind2.Empty;
-    char c2 = this.scanner.PeekAhead(1);
-    if (OperatorToken2.AllSymbols.Contains((object) (c1 + c2).ToString()))
-    {
-      FieldKind2 kind2 = (FieldKind2) OperatorToken2.OperatorBySymbol[(object) (c1 + c2).ToString()];
-      this.scanner.Advance();
-      this.scanner.Advance();
-      return kind2;
     }
     return FieldKind2.Empty;
   }
