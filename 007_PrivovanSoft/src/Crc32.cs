@@ -60,6 +60,7 @@ internal sealed class Crc32
 		byte[] buffer = new byte[8192];
 		int bufferSize = 8192;
 		this.totalBytes = 0L;
+		this.runningCrc = uint.MaxValue;
 		// The first chunk is read outside the loop so a copy to output and the byte count happen
 		// even when the stream is empty (read is 0).
 		int read = input.Read(buffer, 0, bufferSize);
