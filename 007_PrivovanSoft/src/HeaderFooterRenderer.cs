@@ -556,13 +556,16 @@ internal sealed class HeaderFooterRenderer
                             sizeText += c;
                             continue;
                         }
-                        // The first character after the digits ends the size and is kept as text.
-                        // A digit string too large for an int makes Parse throw.
+                        // The first character after the digits ends the size and is kept as text,
+                        // unless it is '&', which starts the next code. A digit string too large
+                        // for an int makes Parse throw.
                         if (readingSize)
                         {
                             readingSize = false;
                             fontSize = int.Parse(sizeText);
                             sizeText = string.Empty;
+                            if (c == '&')
+                                continue;
                             run += c;
                             afterAmpersand = false;
                             continue;
@@ -709,6 +712,8 @@ internal sealed class HeaderFooterRenderer
                             readingSize = false;
                             fontSize = int.Parse(sizeText);
                             sizeText = string.Empty;
+                            if (c == '&')
+                                continue;
                             run += c;
                             afterAmpersand = false;
                             continue;
