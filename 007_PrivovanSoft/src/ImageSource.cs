@@ -167,7 +167,11 @@ internal sealed class ImageSource
         else
         {
             bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, (int)stream.Length);
+            int total = 0, read;
+            while (total < bytes.Length && (read = stream.Read(bytes, total, bytes.Length - total)) > 0)
+            {
+                total += read;
+            }
         }
         ImageSource result = new ImageSource(bytes, ImageFormat3.Unknown, null, null);
         result.DetectFormat();
