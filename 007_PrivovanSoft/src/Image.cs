@@ -222,7 +222,11 @@ internal sealed class Image
         else
         {
             array = new byte[stream.Length];
-            stream.Read(array, 0, (int)stream.Length);
+            int total = 0, read;
+            while (total < array.Length && (read = stream.Read(array, total, array.Length - total)) > 0)
+            {
+                total += read;
+            }
         }
         try
         {
