@@ -1024,9 +1024,8 @@ internal sealed class Workbook
     }
 
     /// <summary>
-    /// In InMemory mode the whole stream is copied into memory first. The length is cast to int, so
-    /// the stream must support Length and be under 2 GB. A single Read call is used and its return
-    /// value is not checked.
+    /// In InMemory mode the whole stream is copied into memory first, from its start. The length is
+    /// cast to int, so the stream must support Length and be under 2 GB.
     /// </summary>
     private void LoadStreamCore(System.IO.Stream stream, string name, LoadMode mode)
     {
@@ -1034,7 +1033,17 @@ internal sealed class Workbook
         {
             int length = (int)stream.Length;
             byte[] array = new byte[length];
-            stream.Read(array, 0, length);
+            stream.Position = 0;
+            int total = 0;
+            while (total < length)
+            {
+                int count = stream.Read(array, total, length - total);
+                if (count <= 0)
+                {
+                    break;
+                }
+                total += count;
+            }
             stream = new System.IO.MemoryStream(array);
         }
         this.LoadPackage(new PackageStorage(stream, System.IO.FileAccess.Read), name, mode);
