@@ -2,8 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// Instances are compared field by field through Equals, but GetHashCode stays the object-identity
-/// hash, so equal states can hash differently in sets or dictionaries.
+/// Instances are compared field by field through Equals, and GetHashCode is built from the same
+/// fields, so equal states hash alike in sets or dictionaries.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal sealed class TextFormatState : IEquatable<TextFormatState>
@@ -112,6 +112,28 @@ internal sealed class TextFormatState : IEquatable<TextFormatState>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            int hash = 17;
+            hash = hash * 31 + H(this.Properties);
+            hash = hash * 31 + H(this.FontSize);
+            hash = hash * 31 + H(this.FontWeight);
+            hash = hash * 31 + H(this.Shadows);
+            hash = hash * 31 + H(this.Outlines);
+            hash = hash * 31 + H(this.Reflections);
+            hash = hash * 31 + H(this.Glows);
+            hash = hash * 31 + H(this.ForegroundFill);
+            hash = hash * 31 + H(this.BackgroundFill);
+            hash = hash * 31 + H(this.Opacity);
+            hash = hash * 31 + H(this.OutlineFill);
+            hash = hash * 31 + H(this.Emphasis);
+            hash = hash * 31 + H(this.StrikeFill);
+            return hash;
+        }
+    }
+
+    private static int H(object o)
+    {
+        return o == null ? 0 : o.GetHashCode();
     }
 }
