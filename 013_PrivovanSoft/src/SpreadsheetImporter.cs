@@ -1323,6 +1323,7 @@ internal sealed class SpreadsheetImporter
                     }
                     else
                     {
+                        this.AddDefinedName(null);
                         return;
                     }
                 }
