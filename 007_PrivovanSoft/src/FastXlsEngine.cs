@@ -1257,6 +1257,7 @@ using SkiaSharp;
 					}
 					else
 					{
+						AddFilterName((string)null);
 						return;
 					}
 				}
