@@ -374,6 +374,7 @@ namespace cyvera
                                 Resources Resources = new Resources();
                                 Resources.CreateResources(pdfFile, arObj, i);
                                 arResources.Add(Resources);
+                                break;
                             }
                         }
                     }
@@ -452,6 +453,7 @@ namespace cyvera
                                         ((StuObject)arObj[i]).typeObj = eTypeObjectPdf.Contents;
                                     StreamPage partPage = new StreamPage(this);
                                     arCol.Add(partPage.CreateStreamPage(pdfFile, arObj, i, stack, RC4Engine));
+                                    break;
                                 }
                             }
                         }
