@@ -1,4 +1,4 @@
-namespace B9muTAyUq2vubEBJGDJ
+namespace HashAlgorithms
 {
     internal enum HashAlgorithm
     {

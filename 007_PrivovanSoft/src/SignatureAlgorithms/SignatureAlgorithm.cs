@@ -1,4 +1,4 @@
-namespace SUHqJHczAqJuDWvYS1l
+namespace SignatureAlgorithms
 {
     internal enum SignatureAlgorithm
     {
