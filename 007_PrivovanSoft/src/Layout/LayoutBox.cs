@@ -4,7 +4,7 @@ using ex;
 using Gk3muX2Eosr9OZOL8dv;
 using gm;
 using hw;
-using iw;
+using CompressionMethods;
 using j8F2T92U9T6BYJcCFxU;
 using jsJQXU2G6I3Rn7i66vE;
 using KgijQU2Vjc82ZBJVw34;

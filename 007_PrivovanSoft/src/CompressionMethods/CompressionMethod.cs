@@ -1,4 +1,4 @@
-namespace iw
+namespace CompressionMethods
 {
     internal enum CompressionMethod
     {

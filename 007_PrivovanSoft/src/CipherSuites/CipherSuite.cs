@@ -1,4 +1,4 @@
-namespace cw
+namespace CipherSuites
 {
     internal enum CipherSuite
     {

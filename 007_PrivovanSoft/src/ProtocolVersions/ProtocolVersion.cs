@@ -1,4 +1,4 @@
-namespace hI8qaIVe7CUYjjHiRmn
+namespace ProtocolVersions
 {
     internal enum ProtocolVersion
     {

@@ -1,4 +1,4 @@
-namespace hn8WJucj00anVXTx4dG
+namespace ExtensionTypes
 {
     internal enum ExtensionType
     {
