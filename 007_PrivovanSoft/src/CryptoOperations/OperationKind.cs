@@ -1,4 +1,4 @@
-namespace eJ8dCsAUYpBrjcwlJpw
+namespace CryptoOperations
 {
     internal enum OperationKind
     {

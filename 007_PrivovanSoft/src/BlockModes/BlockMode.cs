@@ -1,4 +1,4 @@
-namespace uuwP4e96rcugJ4I6cWZ
+namespace BlockModes
 {
     internal enum BlockMode
     {
