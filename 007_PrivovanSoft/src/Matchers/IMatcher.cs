@@ -1,6 +1,6 @@
 using System;
 
-namespace hAQd0DM8XPiq4fZBGe2
+namespace Matchers
 {
     internal interface IMatcher : ICloneable
     {
