@@ -1,4 +1,4 @@
-namespace a0cEKp8GJb4JcUsDZPt
+namespace StorageSources
 {
     using System.IO;
 
