@@ -1,4 +1,4 @@
-namespace hf
+namespace KeyExchange
 {
     internal interface IKeyExchange
     {

@@ -1,4 +1,4 @@
-namespace k7HHCuyDYaB0UKgVmA5
+namespace KeyDerivation
 {
     internal interface IPrfEngine
         : fDvI23fF2fl0Zd8ZKov.FNWiKlfXkDRj5KFyqDA

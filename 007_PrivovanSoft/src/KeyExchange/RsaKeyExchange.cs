@@ -1,4 +1,4 @@
-namespace NTDwFNAqQld1apvyqJX {
+namespace KeyExchange {
     using lxDCSQAbdXxE2Bm8Zti;
     using SMh0s4ZkWN4vtJco5Jj;
     using Bs160vZrFpZQFRMoSC9;

@@ -1,4 +1,4 @@
-namespace PPTc48f9LnVvXXY29ME
+namespace KeyAgreement
 {
 	internal interface IAgreementEngine
 	{
