@@ -1,4 +1,4 @@
-namespace ii
+namespace CipherEngines
 {
     using ee;
 

@@ -1,4 +1,4 @@
-namespace bo
+namespace CertificateValidation
 {
     using System;
 

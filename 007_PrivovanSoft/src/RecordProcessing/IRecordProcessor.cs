@@ -1,4 +1,4 @@
-namespace tAghY4beLCyorGQWU41
+namespace RecordProcessing
 {
 	internal interface IRecordProcessor
 	{

@@ -1,4 +1,4 @@
-namespace k3fv7abRk6MZsVcNs3Y
+namespace Handshake
 {
     using System.Collections.Generic;
 
