@@ -1,4 +1,4 @@
-namespace FWm8nYbEXLWycSDdLeg
+namespace CipherPaddings
 {
 	internal interface IPadding
 		: fpF9HnbOqblbf0E3ivX.nu

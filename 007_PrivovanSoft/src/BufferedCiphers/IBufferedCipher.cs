@@ -1,4 +1,4 @@
-namespace bs
+namespace BufferedCiphers
 {
     internal interface IBufferedCipher
     {
