@@ -1,7 +1,7 @@
 using System.Text;
 
 
-namespace MpVNGkfScyaKQO1xSIi
+namespace RtfFormatting
 {
 	/// <summary>
 	/// Character formatting of one text run, filled by ApplyTag as tags are read and written back
