@@ -179,7 +179,7 @@ namespace PdfImaging
 			float[] array = new float[componentCount];
 			for (int i = 0; i < componentCount; i++)
 			{
-				array[i] = ip.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(GetSample(i, x, y), 0f, maxValue, decode[i, 0], decode[i, 1]);
+				array[i] = PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(GetSample(i, x, y), 0f, maxValue, decode[i, 0], decode[i, 1]);
 			}
 			return colorSpace.xfLUATUq9X(array);
 		}
@@ -219,8 +219,8 @@ namespace PdfImaging
 						}
 						else
 						{
-							int num2 = (int)ip.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(j, 0f, width, 0f, maskDecoder.Width());
-							int num3 = (int)ip.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(i, 0f, height, 0f, maskDecoder.Height());
+							int num2 = (int)PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(j, 0f, width, 0f, maskDecoder.Width());
+							int num3 = (int)PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(i, 0f, height, 0f, maskDecoder.Height());
 							b = maskDecoder.GetSample(0, num2, num3);
 						}
 						if (!flag)
@@ -287,8 +287,8 @@ namespace PdfImaging
 							int maskY;
 							if (width != maskDecoder2.Width() || height != maskDecoder2.Height())
 							{
-								maskX = (int)ip.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(num6, 0f, width, 0f, maskDecoder2.Width());
-								maskY = (int)ip.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(num5, 0f, height, 0f, maskDecoder2.Height());
+								maskX = (int)PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(num6, 0f, width, 0f, maskDecoder2.Width());
+								maskY = (int)PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(num5, 0f, height, 0f, maskDecoder2.Height());
 							}
 							else
 							{

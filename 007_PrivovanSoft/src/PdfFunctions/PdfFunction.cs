@@ -9,7 +9,7 @@ using OnUyeQNPXB69jfVXEGb;
 using RO6hA3wxMx3Wad1pAAw;
 using s28ii4R3GRjJ2FgT6eG;
 
-namespace ip
+namespace PdfFunctions
 {
 	/// <summary>
 	/// Base for functions built from a dictionary. Values come in pairs, read into a two-column
