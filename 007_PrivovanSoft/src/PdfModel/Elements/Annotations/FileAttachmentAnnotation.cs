@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ezw.Elements.Annotations
+namespace PdfModel.Elements.Annotations
 {
     /// <summary>
     /// 注释类型: 文件附件 (代表 PDF 1.4 规范中的 文件附件 注释).
