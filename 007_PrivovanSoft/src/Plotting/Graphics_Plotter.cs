@@ -1,4 +1,4 @@
-namespace UMONNLelpS8w6JpX9vJ
+namespace Plotting
 {
     internal class Graphics_Plotter
     {
