@@ -47,7 +47,7 @@ namespace App.PageLayout {
             SessionManager.Reset();
 
             RenderContext context = ServiceLocator.GetCurrent();
-            M9PiZZLy7KnXJYPytsZ.PageSegment segment = ServiceLocator.GetCurrent().GetSegment();
+            SectionLayouts.PageSegment segment = ServiceLocator.GetCurrent().GetSegment();
 
             AttachContext(context);
             // Only the upright rotation is placed; the 90 and 270 results are registered but not

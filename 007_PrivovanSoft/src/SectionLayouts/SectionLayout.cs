@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-namespace M9PiZZLy7KnXJYPytsZ
+namespace SectionLayouts
 {
     internal class SectionLayout : ElementBase
     {
