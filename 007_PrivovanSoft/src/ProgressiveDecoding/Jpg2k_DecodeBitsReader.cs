@@ -1,6 +1,6 @@
 using System;
 
-namespace ubgYHOXfIaGQhhXiQNt
+namespace ProgressiveDecoding
 {
     internal class Jpg2k_DecodeBitsReader : ResidueCoderBase
     {
