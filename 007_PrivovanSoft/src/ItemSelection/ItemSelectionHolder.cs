@@ -2,7 +2,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 
-namespace n3nkaOluZnpyUYsLEYx
+namespace ItemSelection
 {
  	using System.Runtime.CompilerServices; 
  	
