@@ -8,7 +8,7 @@ using Markers;
 using Pixels;
 using Rendering;
 
-namespace Imaging2
+namespace Imaging
 {
 	internal class EmbeddedImage : ImageSource
 	{
