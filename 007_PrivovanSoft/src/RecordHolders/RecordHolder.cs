@@ -1,7 +1,7 @@
 using mFb9xr614FqVOT8B3QF;
 using System;
 
-namespace Hw
+namespace RecordHolders
 {
     /// <summary>
     /// Plain field container with no logic; callers alone set and read every field.
