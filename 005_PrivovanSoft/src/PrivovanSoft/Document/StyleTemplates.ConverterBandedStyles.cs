@@ -16,7 +16,7 @@ namespace PrivovanSoft.Document
 		/// row's top and sides, so a change to one must be made to all of them or the header and
 		/// total rows will not match the table frame.
 		/// </summary>
-		private static Style rxc(DocumentCore document)
+		private static Style CreateMediumShading1Accent3(DocumentCore document)
 		{
 			// The style is based on TableNormal, so anything not set here falls back to that base.
 			// With a band size of 1, shading alternates on every single row and column instead of
@@ -86,10 +86,10 @@ namespace PrivovanSoft.Document
 		}
 
 		/// <summary>
-		/// Has the same structure as rxc. Only the border colour and the band shade differ, and
+		/// Has the same structure as CreateMediumShading1Accent3. Only the border colour and the band shade differ, and
 		/// each is used consistently within this method.
 		/// </summary>
-		private static Style rxd(DocumentCore document)
+		private static Style CreateMediumShading1Accent4(DocumentCore document)
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
@@ -140,9 +140,9 @@ namespace PrivovanSoft.Document
 		}
 
 		/// <summary>
-		/// Has the same structure as rxc, with its own border colour and band shade.
+		/// Has the same structure as CreateMediumShading1Accent3, with its own border colour and band shade.
 		/// </summary>
-		private static Style rxe(DocumentCore document)
+		private static Style CreateMediumShading1Accent5(DocumentCore document)
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
@@ -193,9 +193,9 @@ namespace PrivovanSoft.Document
 		}
 
 		/// <summary>
-		/// Has the same structure as rxc, with its own border colour and band shade.
+		/// Has the same structure as CreateMediumShading1Accent3, with its own border colour and band shade.
 		/// </summary>
-		private static Style rxf(DocumentCore document)
+		private static Style CreateMediumShading1Accent6(DocumentCore document)
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
@@ -250,7 +250,7 @@ namespace PrivovanSoft.Document
 		/// at the top and bottom of the table, a black header and first column with white text, a
 		/// white total row, and grey bands. It has no side or inner rules at table level.
 		/// </summary>
-		private static Style rxg(DocumentCore document)
+		private static Style CreateMediumShading2(DocumentCore document)
 		{
 			TableStyle result = new TableStyle(t.afc(945896917))
 			{
