@@ -5,7 +5,7 @@ namespace PrivovanSoft.Document
 {
 	internal static partial class StyleTemplates
 	{
-		private static Style uwc(DocumentCore document)
+		private static Style CreateMediumGrid2Accent4(DocumentCore document)
 		{
 			// Every preset built here passes the same t.ani argument as its name, so all five
 			// return a style with one shared name. GetOrAdd also puts TableNormal into the
@@ -87,10 +87,10 @@ namespace PrivovanSoft.Document
 			return style;
 		}
 
-		private static Style uwd(DocumentCore document)
+		private static Style CreateMediumGrid2Accent5(DocumentCore document)
 		{
 			TableStyle style = new TableStyle(t.ani(-1437721685)){BaseStyle = (TableStyle) document.Styles.GetOrAdd(StyleTemplateType.TableNormal), CharacterFormat = {FontColor = Color.Black}, ParagraphFormat = {SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0}, TableFormat = {RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0}};
-            // Same layout as uwc; only the colour values differ. The border value is repeated for
+            // Same layout as CreateMediumGrid2Accent4; only the colour values differ. The border value is repeated for
             // the odd-row inside rules further down.
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-11817786), 1.0);
 			style.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
@@ -146,10 +146,10 @@ namespace PrivovanSoft.Document
 			return style;
 		}
 
-		private static Style uwe(DocumentCore document)
+		private static Style CreateMediumGrid2Accent6(DocumentCore document)
 		{
 			TableStyle style = new TableStyle(t.ani(-1437721685)){BaseStyle = (TableStyle) document.Styles.GetOrAdd(StyleTemplateType.TableNormal), CharacterFormat = {FontColor = Color.Black}, ParagraphFormat = {SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0}, TableFormat = {RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0}};
-            // Same layout as uwc; only the colour values differ. This border value is reused for
+            // Same layout as CreateMediumGrid2Accent4; only the colour values differ. This border value is reused for
             // the odd-row inside rules.
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-551354), 1.0);
 			style.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
@@ -206,9 +206,9 @@ namespace PrivovanSoft.Document
 			return style;
 		}
 
-		private static Style uwf(DocumentCore document)
+		private static Style CreateMediumGrid3(DocumentCore document)
 		{
-			// Unlike uwc, uwd and uwe, this preset sets no base font colour. Text outside the
+			// Unlike CreateMediumGrid2Accent4, CreateMediumGrid2Accent5 and CreateMediumGrid2Accent6, this preset sets no base font colour. Text outside the
 			// header, total and edge formats keeps whatever TableNormal or the document gives it.
 			TableStyle style = new TableStyle(t.ani(-1437721685)){BaseStyle = (TableStyle) document.Styles.GetOrAdd(StyleTemplateType.TableNormal), ParagraphFormat = {SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0}, TableFormat = {RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0}};
 			// White borders are used on coloured fills, with 1.0 on the outside and 0.75 inside.
@@ -293,9 +293,9 @@ namespace PrivovanSoft.Document
 			return style;
 		}
 
-		private static Style uwg(DocumentCore document)
+		private static Style CreateMediumGrid3Accent1(DocumentCore document)
 		{
-			// This preset has the same structure as uwf. Only the fill colours differ, and one
+			// This preset has the same structure as CreateMediumGrid3. Only the fill colours differ, and one
 			// value is shared by the header, total and edge columns.
 			TableStyle style = new TableStyle(t.ani(-1437721685)){BaseStyle = (TableStyle) document.Styles.GetOrAdd(StyleTemplateType.TableNormal), ParagraphFormat = {SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0}, TableFormat = {RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0}};
 			style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, Color.White, 1.0);
