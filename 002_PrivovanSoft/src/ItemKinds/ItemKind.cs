@@ -1,4 +1,4 @@
-namespace AIEEPbPY2vlpisPiRR
+namespace ItemKinds
 {
     /// <summary>
     /// Values are implicit: Primary is 0, so it is also the default value.
