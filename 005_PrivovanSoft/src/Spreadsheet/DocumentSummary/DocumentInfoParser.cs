@@ -1,11 +1,10 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using QIrN8vmftJ6UfaklyhK;
 
-namespace EyBj5WmcUi6NE4JkxZV
+namespace Spreadsheet.DocumentSummary
 {
-	class DocumentInfoParser : vVreojm7AXa31KiKESC
+	class DocumentInfoParser : DocumentPropertiesBase
 	{
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DocumentInfoParser(cyvera.Spreadsheet.DocumentProperties documentProperties)
@@ -31,18 +30,18 @@ namespace EyBj5WmcUi6NE4JkxZV
 				Array.Copy(source, index, formatIDBytes, 0, 16);
 				Guid formatID = new Guid(formatIDBytes);
 				index = BitConverter.ToInt32(source, index + 16);
-				if (formatID.Equals(vVreojm7AXa31KiKESC.IoksQb54erf))
+				if (formatID.Equals(DocumentPropertiesBase.SummaryInformationFormatId))
 				{
 					if (!ParseBuiltInDocumentProperties(source, index))
 					{
-						DLWsQcriEnH.BuiltIn.Clear();
+						properties.BuiltIn.Clear();
 					}
 				}
-				else if (formatID.Equals(vVreojm7AXa31KiKESC.CtpsQGeGHVX))
+				else if (formatID.Equals(DocumentPropertiesBase.UserDefinedFormatId))
 				{
 					if (!ParseCustomDocumentProperties(source, index))
 					{
-						DLWsQcriEnH.Custom.Clear();
+						properties.Custom.Clear();
 					}
 				}
 			}
@@ -61,7 +60,7 @@ namespace EyBj5WmcUi6NE4JkxZV
             {
                 return false;
             }
-            var builtIn = DLWsQcriEnH.BuiltIn;
+            var builtIn = properties.BuiltIn;
             for (int i = 0; i < num; i++)
             {
                 switch (array[i])
@@ -160,7 +159,7 @@ namespace EyBj5WmcUi6NE4JkxZV
                     default:
                         continue;
                 }
-                DLWsQcriEnH.Custom.Add(customMap[propertyType[j]], obj);
+                properties.Custom.Add(customMap[propertyType[j]], obj);
             }
             return true;
 		}
