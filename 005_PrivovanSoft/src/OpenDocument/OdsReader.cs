@@ -7,10 +7,10 @@ using System.IO;
 using System.Security;
 using System.Text;
 
-namespace nvhQAblY62GQmx8doJN
+namespace OpenDocument
 {
     // Parse ODS format
-    internal partial class aJNN72lcebsnkuac1n9 : zJEqv5y9aH4DgN8d7SP.YyuIOwy3Cmd0QaNyBnH
+    internal partial class OdsReader : zJEqv5y9aH4DgN8d7SP.YyuIOwy3Cmd0QaNyBnH
 	{
         // Larger repeat counts of rows or columns are reduced
         private const int MaxRepeatCount = 100;
@@ -24,7 +24,7 @@ namespace nvhQAblY62GQmx8doJN
 
         internal int FDhsNsgOQoO;
 
-        public aJNN72lcebsnkuac1n9(Vq68f2PDO3Yl2VJFIDE.DWxx4rPSxd9qtSCRWTf document, ExcelFile spreadsheet, bool readDocProperties, bool calculate)
+        public OdsReader(Vq68f2PDO3Yl2VJFIDE.DWxx4rPSxd9qtSCRWTf document, ExcelFile spreadsheet, bool readDocProperties, bool calculate)
 			: base(document, spreadsheet)
 		{
 			styles = new OdsStyles();
