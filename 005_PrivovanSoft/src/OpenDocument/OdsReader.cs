@@ -22,7 +22,7 @@ namespace OpenDocument
 
         private Dictionary<string, MemoryStream> pictureStreams;
 
-        internal int FDhsNsgOQoO;
+        internal int rowOrColumnEnd;
 
         public OdsReader(Vq68f2PDO3Yl2VJFIDE.DWxx4rPSxd9qtSCRWTf document, ExcelFile spreadsheet, bool readDocProperties, bool calculate)
 			: base(document, spreadsheet)
@@ -1307,9 +1307,9 @@ namespace OpenDocument
                 repeatCount = 2;
             }
 
-            if (start >= FDhsNsgOQoO)
+            if (start >= rowOrColumnEnd)
             {
-                FDhsNsgOQoO = start + 1;
+                rowOrColumnEnd = start + 1;
             }
 
             // Rows or columns beyond the sheet limit are counted but not stored.
