@@ -34,7 +34,7 @@ namespace PrivovanSoft.Document
             // The hash only picks a case. The string comparison inside each case confirms the
             // exact extension, so a hash collision falls through to the Docx fallback instead of
             // picking the wrong options.
-            switch (aj.ComputeStringHash(extension))
+            switch (StringHash.ComputeStringHash(extension))
             {
                 case 71852739u:
                     if (extension == t.afc(946002425))

@@ -2,7 +2,7 @@
 /// The string hash that a C# switch on strings computes (32-bit FNV-1a over the UTF-16 code
 /// units); SaveOptions.GetOptionsByExtension switches on it before comparing the extension.
 /// </summary>
-internal static class aj
+internal static class StringHash
 {
     internal static uint ComputeStringHash(string s)
     {
