@@ -10,26 +10,26 @@ namespace PrivovanSoft.Document
     ///</summary>
     internal sealed class CharacterFormat : Format
     {
-        private CharacterFormatData mqv;
+        private CharacterFormatData directData;
 
-        private ThreadLocal<CharacterFormatData> mqw = new ThreadLocal<CharacterFormatData>();
+        private ThreadLocal<CharacterFormatData> inheritedData = new ThreadLocal<CharacterFormatData>();
 
-        private ThreadLocal<bool> mqx = new ThreadLocal<bool>();
+        private ThreadLocal<bool> inheritedDataHasMetrics = new ThreadLocal<bool>();
 
         ///<exclude/>
         public CharacterFormat()
         {
-            mqv = new CharacterFormatData();
+            directData = new CharacterFormatData();
         }
 
         internal CharacterFormatData GetDirectData()
         {
-            return mqv;
+            return directData;
         }
 
         internal void SetDirectData(CharacterFormatData a)
         {
-            mqv = a;
+            directData = a;
             EnforceCache();
         }
 
@@ -38,12 +38,12 @@ namespace PrivovanSoft.Document
             CharacterFormatData c;
             if (a)
             {
-                if (mqw.IsValueCreated && (b == false || mqx.Value))
-                    return mqw.Value;
+                if (inheritedData.IsValueCreated && (b == false || inheritedDataHasMetrics.Value))
+                    return inheritedData.Value;
 
                 c = new CharacterFormatData();
-                mqw.Value = c;
-                mqx.Value = b;
+                inheritedData.Value = c;
+                inheritedDataHasMetrics.Value = b;
             }
             else
             {
@@ -117,7 +117,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.AllCaps;
+                    b = ((CharacterFormat)a).directData.AllCaps;
                     return b != null;
                 })
 #if !NET35
@@ -128,15 +128,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.AllCaps = value;
+                    directData.AllCaps = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).AllCaps = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).AllCaps = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -151,7 +151,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out Color? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.BackgroundColor;
+                    b = ((CharacterFormat)a).directData.BackgroundColor;
                     return b != null;
                 })
 #if !NET35
@@ -162,15 +162,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.BackgroundColor = value;
+                    directData.BackgroundColor = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).BackgroundColor = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).BackgroundColor = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -185,7 +185,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Bold;
+                    b = ((CharacterFormat)a).directData.Bold;
                     return b != null;
                 })
 #if !NET35
@@ -196,15 +196,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Bold = value;
+                    directData.Bold = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Bold = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Bold = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -219,7 +219,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out SingleBorder? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Border;
+                    b = ((CharacterFormat)a).directData.Border;
                     return b != null;
                 })
 #if !NET35
@@ -230,15 +230,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Border = value;
+                    directData.Border = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Border = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Border = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -253,7 +253,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.DoubleStrikethrough;
+                    b = ((CharacterFormat)a).directData.DoubleStrikethrough;
                     return b != null;
                 })
 #if !NET35
@@ -264,15 +264,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.DoubleStrikethrough = value;
+                    directData.DoubleStrikethrough = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).DoubleStrikethrough = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).DoubleStrikethrough = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -287,7 +287,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out Color? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.FontColor;
+                    b = ((CharacterFormat)a).directData.FontColor;
                     return b != null;
                 })
 #if !NET35
@@ -298,15 +298,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontColor = value;
+                    directData.FontColor = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontColor = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontColor = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -321,7 +321,7 @@ namespace PrivovanSoft.Document
             {
                 string value = GetProperty(delegate (Format a, out string b, object[] c)
 				{
-                    b = ((CharacterFormat)a).mqv.FontNameASCII;
+                    b = ((CharacterFormat)a).directData.FontNameASCII;
                     return string.IsNullOrWhiteSpace(b) == false;
                 });
 
@@ -334,15 +334,15 @@ namespace PrivovanSoft.Document
             {
                 value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
 
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontNameASCII = value;
+                    directData.FontNameASCII = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontNameASCII = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontNameASCII = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -357,7 +357,7 @@ namespace PrivovanSoft.Document
             {
                 string value = GetProperty(delegate (Format a, out string b, object[] c)
 				{
-                    b = ((CharacterFormat)a).mqv.FontNameComplexScript;
+                    b = ((CharacterFormat)a).directData.FontNameComplexScript;
                     return string.IsNullOrWhiteSpace(b) == false;
                 });
 
@@ -370,15 +370,15 @@ namespace PrivovanSoft.Document
             {
                 value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
 
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontNameComplexScript = value;
+                    directData.FontNameComplexScript = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontNameComplexScript = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontNameComplexScript = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -393,7 +393,7 @@ namespace PrivovanSoft.Document
             {
                 string value = GetProperty(delegate (Format a, out string b, object[] c)
 				{
-                    b = ((CharacterFormat)a).mqv.FontNameEastAsian;
+                    b = ((CharacterFormat)a).directData.FontNameEastAsian;
                     return string.IsNullOrWhiteSpace(b) == false;
                 });
 
@@ -406,15 +406,15 @@ namespace PrivovanSoft.Document
             {
                 value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
 
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontNameEastAsian = value;
+                    directData.FontNameEastAsian = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontNameEastAsian = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontNameEastAsian = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -429,7 +429,7 @@ namespace PrivovanSoft.Document
             {
                 string value = GetProperty(delegate (Format a, out string b, object[] c)
 				{
-                    b = ((CharacterFormat)a).mqv.FontNameHighANSI;
+                    b = ((CharacterFormat)a).directData.FontNameHighANSI;
                     return string.IsNullOrWhiteSpace(b) == false;
                 });
 
@@ -442,15 +442,15 @@ namespace PrivovanSoft.Document
             {
                 value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
 
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontNameHighANSI = value;
+                    directData.FontNameHighANSI = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontNameHighANSI = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontNameHighANSI = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -469,21 +469,21 @@ namespace PrivovanSoft.Document
             {
                 value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
 
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontNameASCII = value;
-                    mqv.FontNameComplexScript = value;
-                    mqv.FontNameEastAsian = value;
-                    mqv.FontNameHighANSI = value;
+                    directData.FontNameASCII = value;
+                    directData.FontNameComplexScript = value;
+                    directData.FontNameEastAsian = value;
+                    directData.FontNameHighANSI = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontNameASCII = value;
-                    mqv.FontNameComplexScript = value;
-                    mqv.FontNameEastAsian = value;
-                    mqv.FontNameHighANSI = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontNameASCII = value;
+                    directData.FontNameComplexScript = value;
+                    directData.FontNameEastAsian = value;
+                    directData.FontNameHighANSI = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -496,7 +496,7 @@ namespace PrivovanSoft.Document
             {
                 return GetDirectProperty(delegate (Format a, out FontHint? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.FontHint;
+                    b = ((CharacterFormat)a).directData.FontHint;
                     return b != null;
                 })
 #if !NET35
@@ -507,15 +507,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.FontHint = value;
+                    directData.FontHint = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).FontHint = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).FontHint = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -530,7 +530,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Hidden;
+                    b = ((CharacterFormat)a).directData.Hidden;
                     return b != null;
                 })
 #if !NET35
@@ -541,15 +541,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Hidden = value;
+                    directData.Hidden = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Hidden = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Hidden = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -564,7 +564,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out Color? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.HighlightColor;
+                    b = ((CharacterFormat)a).directData.HighlightColor;
                     return b != null;
                 })
 #if !NET35
@@ -575,15 +575,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.HighlightColor = value;
+                    directData.HighlightColor = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).HighlightColor = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).HighlightColor = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -598,7 +598,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Italic;
+                    b = ((CharacterFormat)a).directData.Italic;
                     return b != null;
                 })
 #if !NET35
@@ -609,15 +609,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Italic = value;
+                    directData.Italic = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Italic = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Italic = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -632,7 +632,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out double? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Kerning;
+                    b = ((CharacterFormat)a).directData.Kerning;
                     return b != null;
                 })
 #if !NET35
@@ -643,15 +643,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Kerning = value;
+                    directData.Kerning = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Kerning = Math.Max(0, Math.Min(1638, value));
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Kerning = Math.Max(0, Math.Min(1638, value));
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -666,7 +666,7 @@ namespace PrivovanSoft.Document
             {
                 string value = GetProperty(delegate (Format a, out string b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Language;
+                    b = ((CharacterFormat)a).directData.Language;
                     return string.IsNullOrWhiteSpace(b) == false;
                 });
 
@@ -684,15 +684,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Language = value == null ? string.Empty : value.Name;
+                    directData.Language = value == null ? string.Empty : value.Name;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Language = value == null ? string.Empty : value.Name;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Language = value == null ? string.Empty : value.Name;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -709,7 +709,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Outline;
+                    b = ((CharacterFormat)a).directData.Outline;
                     return b != null;
                 })
 #if !NET35
@@ -720,15 +720,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Outline = value;
+                    directData.Outline = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Outline = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Outline = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -743,7 +743,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out double? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Position;
+                    b = ((CharacterFormat)a).directData.Position;
                     return b != null;
                 })
 #if !NET35
@@ -754,15 +754,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Position = value;
+                    directData.Position = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Position = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Position = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -777,7 +777,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.RightToLeft;
+                    b = ((CharacterFormat)a).directData.RightToLeft;
                     return b != null;
                 })
 #if !NET35
@@ -788,15 +788,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.RightToLeft = value;
+                    directData.RightToLeft = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).RightToLeft = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).RightToLeft = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -811,7 +811,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out int? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Scaling;
+                    b = ((CharacterFormat)a).directData.Scaling;
                     return b != null;
                 })
 #if !NET35
@@ -822,15 +822,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Scaling = value;
+                    directData.Scaling = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Scaling = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Scaling = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -845,7 +845,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out double? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Size;
+                    b = ((CharacterFormat)a).directData.Size;
                     return b != null;
                 })
 #if !NET35
@@ -856,15 +856,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Size = value;
+                    directData.Size = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Size = Math.Max(1, value);
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Size = Math.Max(1, value);
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -879,7 +879,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.SmallCaps;
+                    b = ((CharacterFormat)a).directData.SmallCaps;
                     return b != null;
                 })
 #if !NET35
@@ -890,15 +890,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.SmallCaps = value;
+                    directData.SmallCaps = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).SmallCaps = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).SmallCaps = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -914,7 +914,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out double? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Spacing;
+                    b = ((CharacterFormat)a).directData.Spacing;
                     return b != null;
                 })
 #if !NET35
@@ -925,15 +925,15 @@ namespace PrivovanSoft.Document
 			}
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Spacing = value;
+                    directData.Spacing = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Spacing = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Spacing = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -948,7 +948,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Strikethrough;
+                    b = ((CharacterFormat)a).directData.Strikethrough;
                     return b != null;
                 })
 #if !NET35
@@ -959,15 +959,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Strikethrough = value;
+                    directData.Strikethrough = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Strikethrough = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Strikethrough = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -982,7 +982,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Subscript;
+                    b = ((CharacterFormat)a).directData.Subscript;
                     return b != null;
                 })
 #if !NET35
@@ -993,19 +993,19 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Subscript = value;
+                    directData.Subscript = value;
                     if (value == true)
-                        mqv.Superscript = false;
+                        directData.Superscript = false;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Subscript = value;
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Subscript = value;
                     if (value == true)
-                        mqv.Superscript = false;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                        directData.Superscript = false;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -1020,7 +1020,7 @@ namespace PrivovanSoft.Document
             {
                 return GetToggleProperty(delegate (Format a, out bool? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.Superscript;
+                    b = ((CharacterFormat)a).directData.Superscript;
                     return b != null;
                 })
 #if !NET35
@@ -1031,19 +1031,19 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.Superscript = value;
+                    directData.Superscript = value;
                     if (value == true)
-                        mqv.Subscript = false;
+                        directData.Subscript = false;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).Superscript = value;
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).Superscript = value;
                     if (value == true)
-                        mqv.Subscript = false;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                        directData.Subscript = false;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -1058,7 +1058,7 @@ namespace PrivovanSoft.Document
             {
                 Color? value = GetProperty(delegate (Format a, out Color? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.UnderlineColor;
+                    b = ((CharacterFormat)a).directData.UnderlineColor;
                     return b != null;
                 });
 
@@ -1069,15 +1069,15 @@ namespace PrivovanSoft.Document
             }
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.UnderlineColor = value;
+                    directData.UnderlineColor = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).UnderlineColor = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).UnderlineColor = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -1092,7 +1092,7 @@ namespace PrivovanSoft.Document
             {
                 return GetProperty(delegate (Format a, out UnderlineType? b, object[] c)
                 {
-                    b = ((CharacterFormat)a).mqv.UnderlineStyle;
+                    b = ((CharacterFormat)a).directData.UnderlineStyle;
                     return b != null;
                 })
 #if !NET35
@@ -1103,15 +1103,15 @@ namespace PrivovanSoft.Document
 			}
             set
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    mqv.UnderlineStyle = value;
+                    directData.UnderlineStyle = value;
                 }
                 else
                 {
-                    FormatData a = mqv;
-                    (mqv = (CharacterFormatData)mqv.Clone()).UnderlineStyle = value;
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    FormatData a = directData;
+                    (directData = (CharacterFormatData)directData.Clone()).UnderlineStyle = value;
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
@@ -1125,7 +1125,7 @@ namespace PrivovanSoft.Document
             return new CharacterFormat
             {
                 Style = Style,
-                mqv = (CharacterFormatData)mqv.Clone()
+                directData = (CharacterFormatData)directData.Clone()
             };
         }
 
@@ -1134,8 +1134,8 @@ namespace PrivovanSoft.Document
         {
             base.ClearFormatting();
 
-            mqv.DeleteRef();
-            mqv = new CharacterFormatData();
+            directData.DeleteRef();
+            directData = new CharacterFormatData();
             EnforceCache();
         }
 
@@ -1150,7 +1150,7 @@ namespace PrivovanSoft.Document
 
             CharacterFormat b = (CharacterFormat)obj;
 
-            if (b.mqv.Equals(mqv) == false)
+            if (b.directData.Equals(directData) == false)
                 return false;
 
             if (ReferenceEquals(Style, b.Style))
@@ -1166,22 +1166,22 @@ namespace PrivovanSoft.Document
         {
             if (Document != null)
             {
-                if (mqv.Owner == null)
+                if (directData.Owner == null)
                 {
-                    (mqv = (CharacterFormatData)Document.FormatCache.Character.GetOrAdd(mqv)).AddRef();
+                    (directData = (CharacterFormatData)Document.FormatCache.Character.GetOrAdd(directData)).AddRef();
                 }
                 else
                 {
-                    FormatData a = mqv;
+                    FormatData a = directData;
 
-                    (mqv = (CharacterFormatData)a.Owner.GetOrAdd(mqv)).AddRef();
+                    (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
             }
             else
             {
-                mqv.DeleteRef();
-                mqv = mqv.Clone();
+                directData.DeleteRef();
+                directData = directData.Clone();
             }
         }
 
@@ -1205,14 +1205,14 @@ namespace PrivovanSoft.Document
                         e.Style = (CharacterStyle)a.GetOrAddStyle(b);
                 }
             }
-            e.mqv = (CharacterFormatData)mqv.Clone();
+            e.directData = (CharacterFormatData)directData.Clone();
 
             string[] fonts = new string[]
             {
-                mqv.FontNameASCII,
-                this.mqv.FontNameComplexScript,
-                this.mqv.FontNameEastAsian,
-                this.mqv.FontNameHighANSI
+                directData.FontNameASCII,
+                this.directData.FontNameComplexScript,
+                this.directData.FontNameEastAsian,
+                this.directData.FontNameHighANSI
             };
 
             DocumentFont font;
@@ -1241,10 +1241,10 @@ namespace PrivovanSoft.Document
         ///<exclude/>
         ~CharacterFormat()
         {
-            if (mqv != null)
+            if (directData != null)
             {
-                mqv.DeleteRef();
-                mqv = null;
+                directData.DeleteRef();
+                directData = null;
             }
         }
     }
