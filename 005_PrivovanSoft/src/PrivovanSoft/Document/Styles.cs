@@ -24,13 +24,13 @@ namespace PrivovanSoft.Document
         {
         }
 
-        IFormatResolving rup;
+        IFormatResolving resolving;
 
         internal IFormatResolving Resolving
         {
             get
             {
-                return rup;
+                return resolving;
             }
             set
             {
@@ -38,7 +38,7 @@ namespace PrivovanSoft.Document
                 // reattaching.
                 if (value != null)
                 {
-                    if (rup != null)
+                    if (resolving != null)
                     {
                         throw new InvalidOperationException("This style is already attached to this document.");
                     }
@@ -49,7 +49,7 @@ namespace PrivovanSoft.Document
                         throw new ArgumentException("Document must match the base style document her.");
                     }
                 }
-                rup = value;
+                resolving = value;
                 // Runs after the new value is stored, so the refresh and the base chain see the
                 // current document.
                 EnforceCache();
@@ -175,7 +175,7 @@ namespace PrivovanSoft.Document
         /// </summary>
         public DocumentCore Document
         {
-            get { return rup == null ? null : rup.GetDocument(); }
+            get { return resolving == null ? null : resolving.GetDocument(); }
         }
 
 
