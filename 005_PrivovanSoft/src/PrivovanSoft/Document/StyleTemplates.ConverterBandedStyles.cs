@@ -23,7 +23,7 @@ namespace PrivovanSoft.Document
 			// on groups of rows or columns.
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
-				BaseStyle = (TableStyle)(object)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
+				BaseStyle = (TableStyle)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
 				ParagraphFormat = { SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0 },
 				TableFormat = { RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0 }
 			};
@@ -93,7 +93,7 @@ namespace PrivovanSoft.Document
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
-				BaseStyle = (TableStyle)(object)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
+				BaseStyle = (TableStyle)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
 				ParagraphFormat = { SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0 },
 				TableFormat = { RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0 }
 			};
@@ -146,7 +146,7 @@ namespace PrivovanSoft.Document
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
-				BaseStyle = (TableStyle)(object)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
+				BaseStyle = (TableStyle)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
 				ParagraphFormat = { SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0 },
 				TableFormat = { RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0 }
 			};
@@ -199,7 +199,7 @@ namespace PrivovanSoft.Document
 		{
 			TableStyle documentCore = new TableStyle(t.afc(945896917))
 			{
-				BaseStyle = (TableStyle)(object)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
+				BaseStyle = (TableStyle)document.Styles.GetOrAdd(StyleTemplateType.TableNormal),
 				ParagraphFormat = { SpaceAfter = 0.0, LineSpacingRule = LineSpacingRule.Multiple, LineSpacing = 1.0 },
 				TableFormat = { RowBandSize = 1, ColumnBandSize = 1, IndentFromLeft = 0.0 }
 			};

@@ -20,20 +20,20 @@ namespace PrivovanSoft.Document
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
 			// No space after each paragraph and a multiple of 1.0 keep cell text at one line
 			// height. These override whatever the base style supplies.
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			// Only the GridTable2 styles set a font colour. The GridTable3 styles leave it unset.
 			st.CharacterFormat.FontColor = Color.Black;
 			// A band size of 1 makes the banded fills alternate with every single row and every
 			// single column, not in groups.
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This border colour value sets the accent for the whole method. It recurs in the
 			// header, last row, first column and last column rules, so change all five together or
 			// the frame and the inner rules will differ.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8362846), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8362846), 1.0, 0.0);
 			// Two of the four padding values are 5.4 and two are zero. Every style here uses the
 			// same values, so keep a new style in line with them.
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
@@ -42,7 +42,7 @@ namespace PrivovanSoft.Document
 			st.ConditionalFormats.AddOrReplace(footerfirstRow);
 			// Only the GridTable2 styles give the first row its own size. The GridTable3 styles
 			// make it bold instead.
-			footerfirstRow.CharacterFormat.Size = (double)12.0;
+			footerfirstRow.CharacterFormat.Size = 12.0;
 			// The first-row rule is 3.0 wide, three times the 1.0 used for every other line in
 			// this style.
 			footerfirstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-8362846), 3.0, 0.0);
@@ -57,7 +57,7 @@ namespace PrivovanSoft.Document
 			st.ConditionalFormats.AddOrReplace(lastRow);
 			// A single rule on the top side only, in the frame colour. The next call clears the
 			// other five sides, and the two flag sets do not overlap.
-			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8362846), (double)1.0, (double)0.0);
+			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8362846), 1.0, 0.0);
 			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastRow.CellFormat.BackgroundColor = Color.White;
 
@@ -65,13 +65,13 @@ namespace PrivovanSoft.Document
 			st.ConditionalFormats.AddOrReplace(firstCol);
 			// The first column keeps a rule only on its right side. The last column below keeps
 			// one only on its left.
-			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-8362846), (double)1.0, (double)0.0);
+			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-8362846), 1.0, 0.0);
 			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			firstCol.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat lastCol = new TableStyleFormat(TableStyleFormatType.LastColumn);
 			st.ConditionalFormats.AddOrReplace(lastCol);
-			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-8362846), (double)1.0, (double)0.0);
+			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-8362846), 1.0, 0.0);
 			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastCol.CellFormat.BackgroundColor = Color.White;
 
@@ -112,39 +112,39 @@ namespace PrivovanSoft.Document
 		{
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.CharacterFormat.FontColor = Color.Black;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This frame colour recurs in the five border calls below. Change them together.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-11817786), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-11817786), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 
 			TableStyleFormat footerfirstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
 			st.ConditionalFormats.AddOrReplace(footerfirstRow);
-			footerfirstRow.CharacterFormat.Size = (double)12.0;
+			footerfirstRow.CharacterFormat.Size = 12.0;
 			footerfirstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-11817786), 3.0, 0.0);
 			footerfirstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			footerfirstRow.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 			st.ConditionalFormats.AddOrReplace(lastRow);
-			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-11817786), (double)1.0, (double)0.0);
+			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-11817786), 1.0, 0.0);
 			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastRow.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat firstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(firstCol);
-			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-11817786), (double)1.0, (double)0.0);
+			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-11817786), 1.0, 0.0);
 			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			firstCol.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat lastCol = new TableStyleFormat(TableStyleFormatType.LastColumn);
 			st.ConditionalFormats.AddOrReplace(lastCol);
-			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-11817786), (double)1.0, (double)0.0);
+			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-11817786), 1.0, 0.0);
 			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastCol.CellFormat.BackgroundColor = Color.White;
 
@@ -179,39 +179,39 @@ namespace PrivovanSoft.Document
 			#region TableStyle
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.CharacterFormat.FontColor = Color.Black;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This frame colour recurs in the five border calls below. Change them together.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-551354), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-551354), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 
 			TableStyleFormat footerfirstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
 			st.ConditionalFormats.AddOrReplace(footerfirstRow);
-			footerfirstRow.CharacterFormat.Size = (double)12.0;
+			footerfirstRow.CharacterFormat.Size = 12.0;
 			footerfirstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-551354), 3.0, 0.0);
 			footerfirstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			footerfirstRow.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 			st.ConditionalFormats.AddOrReplace(lastRow);
-			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-551354), (double)1.0, (double)0.0);
+			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-551354), 1.0, 0.0);
 			lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastRow.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat firstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(firstCol);
-			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-551354), (double)1.0, (double)0.0);
+			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-551354), 1.0, 0.0);
 			firstCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			firstCol.CellFormat.BackgroundColor = Color.White;
 
 			TableStyleFormat lastCol = new TableStyleFormat(TableStyleFormatType.LastColumn);
 			st.ConditionalFormats.AddOrReplace(lastCol);
-			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-551354), (double)1.0, (double)0.0);
+			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-551354), 1.0, 0.0);
 			lastCol.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0.0);
 			lastCol.CellFormat.BackgroundColor = Color.White;
 
@@ -249,15 +249,15 @@ namespace PrivovanSoft.Document
 			#region TableStyle
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// All six sides are listed, including the inside lines. GridTable2 sets only the
 			// outside frame.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-12566464), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-12566464), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 			// This fill is set on the style's own cell format, so it covers every cell where no
 			// conditional format supplies its own.
@@ -274,7 +274,7 @@ namespace PrivovanSoft.Document
 			headerLastRow.CharacterFormat.Bold = true;
 			// The last row is marked by a 2.25-wide top rule in the grid colour, heavier than the
 			// 1.0 grid lines. It is the only border any conditional format in this style sets.
-			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-12566464), (double)2.25, (double)0.0);
+			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-12566464), 2.25, 0.0);
 
 			TableStyleFormat headerFirstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(headerFirstCol);
@@ -306,14 +306,14 @@ namespace PrivovanSoft.Document
 			#region TableStyle
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This grid colour is also the last-row top rule below. Change both together.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-8675123), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-8675123), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 			st.CellFormat.BackgroundColor = new Color(-2891794);
 
@@ -324,7 +324,7 @@ namespace PrivovanSoft.Document
 			TableStyleFormat headerLastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 			st.ConditionalFormats.AddOrReplace(headerLastRow);
 			headerLastRow.CharacterFormat.Bold = true;
-			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8675123), (double)2.25, (double)0.0);
+			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8675123), 2.25, 0.0);
 
 			TableStyleFormat headerFirstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(headerFirstCol);
@@ -354,14 +354,14 @@ namespace PrivovanSoft.Document
 			#region TableStyle
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This grid colour is also the last-row top rule below. Change both together.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-3179655), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-3179655), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 			st.CellFormat.BackgroundColor = new Color(-1059886);
 
@@ -372,7 +372,7 @@ namespace PrivovanSoft.Document
 			TableStyleFormat headerLastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 			st.ConditionalFormats.AddOrReplace(headerLastRow);
 			headerLastRow.CharacterFormat.Bold = true;
-			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-3179655), (double)2.25, (double)0.0);
+			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-3179655), 2.25, 0.0);
 
 			TableStyleFormat headerFirstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(headerFirstCol);
@@ -402,14 +402,14 @@ namespace PrivovanSoft.Document
 			#region TableStyle
 			TableStyle st = new TableStyle(t.afc(945896917));
 			st.BaseStyle = (TableStyle)dc.Styles.GetOrAdd(StyleTemplateType.TableNormal);
-			st.ParagraphFormat.SpaceAfter = (double)0.0;
+			st.ParagraphFormat.SpaceAfter = 0.0;
 			st.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
-			st.ParagraphFormat.LineSpacing = (double)1.0;
+			st.ParagraphFormat.LineSpacing = 1.0;
 			st.TableFormat.RowBandSize = 1;
 			st.TableFormat.ColumnBandSize = 1;
-			st.TableFormat.IndentFromLeft = (double)0.0;
+			st.TableFormat.IndentFromLeft = 0.0;
 			// This grid colour is also the last-row top rule below. Change both together.
-			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-4993918), (double)1.0, (double)0.0);
+			st.TableFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Single, new Color(-4993918), 1.0, 0.0);
 			st.TableFormat.DefaultCellPadding = new Padding(5.4, 0.0, 5.4, 0.0);
 			st.CellFormat.BackgroundColor = new Color(-1642795);
 
@@ -420,7 +420,7 @@ namespace PrivovanSoft.Document
 			TableStyleFormat headerLastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
 			st.ConditionalFormats.AddOrReplace(headerLastRow);
 			headerLastRow.CharacterFormat.Bold = true;
-			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-4993918), (double)2.25, (double)0.0);
+			headerLastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-4993918), 2.25, 0.0);
 
 			TableStyleFormat headerFirstCol = new TableStyleFormat(TableStyleFormatType.FirstColumn);
 			st.ConditionalFormats.AddOrReplace(headerFirstCol);

@@ -34,7 +34,7 @@ namespace PrivovanSoft.Document.Pagination
           // The last shown fragment is not the end of this page's notes when its note is followed
           // by another entry in the owning page's footnote list; those remaining notes continue on
           // the next page.
-          return notes.FindIndex((Predicate<NoteEntry>) (item => object.Equals((object) item.Note, (object) lastFrag.NoteEntry.Note))) + 1 < notes.Count;
+          return notes.FindIndex(item => object.Equals(item.Note, lastFrag.NoteEntry.Note)) + 1 < notes.Count;
         }
         else
           return this._entries.Count > 0;

@@ -45,7 +45,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
                     ExcelColumn column = this.sheet.Column(colIndex);
                     // This is the column-width formula with the maximum digit width fixed at 7 px,
                     // so 128/7 comes to about 18.29.
-                    double widthOfColumn = LengthUnitConverter.Convert((((double)(256) * (double)column.Width + Math.Truncate((double)18.285714285714285)) / 256) * 7, LengthUnit.Pixel, LengthUnit.Point);
+                    double widthOfColumn = LengthUnitConverter.Convert(((256 * column.Width + Math.Truncate(18.285714285714285)) / 256) * 7, LengthUnit.Pixel, LengthUnit.Point);
                     table.Rows[0].Cells[colIndex - dim.Start.Column].CellFormat.PreferredWidth = new PrivovanSoft.Document.Tables.TableWidth(widthOfColumn, TableWidthUnit.Point);
                 }
             }
