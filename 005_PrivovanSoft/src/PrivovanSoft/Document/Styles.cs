@@ -318,8 +318,7 @@ namespace PrivovanSoft.Document
             // The session is built from the style's own document, so the source check of the other
             // overload always holds here.
             ImportSession session = new ImportSession(style.Document, doc);
-            var ret = style.Export(session);
-            return ret;
+            return style.Export(session);
         }
 
         /// <summary>

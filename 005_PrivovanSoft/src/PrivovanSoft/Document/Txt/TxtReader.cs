@@ -106,8 +106,7 @@ namespace PrivovanSoft.Document.Txt
         public IEnumerable<Element> LoadContent(DocumentCore document, string body, LoadOptions options)
         {
             _options = (TxtLoadOptions)options;
-            IEnumerable<Element> content = BuildElements(document, body);
-            return content;
+            return BuildElements(document, body);
         }
 
         #endregion
