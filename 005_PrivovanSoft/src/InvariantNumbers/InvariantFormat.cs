@@ -27,7 +27,7 @@ namespace InvariantNumbers
         public static bool IsUInt16(double x)
         {
             // Whole numbers from 0 to 65535 inclusive pass the test.
-            return x >= 0 && x <= 65535 && Math.Ceiling(x) == x;
+            return x >= 0 && x <= ushort.MaxValue && Math.Ceiling(x) == x;
         }
 
         /// <summary>
