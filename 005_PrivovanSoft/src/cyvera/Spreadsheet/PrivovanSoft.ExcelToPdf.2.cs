@@ -320,10 +320,10 @@ namespace cyvera.Spreadsheet {
         }
     }
 }
-namespace HY9fHXmdPP99XnD3VTf {
+namespace cyvera.Compression {
     using System;
     
-    internal class y1GgLymyvnOsOwghigD {
+    internal class DeflaterConstants {
         
         public const bool XXasuA35gTD = false;
 
@@ -380,12 +380,12 @@ namespace HY9fHXmdPP99XnD3VTf {
         public static int[] FKAsu8wGufh;
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public y1GgLymyvnOsOwghigD() {
+        public DeflaterConstants() {
             UZWjNQnnkj1G7u3ltkF.DVjXpCnvjaulk9a97EF.aK8wehGzfkk0o();
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        static y1GgLymyvnOsOwghigD() {
+        static DeflaterConstants() {
             UZWjNQnnkj1G7u3ltkF.DVjXpCnvjaulk9a97EF.aK8wehGzfkk0o();
             // Each of these arrays has ten entries, and every array starts with 0.
             M4Zsu2yW34S = new int[] {
@@ -448,20 +448,20 @@ namespace HY9fHXmdPP99XnD3VTf {
         }
     }
 }
-namespace W4BE80ml2oJ2CQ8tJh0 {
+namespace cyvera.Checksums {
     
     /// <summary>
     /// Adler-32 checksum. Two 16-bit sums are kept modulo 65521 and packed into one 32-bit value,
     /// with sum2 in the high half and sum1 in the low half.
     /// </summary>
-    internal sealed class uKD4gJmqMADic1tsXlq : lwa9eemmOGs4sjoDylT.aTO0VWmQu4woiWJOfYv {
+    internal sealed class Adler32 : lwa9eemmOGs4sjoDylT.aTO0VWmQu4woiWJOfYv {
         
         private static readonly uint modulus;
         
         private uint checksum;
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public uKD4gJmqMADic1tsXlq() {
+        public Adler32() {
             UZWjNQnnkj1G7u3ltkF.DVjXpCnvjaulk9a97EF.aK8wehGzfkk0o();
             Reset();
         }
@@ -476,7 +476,7 @@ namespace W4BE80ml2oJ2CQ8tJh0 {
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void dERDbSHMQwq(int value) {
+        public void Update(int value) {
             uint sum1 = (checksum & 65535U);
             uint sum2 = (checksum >> 16);
             sum1 = ((uint)((sum1 + (value & 255)) 
@@ -490,12 +490,12 @@ namespace W4BE80ml2oJ2CQ8tJh0 {
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void dERDbSHMQwq(byte[] buffer) {
-            dERDbSHMQwq(buffer, 0, buffer.Length);
+        public void Update(byte[] buffer) {
+            Update(buffer, 0, buffer.Length);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void dERDbSHMQwq(byte[] buf, int offset, int count) {
+        public void Update(byte[] buf, int offset, int count) {
             // When this call returns true, the method returns before anything else and the
             // checksum is left unchanged.
             if (FDJemQnyZirR0JPa4m8.GVdrdYnsNmM9AG71m3P.raBsL9pCxDW(3048)) {
@@ -546,7 +546,7 @@ namespace W4BE80ml2oJ2CQ8tJh0 {
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        static uKD4gJmqMADic1tsXlq() {
+        static Adler32() {
             UZWjNQnnkj1G7u3ltkF.DVjXpCnvjaulk9a97EF.aK8wehGzfkk0o();
             modulus = 65521U;
         }
