@@ -34,7 +34,7 @@ internal sealed class CountingStream : Stream
     public override int Read(byte[] buffer, int offset, int count)
     {
         int read = this.inner.Read(buffer, offset, count);
-        this.bytesRead += (long)read;
+        this.bytesRead += read;
         return read;
     }
 
@@ -45,7 +45,7 @@ internal sealed class CountingStream : Stream
     public override void Write(byte[] buffer, int offset, int count)
     {
         this.inner.Write(buffer, offset, count);
-        this.bytesWritten += (long)count;
+        this.bytesWritten += count;
     }
 
     public override bool CanRead

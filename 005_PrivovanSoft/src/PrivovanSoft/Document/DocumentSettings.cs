@@ -327,25 +327,25 @@ namespace PrivovanSoft.Document
             {
                 // Blocks must be imported through the session into the destination document before
                 // they can join its collections.
-                var newElement = (Block)doc.Import(element, true, session);
+                var newElement = doc.Import(element, true, session);
                 copy.endnoteSeparator.Add(newElement);
             }
             copy.endnoteContinuationSeparator.Clear();
             foreach (var element in this.endnoteContinuationSeparator)
             {
-                var newElement = (Block)doc.Import(element, true, session);
+                var newElement = doc.Import(element, true, session);
                 copy.endnoteContinuationSeparator.Add(newElement);
             }
             copy.footnoteSeparator.Clear();
             foreach (var element in this.footnoteSeparator)
             {
-                var newElement = (Block)doc.Import(element, true, session);
+                var newElement = doc.Import(element, true, session);
                 copy.footnoteSeparator.Add(newElement);
             }
             copy.footnoteContinuationSeparator.Clear();
             foreach (var element in this.footnoteContinuationSeparator)
             {
-                var newElement = (Block)doc.Import(element, true, session);
+                var newElement = doc.Import(element, true, session);
                 copy.footnoteContinuationSeparator.Add(newElement);
             }
 

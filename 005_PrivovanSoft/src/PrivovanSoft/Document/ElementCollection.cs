@@ -232,12 +232,12 @@ namespace PrivovanSoft.Document
         internal Element GetFirstElement()
         {
             // Returns null when the collection is empty.
-            return Count > 0 ? (Element)EC[0] : (Element)null;
+            return Count > 0 ? (Element)EC[0] : null;
         }
 
         internal Element GetLastElement()
         {
-            return Count > 0 ? (Element)this.EC[Count - 1] : (Element)null;
+            return Count > 0 ? (Element)this.EC[Count - 1] : null;
         }
 
         /// <summary>

@@ -268,7 +268,7 @@ namespace PrivovanSoft.Document
                     for (int i = 0; i <= MaxListLevelNumber; i++)
                     {
                         Int32 offset = Math.Max(0, levelNumbers[i] - 1);
-                        String c = new String((char)((int)'a' + offset % (int)charCount), offset / (int)charCount + 1);
+                        String c = new String((char)('a' + offset % charCount), offset / charCount + 1);
                         if (levelFormat.NumberStyle == NumberStyle.UpperLetter)
                             c = c.ToUpperInvariant();
                         text[i] = c;

@@ -1047,7 +1047,7 @@ namespace PrivovanSoft.Document
                     if (paragraphFormat == null)
                     {
                         singleBorder = default(SingleBorder?);
-                        v = (SingleBorder?)null;
+                        v = null;
                     }
                     else
                     {

@@ -135,7 +135,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).AllCaps = value;
+                    (directData = directData.Clone()).AllCaps = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -169,7 +169,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).BackgroundColor = value;
+                    (directData = directData.Clone()).BackgroundColor = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -203,7 +203,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Bold = value;
+                    (directData = directData.Clone()).Bold = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -237,7 +237,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Border = value;
+                    (directData = directData.Clone()).Border = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -271,7 +271,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).DoubleStrikethrough = value;
+                    (directData = directData.Clone()).DoubleStrikethrough = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -305,7 +305,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontColor = value;
+                    (directData = directData.Clone()).FontColor = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -341,7 +341,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontNameASCII = value;
+                    (directData = directData.Clone()).FontNameASCII = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -377,7 +377,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontNameComplexScript = value;
+                    (directData = directData.Clone()).FontNameComplexScript = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -413,7 +413,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontNameEastAsian = value;
+                    (directData = directData.Clone()).FontNameEastAsian = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -449,7 +449,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontNameHighANSI = value;
+                    (directData = directData.Clone()).FontNameHighANSI = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -479,7 +479,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontNameASCII = value;
+                    (directData = directData.Clone()).FontNameASCII = value;
                     directData.FontNameComplexScript = value;
                     directData.FontNameEastAsian = value;
                     directData.FontNameHighANSI = value;
@@ -514,7 +514,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).FontHint = value;
+                    (directData = directData.Clone()).FontHint = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -548,7 +548,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Hidden = value;
+                    (directData = directData.Clone()).Hidden = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -582,7 +582,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).HighlightColor = value;
+                    (directData = directData.Clone()).HighlightColor = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -616,7 +616,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Italic = value;
+                    (directData = directData.Clone()).Italic = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -650,7 +650,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Kerning = Math.Max(0, Math.Min(1638, value));
+                    (directData = directData.Clone()).Kerning = Math.Max(0, Math.Min(1638, value));
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -691,7 +691,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Language = value == null ? string.Empty : value.Name;
+                    (directData = directData.Clone()).Language = value == null ? string.Empty : value.Name;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -727,7 +727,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Outline = value;
+                    (directData = directData.Clone()).Outline = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -761,7 +761,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Position = value;
+                    (directData = directData.Clone()).Position = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -795,7 +795,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).RightToLeft = value;
+                    (directData = directData.Clone()).RightToLeft = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -829,7 +829,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Scaling = value;
+                    (directData = directData.Clone()).Scaling = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -863,7 +863,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Size = Math.Max(1, value);
+                    (directData = directData.Clone()).Size = Math.Max(1, value);
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -897,7 +897,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).SmallCaps = value;
+                    (directData = directData.Clone()).SmallCaps = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -932,7 +932,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Spacing = value;
+                    (directData = directData.Clone()).Spacing = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -966,7 +966,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Strikethrough = value;
+                    (directData = directData.Clone()).Strikethrough = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -1002,7 +1002,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Subscript = value;
+                    (directData = directData.Clone()).Subscript = value;
                     if (value == true)
                         directData.Superscript = false;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
@@ -1040,7 +1040,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).Superscript = value;
+                    (directData = directData.Clone()).Superscript = value;
                     if (value == true)
                         directData.Subscript = false;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
@@ -1076,7 +1076,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).UnderlineColor = value;
+                    (directData = directData.Clone()).UnderlineColor = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -1110,7 +1110,7 @@ namespace PrivovanSoft.Document
                 else
                 {
                     FormatData a = directData;
-                    (directData = (CharacterFormatData)directData.Clone()).UnderlineStyle = value;
+                    (directData = directData.Clone()).UnderlineStyle = value;
                     (directData = (CharacterFormatData)a.Owner.GetOrAdd(directData)).AddRef();
                     a.DeleteRef();
                 }
@@ -1125,7 +1125,7 @@ namespace PrivovanSoft.Document
             return new CharacterFormat
             {
                 Style = Style,
-                directData = (CharacterFormatData)directData.Clone()
+                directData = directData.Clone()
             };
         }
 
@@ -1205,7 +1205,7 @@ namespace PrivovanSoft.Document
                         e.Style = (CharacterStyle)a.GetOrAddStyle(b);
                 }
             }
-            e.directData = (CharacterFormatData)directData.Clone();
+            e.directData = directData.Clone();
 
             string[] fonts = new string[]
             {

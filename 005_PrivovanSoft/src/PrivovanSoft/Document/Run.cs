@@ -204,7 +204,7 @@ namespace PrivovanSoft.Document
 
             for (int i = 0; i < chars.Length; i++)
             {
-                if (chars[i] < (int)' ')
+                if (chars[i] < ' ')
                 {
                     if (!filterChars)
                         throw new ArgumentException("Assert: can not filter");

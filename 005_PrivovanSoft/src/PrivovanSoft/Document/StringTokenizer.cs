@@ -48,7 +48,7 @@ namespace PrivovanSoft.Document
             // the next NextToken starts on a token.
             if (!retDelims)
             {
-                while ((currentPosition < maxPosition) && delimiters.IndexOf((char)str[currentPosition]) >= 0)
+                while ((currentPosition < maxPosition) && delimiters.IndexOf(str[currentPosition]) >= 0)
                     currentPosition++;
             }
 
@@ -67,14 +67,14 @@ namespace PrivovanSoft.Document
             
             // With retDelims, a delimiter comes back as a single-char token; otherwise a whole run
             // of delimiters is skipped.
-            if ((currentPosition < maxPosition) && delimiters.IndexOf((char)str[currentPosition]) >= 0)
+            if ((currentPosition < maxPosition) && delimiters.IndexOf(str[currentPosition]) >= 0)
             {
                 if (retDelims)
                 {
                     return str.Substring(currentPosition++, 1);
                 }
 
-                while (++currentPosition < maxPosition && delimiters.IndexOf((char)str[currentPosition]) >= 0)
+                while (++currentPosition < maxPosition && delimiters.IndexOf(str[currentPosition]) >= 0)
                 {
                 }
             }
@@ -82,7 +82,7 @@ namespace PrivovanSoft.Document
             if (currentPosition < maxPosition)
             {
                 int start = currentPosition;
-                while (++currentPosition < maxPosition && delimiters.IndexOf((char)str[currentPosition]) < 0)
+                while (++currentPosition < maxPosition && delimiters.IndexOf(str[currentPosition]) < 0)
                 {
                 }
 
@@ -104,7 +104,7 @@ namespace PrivovanSoft.Document
 
             for (int tmpPos = currentPosition; tmpPos < maxPosition; )
             {
-                if (delimiters.IndexOf((char)str[tmpPos++]) >= 0)
+                if (delimiters.IndexOf(str[tmpPos++]) >= 0)
                 {
 
                     if (tokenFlag)
@@ -119,7 +119,7 @@ namespace PrivovanSoft.Document
                     tokenFlag = true;
 
                     while (tmpPos < maxPosition
-                            && delimiters.IndexOf((char)str[tmpPos]) < 0)
+                            && delimiters.IndexOf(str[tmpPos]) < 0)
                     {
                         tmpPos++;
                     }

@@ -220,7 +220,7 @@ namespace PrivovanSoft.Document.DocX
 		public static Figure? GetFigure(string name)
 		{
 			Figure figure;
-			return (figureMap.TryGetValue(name, out figure)) ? figure : (Figure?)null;
+			return (figureMap.TryGetValue(name, out figure)) ? figure : null;
 		}
 
 		/// <summary>

@@ -333,7 +333,7 @@ namespace PrivovanSoft.Document.Pagination
 						// luma 166 or less becomes white, and on lighter cells dark gray. For
 						// example, a cell of (100,100,100) has luma 100, so the text is white.
 						// This writes the color into the character format.
-						double num4 = ((double)color.R * 0.299 + (double)color.G * 0.587 + (double)color.B * 0.114);
+						double num4 = (color.R * 0.299 + color.G * 0.587 + color.B * 0.114);
 						if (num4 <= 166)
 						{
 							this.CharacterFormat.FontColor = new Color("#FFFFFF");

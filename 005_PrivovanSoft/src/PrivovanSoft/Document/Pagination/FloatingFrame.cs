@@ -46,7 +46,7 @@ namespace PrivovanSoft.Document.Pagination
             // A wrapping shape whose anchor was rejected earlier is not placed here.
             if (hasWrapping && state.TextWrapping != null)
             {
-                if (state.TextWrapping.TryGetValue((IWraping)_shape, out textWrapItem) && textWrapItem.State == AnchorState.Rejected)
+                if (state.TextWrapping.TryGetValue(_shape, out textWrapItem) && textWrapItem.State == AnchorState.Rejected)
                     return FormatResult.OutOfBounds;
             }
             //Zero size.
@@ -264,7 +264,7 @@ namespace PrivovanSoft.Document.Pagination
                 }
                 // A newly registered wrapping shape always restarts layout so earlier text can
                 // flow around it.
-                state.TextWrapping.Add((IWraping)_shape, item);
+                state.TextWrapping.Add(_shape, item);
                 return FormatResult.NeedRestart;
             }
             return FormatResult.DoneAndContinue;

@@ -79,7 +79,7 @@ namespace PrivovanSoft.Document.Pagination
       // The last footnote that already has a measured height is the one being fitted; all notes up
       // to and including it are laid out each pass. FindLastIndex returns -1 when none has a
       // height, so the indexing relies on at least one entry having one.
-      int estimatedIndex = footnotes.FindLastIndex((Predicate<FootnoteItem>) (item => item.EstimatedHeight.HasValue));
+      int estimatedIndex = footnotes.FindLastIndex(item => item.EstimatedHeight.HasValue);
       FootnoteItem estimatedNote = footnotes[estimatedIndex];
       double height;
       double minHeight;
@@ -109,13 +109,13 @@ namespace PrivovanSoft.Document.Pagination
       // Note text is formatted in a copy of the state with floats, nested notes, breaks and
       // wrapping switched off, so the caller's state is left unchanged.
       FormatState noteState = state.Clone();
-      noteState.TextWrapping = (TextWrapping) null;
+      noteState.TextWrapping = null;
       noteState.AllowFloatings = false;
       noteState.AllowNotes = false;
       noteState.AllowPageAndColumnBreak = false;
       noteState.SingleParagraphMode = false;
-      noteState.CurrentCollection = (ElementCollection) null;
-      noteState.CurrentElement = (Element) null;
+      noteState.CurrentCollection = null;
+      noteState.CurrentElement = null;
       bool hasNotes = false;
       bool fitToContent = true;
       // Binary search on column height: each pass clears the columns, lays the notes out again at
@@ -136,7 +136,7 @@ namespace PrivovanSoft.Document.Pagination
         while (index < footnotes.Count && index <= estimatedIndex)
         {
           NoteEntry noteEntry = footnotes[index].NoteEntry;
-          NoteText child = new NoteText((FramesContainer) column, noteEntry);
+          NoteText child = new NoteText(column, noteEntry);
           column.AddChild(child);
           noteState.CurrentCollection = noteEntry.Note.Blocks;
           child.Format(noteState);
@@ -225,7 +225,7 @@ namespace PrivovanSoft.Document.Pagination
       if (fitToContent)
       {
         height = minHeight;
-        foreach (NotesColumn notesColumn in this.ChildFrames.Where<FrameBase>((Func<FrameBase, bool>) (item => ((FramesContainer) item).FirstChild != null)))
+        foreach (NotesColumn notesColumn in this.ChildFrames.Where<FrameBase>(item => ((FramesContainer) item).FirstChild != null))
           height = Math.Max(height, notesColumn.LastChild.Bounds.Bottom);
         height = Math.Min(maxHeight, height);
         foreach (NotesColumn notesColumn in this.ChildFrames)
@@ -250,7 +250,7 @@ namespace PrivovanSoft.Document.Pagination
       // A newly measured note stores its height so later passes reuse it without searching again.
       if (!estimatedNote.EstimatedHeight.HasValue)
       {
-        if (this.GetNotes(false).Any<NoteText>((Func<NoteText, bool>) (item => item.FirstChild != null)))
+        if (this.GetNotes(false).Any<NoteText>(item => item.FirstChild != null))
         {
           estimatedNote.EstimatedHeight = new double?(height);
           estimatedNote.MaxHeight = height;
@@ -291,7 +291,7 @@ namespace PrivovanSoft.Document.Pagination
     public override FormatResult Format(FormatState state)
     {
       // The nearest earlier inline frame within the same parent gives the left edge.
-      FrameBase frameBase = this.SiblingsBefore(false).FirstOrDefault<FrameBase>((Func<FrameBase, bool>) (item => item is InlineFrame));
+      FrameBase frameBase = this.SiblingsBefore(false).FirstOrDefault<FrameBase>(item => item is InlineFrame);
       double left = 0.0;
       if (frameBase != null)
       {
@@ -314,14 +314,14 @@ namespace PrivovanSoft.Document.Pagination
       {
         // Width is the widest item plus a fixed 20 for the drop-down button; Max throws on an
         // empty item list.
-        double width = ((IEnumerable<string>) formDropDownData.Items).Max<string>(new Func<string, double>(this.CalcItemWidth)) + 20.0;
+        double width = formDropDownData.Items.Max<string>(new Func<string, double>(this.CalcItemWidth)) + 20.0;
         this.Bounds = new Drawing.Rectangle(left, Metrics.Ascender, width + this.CharacterFormat.Spacing.Value, Metrics.Linespacing);
       }
       else if (this._fieldData is FormTextData textData)
       {
         // Multi-line text inputs add one unit of width, and their height is line spacing times the
         // line count; with no default value, the field's result inlines set the width.
-        this.Bounds = !string.IsNullOrEmpty(textData.DefaultValue) ? new Drawing.Rectangle(left, Metrics.Ascender, InlineFrame.CalcPrefferedTextWidth(textData.DefaultValue, this.CharacterFormat) + this.CharacterFormat.Spacing.Value + (double) (textData.NumberOfLines <= 1 ? 0 : 1), Metrics.Linespacing * textData.NumberOfLines) : new Drawing.Rectangle(left, Metrics.Ascender, InlineFrame.CalcPrefferedWidth(textData.Field.ResultInlines, this.CharacterFormat) + this.CharacterFormat.Spacing.Value + (double) (textData.NumberOfLines <= 1 ? 0 : 1), Metrics.Linespacing * textData.NumberOfLines);
+        this.Bounds = !string.IsNullOrEmpty(textData.DefaultValue) ? new Drawing.Rectangle(left, Metrics.Ascender, InlineFrame.CalcPrefferedTextWidth(textData.DefaultValue, this.CharacterFormat) + this.CharacterFormat.Spacing.Value + (textData.NumberOfLines <= 1 ? 0 : 1), Metrics.Linespacing * textData.NumberOfLines) : new Drawing.Rectangle(left, Metrics.Ascender, InlineFrame.CalcPrefferedWidth(textData.Field.ResultInlines, this.CharacterFormat) + this.CharacterFormat.Spacing.Value + (textData.NumberOfLines <= 1 ? 0 : 1), Metrics.Linespacing * textData.NumberOfLines);
       }
       else
         this.Bounds = new Drawing.Rectangle(left, Metrics.Ascender, Metrics.Ascender + this.CharacterFormat.Spacing.Value, Metrics.Ascender);
@@ -478,7 +478,7 @@ namespace PrivovanSoft.Document.Pagination
       get
       {
         if (this._previous == null || this._previous._parent != this._parent)
-          return (FrameBase) null;
+          return null;
         else
           return this._previous;
       }
@@ -489,7 +489,7 @@ namespace PrivovanSoft.Document.Pagination
       get
       {
         if (this._previous == null || this._previous.ParentElement != this.ParentElement)
-          return (FrameBase) null;
+          return null;
         else
           return this._previous;
       }
@@ -508,7 +508,7 @@ namespace PrivovanSoft.Document.Pagination
       get
       {
         if (this._next == null || this._next._parent != this._parent)
-          return (FrameBase) null;
+          return null;
         else
           return this._next;
       }
@@ -519,7 +519,7 @@ namespace PrivovanSoft.Document.Pagination
       get
       {
         if (this._next == null || this._next.ParentElement != this.ParentElement)
-          return (FrameBase) null;
+          return null;
         else
           return this._next;
       }
@@ -551,7 +551,7 @@ namespace PrivovanSoft.Document.Pagination
     {
       // Offsets are added up parent by parent until the stop predicate matches or the root is
       // reached; the matching container's own offset is left out.
-      if (this.Parent == null || stopPredicate((FramesContainer) this.Parent))
+      if (this.Parent == null || stopPredicate(this.Parent))
         return this.Bounds;
       Drawing.Rectangle relativeBounds = this.Parent.GetRelativeBounds(stopPredicate);
       return new Drawing.Rectangle(relativeBounds.Left + this.Bounds.Left, relativeBounds.Top + this.Bounds.Top, this.Bounds.Width, this.Bounds.Height);
@@ -559,7 +559,7 @@ namespace PrivovanSoft.Document.Pagination
 
     public virtual Drawing.Matrix GetRelativeMatrix(Predicate<FramesContainer> stopPredicate)
     {
-      if (this.Parent == null || stopPredicate((FramesContainer) this.Parent))
+      if (this.Parent == null || stopPredicate(this.Parent))
         return new Drawing.Matrix(this.Bounds.Left, this.Bounds.Top);
       Drawing.Matrix relativeMatrix = this.Parent.GetRelativeMatrix(stopPredicate);
       Drawing.Matrix matrix = relativeMatrix;
@@ -604,13 +604,13 @@ namespace PrivovanSoft.Document.Pagination
       while (frameBase != null && frameBase._parent == parent)
       {
         FrameBase next = frameBase._next;
-        frameBase._previous = (FrameBase) null;
-        frameBase._next = (FrameBase) null;
-        frameBase._parent = (FramesContainer) null;
+        frameBase._previous = null;
+        frameBase._next = null;
+        frameBase._parent = null;
         frameBase = next;
       }
       if (frameBase != null)
-        frameBase._previous = (FrameBase) null;
+        frameBase._previous = null;
       if (parent == null)
         return;
       // The parent now ends at the sibling before this frame, or is empty when this frame was its
@@ -618,7 +618,7 @@ namespace PrivovanSoft.Document.Pagination
       parent.LastChild = previousSibling;
       if (parent.FirstChild != this)
         return;
-      parent.FirstChild = (FrameBase) null;
+      parent.FirstChild = null;
     }
 
     public virtual void TruncateAfterSelf()
@@ -632,16 +632,16 @@ namespace PrivovanSoft.Document.Pagination
     {
       if (this._previous == null)
         return;
-      this._previous._next = (FrameBase) null;
-      this._previous = (FrameBase) null;
+      this._previous._next = null;
+      this._previous = null;
     }
 
     public void UnbindAfterSelf()
     {
       if (this._next == null)
         return;
-      this._next._previous = (FrameBase) null;
-      this._next = (FrameBase) null;
+      this._next._previous = null;
+      this._next = null;
     }
 
     public virtual void BindWithNext(FrameBase nextFrame)
@@ -658,7 +658,7 @@ namespace PrivovanSoft.Document.Pagination
 
     public IEnumerable<FrameBase> Ancestors(bool includeSelf)
     {
-      for (FrameBase frame = includeSelf ? this : (FrameBase) this._parent; frame != null; frame = frame.Parent)
+      for (FrameBase frame = includeSelf ? this : this._parent; frame != null; frame = frame.Parent)
         yield return frame;
     }
 
@@ -732,7 +732,7 @@ namespace PrivovanSoft.Document.Pagination
 
     protected FramesContainer(FramesContainer parent) : base(parent)
     {
-      this._lastChild = (FrameBase) (this._firstChild = (FrameBase) null);
+      this._lastChild = this._firstChild = null;
     }
 
     public FrameBase FirstChild
@@ -770,7 +770,7 @@ namespace PrivovanSoft.Document.Pagination
       // Iteration follows the global chain and stops at the first frame with another parent.
       // Unless empty fragments are asked for, it also stops at an empty table frame that follows
       // another table.
-      while (frame != null && (frame.Parent == this && (includeEmptyFragments || !frame.SiblingsBefore(false).Any<FrameBase>((Func<FrameBase, bool>) (item => item is TableFrame)) || !(frame is TableFrame tableFrame && tableFrame.IsEmpty))))
+      while (frame != null && (frame.Parent == this && (includeEmptyFragments || !frame.SiblingsBefore(false).Any<FrameBase>(item => item is TableFrame) || !(frame is TableFrame tableFrame && tableFrame.IsEmpty))))
       {
         yield return frame;
         frame = frame.Next;
@@ -886,11 +886,11 @@ namespace PrivovanSoft.Document.Pagination
         return this.LastChild;
       // An empty container links into the chain after the last child of the nearest earlier
       // container of the same element, so a new child continues that fragment's sequence.
-      FrameBase frameBase = this.FramesBefore(false).FirstOrDefault<FrameBase>((Func<FrameBase, bool>) (item => item is FramesContainer));
+      FrameBase frameBase = this.FramesBefore(false).FirstOrDefault<FrameBase>(item => item is FramesContainer);
       if (frameBase != null && frameBase.ParentElement == this.ParentElement)
-        return (FrameBase) ((FramesContainer) frameBase).LastChild;
+        return ((FramesContainer) frameBase).LastChild;
       else
-        return (FrameBase) null;
+        return null;
     }
 
     public void AddChild(FrameBase child)

@@ -277,7 +277,7 @@ namespace PrivovanSoft.ExcelToDocument.Helpers
             // BottomToTop. For example 45/90 = 0.5 rounds to 0 under banker's rounding, while
             // 46/90 ≈ 0.51 rounds to 1. Every other value, including 0 and 180, stays LeftToRight,
             // so TopToBottom is never produced here.
-            if (Math.Round((double)rotation / 90d) == 1d)
+            if (Math.Round(rotation / 90d) == 1d)
                 dir = PrivovanSoft.Document.TextDirection.BottomToTop;
             return dir;
         }
