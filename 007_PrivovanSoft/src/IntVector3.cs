@@ -7,19 +7,19 @@ internal sealed class IntVector3
 
 	public int Y;
 
-	public int Z2;
+	public int Z;
 
 	public IntVector3(int x, int y, int z)
 	{
 		this.X = x;
 		this.Y = y;
-		this.Z2 = z;
+		this.Z = z;
 	}
 
 	public IntVector3()
 	{
 		X = 0;
 		Y = 0;
-		Z2 = 0;
+		Z = 0;
 	}
 }
