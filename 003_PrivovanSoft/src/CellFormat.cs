@@ -29,7 +29,7 @@ internal sealed class CellFormat : StyleBase
 	/// </summary>
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[]
+		return HashCombiner.Combine(new int[]
 		{
 			this.Background.HasValue.GetHashCode(),
 			this.Background.GetHashCode(),

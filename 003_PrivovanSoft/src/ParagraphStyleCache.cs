@@ -57,7 +57,7 @@ internal sealed class ParagraphStyleCache : Dictionary<string, ParagraphContent>
         content.Numbering(StringTable.Z(-1806746139) + Guid.NewGuid().ToString().ToUpperInvariant() + StringTable.Z(-1806746131));
         // The key mixes the hashes of the text, author and title. string.GetHashCode is randomized
         // per process, so keys are not stable across runs.
-        content.Subject(StringTable.Z(-1806953980) + HashCombiner.Z(new int[]
+        content.Subject(StringTable.Z(-1806953980) + HashCombiner.Combine(new int[]
         {
             predicate.targetText.GetHashCode(),
             content.Author().GetHashCode(),

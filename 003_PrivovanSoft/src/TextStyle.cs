@@ -80,7 +80,7 @@ internal class TextStyle : StyleBase
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
         {
             Bold.HasValue.GetHashCode(), Bold.GetHashCode(),
             HighlightColor.HasValue.GetHashCode(), HighlightColor.GetHashCode(),

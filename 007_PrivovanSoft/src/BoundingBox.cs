@@ -38,7 +38,7 @@ internal sealed partial class BoundingBox : DeferredBase, IEquatable<BoundingBox
     }
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new[] { MinX().GetHashCode(), MinY().GetHashCode(), MaxX().GetHashCode(), MaxY().GetHashCode() });
+        return HashCombiner.Combine(new[] { MinX().GetHashCode(), MinY().GetHashCode(), MaxX().GetHashCode(), MaxY().GetHashCode() });
     }
 
     internal static BoundingBox FromHandle(NodeList2 size)

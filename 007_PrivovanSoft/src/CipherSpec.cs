@@ -37,7 +37,7 @@ internal struct CipherSpec : IEquatable<CipherSpec>
   /// <summary>
   /// Hashes both fields so equal specs always hash alike, as Equals requires.
   /// </summary>
-  public override int GetHashCode() => HashCombiner.Z(new int[] { this.GetAlgorithm().GetHashCode(), this.GetKeySize().GetHashCode() });
+  public override int GetHashCode() => HashCombiner.Combine(new int[] { this.GetAlgorithm().GetHashCode(), this.GetKeySize().GetHashCode() });
 
   public override string ToString() => string.Format(EmbeddedStrings.GetString(-1351781600), (object) this.GetAlgorithm().ToString(), (object) this.GetKeySize());
 

@@ -50,7 +50,7 @@ internal struct DoublePoint : IEquatable<DoublePoint>
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[] { X().GetHashCode(), Y().GetHashCode() });
+        return HashCombiner.Combine(new int[] { X().GetHashCode(), Y().GetHashCode() });
     }
 
     public override string ToString()

@@ -85,7 +85,7 @@ internal struct DoubleRect : IEquatable<DoubleRect>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[] { this.Left().GetHashCode(), this.Top().GetHashCode(),
+		return HashCombiner.Combine(new int[] { this.Left().GetHashCode(), this.Top().GetHashCode(),
 			this.Width().GetHashCode(), this.Height().GetHashCode() });
 	}
 

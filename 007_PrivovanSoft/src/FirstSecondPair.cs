@@ -50,7 +50,7 @@ internal struct FirstSecondPair : IEquatable<FirstSecondPair>
 	public override int GetHashCode()
 	{
 		// Throws on a null part, though Equals accepts nulls.
-		return HashCombiner.Z(new int[] { this.GetFirst().GetHashCode(), this.GetSecond().GetHashCode() });
+		return HashCombiner.Combine(new int[] { this.GetFirst().GetHashCode(), this.GetSecond().GetHashCode() });
 	}
 
 	public override string ToString()

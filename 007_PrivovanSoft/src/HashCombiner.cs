@@ -14,12 +14,7 @@ static class HashCombiner
 		return num;
 	}
 
-	public static int Z(params int[] values)
-	{
-		return Combine(values);
-	}
-
-	public static int Combine(int[] values)
+	public static int Combine(params int[] values)
 	{
 		int num = 5381;
 		foreach (int num2 in values)

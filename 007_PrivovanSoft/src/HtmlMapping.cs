@@ -252,7 +252,7 @@ internal struct Matrix2D : IEquatable<Matrix2D>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(this.M11().GetHashCode(), this.M12().GetHashCode(), this.M21().GetHashCode(), this.M22().GetHashCode(), this.OffsetX().GetHashCode(), this.OffsetY().GetHashCode());
+		return HashCombiner.Combine(this.M11().GetHashCode(), this.M12().GetHashCode(), this.M21().GetHashCode(), this.M22().GetHashCode(), this.OffsetX().GetHashCode(), this.OffsetY().GetHashCode());
 	}
 
 	/// <summary>

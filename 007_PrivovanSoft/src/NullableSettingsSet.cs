@@ -29,7 +29,7 @@ internal sealed class NullableSettingsSet : ReferenceCounted
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
         {
             this.Kind.HasValue.GetHashCode(),
             this.Kind.GetHashCode(),

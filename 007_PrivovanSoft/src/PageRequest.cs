@@ -68,7 +68,7 @@ internal class PageRequest : ReferenceCounted
     {
         // EvictionRank adds no separate HasValue term, but Equals still compares its HasValue, so
         // equal objects still hash alike.
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
         {
             this.IsCachingEnabled.HasValue.GetHashCode(), this.IsCachingEnabled.GetHashCode(), this.CachePolicy.HasValue.GetHashCode(), this.CachePolicy.GetHashCode(), this.IsPreloaded.HasValue.GetHashCode(), this.IsPreloaded.GetHashCode(), this.Storage.HasValue.GetHashCode(), this.Storage.GetHashCode(), this.IsCompressed.HasValue.GetHashCode(),
             this.IsCompressed.GetHashCode(), this.ExpiryPolicy.HasValue.GetHashCode(), this.ExpiryPolicy.GetHashCode(), this.PrimaryKey.GetHashCode(), this.QuaternaryKey.GetHashCode(), this.SecondaryKey.GetHashCode(), this.TertiaryKey.GetHashCode(), this.EvictionRank.GetHashCode(), this.IsReadOnly.HasValue.GetHashCode(),

@@ -57,7 +57,7 @@ internal readonly struct PageSize : IEquatable<PageSize>
 	/// </summary>
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(GetWidth().GetHashCode(), GetHeight().GetHashCode());
+		return HashCombiner.Combine(GetWidth().GetHashCode(), GetHeight().GetHashCode());
 	}
 
 	public static bool operator ==(PageSize left, PageSize right)

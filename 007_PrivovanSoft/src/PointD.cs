@@ -46,7 +46,7 @@ internal struct PointD : IEquatable<PointD>
 	/// </summary>
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[]
+		return HashCombiner.Combine(new int[]
 		{
 			this.GetX().GetHashCode(),
 			this.GetY().GetHashCode()

@@ -26,7 +26,7 @@ internal sealed class RenderOptions4 : ReferenceCounted
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
 		{
 			this.Alignment.HasValue.GetHashCode(),
 			this.Alignment.GetHashCode(),

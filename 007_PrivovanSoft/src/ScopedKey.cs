@@ -43,7 +43,7 @@ internal readonly struct ScopedKey : IEquatable<ScopedKey>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[] { Key().GetHashCode(), IsEnabled().GetHashCode() });
+		return HashCombiner.Combine(new int[] { Key().GetHashCode(), IsEnabled().GetHashCode() });
 	}
 
 	public override string ToString()

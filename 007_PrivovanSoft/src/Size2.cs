@@ -26,7 +26,7 @@ internal struct Size2 : IEquatable<Size2>
 
   public override bool Equals(object obj) => obj is Size2 && this.Equals((Size2) obj);
 
-  internal static int CombineHashes(int first, int second) => HashCombiner.Z(new int[] { first, second });
+  internal static int CombineHashes(int first, int second) => HashCombiner.Combine(new int[] { first, second });
 
   public override int GetHashCode() => Size2.CombineHashes(this.GetWidth().GetHashCode(), this.GetHeight().GetHashCode());
 

@@ -47,7 +47,7 @@ internal readonly struct Size2D2 : IEquatable<Size2D2>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[] { Width().GetHashCode(), Height().GetHashCode() });
+		return HashCombiner.Combine(new int[] { Width().GetHashCode(), Height().GetHashCode() });
 	}
 
 	public override string ToString()

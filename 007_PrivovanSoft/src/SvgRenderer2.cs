@@ -76,7 +76,7 @@ internal sealed class SvgRenderer2 : DocumentWriterBase, DocumentWriterBase2, IS
     /// </summary>
     protected override int ComputeKey(PageRequest style, BoxMetrics metrics)
     {
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
         {
             style.IsPreloaded.Value.GetHashCode(),
             style.ExpiryPolicy.Value.GetHashCode(),

@@ -1193,9 +1193,9 @@ internal abstract class Symbol : ReferenceBase, IEquatable<Symbol>
         if (!this.cachedHash.HasValue)
         {
             // The fold starts from the hash of the IsRoot boolean and then combines the running
-            // value with each byte in order through HashCombiner.Z. Byte order therefore affects
+            // value with each byte in order through HashCombiner.Combine. Byte order therefore affects
             // the result, and an empty name hashes to the seed alone.
-            this.cachedHash = this.data.Aggregate<byte, int>(IsRoot().GetHashCode(), (hash, value) => HashCombiner.Z(new int[] { hash, value }));
+            this.cachedHash = this.data.Aggregate<byte, int>(IsRoot().GetHashCode(), (hash, value) => HashCombiner.Combine(new int[] { hash, value }));
         }
         return this.cachedHash.Value;
     }

@@ -34,7 +34,7 @@ internal sealed class TextStyle : ReferenceCounted
     /// </summary>
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[]
+        return HashCombiner.Combine(new int[]
         {
             Anchor.HasValue.GetHashCode(), Anchor.GetHashCode(),
             Direction.HasValue.GetHashCode(), Direction.GetHashCode(),

@@ -130,7 +130,7 @@ internal struct Thickness : System.IEquatable<Thickness>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[4]
+		return HashCombiner.Combine(new int[4]
 		{
 			bottom.GetHashCode(),
 			left.GetHashCode(),

@@ -119,10 +119,10 @@ internal struct WeightedSet : IEquatable<WeightedSet>
         // 0.
         if (!IsEmpty())
         {
-            return HashCombiner.Z(new int[]
+            return HashCombiner.Combine(new int[]
             {
                 GetTotal().GetHashCode(),
-                HashCombiner.Z(GetValues().Select((double t) => t.GetHashCode()))
+                HashCombiner.Combine(GetValues().Select((double t) => t.GetHashCode()))
             });
         }
         return 0;

@@ -70,7 +70,7 @@ internal sealed partial class BoundingBox : La, IEquatable<BoundingBox>
 
 	public override int GetHashCode()
 	{
-		return HashCombiner.Z(new int[] { Left().GetHashCode(), Top().GetHashCode(), Right().GetHashCode(), Bottom().GetHashCode() });
+		return HashCombiner.Combine(new int[] { Left().GetHashCode(), Top().GetHashCode(), Right().GetHashCode(), Bottom().GetHashCode() });
 	}
 
 	internal static BoundingBox FromSource(du source)

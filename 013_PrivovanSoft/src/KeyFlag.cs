@@ -38,7 +38,7 @@ internal readonly struct KeyFlag : IEquatable<KeyFlag> {
 	/// Hashes exactly the two fields Equals compares, so equal values always hash alike.
 	/// </summary>
 	public override int GetHashCode() {
-        return HashCombiner.Z(new int[] { GetKey().GetHashCode(), IsActive().GetHashCode() });
+        return HashCombiner.Combine(new int[] { GetKey().GetHashCode(), IsActive().GetHashCode() });
     }
 
 	public override string ToString() {

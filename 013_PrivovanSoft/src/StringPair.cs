@@ -47,7 +47,7 @@ internal struct StringPair : System.IEquatable<StringPair>
 
     public override int GetHashCode()
     {
-        return HashCombiner.Z(new int[] { First()?.GetHashCode() ?? 0, Second()?.GetHashCode() ?? 0 });
+        return HashCombiner.Combine(new int[] { First()?.GetHashCode() ?? 0, Second()?.GetHashCode() ?? 0 });
     }
 
     public override string ToString()

@@ -188,7 +188,7 @@ namespace PrivovanSoft.Excel.Drawing
 		public override int GetHashCode()
 		{
 			// Hashes the same nullable fields the equality compares, so equal paddings hash alike.
-			return HashCombiner.Z(new int[]
+			return HashCombiner.Combine(new int[]
 			{
 				this.bottom.GetHashCode(),
 				this.left.GetHashCode(),

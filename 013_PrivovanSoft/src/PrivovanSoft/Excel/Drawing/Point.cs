@@ -67,7 +67,7 @@ namespace PrivovanSoft.Excel.Drawing
 		public override int GetHashCode()
 		{
 			// Hashes the same two values the equality compares, so equal points hash alike.
-			return HashCombiner.Z(new int[]
+			return HashCombiner.Combine(new int[]
 			{
 				this.X.GetHashCode(),
 				this.Y.GetHashCode()

@@ -124,7 +124,7 @@ namespace PrivovanSoft.Excel.Drawing
 		public override int GetHashCode()
 		{
 			// Hashes the same four values the equality compares, so equal rectangles hash alike.
-			return HashCombiner.Z(new int[]
+			return HashCombiner.Combine(new int[]
 			{
 				this.Left.GetHashCode(),
 				this.Top.GetHashCode(),

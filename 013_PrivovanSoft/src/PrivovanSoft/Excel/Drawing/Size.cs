@@ -73,7 +73,7 @@ namespace PrivovanSoft.Excel.Drawing
 		public override int GetHashCode()
 		{
 			// Hashes the same two values the equality compares, so equal sizes hash alike.
-			return HashCombiner.Z(new int[]
+			return HashCombiner.Combine(new int[]
 			{
 				this.Width.GetHashCode(),
 				this.Height.GetHashCode()
