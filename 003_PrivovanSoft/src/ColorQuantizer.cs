@@ -257,9 +257,9 @@ internal sealed class ColorQuantizer
 		while (i < samplePixels)
 		{
 			// Bytes are read as blue, green, red, then scaled by 16 to match the neurons.
-			int blue = (int)((uint)pixels[pixelIndex] & 0xFFu) << 4;
-			int green = (int)((uint)pixels[pixelIndex + 1] & 0xFFu) << 4;
-			int red = (int)((uint)pixels[pixelIndex + 2] & 0xFFu) << 4;
+			int blue = (int)(pixels[pixelIndex] & 0xFFu) << 4;
+			int green = (int)(pixels[pixelIndex + 1] & 0xFFu) << 4;
+			int red = (int)(pixels[pixelIndex + 2] & 0xFFu) << 4;
 			int winner = this.FindWinner(blue, green, red);
 			this.AdjustWinner(alpha, winner, blue, green, red);
 			if (rad != 0)

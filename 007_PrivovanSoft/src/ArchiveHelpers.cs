@@ -212,7 +212,7 @@ internal sealed class ArchiveHelpers
                         | ((time.Month << 5) & 480)) | ((time.Year - 1980) << 9) & 65024);
         ushort timePart = (ushort)(((time.Second / 2) & 31)
                             | ((time.Minute << 5) & 2016) | ((time.Hour << 11) & 63488));
-        return (int)((datePart << 16) | timePart);
+        return (datePart << 16) | timePart;
     }
 
     /// <summary>

@@ -65,7 +65,7 @@ internal sealed class ByteConverter
 		{
 			// Folds the bytes back in array order, reversing IntToHex's byte order for that many
 			// bytes.
-			num = (num << 8) + (int)bytes[i];
+			num = (num << 8) + bytes[i];
 		}
 		return num;
 	}

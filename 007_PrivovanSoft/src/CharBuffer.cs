@@ -62,7 +62,7 @@ internal sealed class CharBuffer
   {
     this.EnsureCapacity(this.count + value.Length);
     // Buffer.BlockCopy offsets and lengths are in bytes, hence the factor of 2 per char.
-    Buffer.BlockCopy((Array) value, 0, (Array) this.buffer, this.count * 2, value.Length * 2);
+    Buffer.BlockCopy(value, 0, this.buffer, this.count * 2, value.Length * 2);
     this.count += value.Length;
   }
 
@@ -71,14 +71,14 @@ internal sealed class CharBuffer
   public void Append(CharBuffer value)
   {
     this.EnsureCapacity(this.count + value.GetCount());
-    Buffer.BlockCopy((Array) value.GetBuffer(), 0, (Array) this.buffer, this.count * 2, value.GetCount() * 2);
+    Buffer.BlockCopy(value.GetBuffer(), 0, this.buffer, this.count * 2, value.GetCount() * 2);
     this.count += value.GetCount();
   }
 
   public void AppendRange(CharBuffer value, int start, int length)
   {
     this.EnsureCapacity(this.count + length);
-    Buffer.BlockCopy((Array) value.GetBuffer(), start * 2, (Array) this.buffer, this.count * 2, length * 2);
+    Buffer.BlockCopy(value.GetBuffer(), start * 2, this.buffer, this.count * 2, length * 2);
     this.count += length;
   }
 
@@ -103,7 +103,7 @@ internal sealed class CharBuffer
     // tail moves up by length.
     for (int index = this.count + length - 1; index >= position + length; --index)
       this.buffer[index] = this.buffer[index - length];
-    Buffer.BlockCopy((Array) value, 0, (Array) this.buffer, position * 2, length * 2);
+    Buffer.BlockCopy(value, 0, this.buffer, position * 2, length * 2);
     this.count += length;
   }
 
@@ -113,14 +113,14 @@ internal sealed class CharBuffer
     this.EnsureCapacity(this.count + num);
     for (int index = this.count + num - 1; index >= position + num; --index)
       this.buffer[index] = this.buffer[index - num];
-    Buffer.BlockCopy((Array) value.GetBuffer(), 0, (Array) this.buffer, position * 2, num * 2);
+    Buffer.BlockCopy(value.GetBuffer(), 0, this.buffer, position * 2, num * 2);
     this.count += num;
   }
 
   public void RemoveRange(int start, int length)
   {
     // Moves the tail down over the removed range. BlockCopy handles the overlap.
-    Buffer.BlockCopy((Array) this.buffer, (start + length) * 2, (Array) this.buffer, start * 2, (this.count - start - length) * 2);
+    Buffer.BlockCopy(this.buffer, (start + length) * 2, this.buffer, start * 2, (this.count - start - length) * 2);
     this.count -= length;
   }
 
@@ -138,7 +138,7 @@ internal sealed class CharBuffer
     }
     char[] buffer = this.buffer;
     this.buffer = new char[length];
-    Buffer.BlockCopy((Array) buffer, 0, (Array) this.buffer, 0, buffer.Length * 2);
+    Buffer.BlockCopy(buffer, 0, this.buffer, 0, buffer.Length * 2);
   }
 
   /// <summary>

@@ -30,7 +30,7 @@ internal struct CipherSpec : IEquatable<CipherSpec>
   /// Compares the enum through Enum.Equals, which also checks that both values have the same enum
   /// type.
   /// </summary>
-  public bool Equals(CipherSpec other) => ((Enum) this.GetAlgorithm()).Equals((object) other.GetAlgorithm()) && this.GetKeySize() == other.GetKeySize();
+  public bool Equals(CipherSpec other) => this.GetAlgorithm().Equals(other.GetAlgorithm()) && this.GetKeySize() == other.GetKeySize();
 
   public override bool Equals(object obj) => obj is CipherSpec && this.Equals((CipherSpec) obj);
 
@@ -39,7 +39,7 @@ internal struct CipherSpec : IEquatable<CipherSpec>
   /// </summary>
   public override int GetHashCode() => HashCombiner.Combine(new int[] { this.GetAlgorithm().GetHashCode(), this.GetKeySize().GetHashCode() });
 
-  public override string ToString() => string.Format(EmbeddedStrings.GetString(-1351781600), (object) this.GetAlgorithm().ToString(), (object) this.GetKeySize());
+  public override string ToString() => string.Format(EmbeddedStrings.GetString(-1351781600), this.GetAlgorithm().ToString(), this.GetKeySize());
 
   public static bool operator ==(CipherSpec left, CipherSpec right) => left.Equals(right);
 

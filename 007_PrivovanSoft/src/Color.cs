@@ -70,7 +70,7 @@ internal struct Color : System.IEquatable<Color>
   /// <param name="g">Green color value.</param>
   /// <param name="b">Blue color value.</param>
   public Color(byte a, byte r, byte g, byte b)
-    : this(((int) a << 24) + ((int) r << 16) + ((int) g << 8) + (int) b)
+    : this((a << 24) + (r << 16) + (g << 8) + b)
   {
   }
 
@@ -79,7 +79,7 @@ internal struct Color : System.IEquatable<Color>
   /// <param name="g">Green color value.</param>
   /// <param name="b">Blue color value.</param>
   public Color(byte r, byte g, byte b)
-    : this(-16777216 /*0xFF000000*/ + ((int) r << 16) + ((int) g << 8) + (int) b)
+    : this(-16777216 /*0xFF000000*/ + (r << 16) + (g << 8) + b)
   {
   }
 

@@ -43,7 +43,7 @@ internal sealed class Crc32
 	{
 		// The stored value is the uninverted register, so the final XOR with all ones happens only
 		// here and in ComputeCrc.
-		return (int)(~(int)this.runningCrc);
+		return ~(int)this.runningCrc;
 	}
 
 	public int ComputeCrc(Stream input)
@@ -68,7 +68,7 @@ internal sealed class Crc32
 		{
 			output.Write(buffer, 0, read);
 		}
-		this.totalBytes += (long)read;
+		this.totalBytes += read;
 		while (read > 0)
 		{
 			// Update also adds count to totalBytes, so each chunk is counted twice here;
@@ -79,9 +79,9 @@ internal sealed class Crc32
 			{
 				output.Write(buffer, 0, read);
 			}
-			this.totalBytes += (long)read;
+			this.totalBytes += read;
 		}
-		return (int)(~(int)this.runningCrc);
+		return ~(int)this.runningCrc;
 	}
 
 	internal int UpdateTable(uint crc, byte value)
@@ -100,9 +100,9 @@ internal sealed class Crc32
 		for (int i = 0; i < count; i++)
 		{
 			int index = offset + i;
-			this.runningCrc = (this.runningCrc >> 8 ^ Crc32.crcTable[(int)(buffer[index] ^ (byte)(this.runningCrc & 255U))]);
+			this.runningCrc = (this.runningCrc >> 8 ^ Crc32.crcTable[buffer[index] ^ (byte)(this.runningCrc & 255U)]);
 		}
-		this.totalBytes += (long)count;
+		this.totalBytes += count;
 	}
 
 	private long totalBytes;

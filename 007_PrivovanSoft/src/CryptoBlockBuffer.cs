@@ -19,12 +19,12 @@ internal sealed class CryptoBlockBuffer
 
     ~CryptoBlockBuffer()
     {
-        System.Array.Clear((System.Array)this.buffer, 0, this.blockSize);
+        System.Array.Clear(this.buffer, 0, this.blockSize);
     }
 
     public void Reset()
     {
-        System.Array.Clear((System.Array)this.buffer, 0, this.blockSize);
+        System.Array.Clear(this.buffer, 0, this.blockSize);
         this.count = 0;
     }
 
@@ -36,7 +36,7 @@ internal sealed class CryptoBlockBuffer
     public void WriteRange(byte[] data, int offset, int length)
     {
         int num1 = System.Math.Min(this.blockSize - this.count, length);
-        System.Buffer.BlockCopy((System.Array)data, offset, (System.Array)this.buffer, this.count, num1);
+        System.Buffer.BlockCopy(data, offset, this.buffer, this.count, num1);
         this.count = num1 + this.count;
         if (this.count != this.blockSize)
             return;
@@ -49,7 +49,7 @@ internal sealed class CryptoBlockBuffer
         this.count = length - num1;
         if (this.count <= 0)
             return;
-        System.Buffer.BlockCopy((System.Array)data, offset + num1, (System.Array)this.buffer, 0, this.count);
+        System.Buffer.BlockCopy(data, offset + num1, this.buffer, 0, this.count);
     }
 
     public byte[] Finish()

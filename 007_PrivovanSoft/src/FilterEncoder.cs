@@ -197,12 +197,12 @@ internal sealed class FilterEncoder
         int result;
         try
         {
-            this.bitBuffer = (this.bitBuffer << 8 | (int)(this.data[this.position++] & byte.MaxValue));
+            this.bitBuffer = (this.bitBuffer << 8 | (this.data[this.position++] & byte.MaxValue));
             this.bitCount += 8;
             bool flag = this.bitCount < this.codeLength;
             if (flag)
             {
-                this.bitBuffer = (this.bitBuffer << 8 | (int)(this.data[this.position++] & byte.MaxValue));
+                this.bitBuffer = (this.bitBuffer << 8 | (this.data[this.position++] & byte.MaxValue));
                 this.bitCount += 8;
             }
             // With 16 buffered bits and a 9-bit width, the shift is 7 and the mask is 511, leaving

@@ -86,7 +86,7 @@ internal sealed class NeuQuantizer
     // Slot 3 maps each sorted position back to the neuron's original index, so this needs
     // Unbiasnet to have made slot 3 a full permutation.
     for (int index2 = 0; index2 < NetSize; ++index2)
-      numArray1[(int) this.network[index2][3]] = index2;
+      numArray1[this.network[index2][3]] = index2;
     int index3 = 0;
     for (int index2 = 0; index2 < NetSize; ++index2)
     {
@@ -192,9 +192,9 @@ internal sealed class NeuQuantizer
       index3 = 3 * PrimeStepD;
     for (int index2 = 0; index2 < num2; ++index2)
     {
-      int blue = ((int) pixels[index1] & (int) byte.MaxValue) << NetChannelShift;
-      int green = ((int) pixels[index1 + 1] & (int) byte.MaxValue) << NetChannelShift;
-      int red = ((int) pixels[index1 + 2] & (int) byte.MaxValue) << NetChannelShift;
+      int blue = (pixels[index1] & byte.MaxValue) << NetChannelShift;
+      int green = (pixels[index1 + 1] & byte.MaxValue) << NetChannelShift;
+      int red = (pixels[index1 + 2] & byte.MaxValue) << NetChannelShift;
       int winner = this.Contest(blue, green, red);
       this.AlterSingle(num4, winner, blue, green, red);
       if (num5 != 0)

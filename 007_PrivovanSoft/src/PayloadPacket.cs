@@ -18,8 +18,8 @@ internal sealed class PayloadPacket : Record
     /// </summary>
     public override void ReadBody(byte[] data)
     {
-        this.body = new byte[(int)this.GetKind()];
-        Array.Copy(data, 0, this.body, 0, (int)this.GetKind());
+        this.body = new byte[this.GetKind()];
+        Array.Copy(data, 0, this.body, 0, this.GetKind());
     }
 
     /// <summary>

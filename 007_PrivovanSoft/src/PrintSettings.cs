@@ -156,7 +156,7 @@ internal sealed class PrintSettings
 			// that range falls back to unset (-1).
 			if (percent is > 0 and < 10001)
 			{
-				scale = (float)percent / 100f;
+				scale = percent / 100f;
 			}
 			else
 			{
@@ -381,7 +381,7 @@ internal sealed class PrintSettings
 		internal bool IsUnset()
 		{
 			// Only an exact -1 counts as unset.
-			if ((double)value == -1.0)
+			if (value == -1.0)
 			{
 				return true;
 			}

@@ -20,7 +20,7 @@ internal abstract class RangeCollectionBase : IEnumerable
   /// <param name="item">The specified object.</param>
   internal void Add(IntTriple item)
   {
-    this.records.Add((object) item);
+    this.records.Add(item);
   }
 
   /// <summary>Gets serialized collection.</summary>
@@ -30,16 +30,16 @@ internal abstract class RangeCollectionBase : IEnumerable
     // truncated, so 70000 becomes 4464.
     ArrayList arrayList = new ArrayList();
     foreach (IntTriple item in this.records)
-      arrayList.AddRange((System.Collections.ICollection) new object[3]
+      arrayList.AddRange(new object[3]
       {
-        (object) (ushort) item.first,
-        (object) (ushort) item.second,
-        (object) (ushort) item.third
+        (ushort) item.first,
+        (ushort) item.second,
+        (ushort) item.third
       });
     return new object[2]
     {
-      (object) (ushort) this.records.Count,
-      (object) (object[]) arrayList.ToArray(typeof (object))
+      (ushort) this.records.Count,
+      (object[]) arrayList.ToArray(typeof (object))
     };
   }
 
@@ -48,7 +48,7 @@ internal abstract class RangeCollectionBase : IEnumerable
   internal void Deserialize(object[] data)
   {
     // Entries must be boxed ushort values; unboxing a boxed int here throws InvalidCastException.
-    int num1 = (int) (ushort) data[0];
+    int num1 = (ushort) data[0];
     object[] objArray = (object[]) data[1];
     // Appends to the existing records without clearing them; the flat array needs at least 3 ×
     // count entries.
@@ -57,7 +57,7 @@ internal abstract class RangeCollectionBase : IEnumerable
       ushort first = (ushort) objArray[index * 3];
       ushort second = (ushort) objArray[index * 3 + 1];
       ushort third = (ushort) objArray[index * 3 + 2];
-      this.records.Add((object) this.CreateItem((int) first, (int) second, (int) third));
+      this.records.Add(this.CreateItem(first, second, third));
     }
   }
 

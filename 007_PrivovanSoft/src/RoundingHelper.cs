@@ -4,11 +4,11 @@ internal static class RoundingHelper
 {
 	public static double RoundToNearestHalf(double value)
 	{
-		double num = value - (double)(int)value;
+		double num = value - (int)value;
 		// Fraction below 0.4 drops to the whole part, below 0.9 becomes .5, else rounds up; 2.3
 		// gives 2, 2.6 gives 2.5, 2.95 gives 3.
 		num = ((!(num < 0.4000000059604645)) ? ((!(num < 0.8999999761581421)) ? 1.0 : 0.5) : 0.0);
-		return (double)(int)value + num;
+		return (int)value + num;
 	}
 
 	public static double TruncateToStep(double scale, double value)

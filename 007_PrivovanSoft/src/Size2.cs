@@ -13,7 +13,7 @@ internal struct Size2 : IEquatable<Size2>
   {
     // Only a lower bound on width: (-5, 70000) becomes width 0, height 65535.
     this.width = Math.Max(0, width);
-    this.height = Math.Max(0, Math.Min(height, (int) ushort.MaxValue));
+    this.height = Math.Max(0, Math.Min(height, ushort.MaxValue));
   }
 
   public static readonly Size2 Empty = new Size2(0, 0);
@@ -30,7 +30,7 @@ internal struct Size2 : IEquatable<Size2>
 
   public override int GetHashCode() => Size2.CombineHashes(this.GetWidth().GetHashCode(), this.GetHeight().GetHashCode());
 
-  public override string ToString() => string.Format(EmbeddedStrings.GetString(-1351762049), (object) this.GetWidth(), (object) this.GetHeight());
+  public override string ToString() => string.Format(EmbeddedStrings.GetString(-1351762049), this.GetWidth(), this.GetHeight());
 
   /// <summary>
   /// Equality is on the clamped values, so (-1, 3) equals (0, 3).

@@ -47,7 +47,7 @@ internal struct SourcePosition : IEquatable<SourcePosition>, IComparable<SourceP
     /// </summary>
     public SourcePosition Shift(int count)
     {
-        return new SourcePosition(this.line, (ushort)((int)this.column + count), this.offset + count);
+        return new SourcePosition(this.line, (ushort)(this.column + count), this.offset + count);
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ internal struct SourcePosition : IEquatable<SourcePosition>, IComparable<SourceP
     /// </summary>
     public override int GetHashCode()
     {
-        return this.offset ^ ((int)(this.line | this.column) + (int)this.line);
+        return this.offset ^ ((this.line | this.column) + this.line);
     }
 
     public override bool Equals(object obj)

@@ -37,10 +37,10 @@ namespace cyvera
             {
                 return 0; // Unknown
             }
-            int b0 = ((int)imgb[0]);
-            int b1 = ((int)imgb[1]);
-            int b2 = ((int)imgb[2]);
-            int b3 = ((int)imgb[3]);
+            int b0 = imgb[0];
+            int b1 = imgb[1];
+            int b2 = imgb[2];
+            int b3 = imgb[3];
             if (b0 == 'G' && b1 == 'I' && b2 == 'F')
             {
                 return 1; // GIF

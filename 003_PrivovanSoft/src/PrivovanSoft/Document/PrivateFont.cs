@@ -480,7 +480,7 @@ namespace PrivovanSoft.Document
 
                 if ((platformID == 3 && languageID == 1033 || platformID == 1 && languageID == 0))//Microsoft & English
                 {
-                    int gBack = (int)raf.FilePointer;
+                    int gBack = raf.FilePointer;
                     raf.Seek(table_location[0] + startOfStorage + offset);
                     string val;
                     if (platformID == 0 || platformID == 3 || (platformID == 2 && platformEncodingID == 1))
@@ -957,7 +957,7 @@ namespace PrivovanSoft.Document
                 if (entries < 0)
                     entries = 0;
                 if (entries > raf.Length / 2)
-                    entries = (int)(raf.Length / 2);
+                    entries = raf.Length / 2;
                 locaTable = new int[entries];
                 for (int k = 0; k < entries; ++k)
                     locaTable[k] = raf.ReadUnsignedShort() * 2;
@@ -968,7 +968,7 @@ namespace PrivovanSoft.Document
                 if (entries < 0)
                     entries = 0;
                 if (entries > raf.Length / 4)
-                    entries = (int)(raf.Length / 4);
+                    entries = raf.Length / 4;
                 locaTable = new int[entries];
                 for (int k = 0; k < entries; ++k)
                     locaTable[k] = raf.ReadInt();

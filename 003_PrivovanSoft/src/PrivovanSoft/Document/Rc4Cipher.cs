@@ -30,7 +30,7 @@ namespace PrivovanSoft.Document
             this.indexJ = 0;
             for (j = 0; j < 256; j++)
             {
-                swapIndex = (int)(key[keyIndex + offset] + this.state[j] + (byte)swapIndex & byte.MaxValue);
+                swapIndex = key[keyIndex + offset] + this.state[j] + (byte)swapIndex & byte.MaxValue;
                 byte b = this.state[j];
                 this.state[j] = this.state[swapIndex];
                 this.state[swapIndex] = b;
@@ -49,7 +49,7 @@ namespace PrivovanSoft.Document
                 byte b = this.state[this.indexI];
                 this.state[this.indexI] = this.state[this.indexJ];
                 this.state[this.indexJ] = b;
-                output[i - offset + outputOffset] = (byte)(input[i] ^ this.state[(int)(this.state[this.indexI] + this.state[this.indexJ] & byte.MaxValue)]);
+                output[i - offset + outputOffset] = (byte)(input[i] ^ this.state[this.state[this.indexI] + this.state[this.indexJ] & byte.MaxValue]);
                 i++;
             }
         }

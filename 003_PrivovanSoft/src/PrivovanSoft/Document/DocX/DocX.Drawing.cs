@@ -386,8 +386,8 @@ namespace PrivovanSoft.Document.DocX
 
                 // The attribute is looked up without a namespace first, then in the a namespace.
                 // The defaults are stroke on and normal fill.
-                path.Stroke = (bool?)DocXProperty.GetAttr<bool?>(pathNode, "stroke") ?? (bool?)DocXProperty.GetAttr<bool?>(pathNode, xmlns.a, "stroke") ?? true;
-                path.FillMode = (PathFillMode?)DocXProperty.GetAttr<PathFillMode?>(pathNode, "fill") ?? (PathFillMode?)DocXProperty.GetAttr<PathFillMode?>(pathNode, xmlns.a, "fill") ?? PathFillMode.Normal;
+                path.Stroke = DocXProperty.GetAttr<bool?>(pathNode, "stroke") ?? DocXProperty.GetAttr<bool?>(pathNode, xmlns.a, "stroke") ?? true;
+                path.FillMode = DocXProperty.GetAttr<PathFillMode?>(pathNode, "fill") ?? DocXProperty.GetAttr<PathFillMode?>(pathNode, xmlns.a, "fill") ?? PathFillMode.Normal;
 
                 // Path commands are parsed after _w and _h are set, because their expressions may
                 // refer to w, h and related names.

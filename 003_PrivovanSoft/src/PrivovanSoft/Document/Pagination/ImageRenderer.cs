@@ -174,7 +174,7 @@ namespace PrivovanSoft.Document.Pagination
 		static Color GetColor(DocumentColor color, DocumentColor emptyOrAuto)
 		{
 			color = color.IsEmpty || color.IsAuto ? emptyOrAuto : color;
-			return Color.FromArgb((int)color.A, (int)color.R, (int)color.G, (int)color.B);
+			return Color.FromArgb(color.A, color.R, color.G, color.B);
 		}
 
 		static System.Drawing.Brush GetBrush(Drawing.Brush brush, DocumentColor emptyOrAuto)

@@ -107,7 +107,7 @@ namespace PrivovanSoft.Document.Pagination
 
                     // Only wrapping floats that are already registered in the text-wrapping map
                     // get fixed. A float with no entry is left alone.
-                    if (state.TextWrapping.TryGetValue((IWraping)(inline.ParentElement as Drawing.ShapeBase), out wraping))
+                    if (state.TextWrapping.TryGetValue(inline.ParentElement as Drawing.ShapeBase, out wraping))
                     {
                         wraping.State = AnchorState.Fixed;
                     }

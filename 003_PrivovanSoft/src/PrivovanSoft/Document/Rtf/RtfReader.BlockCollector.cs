@@ -74,12 +74,12 @@ namespace PrivovanSoft.Document.Rtf
             /// Width is given in twips and stored in points, so 20 becomes 1 pt and 15 becomes 0.75
             /// pt.
             /// </summary>
-            private static void kw_brdrw(RtfReader.BlockCollector bc, int? p) { var v = LengthUnitConverter.ToPoint((int)(p ?? 0), LengthUnit.Twip); bc.Reader.GS.SetBorder(width: v); }
+            private static void kw_brdrw(RtfReader.BlockCollector bc, int? p) { var v = LengthUnitConverter.ToPoint(p ?? 0, LengthUnit.Twip); bc.Reader.GS.SetBorder(width: v); }
             /// <summary>
             /// Spacing between the border and the text is converted from twips to points in the
             /// same way as the width.
             /// </summary>
-            private static void kw_brsp(RtfReader.BlockCollector bc, int? p) { var v = LengthUnitConverter.ToPoint((int)(p ?? 0), LengthUnit.Twip); bc.Reader.GS.SetBorder(space: v); }
+            private static void kw_brsp(RtfReader.BlockCollector bc, int? p) { var v = LengthUnitConverter.ToPoint(p ?? 0, LengthUnit.Twip); bc.Reader.GS.SetBorder(space: v); }
 
             /// <summary>
             /// The Border field records which element the border keywords that follow apply to: 1

@@ -2691,7 +2691,7 @@ namespace PrivovanSoft.Document.Rtf
                                 // At level 1 the merge is registered here, in the leading
                                 // definition. This makes it visible to the content pass and the
                                 // trailing definition of the same row.
-                                vmergeTmp[col] = new Object[] { (Object)cell, idxRow + cell.RowSpan - 1 };
+                                vmergeTmp[col] = new Object[] { cell, idxRow + cell.RowSpan - 1 };
                                 Write("clvmgf");
                             }
                             WriteTableCellFormat(cell.CellFormat, false);
@@ -2807,7 +2807,7 @@ namespace PrivovanSoft.Document.Rtf
                     Object[] tmpAO;
                     // A cell covered by a merge from above gets only an empty in-table paragraph.
                     // The column advances by the start cell's span.
-                    if (vmergeTmp.TryGetValue(col, out tmpAO) && tmpAO[0] != (Object)cell)
+                    if (vmergeTmp.TryGetValue(col, out tmpAO) && tmpAO[0] != cell)
                     {
                         col += (tmpAO[0] as TableCell).ColumnSpan;
                         Write("pard");
@@ -2874,7 +2874,7 @@ namespace PrivovanSoft.Document.Rtf
                 {
                     TableCell cell = row.Cells[idxCell2];
                     Object[] tmpAO;
-                    if (vmergeTmp.TryGetValue(col2, out tmpAO) && tmpAO[0] != (Object)cell)
+                    if (vmergeTmp.TryGetValue(col2, out tmpAO) && tmpAO[0] != cell)
                     {
                         // The merge entry is dropped once its last covered row is written, so
                         // later rows in that column are read as normal cells again.
@@ -2891,7 +2891,7 @@ namespace PrivovanSoft.Document.Rtf
                             // Nested rows have no leading definition, so their merges are
                             // registered in this trailing pass.
                             if (level > 1)
-                                vmergeTmp[col2] = new Object[] { (Object)cell, idxRow + cell.RowSpan - 1 };
+                                vmergeTmp[col2] = new Object[] { cell, idxRow + cell.RowSpan - 1 };
                             Write("clvmgf");
                         }
                         WriteTableCellFormat(cell.CellFormat, false);
@@ -3576,9 +3576,9 @@ namespace PrivovanSoft.Document.Rtf
 
             foreach (KeyValuePair<Color, int> pair in _colors.ToList().OrderBy(f => f.Value))
             {
-                Write("red", (int)pair.Key.R);
-                Write("green", (int)pair.Key.G);
-                Write("blue", (int)pair.Key.B);
+                Write("red", pair.Key.R);
+                Write("green", pair.Key.G);
+                Write("blue", pair.Key.B);
                 Write7(';');
             }
 

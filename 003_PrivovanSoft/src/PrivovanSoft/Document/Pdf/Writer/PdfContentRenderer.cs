@@ -187,7 +187,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 						Color color = ((!format.FontColor.Value.IsAuto && !format.FontColor.Value.IsEmpty) ? format.FontColor.Value : Color.Black);
 						if (format.Outline.Value)
 						{
-							WriteLine(string.Format("{0} {1} {2} RG", PdfWriter.DoubleToString2((double)(int)color.R / 255.0), PdfWriter.DoubleToString2((double)(int)color.G / 255.0), PdfWriter.DoubleToString2((double)(int)color.B / 255.0)));
+							WriteLine(string.Format("{0} {1} {2} RG", PdfWriter.DoubleToString2(color.R / 255.0), PdfWriter.DoubleToString2(color.G / 255.0), PdfWriter.DoubleToString2(color.B / 255.0)));
 							// One ExtGState object is shared per alpha value, keyed by the 0–255
 							// alpha. Its object number doubles as the /Gs resource name listed in
 							// RenderResources.
@@ -201,7 +201,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 						}
 						else
 						{
-							WriteLine(string.Format("{0} {1} {2} rg", PdfWriter.DoubleToString2((double)(int)color.R / 255.0), PdfWriter.DoubleToString2((double)(int)color.G / 255.0), PdfWriter.DoubleToString2((double)(int)color.B / 255.0)));
+							WriteLine(string.Format("{0} {1} {2} rg", PdfWriter.DoubleToString2(color.R / 255.0), PdfWriter.DoubleToString2(color.G / 255.0), PdfWriter.DoubleToString2(color.B / 255.0)));
 							if (!_usedNonStrokingAlphas.TryGetValue(color.A, out var nonStrokingState))
 							{
 								nonStrokingState = new PdfExtGState(_writer.NextObjectNumber());
@@ -314,7 +314,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 			if (pen != null && pen.Fill is SolidColorBrush && !(pen.Fill as SolidColorBrush).Color.IsEmpty)
 			{
 				Color color = (pen.Fill as SolidColorBrush).Color;
-				WriteLine(string.Format("{0} {1} {2} RG", PdfWriter.DoubleToString2((double)(int)color.R / 255.0), PdfWriter.DoubleToString2((double)(int)color.G / 255.0), PdfWriter.DoubleToString2((double)(int)color.B / 255.0)));
+				WriteLine(string.Format("{0} {1} {2} RG", PdfWriter.DoubleToString2(color.R / 255.0), PdfWriter.DoubleToString2(color.G / 255.0), PdfWriter.DoubleToString2(color.B / 255.0)));
 				if (!_usedStrokingAlphas.TryGetValue(color.A, out var strokingState))
 				{
 					strokingState = new PdfExtGState(_writer.NextObjectNumber());
@@ -367,7 +367,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
 				{
 					fillColor = Color.White;
 				}
-				WriteLine(string.Format("{0} {1} {2} rg", PdfWriter.DoubleToString2((double)(int)fillColor.R / 255.0), PdfWriter.DoubleToString2((double)(int)fillColor.G / 255.0), PdfWriter.DoubleToString2((double)(int)fillColor.B / 255.0)));
+				WriteLine(string.Format("{0} {1} {2} rg", PdfWriter.DoubleToString2(fillColor.R / 255.0), PdfWriter.DoubleToString2(fillColor.G / 255.0), PdfWriter.DoubleToString2(fillColor.B / 255.0)));
 				if (!_usedNonStrokingAlphas.TryGetValue(fillColor.A, out var nonStrokingState))
 				{
 					nonStrokingState = new PdfExtGState(_writer.NextObjectNumber());

@@ -627,7 +627,7 @@ namespace PrivovanSoft.Document.Pdf.Writer
             WriteLine("/Filter /Standard");
             WriteLine(string.Format("/O {0}", GetPdfString(_encryption.ownerKey, false, true)));
             WriteLine(string.Format("/U {0}", GetPdfString(_encryption.userKey, false, true)));
-            WriteLine(string.Format("/P {0}", (int)_encryption.permissions));
+            WriteLine(string.Format("/P {0}", _encryption.permissions));
             
 
             // RC4 with 40 bits uses revision 2 and version 1. Everything else is written as
