@@ -66,11 +66,11 @@ internal sealed class NeuQuantizer
     for (int index = 0; index < NetSize; ++index)
     {
       this.network[index] = new int[4];
-      int[] numArray = this.network[index];
+      int[] neuron = this.network[index];
       // Starts as a grey ramp: neuron i gets (i << 12) / 256 = 16i, so neuron 10 starts at 160 in
       // every channel.
-      int num = (index << NetChannelShift + 8) / NetSize;
-      numArray[0] = numArray[1] = numArray[2] = num;
+      int grey = (index << NetChannelShift + 8) / NetSize;
+      neuron[0] = neuron[1] = neuron[2] = grey;
       // Every neuron starts with the same frequency, 65536 / 256 = 256, and no bias.
       this.freq[index] = IntOne / NetSize;
       this.bias[index] = 0;
@@ -81,21 +81,21 @@ internal sealed class NeuQuantizer
   {
     // Three bytes per entry in channel order 0, 1, 2, which Learn fills from the blue, green and
     // red input bytes.
-    byte[] numArray = new byte[3 * NetSize];
-    int[] numArray1 = new int[NetSize];
+    byte[] colorTable = new byte[3 * NetSize];
+    int[] order = new int[NetSize];
     // Slot 3 maps each sorted position back to the neuron's original index, so this needs
     // Unbiasnet to have made slot 3 a full permutation.
-    for (int index2 = 0; index2 < NetSize; ++index2)
-      numArray1[this.network[index2][3]] = index2;
-    int index3 = 0;
-    for (int index2 = 0; index2 < NetSize; ++index2)
+    for (int position = 0; position < NetSize; ++position)
+      order[this.network[position][3]] = position;
+    int offset = 0;
+    for (int position = 0; position < NetSize; ++position)
     {
-      int index4 = numArray1[index2];
-      numArray[index3++] = (byte) this.network[index4][0];
-      numArray[index3++] = (byte) this.network[index4][1];
-      numArray[index3++] = (byte) this.network[index4][2];
+      int neuron = order[position];
+      colorTable[offset++] = (byte) this.network[neuron][0];
+      colorTable[offset++] = (byte) this.network[neuron][1];
+      colorTable[offset++] = (byte) this.network[neuron][2];
     }
-    return numArray;
+    return colorTable;
   }
 
   /// <summary>
@@ -104,54 +104,54 @@ internal sealed class NeuQuantizer
   /// </summary>
   public void BuildIndex()
   {
-    int num1 = 0;
-    int num2 = 0;
-    for (int index3 = 0; index3 < NetSize; ++index3)
+    int previousGreen = 0;
+    int startPosition = 0;
+    for (int position = 0; position < NetSize; ++position)
     {
-      int[] numArray = this.network[index3];
-      int index4 = index3;
-      int num3 = numArray[1];
-      for (int index5 = index3 + 1; index5 < NetSize; ++index5)
+      int[] neuron = this.network[position];
+      int smallestPosition = position;
+      int smallestGreen = neuron[1];
+      for (int candidatePosition = position + 1; candidatePosition < NetSize; ++candidatePosition)
       {
-        int[] candidate = this.network[index5];
-        if (candidate[1] < num3)
+        int[] candidate = this.network[candidatePosition];
+        if (candidate[1] < smallestGreen)
         {
-          index4 = index5;
-          num3 = candidate[1];
+          smallestPosition = candidatePosition;
+          smallestGreen = candidate[1];
         }
       }
-      int[] smallest = this.network[index4];
-      if (index3 != index4)
+      int[] smallest = this.network[smallestPosition];
+      if (position != smallestPosition)
       {
-        int num4 = smallest[0];
-        smallest[0] = numArray[0];
-        numArray[0] = num4;
-        int num5 = smallest[1];
-        smallest[1] = numArray[1];
-        numArray[1] = num5;
-        int num6 = smallest[2];
-        smallest[2] = numArray[2];
-        numArray[2] = num6;
-        int num7 = smallest[3];
-        smallest[3] = numArray[3];
-        numArray[3] = num7;
+        int blue = smallest[0];
+        smallest[0] = neuron[0];
+        neuron[0] = blue;
+        int green = smallest[1];
+        smallest[1] = neuron[1];
+        neuron[1] = green;
+        int red = smallest[2];
+        smallest[2] = neuron[2];
+        neuron[2] = red;
+        int paletteIndex = smallest[3];
+        smallest[3] = neuron[3];
+        neuron[3] = paletteIndex;
       }
-      if (num3 != num1)
+      if (smallestGreen != previousGreen)
       {
         // The previous green value points midway through its run, and skipped green values point
         // to the start of the new run.
-        this.netIndex[num1] = num2 + index3 >> 1;
-        for (int index5 = num1 + 1; index5 < num3; ++index5)
-          this.netIndex[index5] = index3;
-        num1 = num3;
-        num2 = index3;
+        this.netIndex[previousGreen] = startPosition + position >> 1;
+        for (int skippedGreen = previousGreen + 1; skippedGreen < smallestGreen; ++skippedGreen)
+          this.netIndex[skippedGreen] = position;
+        previousGreen = smallestGreen;
+        startPosition = position;
       }
     }
     // The last green value seen points midway to the end, and every higher value points to the
     // last neuron.
-    this.netIndex[num1] = num2 + NetMax >> 1;
-    for (int index3 = num1 + 1; index3 < 256; ++index3)
-      this.netIndex[index3] = NetMax;
+    this.netIndex[previousGreen] = startPosition + NetMax >> 1;
+    for (int higherGreen = previousGreen + 1; higherGreen < 256; ++higherGreen)
+      this.netIndex[higherGreen] = NetMax;
   }
 
   public void Learn()
@@ -164,59 +164,59 @@ internal sealed class NeuQuantizer
     // interval.
     this.adaptationRate = 30 + (this.samplingFactor - 1) / 3;
     byte[] pixels = this.pixels;
-    int index1 = 0;
-    int num1 = this.pixelLength;
-    // Number of samples; num3 splits them into 100 intervals, after each of which alpha and the
+    int pixelIndex = 0;
+    int limit = this.pixelLength;
+    // Number of samples; delta splits them into 100 intervals, after each of which alpha and the
     // radius decay.
-    int num2 = this.pixelLength / (3 * this.samplingFactor);
-    int num3 = num2 / StepDivisor;
-    int num4 = RadBias;
-    int n = RadiusMax;
-    int num5 = n >> RadiusBits;
-    if (num5 <= 1)
-      num5 = 0;
-    for (int index2 = 0; index2 < num5; ++index2)
-      this.radPower[index2] = num4 * ((num5 * num5 - index2 * index2) * RadiusAlphaOne / (num5 * num5));
-    int index3;
+    int samplePixels = this.pixelLength / (3 * this.samplingFactor);
+    int delta = samplePixels / StepDivisor;
+    int alpha = RadBias;
+    int radius = RadiusMax;
+    int rad = radius >> RadiusBits;
+    if (rad <= 1)
+      rad = 0;
+    for (int distance = 0; distance < rad; ++distance)
+      this.radPower[distance] = alpha * ((rad * rad - distance * distance) * RadiusAlphaOne / (rad * rad));
+    int step;
     // A prime step that does not divide pixelLength spreads the samples across the whole image;
     // multiplying by 3 keeps whole pixels.
     if (this.pixelLength < PrimeStepThreshold)
-      index3 = 3;
+      step = 3;
     else if (this.pixelLength % PrimeStepA != 0)
-      index3 = 3 * PrimeStepA;
+      step = 3 * PrimeStepA;
     else if (this.pixelLength % PrimeStepB != 0)
-      index3 = 3 * PrimeStepB;
+      step = 3 * PrimeStepB;
     else if (this.pixelLength % PrimeStepC != 0)
-      index3 = 3 * PrimeStepC;
+      step = 3 * PrimeStepC;
     else
-      index3 = 3 * PrimeStepD;
-    for (int index2 = 0; index2 < num2; ++index2)
+      step = 3 * PrimeStepD;
+    for (int sample = 0; sample < samplePixels; ++sample)
     {
-      int blue = (pixels[index1] & byte.MaxValue) << NetChannelShift;
-      int green = (pixels[index1 + 1] & byte.MaxValue) << NetChannelShift;
-      int red = (pixels[index1 + 2] & byte.MaxValue) << NetChannelShift;
+      int blue = (pixels[pixelIndex] & byte.MaxValue) << NetChannelShift;
+      int green = (pixels[pixelIndex + 1] & byte.MaxValue) << NetChannelShift;
+      int red = (pixels[pixelIndex + 2] & byte.MaxValue) << NetChannelShift;
       int winner = this.Contest(blue, green, red);
-      this.AlterSingle(num4, winner, blue, green, red);
-      if (num5 != 0)
-        this.AlterNeighbours(num5, winner, blue, green, red);
-      index1 += index3;
+      this.AlterSingle(alpha, winner, blue, green, red);
+      if (rad != 0)
+        this.AlterNeighbours(rad, winner, blue, green, red);
+      pixelIndex += step;
       // Wraps around by subtracting the length, so the index stays inside the sampled bytes.
-      if (index1 >= num1)
-        index1 -= this.pixelLength;
+      if (pixelIndex >= limit)
+        pixelIndex -= this.pixelLength;
       // Guards the modulo below when there are fewer than 100 samples.
-      if (num3 == 0)
-        num3 = 1;
-      if ((index2 + 1) % num3 == 0)
+      if (delta == 0)
+        delta = 1;
+      if ((sample + 1) % delta == 0)
       {
-        num4 -= num4 / this.adaptationRate;
-        n -= n / AlphaDecayRate;
-        num5 = n >> RadiusBits;
+        alpha -= alpha / this.adaptationRate;
+        radius -= radius / AlphaDecayRate;
+        rad = radius >> RadiusBits;
         // A radius of 1 or less turns off neighbour updates.
-        if (num5 <= 1)
-          num5 = 0;
-        int index4 = 0;
-        for (; index4 < num5; ++index4)
-          this.radPower[index4] = num4 * ((num5 * num5 - index4 * index4) * RadiusAlphaOne / (num5 * num5));
+        if (rad <= 1)
+          rad = 0;
+        int distance = 0;
+        for (; distance < rad; ++distance)
+          this.radPower[distance] = alpha * ((rad * rad - distance * distance) * RadiusAlphaOne / (rad * rad));
       }
     }
   }
@@ -227,78 +227,78 @@ internal sealed class NeuQuantizer
   /// </summary>
   public int FindNearest(int blue, int green, int red)
   {
-    int num1 = 1000;
-    int num2 = -1;
-    int index1 = this.netIndex[green];
-    int index2 = index1 - 1;
+    int bestDistance = 1000;
+    int best = -1;
+    int above = this.netIndex[green];
+    int below = above - 1;
     // Neurons are sorted by green, so each direction stops once the green gap alone reaches the
     // best distance found.
-    while (index1 < 256 || index2 >= 0)
+    while (above < 256 || below >= 0)
     {
-      if (index1 < 256)
+      if (above < 256)
       {
-        int[] numArray2 = this.network[index1];
-        int num3 = numArray2[1] - green;
-        if (num3 >= num1)
+        int[] neuron = this.network[above];
+        int greenGap = neuron[1] - green;
+        if (greenGap >= bestDistance)
         {
-          index1 = 256;
+          above = 256;
         }
         else
         {
-          ++index1;
-          if (num3 < 0)
-            num3 = -num3;
-          int num4 = numArray2[0] - blue;
-          if (num4 < 0)
-            num4 = -num4;
-          int num5 = num3 + num4;
-          if (num5 < num1)
+          ++above;
+          if (greenGap < 0)
+            greenGap = -greenGap;
+          int blueGap = neuron[0] - blue;
+          if (blueGap < 0)
+            blueGap = -blueGap;
+          int partialDistance = greenGap + blueGap;
+          if (partialDistance < bestDistance)
           {
-            int num6 = numArray2[2] - red;
-            if (num6 < 0)
-              num6 = -num6;
-            int num7 = num5 + num6;
-            if (num7 < num1)
+            int redGap = neuron[2] - red;
+            if (redGap < 0)
+              redGap = -redGap;
+            int distance = partialDistance + redGap;
+            if (distance < bestDistance)
             {
-              num1 = num7;
-              num2 = numArray2[3];
+              bestDistance = distance;
+              best = neuron[3];
             }
           }
         }
       }
-      if (index2 >= 0)
+      if (below >= 0)
       {
-        int[] numArray2 = this.network[index2];
-        int num3 = green - numArray2[1];
-        if (num3 >= num1)
+        int[] neuron = this.network[below];
+        int greenGap = green - neuron[1];
+        if (greenGap >= bestDistance)
         {
-          index2 = -1;
+          below = -1;
         }
         else
         {
-          --index2;
-          if (num3 < 0)
-            num3 = -num3;
-          int num4 = numArray2[0] - blue;
-          if (num4 < 0)
-            num4 = -num4;
-          int num5 = num3 + num4;
-          if (num5 < num1)
+          --below;
+          if (greenGap < 0)
+            greenGap = -greenGap;
+          int blueGap = neuron[0] - blue;
+          if (blueGap < 0)
+            blueGap = -blueGap;
+          int partialDistance = greenGap + blueGap;
+          if (partialDistance < bestDistance)
           {
-            int num6 = numArray2[2] - red;
-            if (num6 < 0)
-              num6 = -num6;
-            int num7 = num5 + num6;
-            if (num7 < num1)
+            int redGap = neuron[2] - red;
+            if (redGap < 0)
+              redGap = -redGap;
+            int distance = partialDistance + redGap;
+            if (distance < bestDistance)
             {
-              num1 = num7;
-              num2 = numArray2[3];
+              bestDistance = distance;
+              best = neuron[3];
             }
           }
         }
       }
     }
-    return num2;
+    return best;
   }
 
   /// <summary>
@@ -330,39 +330,39 @@ internal sealed class NeuQuantizer
   /// </summary>
   protected void AlterNeighbours(int radius, int index, int blue, int green, int red)
   {
-    int num1 = index - radius;
-    if (num1 < -1)
-      num1 = -1;
-    int num2 = index + radius;
-    if (num2 > NetSize)
-      num2 = NetSize;
-    int index1 = index + 1;
-    int index2 = index - 1;
-    int index3 = 1;
-    while (index1 < num2 || index2 > num1)
+    int low = index - radius;
+    if (low < -1)
+      low = -1;
+    int high = index + radius;
+    if (high > NetSize)
+      high = NetSize;
+    int above = index + 1;
+    int below = index - 1;
+    int distance = 1;
+    while (above < high || below > low)
     {
-      int num3 = this.radPower[index3++];
-      if (index1 < num2)
+      int power = this.radPower[distance++];
+      if (above < high)
       {
-        int[] numArray = this.network[index1++];
+        int[] neuron = this.network[above++];
         try
         {
-          numArray[0] -= num3 * (numArray[0] - blue) / RadBiasTotal;
-          numArray[1] -= num3 * (numArray[1] - green) / RadBiasTotal;
-          numArray[2] -= num3 * (numArray[2] - red) / RadBiasTotal;
+          neuron[0] -= power * (neuron[0] - blue) / RadBiasTotal;
+          neuron[1] -= power * (neuron[1] - green) / RadBiasTotal;
+          neuron[2] -= power * (neuron[2] - red) / RadBiasTotal;
         }
         catch (Exception ex)
         {
         }
       }
-      if (index2 > num1)
+      if (below > low)
       {
-        int[] numArray = this.network[index2--];
+        int[] neuron = this.network[below--];
         try
         {
-          numArray[0] -= num3 * (numArray[0] - blue) / RadBiasTotal;
-          numArray[1] -= num3 * (numArray[1] - green) / RadBiasTotal;
-          numArray[2] -= num3 * (numArray[2] - red) / RadBiasTotal;
+          neuron[0] -= power * (neuron[0] - blue) / RadBiasTotal;
+          neuron[1] -= power * (neuron[1] - green) / RadBiasTotal;
+          neuron[2] -= power * (neuron[2] - red) / RadBiasTotal;
         }
         catch (Exception ex)
         {
@@ -373,12 +373,12 @@ internal sealed class NeuQuantizer
 
   protected void AlterSingle(int alpha, int index, int blue, int green, int red)
   {
-    int[] numArray = this.network[index];
+    int[] neuron = this.network[index];
     // Moves the winner toward the sample by alpha / 1024; an alpha of 1024 would copy the sample
     // exactly.
-    numArray[0] -= alpha * (numArray[0] - blue) / RadBias;
-    numArray[1] -= alpha * (numArray[1] - green) / RadBias;
-    numArray[2] -= alpha * (numArray[2] - red) / RadBias;
+    neuron[0] -= alpha * (neuron[0] - blue) / RadBias;
+    neuron[1] -= alpha * (neuron[1] - green) / RadBias;
+    neuron[2] -= alpha * (neuron[2] - red) / RadBias;
   }
 
   /// <summary>
@@ -387,43 +387,43 @@ internal sealed class NeuQuantizer
   /// </summary>
   protected int Contest(int blue, int green, int red)
   {
-    int num1 = int.MaxValue;
-    int num2 = -1;
-    int num3 = -1;
-    int num4 = num1;
+    int bestDistance = int.MaxValue;
+    int best = -1;
+    int bestBiased = -1;
+    int bestBiasedDistance = bestDistance;
     for (int index = 0; index < NetSize; ++index)
     {
-      int[] numArray = this.network[index];
-      int num5 = numArray[0] - blue;
-      if (num5 < 0)
-        num5 = -num5;
-      int num6 = numArray[1] - green;
-      if (num6 < 0)
-        num6 = -num6;
-      int num7 = num5 + num6;
-      int num8 = numArray[2] - red;
-      if (num8 < 0)
-        num8 = -num8;
-      int num9 = num7 + num8;
-      if (num9 < num1)
+      int[] neuron = this.network[index];
+      int blueGap = neuron[0] - blue;
+      if (blueGap < 0)
+        blueGap = -blueGap;
+      int greenGap = neuron[1] - green;
+      if (greenGap < 0)
+        greenGap = -greenGap;
+      int partialDistance = blueGap + greenGap;
+      int redGap = neuron[2] - red;
+      if (redGap < 0)
+        redGap = -redGap;
+      int distance = partialDistance + redGap;
+      if (distance < bestDistance)
       {
-        num1 = num9;
-        num2 = index;
+        bestDistance = distance;
+        best = index;
       }
       // bias >> 12 brings the bias back to the scale of the ×16 channel distances.
-      int num10 = num9 - (this.bias[index] >> IntBits - NetChannelShift);
-      if (num10 < num4)
+      int biasedDistance = distance - (this.bias[index] >> IntBits - NetChannelShift);
+      if (biasedDistance < bestBiasedDistance)
       {
-        num4 = num10;
-        num3 = index;
+        bestBiasedDistance = biasedDistance;
+        bestBiased = index;
       }
-      int num11 = this.freq[index] >> BetaShift;
-      this.freq[index] -= num11;
+      int betaFrequency = this.freq[index] >> BetaShift;
+      this.freq[index] -= betaFrequency;
       // Each neuron's frequency decays by 1/1024, and the decayed amount is added to its bias.
-      this.bias[index] += num11 << AlphaBits;
+      this.bias[index] += betaFrequency << AlphaBits;
     }
-    this.freq[num2] += BetaValue;
-    this.bias[num2] -= GammaValue;
-    return num3;
+    this.freq[best] += BetaValue;
+    this.bias[best] -= GammaValue;
+    return bestBiased;
   }
 }
