@@ -95,9 +95,9 @@ internal sealed class ColorQuantizer
 			int[] neuron = this.Network[i];
 			// Every neuron starts on the grey line at i * 16, in a space scaled by 16. For
 			// example, neuron 255 starts at 4080.
-			neuron[0] = (neuron[1] = (neuron[2] = (i << 12) / 256));
+			neuron[0] = (neuron[1] = (neuron[2] = (i << 12) / NetSize));
 			// 65536 / 256 gives every neuron a frequency of 256.
-			this.Frequency[i] = 65536 / NetSize;
+			this.Frequency[i] = BiasOne / NetSize;
 			this.Bias[i] = 0;
 		}
 	}
@@ -111,7 +111,7 @@ internal sealed class ColorQuantizer
 	{
 		int offset = 0;
 		byte[] palette = new byte[768];
-		int[] order = new int[256];
+		int[] order = new int[NetSize];
 		int i;
 		for (i = 0; i < NetSize; i++)
 		{
@@ -213,8 +213,8 @@ internal sealed class ColorQuantizer
 		int samplePixels = this.PixelCount / (3 * this.SampleFactor);
 		// The learning rate and radius shrink after every 1% of samples. Delta is forced to at
 		// least 1 below.
-		int delta = samplePixels / 100;
-		int alpha = 1024;
+		int delta = samplePixels / RefreshDivisor;
+		int alpha = RadBiasUnit;
 		int radius = InitialRadius;
 		int rad = radius >> RadiusBits;
 		// A radius of 1 or less turns neighbour updates off.
@@ -227,7 +227,7 @@ internal sealed class ColorQuantizer
 		{
 			// Falls off quadratically with distance. With alpha 1024 and i = 0 this is 262144,
 			// equal to RadAlphaUnit, which means a full move.
-			this.RadiusPower[i] = alpha * ((rad * rad - i * i) * 256 / (rad * rad));
+			this.RadiusPower[i] = alpha * ((rad * rad - i * i) * AlphaOne / (rad * rad));
 		}
 		int step;
 		// Steps by a prime that does not divide the length, so wrapping around visits scattered
@@ -257,9 +257,9 @@ internal sealed class ColorQuantizer
 		while (i < samplePixels)
 		{
 			// Bytes are read as blue, green, red, then scaled by 16 to match the neurons.
-			int blue = (int)(pixels[pixelIndex] & 0xFFu) << 4;
-			int green = (int)(pixels[pixelIndex + 1] & 0xFFu) << 4;
-			int red = (int)(pixels[pixelIndex + 2] & 0xFFu) << 4;
+			int blue = (int)(pixels[pixelIndex] & 0xFFu) << NetbiasShift;
+			int green = (int)(pixels[pixelIndex + 1] & 0xFFu) << NetbiasShift;
+			int red = (int)(pixels[pixelIndex + 2] & 0xFFu) << NetbiasShift;
 			int winner = this.FindWinner(blue, green, red);
 			this.AdjustWinner(alpha, winner, blue, green, red);
 			if (rad != 0)
@@ -281,7 +281,7 @@ internal sealed class ColorQuantizer
 			if (i % delta == 0)
 			{
 				alpha -= alpha / this.AdaptRate;
-				radius -= radius / 30;
+				radius -= radius / AlphaDecayRate;
 				rad = radius >> RadiusBits;
 				if (rad <= 1)
 				{
@@ -289,7 +289,7 @@ internal sealed class ColorQuantizer
 				}
 				for (int j = 0; j < rad; j++)
 				{
-					this.RadiusPower[j] = alpha * ((rad * rad - j * j) * 256 / (rad * rad));
+					this.RadiusPower[j] = alpha * ((rad * rad - j * j) * AlphaOne / (rad * rad));
 				}
 			}
 		}
@@ -403,9 +403,9 @@ internal sealed class ColorQuantizer
 	{
 		for (int i = 0; i < NetSize; i++)
 		{
-			this.Network[i][0] >>= 4;
-			this.Network[i][1] >>= 4;
-			this.Network[i][2] >>= 4;
+			this.Network[i][0] >>= NetbiasShift;
+			this.Network[i][1] >>= NetbiasShift;
+			this.Network[i][2] >>= NetbiasShift;
 			// Records the index before BuildColorIndex moves the neuron.
 			this.Network[i][3] = i;
 		}
@@ -506,15 +506,15 @@ internal sealed class ColorQuantizer
 				bestDistance = distance;
 				bestPosition = i;
 			}
-			int biasDistance = distance - (this.Bias[i] >> 12);
+			int biasDistance = distance - (this.Bias[i] >> BiasShift - NetbiasShift);
 			if (biasDistance < bestBiasDistance)
 			{
 				bestBiasDistance = biasDistance;
 				bestBiasPosition = i;
 			}
-			int betaFrequency = this.Frequency[i] >> 10;
+			int betaFrequency = this.Frequency[i] >> BetaShift;
 			this.Frequency[i] -= betaFrequency;
-			this.Bias[i] += betaFrequency << 10;
+			this.Bias[i] += betaFrequency << FreqBits;
 		}
 		this.Frequency[bestPosition] += BetaValue;
 		this.Bias[bestPosition] -= GammaValue;

@@ -233,15 +233,15 @@ internal sealed class NeuQuantizer
     int below = above - 1;
     // Neurons are sorted by green, so each direction stops once the green gap alone reaches the
     // best distance found.
-    while (above < 256 || below >= 0)
+    while (above < NetSize || below >= 0)
     {
-      if (above < 256)
+      if (above < NetSize)
       {
         int[] neuron = this.network[above];
         int greenGap = neuron[1] - green;
         if (greenGap >= bestDistance)
         {
-          above = 256;
+          above = NetSize;
         }
         else
         {
