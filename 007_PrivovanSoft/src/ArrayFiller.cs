@@ -13,11 +13,11 @@ internal sealed class ArrayFiller
     /// </summary>
     public static void Fill(int[] array, int value)
     {
-        int num = array.Length;
+        int length = array.Length;
         int i;
-        if (num < 8)
+        if (length < 8)
         {
-            i = num - 1;
+            i = length - 1;
             while (i >= 0)
             {
                 array[i] = value;
@@ -25,20 +25,20 @@ internal sealed class ArrayFiller
             }
             return;
         }
-        int num2 = num >> 1;
+        int half = length >> 1;
         for (i = 0; i < 4; i++)
         {
             array[i] = value;
         }
-        while (i <= num2)
+        while (i <= half)
         {
             // The source [0, i) and destination [i, 2i) never overlap.
             Array.Copy(array, 0, array, i, i);
             i <<= 1;
         }
-        if (i < num)
+        if (i < length)
         {
-            Array.Copy(array, 0, array, i, num - i);
+            Array.Copy(array, 0, array, i, length - i);
         }
     }
 
@@ -47,11 +47,11 @@ internal sealed class ArrayFiller
     /// </summary>
     public static void Fill(byte[] array, byte value)
     {
-        int num = array.Length;
+        int length = array.Length;
         int i;
-        if (num < 8)
+        if (length < 8)
         {
-            i = num - 1;
+            i = length - 1;
             while (i >= 0)
             {
                 array[i] = value;
@@ -59,19 +59,19 @@ internal sealed class ArrayFiller
             }
             return;
         }
-        int num2 = num >> 1;
+        int half = length >> 1;
         for (i = 0; i < 4; i++)
         {
             array[i] = value;
         }
-        while (i <= num2)
+        while (i <= half)
         {
             Array.Copy(array, 0, array, i, i);
             i <<= 1;
         }
-        if (i < num)
+        if (i < length)
         {
-            Array.Copy(array, 0, array, i, num - i);
+            Array.Copy(array, 0, array, i, length - i);
         }
     }
 }

@@ -54,19 +54,19 @@ internal sealed class ByteConverter
 
 	public static int HexToInt(string text)
 	{
-		int num = 0;
+		int result = 0;
 		int value;
 		// If parsing fails, value is 0, so the result is 0.
 		int.TryParse(text, NumberStyles.HexNumber, null, out value);
 		byte[] bytes = BitConverter.GetBytes(value);
 		// Bytes needed for the hex text: e.g. 6 digits gives 3 bytes.
-		int num2 = (text.Length + 1) / 2;
-		for (int i = 0; i < num2; i++)
+		int byteCount = (text.Length + 1) / 2;
+		for (int i = 0; i < byteCount; i++)
 		{
 			// Folds the bytes back in array order, reversing IntToHex's byte order for that many
 			// bytes.
-			num = (num << 8) + bytes[i];
+			result = (result << 8) + bytes[i];
 		}
-		return num;
+		return result;
 	}
 }

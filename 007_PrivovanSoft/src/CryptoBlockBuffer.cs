@@ -35,21 +35,21 @@ internal sealed class CryptoBlockBuffer
 
     public void WriteRange(byte[] data, int offset, int length)
     {
-        int num1 = System.Math.Min(this.blockSize - this.count, length);
-        System.Buffer.BlockCopy(data, offset, this.buffer, this.count, num1);
-        this.count = num1 + this.count;
+        int consumed = System.Math.Min(this.blockSize - this.count, length);
+        System.Buffer.BlockCopy(data, offset, this.buffer, this.count, consumed);
+        this.count = consumed + this.count;
         if (this.count != this.blockSize)
             return;
         this.transform.TransformBlock(this.buffer, 0, this.blockSize, this.buffer, 0);
-        for (int index = (length - num1) / this.blockSize; index > 0; --index)
+        for (int index = (length - consumed) / this.blockSize; index > 0; --index)
         {
-            this.transform.TransformBlock(data, num1 + offset, this.blockSize, this.buffer, 0);
-            num1 += this.blockSize;
+            this.transform.TransformBlock(data, consumed + offset, this.blockSize, this.buffer, 0);
+            consumed += this.blockSize;
         }
-        this.count = length - num1;
+        this.count = length - consumed;
         if (this.count <= 0)
             return;
-        System.Buffer.BlockCopy(data, offset + num1, this.buffer, 0, this.count);
+        System.Buffer.BlockCopy(data, offset + consumed, this.buffer, 0, this.count);
     }
 
     public byte[] Finish()

@@ -44,56 +44,56 @@ internal sealed class FilterEncoder
         this.position = 0;
         this.bitBuffer = 0;
         this.bitCount = 0;
-        int num = 0;
-        int num3;
+        int previousCode = 0;
+        int code;
         // Code 257 ends decoding; ReadCode also returns it when the input runs out, so truncated
         // data stops without an error.
-        while ((num3 = this.ReadCode()) != 257)
+        while ((code = this.ReadCode()) != 257)
         {
             // Code 256 clears the dictionary, and the next code must then be a single-byte
             // literal.
-            bool flag2 = num3 == 256;
+            bool flag2 = code == 256;
             if (flag2)
             {
                 this.ResetDictionary();
-                num3 = this.ReadCode();
-                bool flag3 = num3 == 257;
+                code = this.ReadCode();
+                bool flag3 = code == 257;
                 if (flag3)
                 {
                     break;
                 }
-                if (num3 > 255)
+                if (code > 255)
                 {
                     throw new IOException("Invalid LZW code.");
                 }
-                this.WriteBytes(this.table[num3]);
-                num = num3;
+                this.WriteBytes(this.table[code]);
+                previousCode = code;
             }
             else
             {
-                bool flag4 = num3 < this.nextCode;
+                bool flag4 = code < this.nextCode;
                 if (flag4)
                 {
-                    byte[] array2 = this.table[num3];
-                    this.WriteBytes(array2);
+                    byte[] entry = this.table[code];
+                    this.WriteBytes(entry);
                     // The new entry is the previous string plus the first byte of the current one.
-                    this.AddEntry(this.table[num], array2[0]);
-                    num = num3;
+                    this.AddEntry(this.table[previousCode], entry[0]);
+                    previousCode = code;
                 }
                 else
                 {
                     // A code equal to nextCode is not yet in the table; its string is the previous
                     // string plus that string's first byte.
-                    if (num3 > this.nextCode)
+                    if (code > this.nextCode)
                     {
                         throw new IOException("Invalid LZW code.");
                     }
-                    byte[] array3 = this.table[num];
-                    array3 = this.AppendByte(array3, array3[0]);
-                    this.WriteBytes(array3);
+                    byte[] entry = this.table[previousCode];
+                    entry = this.AppendByte(entry, entry[0]);
+                    this.WriteBytes(entry);
                     // The array that was just written is stored as is, with no copy made.
-                    this.AddReference(array3);
-                    num = num3;
+                    this.AddReference(entry);
+                    previousCode = code;
                 }
             }
         }
@@ -124,11 +124,11 @@ internal sealed class FilterEncoder
         {
             return;
         }
-        int num = array.Length;
-        byte[] array2 = new byte[num + 1];
-        Array.Copy(array, 0, array2, 0, num);
-        array2[num] = value;
-        this.table[this.nextCode++] = array2;
+        int length = array.Length;
+        byte[] extended = new byte[length + 1];
+        Array.Copy(array, 0, extended, 0, length);
+        extended[length] = value;
+        this.table[this.nextCode++] = extended;
         // The width grows one code early: once nextCode reaches 511, the next read uses 10 bits.
         bool flag = this.nextCode == 511;
         if (flag)
@@ -185,11 +185,11 @@ internal sealed class FilterEncoder
 
     public byte[] AppendByte(byte[] array, byte value)
     {
-        int num = array.Length;
-        byte[] array2 = new byte[num + 1];
-        Array.Copy(array, 0, array2, 0, num);
-        array2[num] = value;
-        return array2;
+        int length = array.Length;
+        byte[] extended = new byte[length + 1];
+        Array.Copy(array, 0, extended, 0, length);
+        extended[length] = value;
+        return extended;
     }
 
     public int ReadCode()

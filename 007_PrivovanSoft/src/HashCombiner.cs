@@ -6,22 +6,22 @@ static class HashCombiner
 	/// </summary>
 	public static int Combine(System.Collections.Generic.IEnumerable<int> values)
 	{
-		int num = 5381;
-		foreach (int num2 in values)
+		int hash = 5381;
+		foreach (int value in values)
 		{
-			num = ((num << 5) + num) ^ num2;
+			hash = ((hash << 5) + hash) ^ value;
 		}
-		return num;
+		return hash;
 	}
 
 	public static int Combine(params int[] values)
 	{
-		int num = 5381;
-		foreach (int num2 in values)
+		int hash = 5381;
+		foreach (int value in values)
 		{
-			num = ((num << 5) + num) ^ num2;
+			hash = ((hash << 5) + hash) ^ value;
 		}
-		return num;
+		return hash;
 	}
 
 	/// <summary>
@@ -29,16 +29,16 @@ static class HashCombiner
 	/// </summary>
 	public static int HashStream(System.IO.Stream stream, System.Nullable<int> seed)
 	{
-		int num = (seed.HasValue ? seed.Value : 5381);
-		int num2 = 0;
-		byte[] array = new byte[4096];
-		while ((num2 = stream.Read(array, 0, array.Length)) > 0)
+		int hash = (seed.HasValue ? seed.Value : 5381);
+		int read = 0;
+		byte[] buffer = new byte[4096];
+		while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
 		{
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < read; i++)
 			{
-				num = ((num << 5) + num) ^ array[i].GetHashCode();
+				hash = ((hash << 5) + hash) ^ buffer[i].GetHashCode();
 			}
 		}
-		return num;
+		return hash;
 	}
 }

@@ -67,13 +67,13 @@ internal sealed class StringTokenizer
             // first.
             throw new System.IndexOutOfRangeException();
         }
-        int num = this.position;
+        int start = this.position;
         do
         {
             this.position++;
         }
         while (this.position < this.length && this.delimiters.IndexOf(this.text[this.position]) < 0);
-        return this.text.Substring(num, this.position - num);
+        return this.text.Substring(start, this.position - start);
     }
     /// <summary>
     /// Counts from the current position without moving it. For example, "a,,b" with "," gives 2
@@ -81,37 +81,37 @@ internal sealed class StringTokenizer
     /// </summary>
     public int CountTokens()
     {
-        int num = 0;
-        int num2 = 0;
-        bool flag = false;
-        for (int num3 = this.position; num3 < this.length; )
+        int tokenCount = 0;
+        int delimiterCount = 0;
+        bool inToken = false;
+        for (int index = this.position; index < this.length; )
         {
-            if (this.delimiters.IndexOf(this.text[num3++]) >= 0)
+            if (this.delimiters.IndexOf(this.text[index++]) >= 0)
             {
-                if (flag)
+                if (inToken)
                 {
-                    num++;
-                    flag = false;
+                    tokenCount++;
+                    inToken = false;
                 }
-                num2++;
+                delimiterCount++;
             }
             else
             {
-                flag = true;
-                while (num3 < this.length && this.delimiters.IndexOf(this.text[num3]) < 0)
+                inToken = true;
+                while (index < this.length && this.delimiters.IndexOf(this.text[index]) < 0)
                 {
-                    num3++;
+                    index++;
                 }
             }
         }
-        if (flag)
+        if (inToken)
         {
-            num++;
+            tokenCount++;
         }
         if (!this.returnDelimiters)
         {
-            return num;
+            return tokenCount;
         }
-        return num + num2;
+        return tokenCount + delimiterCount;
     }
 }

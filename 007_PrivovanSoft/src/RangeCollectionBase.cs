@@ -48,15 +48,15 @@ internal abstract class RangeCollectionBase : IEnumerable
   internal void Deserialize(object[] data)
   {
     // Entries must be boxed ushort values; unboxing a boxed int here throws InvalidCastException.
-    int num1 = (ushort) data[0];
-    object[] objArray = (object[]) data[1];
+    int count = (ushort) data[0];
+    object[] items = (object[]) data[1];
     // Appends to the existing records without clearing them; the flat array needs at least 3 ×
     // count entries.
-    for (int index = 0; index < num1; ++index)
+    for (int index = 0; index < count; ++index)
     {
-      ushort first = (ushort) objArray[index * 3];
-      ushort second = (ushort) objArray[index * 3 + 1];
-      ushort third = (ushort) objArray[index * 3 + 2];
+      ushort first = (ushort) items[index * 3];
+      ushort second = (ushort) items[index * 3 + 1];
+      ushort third = (ushort) items[index * 3 + 2];
       this.records.Add(this.CreateItem(first, second, third));
     }
   }

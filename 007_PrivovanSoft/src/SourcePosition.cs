@@ -56,14 +56,14 @@ internal struct SourcePosition : IEquatable<SourcePosition>, IComparable<SourceP
     /// </summary>
     public SourcePosition AdvanceChar(char ch)
     {
-        ushort num = this.line;
-        ushort num2 = this.column;
+        ushort line = this.line;
+        ushort column = this.column;
         if (ch == '\n')
         {
-            num += 1;
-            num2 = 0;
+            line += 1;
+            column = 0;
         }
-        return new SourcePosition(num, (ushort)((int)(num2 += 1)), this.offset + 1);
+        return new SourcePosition(line, (ushort)((int)(column += 1)), this.offset + 1);
     }
 
     /// <summary>
@@ -72,21 +72,21 @@ internal struct SourcePosition : IEquatable<SourcePosition>, IComparable<SourceP
     /// </summary>
     public SourcePosition AdvanceText(string value)
     {
-        ushort num = this.line;
-        ushort num2 = this.column;
+        ushort line = this.line;
+        ushort column = this.column;
         string text = value;
         int i = 0;
         while (i < text.Length)
         {
             if (text[i] == '\n')
             {
-                num += 1;
-                num2 = 0;
+                line += 1;
+                column = 0;
             }
-            num2 += 1;
+            column += 1;
             i++;
         }
-        return new SourcePosition(num, num2, this.offset + value.Length);
+        return new SourcePosition(line, column, this.offset + value.Length);
     }
 
     public override string ToString()

@@ -53,33 +53,33 @@ internal sealed class StreamIo
     }
 
     /// <summary>
-    /// Returns -1 when the stream yields nothing and 0 for an empty buffer; num1 and num2 are the
+    /// Returns -1 when the stream yields nothing and 0 for an empty buffer; offset and count are the
     /// offset and count in both arrays.
     /// </summary>
-    public static int ReadBlock(Stream stream, byte[] buffer, int num1, int num2)
+    public static int ReadBlock(Stream stream, byte[] buffer, int offset, int count)
     {
         if (buffer.Length == 0) return 0;
         byte[] temp = new byte[buffer.Length];
-        int num = stream.Read(temp, num1, num2);
-        if (num == 0)
+        int read = stream.Read(temp, offset, count);
+        if (read == 0)
             return -1;
-        for (int index = num1; index < num1 + num; ++index)
+        for (int index = offset; index < offset + read; ++index)
             buffer[index] = temp[index];
-        return num;
+        return read;
     }
     /// <summary>
     /// Each char keeps only its low 8 bits; the same -1 and 0 rules apply.
     /// </summary>
-    public static int ReadTextBlock(TextReader streamReader, byte[] buffer, int num1, int num2)
+    public static int ReadTextBlock(TextReader streamReader, byte[] buffer, int offset, int count)
     {
         if (buffer.Length == 0) return 0;
         char[] charArray = new char[buffer.Length];
-        int num3 = streamReader.Read(charArray, num1, num2);
-        if (num3 == 0)
+        int read = streamReader.Read(charArray, offset, count);
+        if (read == 0)
             return -1;
-        for (int index = num1; index < num1 + num3; ++index)
+        for (int index = offset; index < offset + read; ++index)
             buffer[index] = (byte)charArray[index];
-        return num3;
+        return read;
     }
     public static byte[] ToUtf8Bytes(string str)
     {

@@ -31,29 +31,29 @@ namespace PrivovanSoft.Document
 		/// </summary>
 		private byte[] GenerateRandomBytes(int count)
 		{
-			byte[] array = new byte[count];
-			byte[] array2 = new byte[2];
+			byte[] bytes = new byte[count];
+			byte[] pair = new byte[2];
 			RandomNumberGenerator randomNumberGenerator = RandomNumberGenerator.Create();
 			int i = 0;
 			while (i < count)
 			{
-				randomNumberGenerator.GetBytes(array2);
-				if (array2[1] == 0)
+				randomNumberGenerator.GetBytes(pair);
+				if (pair[1] == 0)
 				{
 					continue;
 				}
-				array[i] = array2[0];
+				bytes[i] = pair[0];
 				i++;
 			}
-			return array;
+			return bytes;
 		}
 
 		private byte[] Concat(byte[] first, byte[] second)
 		{
-			byte[] array = new byte[first.Length + second.Length];
-			Buffer.BlockCopy(first, 0, array, 0, first.Length);
-			Buffer.BlockCopy(second, 0, array, first.Length, second.Length);
-			return array;
+			byte[] joined = new byte[first.Length + second.Length];
+			Buffer.BlockCopy(first, 0, joined, 0, first.Length);
+			Buffer.BlockCopy(second, 0, joined, first.Length, second.Length);
+			return joined;
 		}
 
 		public bool HasHash()
@@ -92,25 +92,25 @@ namespace PrivovanSoft.Document
 			this.cipher = StringTable.Z(-1806950638);
 			this.version = 4;
 			this.iterations = 100000;
-			byte[] array = this.GenerateRandomBytes(15);
-			this.salt = Convert.ToBase64String(array);
+			byte[] saltBytes = this.GenerateRandomBytes(15);
+			this.salt = Convert.ToBase64String(saltBytes);
 			// The salt goes before the UTF-16 password bytes in the first hash input.
-			byte[] array2 = this.Concat(array, Encoding.Unicode.GetBytes(password));
+			byte[] digest = this.Concat(saltBytes, Encoding.Unicode.GetBytes(password));
 			SHA1 sha = SHA1.Create();
 			try
 			{
-				array2 = sha.ComputeHash(array2);
-				byte[] array3 = new byte[4];
+				digest = sha.ComputeHash(digest);
+				byte[] roundIndex = new byte[4];
 				// Each round hashes the previous hash followed by the round index in little-endian
 				// order, 0 to 99999.
 				for (int i = 0; i < 100000; i++)
 				{
-					array3[0] = (byte)i;
-					array3[1] = (byte)(i >> 8);
-					array3[2] = (byte)(i >> 16);
-					array3[3] = (byte)(i >> 24);
-					array2 = this.Concat(array2, array3);
-					array2 = sha.ComputeHash(array2);
+					roundIndex[0] = (byte)i;
+					roundIndex[1] = (byte)(i >> 8);
+					roundIndex[2] = (byte)(i >> 16);
+					roundIndex[3] = (byte)(i >> 24);
+					digest = this.Concat(digest, roundIndex);
+					digest = sha.ComputeHash(digest);
 				}
 			}
 			finally
@@ -120,7 +120,7 @@ namespace PrivovanSoft.Document
 					((IDisposable)sha).Dispose();
 				}
 			}
-			this.hash = Convert.ToBase64String(array2);
+			this.hash = Convert.ToBase64String(digest);
 		}
 
 		public PasswordHashInfo Clone()

@@ -654,28 +654,28 @@ namespace PrivovanSoft.Document.Html
 				if ((Options.SelectedPages.Length == 0)
 					|| (Options.SelectedPages.Any((int page) => page == i)))
 				{
-					DocumentPage item1 = p.Pages[i];
-					Page item = item1.Page;
+					DocumentPage documentPage = p.Pages[i];
+					Page page = documentPage.Page;
 					var rs = new RenderState
 					{
 						Options = new PaginatorOptions { UpdateFields = true },
-						Document = (item.ParentElement as DocumentCore),
-						Page = item
+						Document = (page.ParentElement as DocumentCore),
+						Page = page
 					};
 					if (_options.CssExportMode > CssExportMode.Inline)
 					{
 						_bodyStream.Append("\r\n\t<div class=\"ssdpage\"");
-						_bodyStream.Append(string.Format(" style=\"width:{0}; height:{1};\">", Pt2Str(item1.Width), Pt2Str(item1.Height)));
+						_bodyStream.Append(string.Format(" style=\"width:{0}; height:{1};\">", Pt2Str(documentPage.Width), Pt2Str(documentPage.Height)));
 					}
 					else
 					{
 						_bodyStream.Append("\r\n\t<div style=\"");
 						WritePageProps(_bodyStream);
-						_bodyStream.Append(string.Format(" width:{0}; height:{1};\">", Pt2Str(item1.Width), Pt2Str(item1.Height)));
+						_bodyStream.Append(string.Format(" width:{0}; height:{1};\">", Pt2Str(documentPage.Width), Pt2Str(documentPage.Height)));
 					}
 
 					Reset();
-					item.Render(this, rs, new Matrix());
+					page.Render(this, rs, new Matrix());
 					EndTextDiv();
 					_bodyStream.Append("</div>");
 				}

@@ -43,15 +43,15 @@ namespace PrivovanSoft.Document.Pagination
 				return FormatResult.Done;
 			}
 			NoteText lastNote = ((NotesColumn)FirstChild).FindLastLower() as NoteText;
-			int num = 0;
+			int startIndex = 0;
 			if (lastNote != null)
 			{
 				// Resume at the last placed note, or at the next one if that note was placed in
 				// full.
-				num = _notes.FindIndex((NoteEntry n) => n.Note == lastNote.NoteEntry.Note);
+				startIndex = _notes.FindIndex((NoteEntry n) => n.Note == lastNote.NoteEntry.Note);
 				if (!lastNote.HasFollowFragment)
 				{
-					num++;
+					startIndex++;
 				}
 			}
 			// The continuation separator is used only when an earlier page already placed some
@@ -65,10 +65,10 @@ namespace PrivovanSoft.Document.Pagination
 				_separator.Bounds = new Rectangle(0.0, 0.0, Bounds.Width, 0.0);
 				return FormatResult.Done;
 			}
-			// Binary search over column height: num2 is the largest height known to leave notes
-			// over, num3 the smallest known to fit them all.
-			double num2 = 0.0;
-			double num3 = height;
+			// Binary search over column height: lowHeight is the largest height known to leave notes
+			// over, highHeight the smallest known to fit them all.
+			double lowHeight = 0.0;
+			double highHeight = height;
 			FormatState formatState = state.Clone();
 			formatState.TextWrapping = null;
 			formatState.AllowFloatings = false;
@@ -77,7 +77,7 @@ namespace PrivovanSoft.Document.Pagination
 			formatState.SingleParagraphMode = false;
 			formatState.CurrentCollection = null;
 			formatState.CurrentElement = null;
-			bool flag = false;
+			bool placedAny = false;
 			bool heightFixed = false;
 			while (true)
 			{
@@ -87,19 +87,19 @@ namespace PrivovanSoft.Document.Pagination
 					childFrame.Bounds = new Rectangle(childFrame.Bounds.Left, _separator.Bounds.Height, childFrame.Bounds.Width, height);
 				}
 				formatState.AllowSingleParagraphMode = state.AllowSingleParagraphMode;
-				flag = false;
-				int i = num;
+				placedAny = false;
+				int i = startIndex;
 				NotesColumn notesColumn = (NotesColumn)ChildFrames.First();
 				while (i < _notes.Count)
 				{
-					NoteEntry entry3 = _notes[i];
-					NoteText noteText = new NoteText(notesColumn, entry3);
+					NoteEntry entry = _notes[i];
+					NoteText noteText = new NoteText(notesColumn, entry);
 					notesColumn.AddChild(noteText);
-					formatState.CurrentCollection = entry3.Note.Blocks;
+					formatState.CurrentCollection = entry.Note.Blocks;
 					noteText.Format(formatState);
 					// A note with blocks that produced nothing did not fit; it is removed and
 					// retried in the next column.
-					if (!noteText.HasChildren && entry3.Note.Blocks.Count > 0)
+					if (!noteText.HasChildren && entry.Note.Blocks.Count > 0)
 					{
 						noteText.TruncateBeforeSelf();
 						if (notesColumn.NextSibling == null)
@@ -109,7 +109,7 @@ namespace PrivovanSoft.Document.Pagination
 						notesColumn = (NotesColumn)notesColumn.NextSibling;
 						continue;
 					}
-					flag = true;
+					placedAny = true;
 					if (formatState.SingleParagraphMode)
 					{
 						break;
@@ -130,7 +130,7 @@ namespace PrivovanSoft.Document.Pagination
 				}
 				// If nothing fit at all, the pass is repeated allowing a single paragraph to be
 				// split.
-				if (!flag && state.AllowSingleParagraphMode)
+				if (!placedAny && state.AllowSingleParagraphMode)
 				{
 					formatState.SingleParagraphMode = true;
 					continue;
@@ -140,7 +140,7 @@ namespace PrivovanSoft.Document.Pagination
 				{
 					break;
 				}
-				if (num2 == num3)
+				if (lowHeight == highHeight)
 				{
 					heightFixed = true;
 					break;
@@ -149,46 +149,46 @@ namespace PrivovanSoft.Document.Pagination
 				{
 					// The search stops once the range is within 2 units. For example, with 100 to
 					// 101 the height becomes 101.
-					if (num3 - height <= 2.0)
+					if (highHeight - height <= 2.0)
 					{
-						height = num3;
-						num2 = num3;
+						height = highHeight;
+						lowHeight = highHeight;
 					}
 					else
 					{
-						num2 = height;
-						height = (height + num3) / 2.0;
+						lowHeight = height;
+						height = (height + highHeight) / 2.0;
 					}
 				}
 				else
 				{
 					// Everything fit; if the range is within 2 units, the current height is final.
-					if (height - num2 <= 2.0)
+					if (height - lowHeight <= 2.0)
 					{
 						heightFixed = true;
 						break;
 					}
-					num3 = height;
-					height = (height + num2) / 2.0;
+					highHeight = height;
+					height = (height + lowHeight) / 2.0;
 				}
 			}
-			// The column height is cut to the lowest note bottom, clamped to num3.
+			// The column height is cut to the lowest note bottom, clamped to highHeight.
 			if (!heightFixed)
 			{
-				height = num2;
+				height = lowHeight;
 				foreach (NotesColumn item in from c in ChildFrames
 					where (c as NotesColumn).HasChildren
 					select c)
 				{
 					height = Math.Max(height, item.LastChild.Bounds.Bottom);
 				}
-				height = Math.Min(num3, height);
-				foreach (NotesColumn childFrame2 in ChildFrames)
+				height = Math.Min(highHeight, height);
+				foreach (NotesColumn column in ChildFrames)
 				{
-					childFrame2.Bounds = new Rectangle(childFrame2.Bounds.Left, childFrame2.Bounds.Top, childFrame2.Bounds.Width, height);
+					column.Bounds = new Rectangle(column.Bounds.Left, column.Bounds.Top, column.Bounds.Width, height);
 				}
 			}
-			if (flag)
+			if (placedAny)
 			{
 				Bounds = new Rectangle(0.0, Parent.Bounds.Height, Parent.Bounds.Width, height + _separator.Bounds.Height);
 			}

@@ -93,19 +93,19 @@ namespace PrivovanSoft.Document.Pagination
 		{
 			// With no polygons the result keeps the max and min sentinels, which gives a rectangle
 			// of negative size.
-			double num = double.MaxValue;
-			double num2 = double.MaxValue;
-			double num3 = double.MinValue;
-			double num4 = double.MinValue;
+			double left = double.MaxValue;
+			double top = double.MaxValue;
+			double right = double.MinValue;
+			double bottom = double.MinValue;
 			for (int i = 0; i < _polygons.Count; i++)
 			{
 				Rectangle rectangle = GraphicsUtils.ComputeBounds(_polygons[i], _lineWidths[i]);
-				num = Math.Min(num, rectangle.Left);
-				num3 = Math.Max(num3, rectangle.Right);
-				num2 = Math.Min(num2, rectangle.Top);
-				num4 = Math.Max(num4, rectangle.Bottom);
+				left = Math.Min(left, rectangle.Left);
+				right = Math.Max(right, rectangle.Right);
+				top = Math.Min(top, rectangle.Top);
+				bottom = Math.Max(bottom, rectangle.Bottom);
 			}
-			return new Rectangle(num, num2, num3 - num, num4 - num2);
+			return new Rectangle(left, top, right - left, bottom - top);
 		}
 
 		public void Render(ShapeBase shape, RenderState state, Matrix tm)
