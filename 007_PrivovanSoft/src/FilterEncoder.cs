@@ -31,8 +31,7 @@ internal sealed class FilterEncoder
     {
         // Input whose first two bytes are 0 then 1 is rejected before anything is written to the
         // stream.
-        bool flag = array.Length >= 2 && array[0] == 0 && array[1] == 1;
-        if (flag)
+        if (array.Length >= 2 && array[0] == 0 && array[1] == 1)
         {
             throw new IOException(EmbeddedStrings.GetString(-1351749739));
         }
@@ -52,13 +51,11 @@ internal sealed class FilterEncoder
         {
             // Code 256 clears the dictionary, and the next code must then be a single-byte
             // literal.
-            bool flag2 = code == 256;
-            if (flag2)
+            if (code == 256)
             {
                 this.ResetDictionary();
                 code = this.ReadCode();
-                bool flag3 = code == 257;
-                if (flag3)
+                if (code == 257)
                 {
                     break;
                 }
@@ -71,8 +68,7 @@ internal sealed class FilterEncoder
             }
             else
             {
-                bool flag4 = code < this.nextCode;
-                if (flag4)
+                if (code < this.nextCode)
                 {
                     byte[] entry = this.table[code];
                     this.WriteBytes(entry);
@@ -130,22 +126,19 @@ internal sealed class FilterEncoder
         extended[length] = value;
         this.table[this.nextCode++] = extended;
         // The width grows one code early: once nextCode reaches 511, the next read uses 10 bits.
-        bool flag = this.nextCode == 511;
-        if (flag)
+        if (this.nextCode == 511)
         {
             this.codeLength = 10;
         }
         else
         {
-            bool flag2 = this.nextCode == 1023;
-            if (flag2)
+            if (this.nextCode == 1023)
             {
                 this.codeLength = 11;
             }
             else
             {
-                bool flag3 = this.nextCode == 2047;
-                if (flag3)
+                if (this.nextCode == 2047)
                 {
                     this.codeLength = 12;
                 }
@@ -160,22 +153,19 @@ internal sealed class FilterEncoder
             return;
         }
         this.table[this.nextCode++] = array;
-        bool flag = this.nextCode == 511;
-        if (flag)
+        if (this.nextCode == 511)
         {
             this.codeLength = 10;
         }
         else
         {
-            bool flag2 = this.nextCode == 1023;
-            if (flag2)
+            if (this.nextCode == 1023)
             {
                 this.codeLength = 11;
             }
             else
             {
-                bool flag3 = this.nextCode == 2047;
-                if (flag3)
+                if (this.nextCode == 2047)
                 {
                     this.codeLength = 12;
                 }
@@ -199,17 +189,15 @@ internal sealed class FilterEncoder
         {
             this.bitBuffer = (this.bitBuffer << 8 | (this.data[this.position++] & byte.MaxValue));
             this.bitCount += 8;
-            bool flag = this.bitCount < this.codeLength;
-            if (flag)
+            if (this.bitCount < this.codeLength)
             {
                 this.bitBuffer = (this.bitBuffer << 8 | (this.data[this.position++] & byte.MaxValue));
                 this.bitCount += 8;
             }
             // With 16 buffered bits and a 9-bit width, the shift is 7 and the mask is 511, leaving
             // 7 bits for the next call.
-            int num = this.bitBuffer >> this.bitCount - this.codeLength & this.codeMasks[this.codeLength - 9];
+            result = this.bitBuffer >> this.bitCount - this.codeLength & this.codeMasks[this.codeLength - 9];
             this.bitCount -= this.codeLength;
-            result = num;
         }
         catch
         {

@@ -74,11 +74,10 @@ internal struct SourcePosition : IEquatable<SourcePosition>, IComparable<SourceP
     {
         ushort line = this.line;
         ushort column = this.column;
-        string text = value;
         int i = 0;
-        while (i < text.Length)
+        while (i < value.Length)
         {
-            if (text[i] == '\n')
+            if (value[i] == '\n')
             {
                 line += 1;
                 column = 0;

@@ -58,9 +58,7 @@ namespace cyvera
 
         public byte[] DecodeOne(byte[] inbuf, String _CName)
         {
-            byte[] b = inbuf;
-
-            return b;
+            return inbuf;
         }
 
         public byte[] DecodeAll(byte[] inbuf, String CodecName)
