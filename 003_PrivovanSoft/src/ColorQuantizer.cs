@@ -69,7 +69,7 @@ internal sealed class ColorQuantizer
 
 	protected static readonly int InitialRadius = RadiusSize * RadiusOne;
 
-	protected static readonly int AlphaDecayRate = 30;
+	protected static readonly int RadiusDecayRate = 30;
 
 	protected static readonly int RadBiasBits = 10;
 
@@ -281,7 +281,7 @@ internal sealed class ColorQuantizer
 			if (i % delta == 0)
 			{
 				alpha -= alpha / this.AdaptRate;
-				radius -= radius / AlphaDecayRate;
+				radius -= radius / RadiusDecayRate;
 				rad = radius >> RadiusBits;
 				if (rad <= 1)
 				{

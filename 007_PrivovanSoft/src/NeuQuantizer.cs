@@ -45,7 +45,7 @@ internal sealed class NeuQuantizer
   /// 32 cells × 64 = 2048, so the starting neighbourhood radius is 2048 &gt;&gt; 6 = 32 neurons.
   /// </summary>
   protected static readonly int RadiusMax = CellCount * RadiusBias;
-  protected static readonly int AlphaDecayRate = 30;
+  protected static readonly int RadiusDecayRate = 30;
   protected static readonly int RadBiasBits = 10;
   protected static readonly int RadBias = 1 << RadBiasBits;
   protected static readonly int RadBiasShiftBits = 8;
@@ -209,7 +209,7 @@ internal sealed class NeuQuantizer
       if ((sample + 1) % delta == 0)
       {
         alpha -= alpha / this.adaptationRate;
-        radius -= radius / AlphaDecayRate;
+        radius -= radius / RadiusDecayRate;
         rad = radius >> RadiusBits;
         // A radius of 1 or less turns off neighbour updates.
         if (rad <= 1)
