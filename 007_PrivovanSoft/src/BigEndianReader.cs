@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// A BinaryReader that, when bigEndian is set, reverses each multi-byte value before converting it.
 /// BitConverter uses machine byte order, so this assumes a little-endian host. At end of stream
-/// ReadBytes returns a short array and BitConverter throws ArgumentException, not
+/// ReadBytes returns a short bytes and BitConverter throws ArgumentException, not
 /// EndOfStreamException.
 /// </summary>
 internal sealed class BigEndianReader : BinaryReader
@@ -43,11 +43,11 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(16);
+            byte[] bytes = ReadBytes(16);
             // Reversing all 16 bytes also reverses the order of the four ints. The stream must
             // therefore hold flags, high, middle and low, each big-endian.
-            Array.Reverse(array);
-            return new decimal(new int[] { BitConverter.ToInt32(array, 0), BitConverter.ToInt32(array, 4), BitConverter.ToInt32(array, 8), BitConverter.ToInt32(array, 12) });
+            Array.Reverse(bytes);
+            return new decimal(new int[] { BitConverter.ToInt32(bytes, 0), BitConverter.ToInt32(bytes, 4), BitConverter.ToInt32(bytes, 8), BitConverter.ToInt32(bytes, 12) });
         }
         return base.ReadDecimal();
     }
@@ -56,9 +56,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(8);
-            Array.Reverse(array);
-            return BitConverter.ToDouble(array, 0);
+            byte[] bytes = ReadBytes(8);
+            Array.Reverse(bytes);
+            return BitConverter.ToDouble(bytes, 0);
         }
         return base.ReadDouble();
     }
@@ -67,10 +67,10 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(2);
-            Array.Reverse(array);
+            byte[] bytes = ReadBytes(2);
+            Array.Reverse(bytes);
             // For example, bytes 01 02 read as 0x0102, which is 258.
-            return BitConverter.ToInt16(array, 0);
+            return BitConverter.ToInt16(bytes, 0);
         }
         return base.ReadInt16();
     }
@@ -79,9 +79,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(4);
-            Array.Reverse(array);
-            return BitConverter.ToInt32(array, 0);
+            byte[] bytes = ReadBytes(4);
+            Array.Reverse(bytes);
+            return BitConverter.ToInt32(bytes, 0);
         }
         return base.ReadInt32();
     }
@@ -90,9 +90,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(8);
-            Array.Reverse(array);
-            return BitConverter.ToInt64(array, 0);
+            byte[] bytes = ReadBytes(8);
+            Array.Reverse(bytes);
+            return BitConverter.ToInt64(bytes, 0);
         }
         return base.ReadInt64();
     }
@@ -101,9 +101,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(4);
-            Array.Reverse(array);
-            return BitConverter.ToSingle(array, 0);
+            byte[] bytes = ReadBytes(4);
+            Array.Reverse(bytes);
+            return BitConverter.ToSingle(bytes, 0);
         }
         return base.ReadSingle();
     }
@@ -112,9 +112,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(2);
-            Array.Reverse(array);
-            return BitConverter.ToUInt16(array, 0);
+            byte[] bytes = ReadBytes(2);
+            Array.Reverse(bytes);
+            return BitConverter.ToUInt16(bytes, 0);
         }
         return base.ReadUInt16();
     }
@@ -123,9 +123,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(4);
-            Array.Reverse(array);
-            return BitConverter.ToUInt32(array, 0);
+            byte[] bytes = ReadBytes(4);
+            Array.Reverse(bytes);
+            return BitConverter.ToUInt32(bytes, 0);
         }
         return base.ReadUInt32();
     }
@@ -134,9 +134,9 @@ internal sealed class BigEndianReader : BinaryReader
     {
         if (bigEndian)
         {
-            byte[] array = ReadBytes(8);
-            Array.Reverse(array);
-            return BitConverter.ToUInt64(array, 0);
+            byte[] bytes = ReadBytes(8);
+            Array.Reverse(bytes);
+            return BitConverter.ToUInt64(bytes, 0);
         }
         return base.ReadUInt64();
     }

@@ -128,18 +128,18 @@ internal static class NumeralConverter
     /// </summary>
     public static string ToUpperRoman(int number)
     {
-        int num = 0;
+        int digitIndex = 0;
         string text = string.Empty;
         while (number > 0)
         {
-            if (RomanValues[num] <= number)
+            if (RomanValues[digitIndex] <= number)
             {
-                number -= RomanValues[num];
-                text += UpperRomanDigits[num];
+                number -= RomanValues[digitIndex];
+                text += UpperRomanDigits[digitIndex];
             }
             else
             {
-                num++;
+                digitIndex++;
             }
         }
 
@@ -148,18 +148,18 @@ internal static class NumeralConverter
 
     public static string ToLowerRoman(int number)
     {
-        int num = 0;
+        int digitIndex = 0;
         string text = string.Empty;
         while (number > 0)
         {
-            if (RomanValues[num] <= number)
+            if (RomanValues[digitIndex] <= number)
             {
-                number -= RomanValues[num];
-                text += LowerRomanDigits[num];
+                number -= RomanValues[digitIndex];
+                text += LowerRomanDigits[digitIndex];
             }
             else
             {
-                num++;
+                digitIndex++;
             }
         }
 
