@@ -39,85 +39,85 @@ namespace PrivovanSoft.Document
 
             // Each conditional format is added to the style before its properties are set. This
             // only works if AddOrReplace keeps the same instance that is passed in, so that later
-            // edits to tableStyleFormat1 still reach the style. The same holds for every format
+            // edits to firstRow still reach the style. The same holds for every format
             // below.
-            TableStyleFormat tableStyleFormat1 = new TableStyleFormat(TableStyleFormatType.FirstRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat1);
+            TableStyleFormat firstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
+            style.ConditionalFormats.AddOrReplace(firstRow);
             // The header row is the only format that changes text size. It uses 12 points and
             // keeps the black font colour from the table level.
-            tableStyleFormat1.CharacterFormat.Size = 12.0;
+            firstRow.CharacterFormat.Size = 12.0;
             // The heavy rule under the header is 3.0 wide, three times the 1.0 used by every other
             // accent border. It is the visual mark that separates the header from the body.
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-4173747), 3.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-4173747), 3.0, 0);
             // Every other edge of a header cell is set to Nil, not left unset. That stops the
             // outer frame from the table level, and any inherited inside lines, from showing
             // around the header. Only the thick bottom rule is left.
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // Header cells are filled White. This is needed because a header cell can also fall in
             // an odd banded column, and without this fill it would pick up that band colour.
-            tableStyleFormat1.CellFormat.BackgroundColor = Color.White;
+            firstRow.CellFormat.BackgroundColor = Color.White;
 
             // The total row mirrors the header. It gets a thin 1.0 accent rule on top instead of a
             // thick one on the bottom, and no change in font size.
-            TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat2);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-4173747), 1.0, 0);
+            TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
+            style.ConditionalFormats.AddOrReplace(lastRow);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-4173747), 1.0, 0);
             // Bottom is cleared along with the side and inside edges. As a result, the last row
             // does not show the table-level bottom frame.
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat2.CellFormat.BackgroundColor = Color.White;
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastRow.CellFormat.BackgroundColor = Color.White;
 
             // The first column is marked by a single thin accent line on its right side. Its other
             // edges are set to Nil, which removes the frame's left line for this column.
-            TableStyleFormat tableStyleFormat3 = new TableStyleFormat(TableStyleFormatType.FirstColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat3);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-4173747), 1.0, 0);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat firstColumn = new TableStyleFormat(TableStyleFormatType.FirstColumn);
+            style.ConditionalFormats.AddOrReplace(firstColumn);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-4173747), 1.0, 0);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The White fill stops the odd banded row colour from showing in the first column
             // cells.
-            tableStyleFormat3.CellFormat.BackgroundColor = Color.White;
+            firstColumn.CellFormat.BackgroundColor = Color.White;
 
             // The last column mirrors the first, with the accent line on its left side. Note that
             // its mask leaves out Left, unlike the first column's mask, which leaves out Right.
             // The order of the two SetBorders calls does not matter, because the masks do not
             // overlap.
-            TableStyleFormat tableStyleFormat4 = new TableStyleFormat(TableStyleFormatType.LastColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat4);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-4173747), 1.0, 0);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat lastColumn = new TableStyleFormat(TableStyleFormatType.LastColumn);
+            style.ConditionalFormats.AddOrReplace(lastColumn);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-4173747), 1.0, 0);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The White fill keeps the last column clear of the band colour, as in the first
             // column.
-            tableStyleFormat4.CellFormat.BackgroundColor = Color.White;
+            lastColumn.CellFormat.BackgroundColor = Color.White;
 
             // With ColumnBandSize 1, every other column starting from the first takes the band
             // fill. Top and Bottom are not in this mask, so the band does not remove the frame's
             // top or bottom line.
-            TableStyleFormat tableStyleFormat5 = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat5);
-            tableStyleFormat5.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat oddBandedColumns = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
+            style.ConditionalFormats.AddOrReplace(oddBandedColumns);
+            oddBandedColumns.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // Banded columns and banded rows share one fill value. Where an odd row crosses an odd
             // column, the two bands look the same and do not add to each other.
-            tableStyleFormat5.CellFormat.BackgroundColor = new Color(-1059886);
+            oddBandedColumns.CellFormat.BackgroundColor = new Color(-1059886);
 
             // With RowBandSize 1, every other body row is filled. Left and Right are not in this
             // mask, so the table frame still shows on the sides of banded rows.
-            TableStyleFormat tableStyleFormat6 = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat6);
-            tableStyleFormat6.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat6.CellFormat.BackgroundColor = new Color(-1059886);
+            TableStyleFormat oddBandedRows = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
+            style.ConditionalFormats.AddOrReplace(oddBandedRows);
+            oddBandedRows.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            oddBandedRows.CellFormat.BackgroundColor = new Color(-1059886);
 
             // The top left corner cell sets only a White fill and no borders. This keeps the
             // corner unshaded even where the row and column bands would meet there.
-            TableStyleFormat tableStyleFormat7 = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat7);
-            tableStyleFormat7.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CellFormat.BackgroundColor = Color.White;
 
             // The bottom left corner cell clears only its top border. Without this, the total
             // row's top rule would also be drawn above the first cell of the last row, and the
             // first column's format would not stop it.
-            TableStyleFormat tableStyleFormat8 = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat8);
-            tableStyleFormat8.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat bottomLeftCell = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
+            style.ConditionalFormats.AddOrReplace(bottomLeftCell);
+            bottomLeftCell.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
 
             // The returned style is not added to document.Styles here. Only the TableNormal base
             // style is added, as a side effect of GetOrAdd.
@@ -141,50 +141,50 @@ namespace PrivovanSoft.Document
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-6571175), 1.0, 0);
             style.TableFormat.DefaultCellPadding = new Padding(5.4, 0, 5.4, 0);
 
-            TableStyleFormat tableStyleFormat1 = new TableStyleFormat(TableStyleFormatType.FirstRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat1);
+            TableStyleFormat firstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
+            style.ConditionalFormats.AddOrReplace(firstRow);
             // The header text size is 12 points here too, so all accents look the same.
-            tableStyleFormat1.CharacterFormat.Size = 12.0;
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-6571175), 3.0, 0);
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat1.CellFormat.BackgroundColor = Color.White;
+            firstRow.CharacterFormat.Size = 12.0;
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-6571175), 3.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat2);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-6571175), 1.0, 0);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat2.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
+            style.ConditionalFormats.AddOrReplace(lastRow);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-6571175), 1.0, 0);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat3 = new TableStyleFormat(TableStyleFormatType.FirstColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat3);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-6571175), 1.0, 0);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat3.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat firstColumn = new TableStyleFormat(TableStyleFormatType.FirstColumn);
+            style.ConditionalFormats.AddOrReplace(firstColumn);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-6571175), 1.0, 0);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat4 = new TableStyleFormat(TableStyleFormatType.LastColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat4);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-6571175), 1.0, 0);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat4.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastColumn = new TableStyleFormat(TableStyleFormatType.LastColumn);
+            style.ConditionalFormats.AddOrReplace(lastColumn);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-6571175), 1.0, 0);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat5 = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat5);
-            tableStyleFormat5.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat oddBandedColumns = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
+            style.ConditionalFormats.AddOrReplace(oddBandedColumns);
+            oddBandedColumns.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The band fill for this accent. It is used for both the odd rows and the odd columns.
-            tableStyleFormat5.CellFormat.BackgroundColor = new Color(-1642795);
+            oddBandedColumns.CellFormat.BackgroundColor = new Color(-1642795);
 
-            TableStyleFormat tableStyleFormat6 = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat6);
-            tableStyleFormat6.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat6.CellFormat.BackgroundColor = new Color(-1642795);
+            TableStyleFormat oddBandedRows = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
+            style.ConditionalFormats.AddOrReplace(oddBandedRows);
+            oddBandedRows.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            oddBandedRows.CellFormat.BackgroundColor = new Color(-1642795);
 
-            TableStyleFormat tableStyleFormat7 = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat7);
-            tableStyleFormat7.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat8 = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat8);
-            tableStyleFormat8.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat bottomLeftCell = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
+            style.ConditionalFormats.AddOrReplace(bottomLeftCell);
+            bottomLeftCell.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
 
             return style;
         }
@@ -204,50 +204,50 @@ namespace PrivovanSoft.Document
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-8362846), 1.0, 0);
             style.TableFormat.DefaultCellPadding = new Padding(5.4, 0, 5.4, 0);
 
-            TableStyleFormat tableStyleFormat1 = new TableStyleFormat(TableStyleFormatType.FirstRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat1);
+            TableStyleFormat firstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
+            style.ConditionalFormats.AddOrReplace(firstRow);
             // The header text size is 12 points here too, so all accents look the same.
-            tableStyleFormat1.CharacterFormat.Size = 12.0;
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-8362846), 3.0, 0);
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat1.CellFormat.BackgroundColor = Color.White;
+            firstRow.CharacterFormat.Size = 12.0;
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-8362846), 3.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat2);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8362846), 1.0, 0);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat2.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
+            style.ConditionalFormats.AddOrReplace(lastRow);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-8362846), 1.0, 0);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat3 = new TableStyleFormat(TableStyleFormatType.FirstColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat3);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-8362846), 1.0, 0);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat3.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat firstColumn = new TableStyleFormat(TableStyleFormatType.FirstColumn);
+            style.ConditionalFormats.AddOrReplace(firstColumn);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-8362846), 1.0, 0);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat4 = new TableStyleFormat(TableStyleFormatType.LastColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat4);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-8362846), 1.0, 0);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat4.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastColumn = new TableStyleFormat(TableStyleFormatType.LastColumn);
+            style.ConditionalFormats.AddOrReplace(lastColumn);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-8362846), 1.0, 0);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat5 = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat5);
-            tableStyleFormat5.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat oddBandedColumns = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
+            style.ConditionalFormats.AddOrReplace(oddBandedColumns);
+            oddBandedColumns.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The band fill for this accent. It is used for both the odd rows and the odd columns.
-            tableStyleFormat5.CellFormat.BackgroundColor = new Color(-2107160);
+            oddBandedColumns.CellFormat.BackgroundColor = new Color(-2107160);
 
-            TableStyleFormat tableStyleFormat6 = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat6);
-            tableStyleFormat6.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat6.CellFormat.BackgroundColor = new Color(-2107160);
+            TableStyleFormat oddBandedRows = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
+            style.ConditionalFormats.AddOrReplace(oddBandedRows);
+            oddBandedRows.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            oddBandedRows.CellFormat.BackgroundColor = new Color(-2107160);
 
-            TableStyleFormat tableStyleFormat7 = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat7);
-            tableStyleFormat7.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat8 = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat8);
-            tableStyleFormat8.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat bottomLeftCell = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
+            style.ConditionalFormats.AddOrReplace(bottomLeftCell);
+            bottomLeftCell.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
 
             return style;
         }
@@ -267,50 +267,50 @@ namespace PrivovanSoft.Document
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-11817786), 1.0, 0);
             style.TableFormat.DefaultCellPadding = new Padding(5.4, 0, 5.4, 0);
 
-            TableStyleFormat tableStyleFormat1 = new TableStyleFormat(TableStyleFormatType.FirstRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat1);
+            TableStyleFormat firstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
+            style.ConditionalFormats.AddOrReplace(firstRow);
             // The header text size is 12 points here too, so all accents look the same.
-            tableStyleFormat1.CharacterFormat.Size = 12.0;
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-11817786), 3.0, 0);
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat1.CellFormat.BackgroundColor = Color.White;
+            firstRow.CharacterFormat.Size = 12.0;
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-11817786), 3.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat2);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-11817786), 1.0, 0);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat2.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
+            style.ConditionalFormats.AddOrReplace(lastRow);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-11817786), 1.0, 0);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat3 = new TableStyleFormat(TableStyleFormatType.FirstColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat3);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-11817786), 1.0, 0);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat3.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat firstColumn = new TableStyleFormat(TableStyleFormatType.FirstColumn);
+            style.ConditionalFormats.AddOrReplace(firstColumn);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-11817786), 1.0, 0);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat4 = new TableStyleFormat(TableStyleFormatType.LastColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat4);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-11817786), 1.0, 0);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat4.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastColumn = new TableStyleFormat(TableStyleFormatType.LastColumn);
+            style.ConditionalFormats.AddOrReplace(lastColumn);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-11817786), 1.0, 0);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat5 = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat5);
-            tableStyleFormat5.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat oddBandedColumns = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
+            style.ConditionalFormats.AddOrReplace(oddBandedColumns);
+            oddBandedColumns.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The band fill for this accent. It is used for both the odd rows and the odd columns.
-            tableStyleFormat5.CellFormat.BackgroundColor = new Color(-2954511);
+            oddBandedColumns.CellFormat.BackgroundColor = new Color(-2954511);
 
-            TableStyleFormat tableStyleFormat6 = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat6);
-            tableStyleFormat6.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat6.CellFormat.BackgroundColor = new Color(-2954511);
+            TableStyleFormat oddBandedRows = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
+            style.ConditionalFormats.AddOrReplace(oddBandedRows);
+            oddBandedRows.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            oddBandedRows.CellFormat.BackgroundColor = new Color(-2954511);
 
-            TableStyleFormat tableStyleFormat7 = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat7);
-            tableStyleFormat7.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat8 = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat8);
-            tableStyleFormat8.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat bottomLeftCell = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
+            style.ConditionalFormats.AddOrReplace(bottomLeftCell);
+            bottomLeftCell.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
 
             return style;
         }
@@ -330,50 +330,50 @@ namespace PrivovanSoft.Document
             style.TableFormat.Borders.SetBorders(MultipleBorderTypes.Outside, BorderStyle.Single, new Color(-551354), 1.0, 0);
             style.TableFormat.DefaultCellPadding = new Padding(5.4, 0, 5.4, 0);
 
-            TableStyleFormat tableStyleFormat1 = new TableStyleFormat(TableStyleFormatType.FirstRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat1);
+            TableStyleFormat firstRow = new TableStyleFormat(TableStyleFormatType.FirstRow);
+            style.ConditionalFormats.AddOrReplace(firstRow);
             // The header text size is 12 points here too, so all accents look the same.
-            tableStyleFormat1.CharacterFormat.Size = 12.0;
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-551354), 3.0, 0);
-            tableStyleFormat1.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat1.CellFormat.BackgroundColor = Color.White;
+            firstRow.CharacterFormat.Size = 12.0;
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Bottom, BorderStyle.Single, new Color(-551354), 3.0, 0);
+            firstRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat2 = new TableStyleFormat(TableStyleFormatType.LastRow);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat2);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-551354), 1.0, 0);
-            tableStyleFormat2.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat2.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastRow = new TableStyleFormat(TableStyleFormatType.LastRow);
+            style.ConditionalFormats.AddOrReplace(lastRow);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Single, new Color(-551354), 1.0, 0);
+            lastRow.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastRow.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat3 = new TableStyleFormat(TableStyleFormatType.FirstColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat3);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-551354), 1.0, 0);
-            tableStyleFormat3.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat3.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat firstColumn = new TableStyleFormat(TableStyleFormatType.FirstColumn);
+            style.ConditionalFormats.AddOrReplace(firstColumn);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Right, BorderStyle.Single, new Color(-551354), 1.0, 0);
+            firstColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            firstColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat4 = new TableStyleFormat(TableStyleFormatType.LastColumn);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat4);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-551354), 1.0, 0);
-            tableStyleFormat4.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat4.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat lastColumn = new TableStyleFormat(TableStyleFormatType.LastColumn);
+            style.ConditionalFormats.AddOrReplace(lastColumn);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left, BorderStyle.Single, new Color(-551354), 1.0, 0);
+            lastColumn.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Right | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            lastColumn.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat5 = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat5);
-            tableStyleFormat5.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat oddBandedColumns = new TableStyleFormat(TableStyleFormatType.OddBandedColumns);
+            style.ConditionalFormats.AddOrReplace(oddBandedColumns);
+            oddBandedColumns.CellFormat.Borders.SetBorders(MultipleBorderTypes.Left | MultipleBorderTypes.Right | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
             // The band fill for this accent. It is used for both the odd rows and the odd columns.
-            tableStyleFormat5.CellFormat.BackgroundColor = new Color(-138032);
+            oddBandedColumns.CellFormat.BackgroundColor = new Color(-138032);
 
-            TableStyleFormat tableStyleFormat6 = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat6);
-            tableStyleFormat6.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
-            tableStyleFormat6.CellFormat.BackgroundColor = new Color(-138032);
+            TableStyleFormat oddBandedRows = new TableStyleFormat(TableStyleFormatType.OddBandedRows);
+            style.ConditionalFormats.AddOrReplace(oddBandedRows);
+            oddBandedRows.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top | MultipleBorderTypes.Bottom | MultipleBorderTypes.InsideHorizontal | MultipleBorderTypes.InsideVertical, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            oddBandedRows.CellFormat.BackgroundColor = new Color(-138032);
 
-            TableStyleFormat tableStyleFormat7 = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat7);
-            tableStyleFormat7.CellFormat.BackgroundColor = Color.White;
+            TableStyleFormat topLeftCell = new TableStyleFormat(TableStyleFormatType.TopLeftCell);
+            style.ConditionalFormats.AddOrReplace(topLeftCell);
+            topLeftCell.CellFormat.BackgroundColor = Color.White;
 
-            TableStyleFormat tableStyleFormat8 = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
-            style.ConditionalFormats.AddOrReplace(tableStyleFormat8);
-            tableStyleFormat8.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
+            TableStyleFormat bottomLeftCell = new TableStyleFormat(TableStyleFormatType.BottomLeftCell);
+            style.ConditionalFormats.AddOrReplace(bottomLeftCell);
+            bottomLeftCell.CellFormat.Borders.SetBorders(MultipleBorderTypes.Top, BorderStyle.Nil, Color.Empty, 0.0, 0);
 
             return style;
         }
