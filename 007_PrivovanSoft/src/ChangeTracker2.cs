@@ -18,28 +18,28 @@ internal sealed class ChangeTracker2
 
 	public void AddChanged(EventHandler handler)
 	{
-		EventHandler eventHandler = changed;
-		EventHandler eventHandler3;
+		EventHandler current = changed;
+		EventHandler previous;
 		do
 		{
-			eventHandler3 = eventHandler;
-			EventHandler eventHandler2 = (EventHandler)Delegate.Combine(eventHandler3, handler);
-			eventHandler = System.Threading.Interlocked.CompareExchange(ref changed, eventHandler2, eventHandler3);
+			previous = current;
+			EventHandler updated = (EventHandler)Delegate.Combine(previous, handler);
+			current = System.Threading.Interlocked.CompareExchange(ref changed, updated, previous);
 		}
-		while ((object)eventHandler != eventHandler3);
+		while ((object)current != previous);
 	}
 
 	public void RemoveChanged(EventHandler handler)
 	{
-		EventHandler eventHandler = changed;
-		EventHandler eventHandler3;
+		EventHandler current = changed;
+		EventHandler previous;
 		do
 		{
-			eventHandler3 = eventHandler;
-			EventHandler eventHandler2 = (EventHandler)Delegate.Remove(eventHandler3, handler);
-			eventHandler = System.Threading.Interlocked.CompareExchange(ref changed, eventHandler2, eventHandler3);
+			previous = current;
+			EventHandler updated = (EventHandler)Delegate.Remove(previous, handler);
+			current = System.Threading.Interlocked.CompareExchange(ref changed, updated, previous);
 		}
-		while ((object)eventHandler != eventHandler3);
+		while ((object)current != previous);
 	}
 
 	public int GetLeft()

@@ -724,23 +724,23 @@ namespace PrivovanSoft.Document.Pagination
         /// </summary>
         public override bool EqualEnds(FrameBase other)
         {
-            var thisParaFrame = (ParagraphFrame)other;
+            var otherFrame = (ParagraphFrame)other;
 
-            var another =
+            var regions =
                 from ter in ((TextLine)LastChild).ChildFrames
                 where ((TextRegion)ter).HasChildren
                 select ter;
 
-            TextRegion lastFrame1 = another.Last() as TextRegion;
+            TextRegion lastRegion = regions.Last() as TextRegion;
 
-            var another2 =
-                from ter in ((TextLine)thisParaFrame.LastChild).ChildFrames
+            var otherRegions =
+                from ter in ((TextLine)otherFrame.LastChild).ChildFrames
                 where ((TextRegion)ter).HasChildren
                 select ter;
 
-            TextRegion lastFrame2 = another2.Last() as TextRegion;
+            TextRegion otherLastRegion = otherRegions.Last() as TextRegion;
 
-            return (lastFrame1.LastChild.ParentElement == lastFrame2.LastChild.ParentElement);
+            return (lastRegion.LastChild.ParentElement == otherLastRegion.LastChild.ParentElement);
         }
 
         public override void BindWithNext(FrameBase frame)

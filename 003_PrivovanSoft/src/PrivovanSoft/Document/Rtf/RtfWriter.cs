@@ -4059,11 +4059,11 @@ namespace PrivovanSoft.Document.Rtf
 
         /// <summary>
         /// Writes the document as RTF in four buffers and concatenates them out of order. The
-        /// header goes into sb1 and the body into sb2. Default formats, styles, lists and info go
-        /// into sb3, and the font and colour tables into sb4. The body and sb3 must be written
-        /// before sb4, because writing them is what fills _fonts and _colors; the tables can only
-        /// list what has been used. The stream receives sb1, sb4, sb3, sb2, which is the order RTF
-        /// requires.
+        /// header goes into headerText and the body into bodyText. Default formats, styles, lists and
+        /// info go into formatText, and the font and colour tables into tableText. The body and
+        /// formatText must be written before tableText, because writing them is what fills _fonts
+        /// and _colors; the tables can only list what has been used. The stream receives
+        /// headerText, tableText, formatText, bodyText, which is the order RTF requires.
         /// </summary>
         public void SaveDocument(DocumentCore document, System.IO.Stream stream, SaveOptions options)
         {
@@ -4077,8 +4077,8 @@ namespace PrivovanSoft.Document.Rtf
                 _styles[s] = _styles.Count + 1;
 
             // write sections and calculate used styles and lists
-            StringBuilder sb1 = new StringBuilder();
-            _sb = sb1;
+            StringBuilder headerText = new StringBuilder();
+            _sb = headerText;
             Write7('{');
             Write("rtf", 1);
             Write("ansi");
@@ -4089,14 +4089,14 @@ namespace PrivovanSoft.Document.Rtf
 
             // The body must be written before anything that lists used fonts, colours or list
             // overrides, because it fills those collections.
-            StringBuilder sb2 = new StringBuilder();
-            _sb = sb2;
+            StringBuilder bodyText = new StringBuilder();
+            _sb = bodyText;
             WriteDocumentBody();
             Write7('}');
 
             // write default character format, default paragraph format, styles, lists and properties
-            StringBuilder sb3 = new StringBuilder();
-            _sb = sb3;
+            StringBuilder formatText = new StringBuilder();
+            _sb = formatText;
             WriteDefaultCharacterFormat();
             WriteDefaultParagraphFormat();
             WriteStyles();
@@ -4104,17 +4104,17 @@ namespace PrivovanSoft.Document.Rtf
             WriteDocumentProperties();
 
             // write font table and color table
-            StringBuilder sb4 = new StringBuilder();
-            _sb = sb4;
+            StringBuilder tableText = new StringBuilder();
+            _sb = tableText;
             WriteFontTable();
             WriteColorTable();
 
             // write to stream
             System.IO.StreamWriter sw = new System.IO.StreamWriter(stream, rtfopts.Encoding);
-            sw.Write(sb1.ToString());
-            sw.Write(sb4.ToString());
-            sw.Write(sb3.ToString());
-            sw.Write(sb2.ToString());
+            sw.Write(headerText.ToString());
+            sw.Write(tableText.ToString());
+            sw.Write(formatText.ToString());
+            sw.Write(bodyText.ToString());
             sw.Flush();
         }
         #endregion
