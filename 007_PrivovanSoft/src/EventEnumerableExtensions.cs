@@ -1,3 +1,3 @@
-internal static class EventEnumerableExtensions
+internal static partial class EventEnumerableExtensions
 {
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-internal static class EventEnumerableExtensions
+internal static partial class EventEnumerableExtensions
 {
 	/// <summary>
 	/// Yields every scanned token, including the final EndOfInput one, and then stops; a null
