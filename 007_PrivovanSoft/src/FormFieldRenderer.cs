@@ -1,4 +1,4 @@
-internal static class FormFieldRenderer
+internal static partial class FormFieldRenderer
 {
     private static readonly System.Text.RegularExpressions.Regex tokenPattern = new System.Text.RegularExpressions.Regex(EmbeddedStrings.GetString(-1351951599), System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Compiled);
     private static readonly System.Collections.Generic.Dictionary<FieldType, System.Action<FieldNode>> handlers;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-internal static class FormFieldRenderer
+internal static partial class FormFieldRenderer
 {
     /// <summary>
     /// Pre-order: each child comes before its descendants. Content that is not a FieldNode is
