@@ -3,7 +3,7 @@ using System.Linq;
 using PrivovanSoft.Document;
 using PrivovanSoft.Document.Tables;
 
-internal static class TableStyleFactory
+internal static partial class TableStyleFactory
 {
 	/// <summary>
 	/// Builds one table style and bases it on the document's TableNormal style, which GetOrAdd may
