@@ -237,7 +237,7 @@ namespace PrivovanSoft.Excel
             else if (extension == ".xlsx")
             {
                 // Default mode closes the file once loading finishes.
-                document.LoadXlsx(fileName, AK.Default);
+                document.LoadXlsx(fileName, XlsxLoadMode.Default);
             }
             else if (extension == ".csv")
             {
@@ -270,7 +270,7 @@ namespace PrivovanSoft.Excel
                 case FileFormat.Xlsx:
                     // KeepSource keeps the package built on the caller's stream as the document's
                     // storage.
-                    document.LoadXlsx(fileStream, AK.KeepSource);
+                    document.LoadXlsx(fileStream, XlsxLoadMode.KeepSource);
                     break;
                 case FileFormat.Csv:
                     // CSV from a stream always uses a comma, whatever the options say.
@@ -1123,7 +1123,7 @@ namespace PrivovanSoft.Excel
         /// read. Under KeepSource the stream is stored even when loading throws, and it is closed
         /// by CloseStream at the next Reset.
         /// </summary>
-        internal void LoadXlsx(string path, AK mode)
+        internal void LoadXlsx(string path, XlsxLoadMode mode)
         {
             FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             try
@@ -1132,7 +1132,7 @@ namespace PrivovanSoft.Excel
             }
             finally
             {
-                if (mode == AK.KeepSource)
+                if (mode == XlsxLoadMode.KeepSource)
                 {
                     this.sourceStream = fileStream;
                 }
@@ -1143,7 +1143,7 @@ namespace PrivovanSoft.Excel
             }
         }
 
-        internal void LoadXlsx(Stream input, AK mode)
+        internal void LoadXlsx(Stream input, XlsxLoadMode mode)
         {
             if (input == null)
             {
@@ -1152,11 +1152,11 @@ namespace PrivovanSoft.Excel
             this.LoadXlsx(input, string.Empty, mode);
         }
 
-        private void LoadXlsx(Stream input, string path, AK mode)
+        private void LoadXlsx(Stream input, string path, XlsxLoadMode mode)
         {
             // Copies the whole input so that the package no longer depends on the caller's stream.
             // The length is cast to int, which limits this mode to int.MaxValue bytes.
-            if (mode == AK.InMemory)
+            if (mode == XlsxLoadMode.InMemory)
             {
                 int length = (int)input.Length;
                 byte[] buffer = new byte[length];
@@ -1176,13 +1176,13 @@ namespace PrivovanSoft.Excel
             this.ReadPackage(new JK(input, FileAccess.Read), path, mode);
         }
 
-        internal void LoadXlsxFromDirectory(string directoryName, AK mode)
+        internal void LoadXlsxFromDirectory(string directoryName, XlsxLoadMode mode)
         {
             if (!Directory.Exists(directoryName))
             {
                 throw new AppException("Parameter directoryName corresponds with folder \"" + directoryName + "\" that doesn't exist.");
             }
-            if (mode == AK.InMemory)
+            if (mode == XlsxLoadMode.InMemory)
             {
                 // A directory package cannot be loaded in InMemory mode.
                 throw new NotSupportedException();
@@ -1190,20 +1190,20 @@ namespace PrivovanSoft.Excel
             this.ReadPackage(new tO(directoryName, FileAccess.Read, new cK()), directoryName, mode);
         }
 
-        private void ReadPackage(ConfigMap package, string path, AK mode)
+        private void ReadPackage(ConfigMap package, string path, XlsxLoadMode mode)
         {
             try
             {
                 // Reset closes any earlier sourceStream. This runs before the caller's finally
                 // stores the new one, so a reload never closes the stream that was just kept.
                 this.Reset();
-                new PartReader(package, this, mode != AK.Default).vJFgZ();
+                new PartReader(package, this, mode != XlsxLoadMode.Default).vJFgZ();
             }
             finally
             {
                 // In KeepSource and InMemory modes the package is kept as storage rather than
                 // disposed, replacing the empty storage that Reset set up.
-                if (mode == AK.KeepSource || mode == AK.InMemory)
+                if (mode == XlsxLoadMode.KeepSource || mode == XlsxLoadMode.InMemory)
                 {
                     this.storage = package;
                 }

@@ -2,7 +2,7 @@
 /// How an XLSX package stays tied to its source: closed after loading, kept open, or copied into
 /// memory first.
 /// </summary>
-internal enum AK
+internal enum XlsxLoadMode
 {
     Default,
     KeepSource,
