@@ -470,13 +470,13 @@ public sealed class CellStyle
 	/// Row and column styles are merged in only when range is null. The priority decides which of
 	/// the two wins, and the cell's own style wins over both.
 	/// </summary>
-	internal static CellStyle ResolveStyle(JJ priority, ExcelRow row, ExcelColumn column, CellRange2 range, CellStyle style)
+	internal static CellStyle ResolveStyle(StylePriority priority, ExcelRow row, ExcelColumn column, CellRange2 range, CellStyle style)
 	{
 		if (range == null)
 		{
 			CellStyle obj = (row.IsStyleDefault ? null : row.Style);
 			CellStyle cellStyle = (column.IsStyleDefault ? null : column.Style);
-			CellStyle cellStyle2 = ((priority == JJ.Row) ? Combine(obj, cellStyle) : Combine(cellStyle, obj));
+			CellStyle cellStyle2 = ((priority == StylePriority.Row) ? Combine(obj, cellStyle) : Combine(cellStyle, obj));
 			style = Combine(style, cellStyle2);
 		}
 		return style;

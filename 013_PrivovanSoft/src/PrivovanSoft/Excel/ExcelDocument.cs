@@ -40,7 +40,7 @@ namespace PrivovanSoft.Excel
 
         private Gq calcEngine;
 
-        private JJ externalState;
+        private StylePriority externalState;
 
         /// <summary>
         /// Protected Excel
@@ -1656,12 +1656,12 @@ namespace PrivovanSoft.Excel
             this.autoCalc = value;
         }
 
-        internal JJ GetExternalState()
+        internal StylePriority GetExternalState()
         {
             return this.externalState;
         }
 
-        internal void SetExternalState(JJ value)
+        internal void SetExternalState(StylePriority value)
         {
             this.externalState = value;
         }

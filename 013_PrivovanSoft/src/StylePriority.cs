@@ -1,7 +1,7 @@
 /// <summary>
 /// Whether the row style or the column style wins where a cell has neither its own.
 /// </summary>
-internal enum JJ
+internal enum StylePriority
 {
     Row,
     Column
