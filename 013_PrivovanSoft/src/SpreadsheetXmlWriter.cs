@@ -62,7 +62,7 @@ internal sealed class SpreadsheetXmlWriter
             // GetHorizontalAlignmentName.
             if (!cell.Style.IsDefault || (cell.Value != null && ArrayHelper.Z(cell.Value.GetType())))
             {
-                CellStyle ecc_style = CellStyle.ResolveStyle(((ExcelRange)position.GetRange()).Z().jlx().jmh().GetExternalState(), position.GetRow(), position.GetColumn(), null, cell.Style);
+                CellStyle ecc_style = CellStyle.ResolveStyle(((ExcelRange)position.GetRange()).Z().jlx().jmh().GetStylePriority(), position.GetRow(), position.GetColumn(), null, cell.Style);
                 String tmp = SpreadsheetXmlWriter.BuildStyleString(ecc_style.GetStyleData(), true, cell.Value);
                 // result stays empty when nothing was produced.
                 if (!String.IsNullOrEmpty(tmp))

@@ -502,7 +502,7 @@ public sealed class CellStyle
 	internal static CellStyle ResolveCellStyle(ExcelWorksheet worksheet, int rowIndex, int columnIndex, CellRange2 range, object value, CellStyle style)
 	{
 		ExcelDocument document = worksheet.jly();
-		style = CellStyle.ResolveStyle(document.GetExternalState(), worksheet.Rows[rowIndex], worksheet.Columns[columnIndex], range, style);
+		style = CellStyle.ResolveStyle(document.GetStylePriority(), worksheet.Rows[rowIndex], worksheet.Columns[columnIndex], range, style);
 		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
 		if (style != null && !style.GetStyleData().isl())
 		{

@@ -40,7 +40,7 @@ namespace PrivovanSoft.Excel
 
         private Gq calcEngine;
 
-        private StylePriority externalState;
+        private StylePriority stylePriority;
 
         /// <summary>
         /// Protected Excel
@@ -1656,14 +1656,14 @@ namespace PrivovanSoft.Excel
             this.autoCalc = value;
         }
 
-        internal StylePriority GetExternalState()
+        internal StylePriority GetStylePriority()
         {
-            return this.externalState;
+            return this.stylePriority;
         }
 
-        internal void SetExternalState(StylePriority value)
+        internal void SetStylePriority(StylePriority value)
         {
-            this.externalState = value;
+            this.stylePriority = value;
         }
 
         internal int GetCacheSize()
