@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class JV : System.EventArgs
 {
-    internal JV(string name, KV kind, string target)
+    internal JV(string name, RelatedFileKind kind, string target)
     {
         Name = name;
         Kind = kind;
@@ -12,7 +12,7 @@ internal sealed class JV : System.EventArgs
 
     internal string Name { get; }
 
-    internal KV Kind { get; }
+    internal RelatedFileKind Kind { get; }
 
     internal string Target { get; set; }
 }

@@ -212,7 +212,7 @@ internal sealed class Ra : IDisposable
 /// </summary>
 internal sealed class RecordFactoryContext
 {
-    internal RecordFactoryContext(ExcelDocument document, string path, KV kind)
+    internal RecordFactoryContext(ExcelDocument document, string path, RelatedFileKind kind)
     {
         Document = document;
         Path = path;

@@ -1380,7 +1380,7 @@ namespace PrivovanSoft.Excel
             // UnicodeEncoding makes the reader decode characters as UTF-16 little-endian.
             using (BinaryReader binaryReader = new BinaryReader(memoryStream, new UnicodeEncoding()))
             {
-                records.Z(binaryReader, new RecordFactoryContext(document, path, KV.None));
+                records.Z(binaryReader, new RecordFactoryContext(document, path, RelatedFileKind.None));
             }
             memoryStream.Close();
             return records;
@@ -1736,7 +1736,7 @@ namespace PrivovanSoft.Excel
             return Math.Min(2 * size, 50000);
         }
 
-        internal static JV RaiseRelationsCallback(ExcelDocument document, string name, KV kind, string target)
+        internal static JV RaiseRelationsCallback(ExcelDocument document, string name, RelatedFileKind kind, string target)
         {
             // The args object is returned even when there are no subscribers or document is null,
             // so callers can always read it. Handlers receive a null sender.

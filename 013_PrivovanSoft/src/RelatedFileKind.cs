@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of a file related to the document being read.
 /// </summary>
-internal enum KV
+internal enum RelatedFileKind
 {
     None,
     External,
