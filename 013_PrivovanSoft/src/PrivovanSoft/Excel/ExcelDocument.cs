@@ -1736,11 +1736,11 @@ namespace PrivovanSoft.Excel
             return Math.Min(2 * size, 50000);
         }
 
-        internal static JV RaiseRelationsCallback(ExcelDocument document, string name, RelatedFileKind kind, string target)
+        internal static RelatedFileEventArgs RaiseRelationsCallback(ExcelDocument document, string name, RelatedFileKind kind, string target)
         {
             // The args object is returned even when there are no subscribers or document is null,
             // so callers can always read it. Handlers receive a null sender.
-            JV args = new JV(name, kind, target);
+            RelatedFileEventArgs args = new RelatedFileEventArgs(name, kind, target);
             if (document != null && document.relationsCallback != null)
             {
                 document.relationsCallback(null, args);

@@ -1,9 +1,9 @@
 /// <summary>
 /// Arguments of ObjectEventHandler: a related file, its kind and where it points.
 /// </summary>
-internal sealed class JV : System.EventArgs
+internal sealed class RelatedFileEventArgs : System.EventArgs
 {
-    internal JV(string name, RelatedFileKind kind, string target)
+    internal RelatedFileEventArgs(string name, RelatedFileKind kind, string target)
     {
         Name = name;
         Kind = kind;
