@@ -135,7 +135,7 @@ namespace PrivovanSoft.Excel
         private bool autoCalc = true;
 
         /// <summary>
-        /// Indexed by casting a zq value to int, with 0 = ',', 1 = ';' and 2 = tab. Any other index
+        /// Indexed by casting a CsvSeparator value to int, with 0 = ',', 1 = ';' and 2 = tab. Any other index
         /// throws IndexOutOfRangeException.
         /// </summary>
         private static readonly char[] csvSeparators = new char[3] { ',', ';', '\t' };
@@ -274,7 +274,7 @@ namespace PrivovanSoft.Excel
                     break;
                 case FileFormat.Csv:
                     // CSV from a stream always uses a comma, whatever the options say.
-                    document.LoadCsv(fileStream, zq.Comma);
+                    document.LoadCsv(fileStream, CsvSeparator.Comma);
                     break;
                 case FileFormat.Xls:
                     document.LoadXls(fileStream, ImportFlags.All);
@@ -896,7 +896,7 @@ namespace PrivovanSoft.Excel
             throw new Exception("Unknown unencrypted header substream");
         }
 
-        internal void WriteCsv(Stream output, zq separator)
+        internal void WriteCsv(Stream output, CsvSeparator separator)
         {
             this.WriteCsv(output, ExcelDocument.csvSeparators[(int)separator]);
         }
@@ -907,7 +907,7 @@ namespace PrivovanSoft.Excel
             this.WriteCsv(streamWriter, separator, string.Empty);
         }
 
-        internal void WriteCsv(TextWriter writer, zq separator)
+        internal void WriteCsv(TextWriter writer, CsvSeparator separator)
         {
             this.WriteCsv(writer, ExcelDocument.csvSeparators[(int)separator]);
         }
@@ -917,7 +917,7 @@ namespace PrivovanSoft.Excel
             this.WriteCsv(writer, separator, "\"\"");
         }
 
-        internal void WriteCsv(string path, zq separator)
+        internal void WriteCsv(string path, CsvSeparator separator)
         {
             this.WriteCsv(path, ExcelDocument.csvSeparators[(int)separator]);
         }
@@ -1386,7 +1386,7 @@ namespace PrivovanSoft.Excel
             return records;
         }
 
-        internal void LoadCsv(Stream input, zq separator)
+        internal void LoadCsv(Stream input, CsvSeparator separator)
         {
             this.LoadCsv(input, ExcelDocument.csvSeparators[(int)separator]);
         }
@@ -1404,7 +1404,7 @@ namespace PrivovanSoft.Excel
             }
         }
 
-        internal void LoadCsv(StreamReader reader, zq separator)
+        internal void LoadCsv(StreamReader reader, CsvSeparator separator)
         {
             this.LoadCsv(reader, ExcelDocument.csvSeparators[(int)separator]);
         }
@@ -1414,7 +1414,7 @@ namespace PrivovanSoft.Excel
             this.LoadCsv(reader, separator, "Sheet 1");
         }
 
-        internal void LoadCsv(string path, zq separator)
+        internal void LoadCsv(string path, CsvSeparator separator)
         {
             this.LoadCsv(path, ExcelDocument.csvSeparators[(int)separator]);
         }

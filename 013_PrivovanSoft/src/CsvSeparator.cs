@@ -1,7 +1,7 @@
 /// <summary>
 /// CSV separators, as indexes into ExcelDocument's separator table: comma, semicolon, tab.
 /// </summary>
-internal enum zq
+internal enum CsvSeparator
 {
     Comma = 0,
     Semicolon = 1,
