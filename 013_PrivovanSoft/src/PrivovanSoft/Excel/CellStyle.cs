@@ -31,7 +31,7 @@ public sealed class CellStyle
 	/// </summary>
 	public bool IsDefault => data == data.Z().Z();
 
-	internal CellStyle(Gq styles)
+	internal CellStyle(DocumentStyleTable styles)
 	{
 		data = (CellFormatInfo)((WorkbookStyles)styles).Z();
 	}

@@ -38,7 +38,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private ExcelWorksheetCollection worksheets;
 
-        private Gq calcEngine;
+        private DocumentStyleTable calcEngine;
 
         private StylePriority stylePriority;
 
@@ -767,7 +767,7 @@ namespace PrivovanSoft.Excel
         private void Initialize()
         {
             this.worksheets = new ExcelWorksheetCollection(this);
-            this.calcEngine = new Gq(this, GetCalcCapacity(this.cacheSize));
+            this.calcEngine = new DocumentStyleTable(this, GetCalcCapacity(this.cacheSize));
             this.dataCache = new CO();
             this.pivotTables = new PivotTableCollection(this);
             this.pendingItems = new List<BorderFormat>();
@@ -784,7 +784,7 @@ namespace PrivovanSoft.Excel
             this.worksheets = new ExcelWorksheetCollection(this);
 
             this.preservedData = null;
-            this.calcEngine = new Gq(this, GetCalcCapacity(this.cacheSize));
+            this.calcEngine = new DocumentStyleTable(this, GetCalcCapacity(this.cacheSize));
             this.isProtected = false;
             this.packageEncryptionInfo = null;
             this.packageKeyEncryptionInfo = null;
@@ -1708,7 +1708,7 @@ namespace PrivovanSoft.Excel
             }
         }
 
-        internal Gq GetCalcEngine()
+        internal DocumentStyleTable GetCalcEngine()
         {
             return this.calcEngine;
         }
