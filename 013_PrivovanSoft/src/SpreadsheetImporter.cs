@@ -901,7 +901,7 @@ internal sealed class SpreadsheetImporter
                 document.defaultFontSizeTwips = firstFont.size;
             }
             this.ReleaseIndexes();
-            document.GetCalcEngine().Reset();
+            document.GetStyleTable().Reset();
         }
     }
 

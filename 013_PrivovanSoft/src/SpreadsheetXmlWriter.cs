@@ -608,7 +608,7 @@ internal sealed class SpreadsheetXmlWriter
         XmlDocument xmlDocument = context.mdu();
         XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676240), null);
         // The sheet's default style, written in full because compareToDefault is false.
-        String text = StringTable.Z(401775237) + SpreadsheetXmlWriter.BuildStyleString((CellFormatInfo)((WorkbookStyles)ecl_document.GetCalcEngine()).Z(), false, null);
+        String text = StringTable.Z(401775237) + SpreadsheetXmlWriter.BuildStyleString((CellFormatInfo)((WorkbookStyles)ecl_document.GetStyleTable()).Z(), false, null);
         int num4;
         int i;
 

@@ -154,7 +154,7 @@ internal static class NpoiWorkbookBridge
     /// </summary>
     private static CellStyle ReadStyle(IWorkbook workbook, ICellStyle source, ExcelDocument document)
     {
-        CellStyle style = new CellStyle(document.GetCalcEngine());
+        CellStyle style = new CellStyle(document.GetStyleTable());
         style.HorizontalAlignment = (HorizontalAlignmentStyle)(int)source.Alignment;
         if ((int)source.VerticalAlignment >= 0)
         {

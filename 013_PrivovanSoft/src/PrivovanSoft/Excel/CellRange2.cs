@@ -94,13 +94,13 @@ namespace PrivovanSoft.Excel
             {
                 if (style == null)
                 {
-                    style = new CellStyle(GetWorksheet().GetDocument().GetCalcEngine());
+                    style = new CellStyle(GetWorksheet().GetDocument().GetStyleTable());
                 }
                 return style;
             }
             set
             {
-                style = new CellStyle(value, (WorkbookStyles)GetWorksheet().GetDocument().GetCalcEngine());
+                style = new CellStyle(value, (WorkbookStyles)GetWorksheet().GetDocument().GetStyleTable());
             }
         }
 

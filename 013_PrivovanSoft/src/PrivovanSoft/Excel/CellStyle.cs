@@ -506,7 +506,7 @@ public sealed class CellStyle
 		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
 		if (style != null && !style.GetStyleData().isl())
 		{
-			document.GetCalcEngine().Z();
+			document.GetStyleTable().Z();
 		}
 		return style;
 	}
@@ -519,7 +519,7 @@ public sealed class CellStyle
 		{
 			if (style == null)
 			{
-				style = new CellStyle(document.GetCalcEngine());
+				style = new CellStyle(document.GetStyleTable());
 			}
 			else if (style.GetStyleData().isl())
 			{

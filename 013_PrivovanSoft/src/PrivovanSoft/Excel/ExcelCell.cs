@@ -141,7 +141,7 @@ namespace PrivovanSoft.Excel
                 // accessed.
                 if (_style == null)
                 {
-                    _style = new CellStyle(GetWorksheet().GetDocument().GetCalcEngine());
+                    _style = new CellStyle(GetWorksheet().GetDocument().GetStyleTable());
                 }
 
                 return _style;
@@ -155,7 +155,7 @@ namespace PrivovanSoft.Excel
                 }
 
                 // Stores a new CellStyle built from value, not the passed object itself.
-                _style = new CellStyle(value, (WorkbookStyles) GetWorksheet().GetDocument().GetCalcEngine());
+                _style = new CellStyle(value, (WorkbookStyles) GetWorksheet().GetDocument().GetStyleTable());
             }
         }
 
@@ -224,7 +224,7 @@ namespace PrivovanSoft.Excel
             }
 
             _value = cellRange.GetContent();
-            _style = new CellStyle(cellRange.Style, (WorkbookStyles) GetWorksheet().GetDocument().GetCalcEngine());
+            _style = new CellStyle(cellRange.Style, (WorkbookStyles) GetWorksheet().GetDocument().GetStyleTable());
         }
 
 

@@ -38,7 +38,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private ExcelWorksheetCollection worksheets;
 
-        private DocumentStyleTable calcEngine;
+        private DocumentStyleTable styleTable;
 
         private StylePriority stylePriority;
 
@@ -767,7 +767,7 @@ namespace PrivovanSoft.Excel
         private void Initialize()
         {
             this.worksheets = new ExcelWorksheetCollection(this);
-            this.calcEngine = new DocumentStyleTable(this, GetCalcCapacity(this.cacheSize));
+            this.styleTable = new DocumentStyleTable(this, GetStyleQueueCapacity(this.cacheSize));
             this.dataCache = new CO();
             this.pivotTables = new PivotTableCollection(this);
             this.pendingItems = new List<BorderFormat>();
@@ -784,7 +784,7 @@ namespace PrivovanSoft.Excel
             this.worksheets = new ExcelWorksheetCollection(this);
 
             this.preservedData = null;
-            this.calcEngine = new DocumentStyleTable(this, GetCalcCapacity(this.cacheSize));
+            this.styleTable = new DocumentStyleTable(this, GetStyleQueueCapacity(this.cacheSize));
             this.isProtected = false;
             this.packageEncryptionInfo = null;
             this.packageKeyEncryptionInfo = null;
@@ -1607,10 +1607,10 @@ namespace PrivovanSoft.Excel
             }
             set
             {
-                // The new name is also pushed into the calc engine's default cell format, so both
+                // The new name is also pushed into the style table's default cell format, so both
                 // places keep the same value.
                 this.defaultFontName = value;
-                ((CellFormatInfo)(object)((WorkbookStyles)this.calcEngine).Z()).O.u = value;
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).O.u = value;
             }
         }
 
@@ -1623,10 +1623,10 @@ namespace PrivovanSoft.Excel
             set
             {
                 // Points are converted to twips and truncated, so 10.53 is stored as 210 and reads
-                // back as 10.5. The value is also pushed into the calc engine's default cell
+                // back as 10.5. The value is also pushed into the style table's default cell
                 // format.
                 this.defaultFontSizeTwips = (int)(value * 20d);
-                ((CellFormatInfo)(object)((WorkbookStyles)this.calcEngine).Z()).O.y = (int)(value * 20d);
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).O.y = (int)(value * 20d);
             }
         }
 
@@ -1673,13 +1673,13 @@ namespace PrivovanSoft.Excel
 
         internal void SetCacheSize(int value)
         {
-            // A worked example: SetCacheSize(5) gives a cell limit of 5 and a calc capacity of 10.
+            // A worked example: SetCacheSize(5) gives a cell limit of 5 and a style queue capacity of 10.
             if (value < 5)
             {
                 throw new ArgumentOutOfRangeException("value", value, "The value must be at least 5.");
             }
             this.cacheSize = value;
-            this.calcEngine.U = GetCalcCapacity(value);
+            this.styleTable.U = GetStyleQueueCapacity(value);
         }
 
         internal DocumentProperties GetSettings()
@@ -1708,9 +1708,9 @@ namespace PrivovanSoft.Excel
             }
         }
 
-        internal DocumentStyleTable GetCalcEngine()
+        internal DocumentStyleTable GetStyleTable()
         {
-            return this.calcEngine;
+            return this.styleTable;
         }
 
         internal void MergeSharedContext(ExcelDocument other)
@@ -1729,7 +1729,7 @@ namespace PrivovanSoft.Excel
             this.sharedContext.Z(otherContext, "This book >> ");
         }
 
-        private static int GetCalcCapacity(int size)
+        private static int GetStyleQueueCapacity(int size)
         {
             // Twice the cache size, capped at 50000. The default 5000 gives 10000, and 30000 gives
             // 50000.

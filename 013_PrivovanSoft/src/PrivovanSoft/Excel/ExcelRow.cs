@@ -50,13 +50,13 @@ namespace PrivovanSoft.Excel
             {
                 if (style == null)
                 {
-                    style = new CellStyle(worksheet.GetDocument().GetCalcEngine());
+                    style = new CellStyle(worksheet.GetDocument().GetStyleTable());
                 }
                 return style;
             }
             set
             {
-                style = new CellStyle(value, (WorkbookStyles)worksheet.GetDocument().GetCalcEngine());
+                style = new CellStyle(value, (WorkbookStyles)worksheet.GetDocument().GetStyleTable());
             }
         }
 
