@@ -565,7 +565,7 @@ namespace PrivovanSoft.Excel
 
         private void ConvertToDocument(Stream output, SaveOptions options)
         {
-            Da layout = new Da();
+            WorkbookPageLayout layout = new WorkbookPageLayout();
             layout.ScaleType = Jf.Z(options.PageStyle.PageScale.Z);
             if (layout.ScaleType == ScaleTypeEnum.ScaleValue)
             {
@@ -761,7 +761,7 @@ namespace PrivovanSoft.Excel
                 pageNumberBlock.Blocks.Add(placeholder);
             }
 
-            layout.Z(this, context, writerOptions, pageNumberBlock).CopyTo(output);
+            layout.ConvertAndSave(this, context, writerOptions, pageNumberBlock).CopyTo(output);
 
         }
         private void Initialize()

@@ -6,14 +6,14 @@ using PrivovanSoft.Excel;
 /// Page layout of a workbook converted into a document: the settings of ExcelToDocument, and the
 /// conversion of an ExcelDocument into a document saved with writer options.
 /// </summary>
-internal sealed class Da : PrivovanSoft.ExcelToDocument.ExcelToDocument
+internal sealed class WorkbookPageLayout : PrivovanSoft.ExcelToDocument.ExcelToDocument
 {
     /// <summary>
     /// Hands the workbook on as XLSX, written without the notice sheet, lays it out into pages,
     /// adds the page-number footer to every section when one is given, and returns the document
     /// written with the writer options.
     /// </summary>
-    internal Stream Z(ExcelDocument document, DocumentCore context, PrivovanSoft.Document.SaveOptions writerOptions, HeaderFooter pageNumbers)
+    internal Stream ConvertAndSave(ExcelDocument document, DocumentCore context, PrivovanSoft.Document.SaveOptions writerOptions, HeaderFooter pageNumbers)
     {
         MemoryStream xlsx = new MemoryStream();
         document.SaveXlsx(xlsx);
