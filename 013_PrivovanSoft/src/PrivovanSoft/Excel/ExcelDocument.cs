@@ -20,7 +20,7 @@ namespace PrivovanSoft.Excel
     {
         #region Private variables
 
-        private CO dataCache;
+        private DocumentDataCache dataCache;
 
         internal object[] preservedData;
 
@@ -768,7 +768,7 @@ namespace PrivovanSoft.Excel
         {
             this.worksheets = new ExcelWorksheetCollection(this);
             this.styleTable = new DocumentStyleTable(this, GetStyleQueueCapacity(this.cacheSize));
-            this.dataCache = new CO();
+            this.dataCache = new DocumentDataCache();
             this.pivotTables = new PivotTableCollection(this);
             this.pendingItems = new List<BorderFormat>();
             this.extraItems = new List<PivotFieldInfo>();
@@ -794,7 +794,7 @@ namespace PrivovanSoft.Excel
             this.storage = new vO(new cK());
             this.CloseStream();
 
-            this.dataCache = new CO();
+            this.dataCache = new DocumentDataCache();
 
             this.settings.Z().Clear();
             this.settings.ivn().Clear();
@@ -1768,7 +1768,7 @@ namespace PrivovanSoft.Excel
             this.use1904 = value;
         }
 
-        internal CO GetDataCache()
+        internal DocumentDataCache GetDataCache()
         {
             return this.dataCache;
         }

@@ -1,5 +1,0 @@
-// Stand-in for the document's data cache (CO), which no part holds; nothing on the paths built here
-// reads from it.
-internal sealed class CO
-{
-}
