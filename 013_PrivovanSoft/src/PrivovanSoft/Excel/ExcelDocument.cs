@@ -58,7 +58,7 @@ namespace PrivovanSoft.Excel
 
         private Va keyInfo;
 
-        internal HJ sharedContext;
+        internal SharedWorkbookContext sharedContext;
 
 		internal bool isStreamOwned;
         
@@ -1715,7 +1715,7 @@ namespace PrivovanSoft.Excel
 
         internal void MergeSharedContext(ExcelDocument other)
         {
-            HJ otherContext = other.sharedContext;
+            SharedWorkbookContext otherContext = other.sharedContext;
             // Does nothing when the other document has no shared context, and creates this one's
             // only when there is something to merge.
             if (otherContext == null)
@@ -1724,9 +1724,9 @@ namespace PrivovanSoft.Excel
             }
             if (this.sharedContext == null)
             {
-                this.sharedContext = new HJ();
+                this.sharedContext = new SharedWorkbookContext();
             }
-            this.sharedContext.Z(otherContext, "This book >> ");
+            this.sharedContext.AddNamesFrom(otherContext, "This book >> ");
         }
 
         private static int GetStyleQueueCapacity(int size)
