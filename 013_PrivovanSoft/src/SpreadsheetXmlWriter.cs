@@ -7,7 +7,7 @@ using PrivovanSoft.Excel;
 /// <summary>
 /// Static helpers that build the XML tree for a worksheet range: document, worksheet, column
 /// groups, heading rows, data rows and cells. Rows, cells and headings are produced through
-/// delegates taken from the vV context rather than by calling these methods directly.
+/// delegates taken from the XmlExportOptions context rather than by calling these methods directly.
 /// </summary>
 internal sealed class SpreadsheetXmlWriter
 {
@@ -340,7 +340,7 @@ internal sealed class SpreadsheetXmlWriter
         }
     }
 
-    internal static XmlNode CreateCellNode(vV context, ExcelCell cell, CellPosition position)
+    internal static XmlNode CreateCellNode(XmlExportOptions context, ExcelCell cell, CellPosition position)
     {
         int rowSpan = 0;
         int colSpan = 0;
@@ -410,13 +410,13 @@ internal sealed class SpreadsheetXmlWriter
         }
     }
 
-    internal static XmlNode CreateRowPlaceholder(vV context, ExcelRow row, CellRange range, int rowNumber)
+    internal static XmlNode CreateRowPlaceholder(XmlExportOptions context, ExcelRow row, CellRange range, int rowNumber)
     {
         // row and range are not used; only rowNumber is written.
         return ArrayHelper.Z(context.mdu(), StringTable.Z(401701291), rowNumber.ToString());
     }
 
-    internal static XmlNode CreateRowNode(vV context, ExcelRow row, CellRange range, int rowNumber)
+    internal static XmlNode CreateRowNode(XmlExportOptions context, ExcelRow row, CellRange range, int rowNumber)
     {
         ExcelWorksheet parentSheet = ((ExcelRange)range).Z();
         ExcelDocument ecd_document = parentSheet.jlx().jmh();
@@ -471,7 +471,7 @@ internal sealed class SpreadsheetXmlWriter
     /// Clips the merged area to range, then drops hidden rows and columns unless they are shown.
     /// Returns true only for the cell at the resulting top-left.
     /// </summary>
-    private static bool GetMergedSpan(ExcelCell cell, int rowIndex, int columnIndex, CellRange range, out int rowSpan, out int columnSpan, vV context)
+    private static bool GetMergedSpan(ExcelCell cell, int rowIndex, int columnIndex, CellRange range, out int rowSpan, out int columnSpan, XmlExportOptions context)
     {
         CellRange mergedRange = cell.MergedRange;
         int num = 0;
@@ -566,7 +566,7 @@ internal sealed class SpreadsheetXmlWriter
         return true;
     }
 
-    internal static XmlNode CreateColumnNode(vV context, ExcelColumn column, int columnIndex)
+    internal static XmlNode CreateColumnNode(XmlExportOptions context, ExcelColumn column, int columnIndex)
     {
         if (SpreadsheetXmlWriter.IsColumnVisible(column, context))
         {
@@ -577,7 +577,7 @@ internal sealed class SpreadsheetXmlWriter
         return null;
     }
 
-    internal static XmlNode CreateColumnRangeNode(vV context, ExcelColumn first, ExcelColumn last)
+    internal static XmlNode CreateColumnRangeNode(XmlExportOptions context, ExcelColumn first, ExcelColumn last)
     {
         XmlDocument xmlDocument = context.mdu();
         XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676584), null);
@@ -596,7 +596,7 @@ internal sealed class SpreadsheetXmlWriter
         return xmlNode;
     }
 
-    internal static XmlNode CreateWorksheetNode(vV context, CellRange range)
+    internal static XmlNode CreateWorksheetNode(XmlExportOptions context, CellRange range)
     {
         // num sums widths and num2 holds the last visible width. num2 starts at -1 so the first
         // visible column always opens a group. num3 counts columns in the current group.
@@ -686,7 +686,7 @@ internal sealed class SpreadsheetXmlWriter
         return xmlNode;
     }
 
-    private static bool IsColumnVisible(ExcelColumn column, vV context)
+    private static bool IsColumnVisible(ExcelColumn column, XmlExportOptions context)
     {
         // Hidden columns count as visible when context.y() is true.
         if (!column.Hidden || context.y())
@@ -711,7 +711,7 @@ internal sealed class SpreadsheetXmlWriter
         }
     }
 
-    internal static XmlDocument CreateWorkbookDocument(vV context, CellRange range)
+    internal static XmlDocument CreateWorkbookDocument(XmlExportOptions context, CellRange range)
     {
         XmlDocument xmlDocument = context.mdu();
         XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401701077), null);

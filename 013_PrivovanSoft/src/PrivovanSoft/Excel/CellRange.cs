@@ -379,14 +379,14 @@ namespace PrivovanSoft.Excel
             return name.ToString();
         }
 
-        internal static void Z(CellRange range, string path, vV options, bool indent)
+        internal static void Z(CellRange range, string path, XmlExportOptions options, bool indent)
         {
-            vV.Export(range, path, options, indent);
+            XmlExportOptions.Export(range, path, options, indent);
         }
 
-        internal static void Z(CellRange range, XmlTextWriter writer, vV options, bool asDocument)
+        internal static void Z(CellRange range, XmlTextWriter writer, XmlExportOptions options, bool asDocument)
         {
-            vV.Export(range, writer, options, asDocument);
+            XmlExportOptions.Export(range, writer, options, asDocument);
         }
     }
 }

@@ -1748,12 +1748,12 @@ namespace PrivovanSoft.Excel
             return args;
         }
 
-        internal void ExportActiveSheet(string path, vV format, bool includeHeader)
+        internal void ExportActiveSheet(string path, XmlExportOptions format, bool includeHeader)
         {
             CellRange.Z(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), path, format, includeHeader);
         }
 
-        internal void ExportActiveSheet(XmlTextWriter writer, vV format, bool includeHeader)
+        internal void ExportActiveSheet(XmlTextWriter writer, XmlExportOptions format, bool includeHeader)
         {
             CellRange.Z(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), writer, format, includeHeader);
         }

@@ -4,14 +4,14 @@ using System;
 using System.Xml;
 using PrivovanSoft.Excel;
 
-internal sealed class vV
+internal sealed class XmlExportOptions
 {
-    internal static void Export(CellRange range, string path, vV options, bool indent)
+    internal static void Export(CellRange range, string path, XmlExportOptions options, bool indent)
     {
         throw new NotSupportedException("The XML export of a cell range is not produced in this build.");
     }
 
-    internal static void Export(CellRange range, XmlTextWriter writer, vV options, bool asDocument)
+    internal static void Export(CellRange range, XmlTextWriter writer, XmlExportOptions options, bool asDocument)
     {
         throw new NotSupportedException("The XML export of a cell range is not produced in this build.");
     }
