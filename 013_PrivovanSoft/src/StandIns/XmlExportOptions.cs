@@ -1,4 +1,4 @@
-// Stand-in for the options of the XML export of a cell range (CellRange.Z(range, path, options,
+// Stand-in for the options of the XML export of a cell range (CellRange.ExportXml(range, path, options,
 // indent)); the XML templates it needs are not in any part, so the export is not produced.
 using System;
 using System.Xml;

@@ -379,12 +379,12 @@ namespace PrivovanSoft.Excel
             return name.ToString();
         }
 
-        internal static void Z(CellRange range, string path, XmlExportOptions options, bool indent)
+        internal static void ExportXml(CellRange range, string path, XmlExportOptions options, bool indent)
         {
             XmlExportOptions.Export(range, path, options, indent);
         }
 
-        internal static void Z(CellRange range, XmlTextWriter writer, XmlExportOptions options, bool asDocument)
+        internal static void ExportXml(CellRange range, XmlTextWriter writer, XmlExportOptions options, bool asDocument)
         {
             XmlExportOptions.Export(range, writer, options, asDocument);
         }

@@ -1750,12 +1750,12 @@ namespace PrivovanSoft.Excel
 
         internal void ExportActiveSheet(string path, XmlExportOptions format, bool includeHeader)
         {
-            CellRange.Z(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), path, format, includeHeader);
+            CellRange.ExportXml(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), path, format, includeHeader);
         }
 
         internal void ExportActiveSheet(XmlTextWriter writer, XmlExportOptions format, bool includeHeader)
         {
-            CellRange.Z(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), writer, format, includeHeader);
+            CellRange.ExportXml(this.Worksheets.ActiveWorksheet.GetUsedCellRange(false), writer, format, includeHeader);
         }
 
         internal bool GetUse1904()
