@@ -33,7 +33,7 @@ internal class CompoundFileBase
 
 	protected sealed class ChainLink
 	{
-		public Fa Sector;
+		public CompoundFileEntry Sector;
 		public int Index;
 		public int Length;
 		public int Offset;

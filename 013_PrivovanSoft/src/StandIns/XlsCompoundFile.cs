@@ -14,16 +14,16 @@ using PrivovanSoft.Excel;
 /// <summary>
 /// Entry of a compound file: a stream (fa) or a storage (Va).
 /// </summary>
-internal abstract class Fa
+internal abstract class CompoundFileEntry
 {
     private string name;
 
-    protected Fa(string name)
+    protected CompoundFileEntry(string name)
     {
         this.name = name;
     }
 
-    internal string Z()
+    internal string GetName()
     {
         return name;
     }
@@ -32,7 +32,7 @@ internal abstract class Fa
 /// <summary>
 /// Stream entry.
 /// </summary>
-internal sealed class fa : Fa
+internal sealed class fa : CompoundFileEntry
 {
     private byte[] data;
 
@@ -56,9 +56,9 @@ internal delegate byte[] Ia(fa stream);
 /// <summary>
 /// Storage entry: the streams and storages under it.
 /// </summary>
-internal sealed class Va : Fa, IEnumerable
+internal sealed class Va : CompoundFileEntry, IEnumerable
 {
-    private List<Fa> children = new List<Fa>();
+    private List<CompoundFileEntry> children = new List<CompoundFileEntry>();
 
     internal Va(string name)
         : base(name)
@@ -95,7 +95,7 @@ internal sealed class Va : Fa, IEnumerable
     /// </summary>
     internal void Z(Va source, bool recursive)
     {
-        foreach (Fa entry in source.children)
+        foreach (CompoundFileEntry entry in source.children)
         {
             Va storage = entry as Va;
             if (storage == null)
@@ -104,7 +104,7 @@ internal sealed class Va : Fa, IEnumerable
             }
             else if (recursive)
             {
-                jtv(storage.Z()).Z(storage, true);
+                jtv(storage.GetName()).Z(storage, true);
             }
         }
     }
@@ -116,7 +116,7 @@ internal sealed class Va : Fa, IEnumerable
     {
     }
 
-    internal IList<Fa> GetChildren()
+    internal IList<CompoundFileEntry> GetChildren()
     {
         return children;
     }
@@ -189,15 +189,15 @@ internal sealed class Ra : IDisposable
 
     private static void WriteEntries(Va storage, DirectoryEntry directory)
     {
-        foreach (Fa entry in storage.GetChildren())
+        foreach (CompoundFileEntry entry in storage.GetChildren())
         {
             if (entry is Va)
             {
-                WriteEntries((Va)entry, directory.CreateDirectory(entry.Z()));
+                WriteEntries((Va)entry, directory.CreateDirectory(entry.GetName()));
             }
             else
             {
-                directory.CreateDocument(entry.Z(), new MemoryStream(((fa)entry).krs()));
+                directory.CreateDocument(entry.GetName(), new MemoryStream(((fa)entry).krs()));
             }
         }
     }

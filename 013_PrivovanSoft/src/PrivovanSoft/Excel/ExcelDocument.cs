@@ -878,7 +878,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private byte[] GetHeaderStream(fa stream)
         {
-            string name = ((Fa)stream).Z();
+            string name = ((CompoundFileEntry)stream).GetName();
             if (name != null)
             {
                 if (!(name == "PackageEncryptionChannelInfo"))
@@ -1315,12 +1315,12 @@ namespace PrivovanSoft.Excel
             using (compoundFile)
             {
                 compoundFile.Z(input, true);
-                foreach (Fa entry in compoundFile.jie())
+                foreach (CompoundFileEntry entry in compoundFile.jie())
                 {
                     stream = (object)entry as fa;
                     if (stream != null)
                     {
-                        name = ((Fa)stream).Z();
+                        name = ((CompoundFileEntry)stream).GetName();
                         // If both Workbook and EncryptionInfo are present, the one enumerated last
                         // is used.
                         if (name == "Workbook" || name == "EncryptionInfo")
@@ -1361,7 +1361,7 @@ namespace PrivovanSoft.Excel
                     else
                     {
                         Va storageEntry = (object)entry as Va;
-                        if (((Fa)storageEntry).Z() == "KeyInfo")
+                        if (((CompoundFileEntry)storageEntry).GetName() == "KeyInfo")
                         {
                             if (readKeys)
                             {
