@@ -12,7 +12,7 @@ using NPOI.SS.UserModel;
 using PrivovanSoft.Excel;
 
 /// <summary>
-/// Entry of a compound file: a stream (fa) or a storage (Va).
+/// Entry of a compound file: a stream (CompoundFileStream) or a storage (Va).
 /// </summary>
 internal abstract class CompoundFileEntry
 {
@@ -32,17 +32,17 @@ internal abstract class CompoundFileEntry
 /// <summary>
 /// Stream entry.
 /// </summary>
-internal sealed class fa : CompoundFileEntry
+internal sealed class CompoundFileStream : CompoundFileEntry
 {
     private byte[] data;
 
-    internal fa(string name, byte[] data)
+    internal CompoundFileStream(string name, byte[] data)
         : base(name)
     {
         this.data = data;
     }
 
-    internal byte[] krs()
+    internal byte[] GetData()
     {
         return data;
     }
@@ -51,7 +51,7 @@ internal sealed class fa : CompoundFileEntry
 /// <summary>
 /// Gives the bytes of a stream entry when the compound file is written.
 /// </summary>
-internal delegate byte[] Ia(fa stream);
+internal delegate byte[] Ia(CompoundFileStream stream);
 
 /// <summary>
 /// Storage entry: the streams and storages under it.
@@ -67,7 +67,7 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
 
     internal void Z(string name, byte[] data)
     {
-        children.Add(new fa(name, data));
+        children.Add(new CompoundFileStream(name, data));
     }
 
     /// <summary>
@@ -75,12 +75,12 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
     /// </summary>
     internal void Z(string name, int length, Ia source)
     {
-        byte[] data = source(new fa(name, null));
+        byte[] data = source(new CompoundFileStream(name, null));
         if (data == null || data.Length != length)
         {
             throw new AppException("The stream " + name + " does not have the announced length.");
         }
-        children.Add(new fa(name, data));
+        children.Add(new CompoundFileStream(name, data));
     }
 
     internal Va jtv(string name)
@@ -197,7 +197,7 @@ internal sealed class Ra : IDisposable
             }
             else
             {
-                directory.CreateDocument(entry.GetName(), new MemoryStream(((fa)entry).krs()));
+                directory.CreateDocument(entry.GetName(), new MemoryStream(((CompoundFileStream)entry).GetData()));
             }
         }
     }

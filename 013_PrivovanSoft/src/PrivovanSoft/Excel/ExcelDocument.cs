@@ -876,7 +876,7 @@ namespace PrivovanSoft.Excel
         /// Maps a header stream name to the bytes kept from load. Any other name, null included,
         /// throws.
         /// </summary>
-        private byte[] GetHeaderStream(fa stream)
+        private byte[] GetHeaderStream(CompoundFileStream stream)
         {
             string name = ((CompoundFileEntry)stream).GetName();
             if (name != null)
@@ -1310,14 +1310,14 @@ namespace PrivovanSoft.Excel
             MemoryStream memoryStream = null;
             Ra compoundFile = new Ra();
             RecordStream records;
-            fa stream;
+            CompoundFileStream stream;
             string name;
             using (compoundFile)
             {
                 compoundFile.Z(input, true);
                 foreach (CompoundFileEntry entry in compoundFile.jie())
                 {
-                    stream = (object)entry as fa;
+                    stream = (object)entry as CompoundFileStream;
                     if (stream != null)
                     {
                         name = ((CompoundFileEntry)stream).GetName();
@@ -1327,34 +1327,34 @@ namespace PrivovanSoft.Excel
                         {
                             // The bytes are copied into memory so that the compound file can be
                             // disposed before the records are parsed.
-                            memoryStream = new MemoryStream(stream.krs());
+                            memoryStream = new MemoryStream(stream.GetData());
                         }
                         else if (name == "VerifierHashInput")
                         {
                             if (readVerifier)
                             {
-                                verifierInput = stream.krs();
+                                verifierInput = stream.GetData();
                             }
                         }
                         else if (name == "VerifierHashValue")
                         {
                             if (readVerifier)
                             {
-                                verifierHash = stream.krs();
+                                verifierHash = stream.GetData();
                             }
                         }
                         else if (name == "PackageEncryptionChannelInfo")
                         {
                             if (readKeys)
                             {
-                                encryptionInfo = stream.krs();
+                                encryptionInfo = stream.GetData();
                             }
                         }
                         else if (name == "PackageKeyEncryptionChannelInfo")
                         {
                             if (readKeys)
                             {
-                                keyEncryptionInfo = stream.krs();
+                                keyEncryptionInfo = stream.GetData();
                             }
                         }
                     }
