@@ -51,7 +51,7 @@ internal sealed class CompoundFileStream : CompoundFileEntry
 /// <summary>
 /// Gives the bytes of a stream entry when the compound file is written.
 /// </summary>
-internal delegate byte[] Ia(CompoundFileStream stream);
+internal delegate byte[] StreamBytesProvider(CompoundFileStream stream);
 
 /// <summary>
 /// Storage entry: the streams and storages under it.
@@ -73,7 +73,7 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
     /// <summary>
     /// A stream of the given length whose bytes come from source.
     /// </summary>
-    internal void Z(string name, int length, Ia source)
+    internal void Z(string name, int length, StreamBytesProvider source)
     {
         byte[] data = source(new CompoundFileStream(name, null));
         if (data == null || data.Length != length)

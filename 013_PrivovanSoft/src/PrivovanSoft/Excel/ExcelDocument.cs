@@ -850,11 +850,11 @@ namespace PrivovanSoft.Excel
                 {
                     // Only the length is given here. The bytes are fetched later through
                     // GetHeaderStream, keyed by the stream name.
-                    root.Z("PackageEncryptionChannelInfo", this.packageEncryptionInfo.Length, new Ia(this.GetHeaderStream));
+                    root.Z("PackageEncryptionChannelInfo", this.packageEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
                 }
                 if (this.packageKeyEncryptionInfo != null)
                 {
-                    root.Z("PackageKeyEncryptionChannelInfo", this.packageKeyEncryptionInfo.Length, new Ia(this.GetHeaderStream));
+                    root.Z("PackageKeyEncryptionChannelInfo", this.packageKeyEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
                 }
                 if (verifierInput != null)
                 {
