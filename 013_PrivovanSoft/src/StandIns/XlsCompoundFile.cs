@@ -12,7 +12,7 @@ using NPOI.SS.UserModel;
 using PrivovanSoft.Excel;
 
 /// <summary>
-/// Entry of a compound file: a stream (CompoundFileStream) or a storage (Va).
+/// Entry of a compound file: a stream (CompoundFileStream) or a storage (CompoundFileStorage).
 /// </summary>
 internal abstract class CompoundFileEntry
 {
@@ -56,16 +56,16 @@ internal delegate byte[] StreamBytesProvider(CompoundFileStream stream);
 /// <summary>
 /// Storage entry: the streams and storages under it.
 /// </summary>
-internal sealed class Va : CompoundFileEntry, IEnumerable
+internal sealed class CompoundFileStorage : CompoundFileEntry, IEnumerable
 {
     private List<CompoundFileEntry> children = new List<CompoundFileEntry>();
 
-    internal Va(string name)
+    internal CompoundFileStorage(string name)
         : base(name)
     {
     }
 
-    internal void Z(string name, byte[] data)
+    internal void AddStream(string name, byte[] data)
     {
         children.Add(new CompoundFileStream(name, data));
     }
@@ -73,7 +73,7 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
     /// <summary>
     /// A stream of the given length whose bytes come from source.
     /// </summary>
-    internal void Z(string name, int length, StreamBytesProvider source)
+    internal void AddStream(string name, int length, StreamBytesProvider source)
     {
         byte[] data = source(new CompoundFileStream(name, null));
         if (data == null || data.Length != length)
@@ -83,9 +83,9 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
         children.Add(new CompoundFileStream(name, data));
     }
 
-    internal Va jtv(string name)
+    internal CompoundFileStorage AddStorage(string name)
     {
-        Va storage = new Va(name);
+        CompoundFileStorage storage = new CompoundFileStorage(name);
         children.Add(storage);
         return storage;
     }
@@ -93,18 +93,18 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
     /// <summary>
     /// Copies the entries of source into this storage.
     /// </summary>
-    internal void Z(Va source, bool recursive)
+    internal void CopyFrom(CompoundFileStorage source, bool recursive)
     {
         foreach (CompoundFileEntry entry in source.children)
         {
-            Va storage = entry as Va;
+            CompoundFileStorage storage = entry as CompoundFileStorage;
             if (storage == null)
             {
                 children.Add(entry);
             }
             else if (recursive)
             {
-                jtv(storage.GetName()).Z(storage, true);
+                AddStorage(storage.GetName()).CopyFrom(storage, true);
             }
         }
     }
@@ -112,7 +112,7 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
     /// <summary>
     /// The entries are read into memory when the file is opened, so nothing is left to load.
     /// </summary>
-    internal void jtx()
+    internal void LoadEntries()
     {
     }
 
@@ -132,9 +132,9 @@ internal sealed class Va : CompoundFileEntry, IEnumerable
 /// </summary>
 internal sealed class Ra : IDisposable
 {
-    private Va root = new Va("Root Entry");
+    private CompoundFileStorage root = new CompoundFileStorage("Root Entry");
 
-    internal Va jie()
+    internal CompoundFileStorage jie()
     {
         return root;
     }
@@ -153,17 +153,17 @@ internal sealed class Ra : IDisposable
         {
             throw new AppException("The file is not a readable XLS workbook: " + e.Message, e);
         }
-        root = new Va("Root Entry");
+        root = new CompoundFileStorage("Root Entry");
         ReadEntries(fileSystem.Root, root);
     }
 
-    private static void ReadEntries(DirectoryEntry directory, Va storage)
+    private static void ReadEntries(DirectoryEntry directory, CompoundFileStorage storage)
     {
         foreach (Entry entry in directory)
         {
             if (entry is DirectoryEntry)
             {
-                ReadEntries((DirectoryEntry)entry, storage.jtv(entry.Name));
+                ReadEntries((DirectoryEntry)entry, storage.AddStorage(entry.Name));
             }
             else if (entry is DocumentEntry)
             {
@@ -171,7 +171,7 @@ internal sealed class Ra : IDisposable
                 {
                     byte[] data = new byte[stream.Available()];
                     stream.ReadFully(data);
-                    storage.Z(entry.Name, data);
+                    storage.AddStream(entry.Name, data);
                 }
             }
         }
@@ -187,13 +187,13 @@ internal sealed class Ra : IDisposable
         fileSystem.WriteFileSystem(output);
     }
 
-    private static void WriteEntries(Va storage, DirectoryEntry directory)
+    private static void WriteEntries(CompoundFileStorage storage, DirectoryEntry directory)
     {
         foreach (CompoundFileEntry entry in storage.GetChildren())
         {
-            if (entry is Va)
+            if (entry is CompoundFileStorage)
             {
-                WriteEntries((Va)entry, directory.CreateDirectory(entry.GetName()));
+                WriteEntries((CompoundFileStorage)entry, directory.CreateDirectory(entry.GetName()));
             }
             else
             {

@@ -56,7 +56,7 @@ namespace PrivovanSoft.Excel
 
         private byte[] packageKeyEncryptionInfo;
 
-        private Va keyInfo;
+        private CompoundFileStorage keyInfo;
 
         internal SharedWorkbookContext sharedContext;
 
@@ -841,32 +841,32 @@ namespace PrivovanSoft.Excel
             byte[] verifierHash = verifier.u();
             RecordStream records = converter.klm();
             Ra compoundFile = new Ra();
-            Va root;
+            CompoundFileStorage root;
             using (compoundFile)
             {
                 root = compoundFile.jie();
-                root.Z("Workbook", DateConverter.Z(records));
+                root.AddStream("Workbook", DateConverter.Z(records));
                 if (this.packageEncryptionInfo != null)
                 {
                     // Only the length is given here. The bytes are fetched later through
                     // GetHeaderStream, keyed by the stream name.
-                    root.Z("PackageEncryptionChannelInfo", this.packageEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
+                    root.AddStream("PackageEncryptionChannelInfo", this.packageEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
                 }
                 if (this.packageKeyEncryptionInfo != null)
                 {
-                    root.Z("PackageKeyEncryptionChannelInfo", this.packageKeyEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
+                    root.AddStream("PackageKeyEncryptionChannelInfo", this.packageKeyEncryptionInfo.Length, new StreamBytesProvider(this.GetHeaderStream));
                 }
                 if (verifierInput != null)
                 {
-                    root.Z("VerifierHashInput", verifierInput);
+                    root.AddStream("VerifierHashInput", verifierInput);
                 }
                 if (verifierHash != null)
                 {
-                    root.Z("VerifierHashValue", verifierHash);
+                    root.AddStream("VerifierHashValue", verifierHash);
                 }
                 if (this.keyInfo != null)
                 {
-                    root.jtv("KeyInfo").Z(this.keyInfo, true);
+                    root.AddStorage("KeyInfo").CopyFrom(this.keyInfo, true);
                 }
                 compoundFile.Z(output);
             }
@@ -1305,7 +1305,7 @@ namespace PrivovanSoft.Excel
         /// EncryptionInfo stream. The optional verifier and key streams are copied into the ref
         /// arguments only when their flags ask for them.
         /// </summary>
-        private static RecordStream ReadRecords(ExcelDocument document, Stream input, bool readVerifier, ref byte[] verifierInput, ref byte[] verifierHash, bool readKeys, ref byte[] encryptionInfo, ref byte[] keyEncryptionInfo, ref Va keyInfo, string path)
+        private static RecordStream ReadRecords(ExcelDocument document, Stream input, bool readVerifier, ref byte[] verifierInput, ref byte[] verifierHash, bool readKeys, ref byte[] encryptionInfo, ref byte[] keyEncryptionInfo, ref CompoundFileStorage keyInfo, string path)
         {
             MemoryStream memoryStream = null;
             Ra compoundFile = new Ra();
@@ -1360,13 +1360,13 @@ namespace PrivovanSoft.Excel
                     }
                     else
                     {
-                        Va storageEntry = (object)entry as Va;
+                        CompoundFileStorage storageEntry = (object)entry as CompoundFileStorage;
                         if (((CompoundFileEntry)storageEntry).GetName() == "KeyInfo")
                         {
                             if (readKeys)
                             {
                                 keyInfo = storageEntry;
-                                keyInfo.jtx();
+                                keyInfo.LoadEntries();
                             }
                         }
                     }
