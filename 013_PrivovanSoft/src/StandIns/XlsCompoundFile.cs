@@ -1,4 +1,4 @@
-// Stand-in for the missing XLS layer: the compound file (Ra and its entries) is read and written
+// Stand-in for the missing XLS layer: the compound file (XlsCompoundFile and its entries) is read and written
 // through NPOI's POIFS, the record stream keeps the BIFF records of the Workbook stream, and
 // SpreadsheetImporter and DateConverter hand the workbook on to NPOI's HSSF through
 // NpoiWorkbookBridge. 013's own SpreadsheetImporter.cs stays out of the build (see README).
@@ -130,11 +130,11 @@ internal sealed class CompoundFileStorage : CompoundFileEntry, IEnumerable
 /// <summary>
 /// Compound (OLE2) file.
 /// </summary>
-internal sealed class Ra : IDisposable
+internal sealed class XlsCompoundFile : IDisposable
 {
     private CompoundFileStorage root = new CompoundFileStorage("Root Entry");
 
-    internal CompoundFileStorage jie()
+    internal CompoundFileStorage GetRoot()
     {
         return root;
     }
@@ -142,7 +142,7 @@ internal sealed class Ra : IDisposable
     /// <summary>
     /// Reads every entry of the file in input.
     /// </summary>
-    internal void Z(Stream input, bool leaveOpen)
+    internal void Read(Stream input, bool leaveOpen)
     {
         POIFSFileSystem fileSystem;
         try
@@ -180,7 +180,7 @@ internal sealed class Ra : IDisposable
     /// <summary>
     /// Writes the entries as a compound file.
     /// </summary>
-    internal void Z(Stream output)
+    internal void Write(Stream output)
     {
         POIFSFileSystem fileSystem = new POIFSFileSystem();
         WriteEntries(root, fileSystem.Root);

@@ -840,11 +840,11 @@ namespace PrivovanSoft.Excel
             byte[] verifierInput = verifier.Z();
             byte[] verifierHash = verifier.u();
             RecordStream records = converter.klm();
-            Ra compoundFile = new Ra();
+            XlsCompoundFile compoundFile = new XlsCompoundFile();
             CompoundFileStorage root;
             using (compoundFile)
             {
-                root = compoundFile.jie();
+                root = compoundFile.GetRoot();
                 root.AddStream("Workbook", DateConverter.Z(records));
                 if (this.packageEncryptionInfo != null)
                 {
@@ -868,7 +868,7 @@ namespace PrivovanSoft.Excel
                 {
                     root.AddStorage("KeyInfo").CopyFrom(this.keyInfo, true);
                 }
-                compoundFile.Z(output);
+                compoundFile.Write(output);
             }
         }
 
@@ -1308,14 +1308,14 @@ namespace PrivovanSoft.Excel
         private static RecordStream ReadRecords(ExcelDocument document, Stream input, bool readVerifier, ref byte[] verifierInput, ref byte[] verifierHash, bool readKeys, ref byte[] encryptionInfo, ref byte[] keyEncryptionInfo, ref CompoundFileStorage keyInfo, string path)
         {
             MemoryStream memoryStream = null;
-            Ra compoundFile = new Ra();
+            XlsCompoundFile compoundFile = new XlsCompoundFile();
             RecordStream records;
             CompoundFileStream stream;
             string name;
             using (compoundFile)
             {
-                compoundFile.Z(input, true);
-                foreach (CompoundFileEntry entry in compoundFile.jie())
+                compoundFile.Read(input, true);
+                foreach (CompoundFileEntry entry in compoundFile.GetRoot())
                 {
                     stream = (object)entry as CompoundFileStream;
                     if (stream != null)
