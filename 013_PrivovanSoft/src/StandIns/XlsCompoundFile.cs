@@ -313,18 +313,18 @@ internal sealed class RecordStream : IEnumerable
 /// <summary>
 /// Writes the verifier streams of an XLS file; this build writes none.
 /// </summary>
-internal sealed class vK
+internal sealed class VerifierWriter
 {
-    internal vK(DocumentProperties settings)
+    internal VerifierWriter(DocumentProperties settings)
     {
     }
 
-    internal byte[] Z()
+    internal byte[] GetHashInput()
     {
         return null;
     }
 
-    internal byte[] u()
+    internal byte[] GetHashValue()
     {
         return null;
     }

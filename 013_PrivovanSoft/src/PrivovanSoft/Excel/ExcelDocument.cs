@@ -836,9 +836,9 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private void WriteCompoundFile(Stream output, DateConverter converter, string path)
         {
-            vK verifier = new vK(this.GetSettings());
-            byte[] verifierInput = verifier.Z();
-            byte[] verifierHash = verifier.u();
+            VerifierWriter verifier = new VerifierWriter(this.GetSettings());
+            byte[] verifierInput = verifier.GetHashInput();
+            byte[] verifierHash = verifier.GetHashValue();
             RecordStream records = converter.klm();
             XlsCompoundFile compoundFile = new XlsCompoundFile();
             CompoundFileStorage root;
