@@ -333,13 +333,13 @@ internal sealed class VerifierWriter
 /// <summary>
 /// Reads the verifier streams of an XLS file; this build keeps none of them.
 /// </summary>
-internal sealed class EK
+internal sealed class VerifierReader
 {
-    internal EK(DocumentProperties settings)
+    internal VerifierReader(DocumentProperties settings)
     {
     }
 
-    internal void Z(byte[] data)
+    internal void Read(byte[] data)
     {
     }
 }

@@ -1225,7 +1225,7 @@ namespace PrivovanSoft.Excel
             // mix of old and new data.
             this.Reset();
             RecordStream records = null;
-            EK verifier;
+            VerifierReader verifier;
             byte[] verifierInput = null;
             byte[] verifierHash = null;
             // The file can be closed before the import because ReadRecords has already copied the
@@ -1234,13 +1234,13 @@ namespace PrivovanSoft.Excel
             {
                 records = ExcelDocument.ReadRecords(this, fileStream, (flags & ImportFlags.ReadVerifier) != 0, ref verifierInput, ref verifierHash, (flags & ImportFlags.ReadKeyInfo) != 0, ref this.packageEncryptionInfo, ref this.packageKeyEncryptionInfo, ref this.keyInfo, path);
             }
-            verifier = new EK(this.GetSettings());
+            verifier = new VerifierReader(this.GetSettings());
             try
             {
                 // If the stored verifier values are rejected, both settings collections are
                 // cleared so that no partial values remain.
-                verifier.Z(verifierInput);
-                verifier.Z(verifierHash);
+                verifier.Read(verifierInput);
+                verifier.Read(verifierHash);
             }
             catch (Exception)
             {
@@ -1268,11 +1268,11 @@ namespace PrivovanSoft.Excel
             byte[] verifierInput = null;
             byte[] verifierHash = null;
             RecordStream records = ExcelDocument.ReadRecords(this, input, (flags & ImportFlags.ReadVerifier) != 0, ref verifierInput, ref verifierHash, (flags & ImportFlags.ReadKeyInfo) != 0, ref this.packageEncryptionInfo, ref this.packageKeyEncryptionInfo, ref this.keyInfo, string.Empty);
-            EK verifier = new EK(this.GetSettings());
+            VerifierReader verifier = new VerifierReader(this.GetSettings());
             try
             {
-                verifier.Z(verifierInput);
-                verifier.Z(verifierHash);
+                verifier.Read(verifierInput);
+                verifier.Read(verifierHash);
             }
             catch (Exception)
             {
