@@ -237,7 +237,7 @@ internal class BiffRecord
         this.data = data;
     }
 
-    internal int zjFgZ()
+    internal int GetRecordType()
     {
         return type;
     }

@@ -1291,7 +1291,7 @@ namespace PrivovanSoft.Excel
             {
                 BiffRecord record = enumerator.Current as BiffRecord;
                 // Only the first record with type code 235 is used; scanning stops there.
-                if (record.zjFgZ() == 235)
+                if (record.GetRecordType() == 235)
                 {
                     ProtectRecord protectRecord = (ProtectRecord)(object)record;
                     this.preservedData = protectRecord.U;
