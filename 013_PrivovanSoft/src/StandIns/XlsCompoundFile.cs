@@ -256,10 +256,10 @@ internal sealed class ProtectRecord : BiffRecord
     internal ProtectRecord(ushort type, byte[] data)
         : base(type, data)
     {
-        U = new object[] { data };
+        PreservedData = new object[] { data };
     }
 
-    internal object[] U;
+    internal object[] PreservedData;
 }
 
 /// <summary>

@@ -1294,7 +1294,7 @@ namespace PrivovanSoft.Excel
                 if (record.GetRecordType() == 235)
                 {
                     ProtectRecord protectRecord = (ProtectRecord)(object)record;
-                    this.preservedData = protectRecord.U;
+                    this.preservedData = protectRecord.PreservedData;
                     return;
                 }
             }
