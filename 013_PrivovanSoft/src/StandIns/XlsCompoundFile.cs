@@ -273,7 +273,7 @@ internal sealed class RecordStream : IEnumerable
     /// <summary>
     /// Splits the stream into records: a 2-byte type, a 2-byte length, then the data.
     /// </summary>
-    internal void Z(BinaryReader reader, RecordFactoryContext context)
+    internal void Read(BinaryReader reader, RecordFactoryContext context)
     {
         MemoryStream copy = new MemoryStream();
         reader.BaseStream.CopyTo(copy);

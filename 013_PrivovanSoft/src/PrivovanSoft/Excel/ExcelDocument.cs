@@ -1380,7 +1380,7 @@ namespace PrivovanSoft.Excel
             // UnicodeEncoding makes the reader decode characters as UTF-16 little-endian.
             using (BinaryReader binaryReader = new BinaryReader(memoryStream, new UnicodeEncoding()))
             {
-                records.Z(binaryReader, new RecordFactoryContext(document, path, RelatedFileKind.None));
+                records.Read(binaryReader, new RecordFactoryContext(document, path, RelatedFileKind.None));
             }
             memoryStream.Close();
             return records;
