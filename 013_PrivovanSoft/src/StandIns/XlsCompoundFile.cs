@@ -356,7 +356,7 @@ internal sealed class DateConverter
         this.document = document;
     }
 
-    internal RecordStream klm()
+    internal RecordStream BuildRecords()
     {
         HSSFWorkbook workbook = new HSSFWorkbook();
         NpoiWorkbookBridge.Write(document, workbook, new SheetFilter());
@@ -365,7 +365,7 @@ internal sealed class DateConverter
         return records;
     }
 
-    internal static byte[] Z(RecordStream records)
+    internal static byte[] GetBytes(RecordStream records)
     {
         return records.GetBytes();
     }

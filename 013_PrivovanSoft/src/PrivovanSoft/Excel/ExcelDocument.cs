@@ -839,13 +839,13 @@ namespace PrivovanSoft.Excel
             VerifierWriter verifier = new VerifierWriter(this.GetSettings());
             byte[] verifierInput = verifier.GetHashInput();
             byte[] verifierHash = verifier.GetHashValue();
-            RecordStream records = converter.klm();
+            RecordStream records = converter.BuildRecords();
             XlsCompoundFile compoundFile = new XlsCompoundFile();
             CompoundFileStorage root;
             using (compoundFile)
             {
                 root = compoundFile.GetRoot();
-                root.AddStream("Workbook", DateConverter.Z(records));
+                root.AddStream("Workbook", DateConverter.GetBytes(records));
                 if (this.packageEncryptionInfo != null)
                 {
                     // Only the length is given here. The bytes are fetched later through
