@@ -21,7 +21,7 @@ internal abstract class ConfigMap : IDisposable
 /// <summary>
 /// Options of a package storage.
 /// </summary>
-internal sealed class cK
+internal sealed class PackageOptions
 {
 }
 
@@ -30,7 +30,7 @@ internal sealed class cK
 /// </summary>
 internal sealed class vO : ConfigMap
 {
-    internal vO(cK options)
+    internal vO(PackageOptions options)
     {
     }
 
@@ -67,7 +67,7 @@ internal sealed class tO : ConfigMap
 {
     private FileStream stream;
 
-    internal tO(string directoryName, FileAccess access, cK options)
+    internal tO(string directoryName, FileAccess access, PackageOptions options)
     {
         string path = Path.Combine(directoryName, "workbook.xlsx");
         if (access == FileAccess.Write)

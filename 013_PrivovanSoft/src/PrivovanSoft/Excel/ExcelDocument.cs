@@ -120,7 +120,7 @@ namespace PrivovanSoft.Excel
 
         internal string defaultSheetName = "FF.Value";
 
-        internal ConfigMap storage = new vO(new cK());
+        internal ConfigMap storage = new vO(new PackageOptions());
 
         /// <summary>
         /// Default font name of the document
@@ -791,7 +791,7 @@ namespace PrivovanSoft.Excel
             this.keyInfo = null;
             this.sharedContext = null;
             this.use1904 = false;
-            this.storage = new vO(new cK());
+            this.storage = new vO(new PackageOptions());
             this.CloseStream();
 
             this.dataCache = new DocumentDataCache();
@@ -1107,7 +1107,7 @@ namespace PrivovanSoft.Excel
 
         internal void SaveXlsxToDirectory(string directoryName, SheetFilter filter)
         {
-            using (ConfigMap package = new tO(directoryName, FileAccess.Write, new cK()))
+            using (ConfigMap package = new tO(directoryName, FileAccess.Write, new PackageOptions()))
             {
                 this.WritePackage(package, directoryName, filter);
             }
@@ -1187,7 +1187,7 @@ namespace PrivovanSoft.Excel
                 // A directory package cannot be loaded in InMemory mode.
                 throw new NotSupportedException();
             }
-            this.ReadPackage(new tO(directoryName, FileAccess.Read, new cK()), directoryName, mode);
+            this.ReadPackage(new tO(directoryName, FileAccess.Read, new PackageOptions()), directoryName, mode);
         }
 
         private void ReadPackage(ConfigMap package, string path, XlsxLoadMode mode)
