@@ -28,9 +28,9 @@ internal sealed class PackageOptions
 /// <summary>
 /// Empty storage of a document that has no package.
 /// </summary>
-internal sealed class vO : ConfigMap
+internal sealed class EmptyPackage : ConfigMap
 {
-    internal vO(PackageOptions options)
+    internal EmptyPackage(PackageOptions options)
     {
     }
 

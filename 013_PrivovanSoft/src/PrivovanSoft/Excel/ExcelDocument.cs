@@ -120,7 +120,7 @@ namespace PrivovanSoft.Excel
 
         internal string defaultSheetName = "FF.Value";
 
-        internal ConfigMap storage = new vO(new PackageOptions());
+        internal ConfigMap storage = new EmptyPackage(new PackageOptions());
 
         /// <summary>
         /// Default font name of the document
@@ -791,7 +791,7 @@ namespace PrivovanSoft.Excel
             this.keyInfo = null;
             this.sharedContext = null;
             this.use1904 = false;
-            this.storage = new vO(new PackageOptions());
+            this.storage = new EmptyPackage(new PackageOptions());
             this.CloseStream();
 
             this.dataCache = new DocumentDataCache();
