@@ -43,12 +43,12 @@ internal sealed class EmptyPackage : ConfigMap
 /// <summary>
 /// A package held in a stream; the stream stays the caller's.
 /// </summary>
-internal sealed class JK : ConfigMap
+internal sealed class StreamPackage : ConfigMap
 {
     private Stream stream;
     private FileAccess access;
 
-    internal JK(Stream stream, FileAccess access)
+    internal StreamPackage(Stream stream, FileAccess access)
     {
         this.stream = stream;
         this.access = access;

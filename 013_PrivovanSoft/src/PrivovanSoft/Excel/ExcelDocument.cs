@@ -1085,7 +1085,7 @@ namespace PrivovanSoft.Excel
         {
             using (FileStream fileStream = new FileStream(path, FileMode.Create))
             {
-                using (ConfigMap package = new JK(fileStream, FileAccess.Write))
+                using (ConfigMap package = new StreamPackage(fileStream, FileAccess.Write))
                 {
                     this.WritePackage(package, path, filter);
                 }
@@ -1094,7 +1094,7 @@ namespace PrivovanSoft.Excel
 
         internal void SaveXlsx(Stream output, SheetFilter filter)
         {
-            using (ConfigMap package = new JK(output, FileAccess.Write))
+            using (ConfigMap package = new StreamPackage(output, FileAccess.Write))
             {
                 this.WritePackage(package, string.Empty, filter);
             }
@@ -1173,7 +1173,7 @@ namespace PrivovanSoft.Excel
                 }
                 input = new MemoryStream(buffer);
             }
-            this.ReadPackage(new JK(input, FileAccess.Read), path, mode);
+            this.ReadPackage(new StreamPackage(input, FileAccess.Read), path, mode);
         }
 
         internal void LoadXlsxFromDirectory(string directoryName, XlsxLoadMode mode)
