@@ -63,11 +63,11 @@ internal sealed class StreamPackage : ConfigMap
 /// <summary>
 /// A package unpacked into a folder; here it is the file "workbook.xlsx" in that folder.
 /// </summary>
-internal sealed class tO : ConfigMap
+internal sealed class FolderPackage : ConfigMap
 {
     private FileStream stream;
 
-    internal tO(string directoryName, FileAccess access, PackageOptions options)
+    internal FolderPackage(string directoryName, FileAccess access, PackageOptions options)
     {
         string path = Path.Combine(directoryName, "workbook.xlsx");
         if (access == FileAccess.Write)

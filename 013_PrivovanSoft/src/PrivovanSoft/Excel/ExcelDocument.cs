@@ -1107,7 +1107,7 @@ namespace PrivovanSoft.Excel
 
         internal void SaveXlsxToDirectory(string directoryName, SheetFilter filter)
         {
-            using (ConfigMap package = new tO(directoryName, FileAccess.Write, new PackageOptions()))
+            using (ConfigMap package = new FolderPackage(directoryName, FileAccess.Write, new PackageOptions()))
             {
                 this.WritePackage(package, directoryName, filter);
             }
@@ -1187,7 +1187,7 @@ namespace PrivovanSoft.Excel
                 // A directory package cannot be loaded in InMemory mode.
                 throw new NotSupportedException();
             }
-            this.ReadPackage(new tO(directoryName, FileAccess.Read, new PackageOptions()), directoryName, mode);
+            this.ReadPackage(new FolderPackage(directoryName, FileAccess.Read, new PackageOptions()), directoryName, mode);
         }
 
         private void ReadPackage(ConfigMap package, string path, XlsxLoadMode mode)
