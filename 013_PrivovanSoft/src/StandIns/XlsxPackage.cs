@@ -108,7 +108,7 @@ internal sealed class PartReader
         this.keepPackage = keepPackage;
     }
 
-    internal void vJFgZ()
+    internal void Read()
     {
         XSSFWorkbook workbook;
         try

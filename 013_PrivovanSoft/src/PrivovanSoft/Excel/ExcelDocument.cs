@@ -1197,7 +1197,7 @@ namespace PrivovanSoft.Excel
                 // Reset closes any earlier sourceStream. This runs before the caller's finally
                 // stores the new one, so a reload never closes the stream that was just kept.
                 this.Reset();
-                new PartReader(package, this, mode != XlsxLoadMode.Default).vJFgZ();
+                new PartReader(package, this, mode != XlsxLoadMode.Default).Read();
             }
             finally
             {
