@@ -614,18 +614,18 @@ namespace PrivovanSoft.Excel
             {
                 layout.Sheets = new List<int>();
             }
-            foreach (CSheet.PrintedArea.agp area in options.Sheets.PrintArea.dli)
+            foreach (CSheet.PrintedArea.SheetArea area in options.Sheets.PrintArea.dli)
             {
                 // Print areas with the same key replace one another, so the last one in the list
                 // wins.
-                if (layout.ConvertArea.ContainsKey(area.U))
+                if (layout.ConvertArea.ContainsKey(area.SheetIndex))
                 {
-                    layout.ConvertArea.Remove(area.U);
-                    layout.ConvertArea.Add(area.U, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.Z, area.u, area.C, area.y));
+                    layout.ConvertArea.Remove(area.SheetIndex);
+                    layout.ConvertArea.Add(area.SheetIndex, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.FirstRow, area.FirstColumn, area.LastRow, area.LastColumn));
                 }
                 else
                 {
-                    layout.ConvertArea.Add(area.U, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.Z, area.u, area.C, area.y));
+                    layout.ConvertArea.Add(area.SheetIndex, new PrivovanSoft.ExcelToDocument.Classes.ConvertOptions.Area(area.FirstRow, area.FirstColumn, area.LastRow, area.LastColumn));
                 }
             }
             PrivovanSoft.Document.SaveOptions writerOptions;

@@ -110,18 +110,18 @@ namespace PrivovanSoft.Excel
 
         internal sealed class PrintedArea
         {
-            internal List<agp> dli = new List<agp>();
+            internal List<SheetArea> dli = new List<SheetArea>();
 
             /// <summary>
-            /// Print area U of a sheet: rows Z to C, columns u to y.
+            /// Print area of the sheet SheetIndex: rows FirstRow to LastRow, columns FirstColumn to LastColumn.
             /// </summary>
-            internal sealed class agp
+            internal sealed class SheetArea
             {
-                internal int U;
-                internal int Z;
-                internal int u;
-                internal int C;
-                internal int y;
+                internal int SheetIndex;
+                internal int FirstRow;
+                internal int FirstColumn;
+                internal int LastRow;
+                internal int LastColumn;
             }
         }
     }
