@@ -614,7 +614,7 @@ namespace PrivovanSoft.Excel
             {
                 layout.Sheets = new List<int>();
             }
-            foreach (CSheet.PrintedArea.SheetArea area in options.Sheets.PrintArea.dli)
+            foreach (CSheet.PrintedArea.SheetArea area in options.Sheets.PrintArea.Areas)
             {
                 // Print areas with the same key replace one another, so the last one in the list
                 // wins.

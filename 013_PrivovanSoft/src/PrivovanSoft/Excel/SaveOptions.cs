@@ -110,7 +110,7 @@ namespace PrivovanSoft.Excel
 
         internal sealed class PrintedArea
         {
-            internal List<SheetArea> dli = new List<SheetArea>();
+            internal List<SheetArea> Areas = new List<SheetArea>();
 
             /// <summary>
             /// Print area of the sheet SheetIndex: rows FirstRow to LastRow, columns FirstColumn to LastColumn.
