@@ -157,7 +157,7 @@ namespace Enterprise.Tests.Excel
         [Fact]
         public void SavesOnlyTheChosenSheets()
         {
-            string text = TablesText(DocxTables(SaveDocx(options => options.Sheets.Z = new[] { 1 })));
+            string text = TablesText(DocxTables(SaveDocx(options => options.Sheets.Indexes = new[] { 1 })));
             AssertInOrder(text, SecondSheet);
             Assert.DoesNotContain("Apples", text);
         }

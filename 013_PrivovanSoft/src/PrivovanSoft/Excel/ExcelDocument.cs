@@ -365,7 +365,7 @@ namespace PrivovanSoft.Excel
                 sheetFilter.Z(new ExportFormat?(ExportFormat.None));
                 SheetFilter filter = sheetFilter;
 
-                filter.Z(options.Sheets.Z);
+                filter.Z(options.Sheets.Indexes);
 
                 this.SaveXlsx(stream, filter);
 
@@ -606,9 +606,9 @@ namespace PrivovanSoft.Excel
             layout.PageMargins.Left = (double)options.PageStyle.PageMarginLeft.C;
             layout.PageMargins.Right = (double)options.PageStyle.PageMarginRight.C;
             layout.ColumnsToConvertLimit = options.ColumnsToConvertLimit;
-            if (options.Sheets.Z != null)
+            if (options.Sheets.Indexes != null)
             {
-                layout.Sheets = new List<int>(options.Sheets.Z);
+                layout.Sheets = new List<int>(options.Sheets.Indexes);
             }
             else
             {

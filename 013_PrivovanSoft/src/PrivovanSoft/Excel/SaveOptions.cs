@@ -104,7 +104,7 @@ namespace PrivovanSoft.Excel
     /// </summary>
     internal sealed class CSheet
     {
-        internal int[] Z;
+        internal int[] Indexes;
 
         internal PrintedArea PrintArea = new PrintedArea();
 
