@@ -167,7 +167,7 @@ namespace Enterprise.Tests.Excel
         {
             double Size(byte[] docx) => DocxTables(docx)[0].Rows[1].GetCell(0).Paragraphs[0].Runs[0].FontSize;
             double full = Size(SaveDocx(options => { }));
-            double half = Size(SaveDocx(options => options.PageStyle.PageScale.Z = 50));
+            double half = Size(SaveDocx(options => options.PageStyle.PageScale.Value = 50));
             Assert.True(full > 0 && half <= full / 2 + 0.5 && half < full, full + " then " + half);
         }
 

@@ -566,25 +566,25 @@ namespace PrivovanSoft.Excel
         private void ConvertToDocument(Stream output, SaveOptions options)
         {
             WorkbookPageLayout layout = new WorkbookPageLayout();
-            layout.ScaleType = Jf.Z(options.PageStyle.PageScale.Z);
+            layout.ScaleType = Jf.Z(options.PageStyle.PageScale.Value);
             if (layout.ScaleType == ScaleTypeEnum.ScaleValue)
             {
-                layout.Scale = options.PageStyle.PageScale.Z / 100.0;
+                layout.Scale = options.PageStyle.PageScale.Value / 100.0;
             }
             if (options.Options.CultureInfo != null)
             {
                 layout.CultureInfo = options.Options.CultureInfo;
             }
-            layout.ScaleType = Jf.Z(options.PageStyle.PageOrientation.Z);
+            layout.ScaleType = Jf.Z(options.PageStyle.PageOrientation.Value);
             // -1 selects landscape, 1 selects portrait, and any other value keeps the layout's
             // default, portrait.
-            if (options.PageStyle.PageOrientation.Z == -1)
+            if (options.PageStyle.PageOrientation.Value == -1)
             {
                 layout.Orientation = Orientation.Landscape;
             }
             else
             {
-                if (options.PageStyle.PageOrientation.Z == 1)
+                if (options.PageStyle.PageOrientation.Value == 1)
                 {
                     layout.Orientation = Orientation.Portrait;
                 }
@@ -592,19 +592,19 @@ namespace PrivovanSoft.Excel
             layout.PaperType = PaperType.Custom;
             // A negative width or height falls back to letter paper. Otherwise both dimensions are
             // set, with their order depending on whether the page size type is A4.
-            if (options.PageStyle.PageSize.u < 0f || options.PageStyle.PageSize.Z < 0f)
+            if (options.PageStyle.PageSize.Height < 0f || options.PageStyle.PageSize.Width < 0f)
             {
                 layout.PaperType = PaperType.Letter;
             }
             else
             {
-                layout.PageWidth = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.u : options.PageStyle.PageSize.Z);
-                layout.PageHeight = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Z : options.PageStyle.PageSize.u);
+                layout.PageWidth = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Height : options.PageStyle.PageSize.Width);
+                layout.PageHeight = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Width : options.PageStyle.PageSize.Height);
             }
-            layout.PageMargins.Top = (double)options.PageStyle.PageMarginTop.C;
-            layout.PageMargins.Bottom = (double)options.PageStyle.PageMarginBottom.C;
-            layout.PageMargins.Left = (double)options.PageStyle.PageMarginLeft.C;
-            layout.PageMargins.Right = (double)options.PageStyle.PageMarginRight.C;
+            layout.PageMargins.Top = (double)options.PageStyle.PageMarginTop.Value;
+            layout.PageMargins.Bottom = (double)options.PageStyle.PageMarginBottom.Value;
+            layout.PageMargins.Left = (double)options.PageStyle.PageMarginLeft.Value;
+            layout.PageMargins.Right = (double)options.PageStyle.PageMarginRight.Value;
             layout.ColumnsToConvertLimit = options.ColumnsToConvertLimit;
             if (options.Sheets.Indexes != null)
             {

@@ -29,33 +29,33 @@ namespace PrivovanSoft.Excel
         /// </summary>
         internal sealed class PageSettings
         {
-            internal IntSetting PageScale = new IntSetting { Z = 100 };
+            internal IntSetting PageScale = new IntSetting { Value = 100 };
             /// <summary>1 portrait, -1 landscape, 0 none.</summary>
-            internal IntSetting PageOrientation = new IntSetting { Z = 1 };
-            /// <summary>Height u and width Z in points (custom paper); negative gives letter paper.</summary>
-            internal SizeSetting PageSize = new SizeSetting { u = -1f, Z = -1f };
-            internal MarginSetting PageMarginTop = new MarginSetting { C = 28.34f };
-            internal MarginSetting PageMarginBottom = new MarginSetting { C = 28.34f };
-            internal MarginSetting PageMarginLeft = new MarginSetting { C = 28.34f };
-            internal MarginSetting PageMarginRight = new MarginSetting { C = 28.34f };
+            internal IntSetting PageOrientation = new IntSetting { Value = 1 };
+            /// <summary>Height and width in points (custom paper); negative gives letter paper.</summary>
+            internal SizeSetting PageSize = new SizeSetting { Height = -1f, Width = -1f };
+            internal MarginSetting PageMarginTop = new MarginSetting { Value = 28.34f };
+            internal MarginSetting PageMarginBottom = new MarginSetting { Value = 28.34f };
+            internal MarginSetting PageMarginLeft = new MarginSetting { Value = 28.34f };
+            internal MarginSetting PageMarginRight = new MarginSetting { Value = 28.34f };
             internal PageNumberSetting PageNumFormat = new PageNumberSetting();
         }
 
         internal sealed class IntSetting
         {
-            internal int Z;
+            internal int Value;
         }
 
         internal sealed class SizeSetting
         {
-            internal float u;
-            internal float Z;
+            internal float Height;
+            internal float Width;
         }
 
-        /// <summary>A page margin C in points; 28.34 (about 1 cm) is the converter's own start value.</summary>
+        /// <summary>A page margin in points; 28.34 (about 1 cm) is the converter's own start value.</summary>
         internal sealed class MarginSetting
         {
-            internal float C;
+            internal float Value;
         }
 
         /// <summary>
