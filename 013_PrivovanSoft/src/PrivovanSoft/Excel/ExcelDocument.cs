@@ -241,7 +241,7 @@ namespace PrivovanSoft.Excel
             }
             else if (extension == ".csv")
             {
-                document.LoadCsv(fileName, options.Z);
+                document.LoadCsv(fileName, options.CsvSeparator);
             }
             else
             {

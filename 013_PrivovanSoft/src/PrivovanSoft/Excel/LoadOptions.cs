@@ -35,6 +35,6 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// CSV separator; '+' has it detected from the file.
         /// </summary>
-        internal char Z = '+';
+        internal char CsvSeparator = '+';
     }
 }
