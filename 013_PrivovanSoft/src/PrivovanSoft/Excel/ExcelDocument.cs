@@ -362,10 +362,10 @@ namespace PrivovanSoft.Excel
 
                 //Save document in Xlsx format 
                 SheetFilter sheetFilter = new SheetFilter();
-                sheetFilter.Z(new ExportFormat?(ExportFormat.None));
+                sheetFilter.SetFormat(new ExportFormat?(ExportFormat.None));
                 SheetFilter filter = sheetFilter;
 
-                filter.Z(options.Sheets.Indexes);
+                filter.SetSheets(options.Sheets.Indexes);
 
                 this.SaveXlsx(stream, filter);
 
@@ -1115,7 +1115,7 @@ namespace PrivovanSoft.Excel
 
         private void WritePackage(ConfigMap package, string path, SheetFilter filter)
         {
-            new ExcelPackageWriter(package, this, SheetFilter.Z(filter, path)).Execute();
+            new ExcelPackageWriter(package, this, SheetFilter.OrDefault(filter, path)).Execute();
         }
 
         /// <summary>

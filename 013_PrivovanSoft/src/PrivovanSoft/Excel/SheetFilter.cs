@@ -8,12 +8,12 @@ namespace PrivovanSoft.Excel
         private ExportFormat? format;
         private int[] sheets;
 
-        internal void Z(ExportFormat? format)
+        internal void SetFormat(ExportFormat? format)
         {
             this.format = format;
         }
 
-        internal void Z(int[] sheets)
+        internal void SetSheets(int[] sheets)
         {
             this.sheets = sheets;
         }
@@ -31,7 +31,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// A missing filter writes every sheet.
         /// </summary>
-        internal static SheetFilter Z(SheetFilter filter, string path)
+        internal static SheetFilter OrDefault(SheetFilter filter, string path)
         {
             return filter ?? new SheetFilter();
         }
