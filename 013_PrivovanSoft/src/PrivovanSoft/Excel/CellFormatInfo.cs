@@ -14,7 +14,7 @@ namespace PrivovanSoft.Excel
         /// Which properties a style has set itself.
         /// </summary>
         [Flags]
-        internal enum ahe
+        internal enum ChangedProperties
         {
             None = 0,
             HorizontalAlignment = 1 << 0,

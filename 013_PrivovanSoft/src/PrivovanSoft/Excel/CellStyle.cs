@@ -18,7 +18,7 @@ public sealed class CellStyle
 	/// Records which properties were set explicitly on this style. MergeFrom copies a field from
 	/// the other style only while its flag here is clear.
 	/// </summary>
-	internal CellFormatInfo.ahe changedFlags;
+	internal CellFormatInfo.ChangedProperties changedFlags;
 
 	internal CellFormatInfo GetStyleData()
 	{
@@ -104,83 +104,83 @@ public sealed class CellStyle
 		EnsureOwnStyle();
 		CellFormatInfo tq = data;
 		CellFormatInfo tq2 = other.data;
-		if ((changedFlags & CellFormatInfo.ahe.HorizontalAlignment) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.HorizontalAlignment) == 0)
 		{
 			tq.u = tq2.u;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.VerticalAlignment) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.VerticalAlignment) == 0)
 		{
 			tq.C = tq2.C;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FillPattern) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPattern) == 0)
 		{
 			tq.y = tq2.y;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FillPatternForeground) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternForeground) == 0)
 		{
 			tq.U = tq2.U;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FillPatternBackground) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternBackground) == 0)
 		{
 			tq.b = tq2.b;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.Indentation) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.Indentation) == 0)
 		{
 			tq.D = tq2.D;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.Rotation) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.Rotation) == 0)
 		{
 			tq.t = tq2.t;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.Locked) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.Locked) == 0)
 		{
 			tq.M = tq2.M;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.Hidden) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.Hidden) == 0)
 		{
 			tq.e = tq2.e;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.WrapText) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.WrapText) == 0)
 		{
 			tq.m = tq2.m;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.AdjustToSize) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.AdjustToSize) == 0)
 		{
 			tq.k = tq2.k;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.NumberFormat) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.NumberFormat) == 0)
 		{
 			tq.p = tq2.p;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontName) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontName) == 0)
 		{
 			tq.O.u = tq2.O.u;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontSize) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontSize) == 0)
 		{
 			tq.O.y = tq2.O.y;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontColor) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontColor) == 0)
 		{
 			tq.O.U = tq2.O.U;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontWeight) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontWeight) == 0)
 		{
 			tq.O.C = tq2.O.C;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontItalic) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontItalic) == 0)
 		{
 			tq.O.b = tq2.O.b;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontStrikeout) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontStrikeout) == 0)
 		{
 			tq.O.D = tq2.O.D;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontUnderline) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontUnderline) == 0)
 		{
 			tq.O.t = tq2.O.t;
 		}
-		if ((changedFlags & CellFormatInfo.ahe.FontScript) == 0)
+		if ((changedFlags & CellFormatInfo.ChangedProperties.FontScript) == 0)
 		{
 			tq.O.M = tq2.O.M;
 		}
@@ -226,7 +226,7 @@ public sealed class CellStyle
 		{
 			EnsureOwnStyle();
 			data.u = value;
-			changedFlags |= CellFormatInfo.ahe.HorizontalAlignment;
+			changedFlags |= CellFormatInfo.ChangedProperties.HorizontalAlignment;
 		}
 	}
 
@@ -243,7 +243,7 @@ public sealed class CellStyle
 		{
 			EnsureOwnStyle();
 			data.C = value;
-			changedFlags |= CellFormatInfo.ahe.VerticalAlignment;
+			changedFlags |= CellFormatInfo.ChangedProperties.VerticalAlignment;
 		}
 	}
 
@@ -282,7 +282,7 @@ public sealed class CellStyle
 			}
 			EnsureOwnStyle();
 			data.D = value;
-			changedFlags |= CellFormatInfo.ahe.Indentation;
+			changedFlags |= CellFormatInfo.ChangedProperties.Indentation;
 		}
 	}
 
@@ -314,7 +314,7 @@ public sealed class CellStyle
 			}
 			EnsureOwnStyle();
 			data.t = value;
-			changedFlags |= CellFormatInfo.ahe.Rotation;
+			changedFlags |= CellFormatInfo.ChangedProperties.Rotation;
 		}
 	}
 
@@ -343,7 +343,7 @@ public sealed class CellStyle
 			{
 				EnsureOwnStyle();
 				data.t = byte.MaxValue;
-				changedFlags |= CellFormatInfo.ahe.Rotation;
+				changedFlags |= CellFormatInfo.ChangedProperties.Rotation;
 			}
 		}
 	}
@@ -361,7 +361,7 @@ public sealed class CellStyle
 		{
 			EnsureOwnStyle();
 			data.M = value;
-			changedFlags |= CellFormatInfo.ahe.Locked;
+			changedFlags |= CellFormatInfo.ChangedProperties.Locked;
 		}
 	}
 
@@ -374,7 +374,7 @@ public sealed class CellStyle
 	{
 		EnsureOwnStyle();
 		data.e = hidden;
-		changedFlags |= CellFormatInfo.ahe.Hidden;
+		changedFlags |= CellFormatInfo.ChangedProperties.Hidden;
 	}
 
 	/// <summary>
@@ -390,7 +390,7 @@ public sealed class CellStyle
 		{
 			EnsureOwnStyle();
 			data.m = value;
-			changedFlags |= CellFormatInfo.ahe.WrapText;
+			changedFlags |= CellFormatInfo.ChangedProperties.WrapText;
 		}
 	}
 
@@ -407,7 +407,7 @@ public sealed class CellStyle
 		{
 			EnsureOwnStyle();
 			data.k = value;
-			changedFlags |= CellFormatInfo.ahe.AdjustToSize;
+			changedFlags |= CellFormatInfo.ChangedProperties.AdjustToSize;
 		}
 	}
 
@@ -430,7 +430,7 @@ public sealed class CellStyle
 				value = string.Empty;
 			}
 			data.p = value;
-			changedFlags |= CellFormatInfo.ahe.NumberFormat;
+			changedFlags |= CellFormatInfo.ChangedProperties.NumberFormat;
 		}
 	}
 

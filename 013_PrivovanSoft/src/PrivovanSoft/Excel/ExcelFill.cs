@@ -15,7 +15,7 @@ namespace PrivovanSoft.Excel
             this.style = style;
         }
 
-        private CellFormatInfo Change(CellFormatInfo.ahe flag)
+        private CellFormatInfo Change(CellFormatInfo.ChangedProperties flag)
         {
             style.EnsureOwnStyle();
             style.changedFlags |= flag;
@@ -25,19 +25,19 @@ namespace PrivovanSoft.Excel
         public FillPattern FillStyle
         {
             get { return style.GetStyleData().y; }
-            set { Change(CellFormatInfo.ahe.FillPattern).y = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPattern).y = value; }
         }
 
         public SKColor ForegroundColor
         {
             get { return style.GetStyleData().U; }
-            set { Change(CellFormatInfo.ahe.FillPatternForeground).U = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPatternForeground).U = value; }
         }
 
         public SKColor BackgroundColor
         {
             get { return style.GetStyleData().b; }
-            set { Change(CellFormatInfo.ahe.FillPatternBackground).b = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPatternBackground).b = value; }
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace PrivovanSoft.Excel
             data.y = source.y;
             data.U = source.U;
             data.b = source.b;
-            target.changedFlags |= CellFormatInfo.ahe.FillPattern | CellFormatInfo.ahe.FillPatternForeground | CellFormatInfo.ahe.FillPatternBackground;
+            target.changedFlags |= CellFormatInfo.ChangedProperties.FillPattern | CellFormatInfo.ChangedProperties.FillPatternForeground | CellFormatInfo.ChangedProperties.FillPatternBackground;
         }
     }
 }

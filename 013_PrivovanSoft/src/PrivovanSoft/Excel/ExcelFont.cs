@@ -19,7 +19,7 @@ namespace PrivovanSoft.Excel
             get { return style.GetStyleData().O; }
         }
 
-        private CellFormatInfo.FontInfo Change(CellFormatInfo.ahe flag)
+        private CellFormatInfo.FontInfo Change(CellFormatInfo.ChangedProperties flag)
         {
             style.EnsureOwnStyle();
             style.changedFlags |= flag;
@@ -29,7 +29,7 @@ namespace PrivovanSoft.Excel
         public string Name
         {
             get { return Data.u; }
-            set { Change(CellFormatInfo.ahe.FontName).u = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontName).u = value; }
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace PrivovanSoft.Excel
         public double Size
         {
             get { return Data.y / 20.0; }
-            set { Change(CellFormatInfo.ahe.FontSize).y = (int)(value * 20); }
+            set { Change(CellFormatInfo.ChangedProperties.FontSize).y = (int)(value * 20); }
         }
 
         /// <summary>
@@ -47,31 +47,31 @@ namespace PrivovanSoft.Excel
         public int Weight
         {
             get { return Data.C; }
-            set { Change(CellFormatInfo.ahe.FontWeight).C = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontWeight).C = value; }
         }
 
         public bool Italic
         {
             get { return Data.b; }
-            set { Change(CellFormatInfo.ahe.FontItalic).b = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontItalic).b = value; }
         }
 
         public bool Strikeout
         {
             get { return Data.D; }
-            set { Change(CellFormatInfo.ahe.FontStrikeout).D = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontStrikeout).D = value; }
         }
 
         public UnderlineStyle UnderlineStyle
         {
             get { return Data.t; }
-            set { Change(CellFormatInfo.ahe.FontUnderline).t = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontUnderline).t = value; }
         }
 
         public SKColor Color
         {
             get { return Data.U; }
-            set { Change(CellFormatInfo.ahe.FontColor).U = value; }
+            set { Change(CellFormatInfo.ChangedProperties.FontColor).U = value; }
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace PrivovanSoft.Excel
         {
             CellFormatInfo.FontInfo source = Data;
             target.GetStyleData().O = source.Clone();
-            target.changedFlags |= CellFormatInfo.ahe.FontName | CellFormatInfo.ahe.FontSize | CellFormatInfo.ahe.FontColor | CellFormatInfo.ahe.FontWeight
-                | CellFormatInfo.ahe.FontItalic | CellFormatInfo.ahe.FontStrikeout | CellFormatInfo.ahe.FontUnderline | CellFormatInfo.ahe.FontScript;
+            target.changedFlags |= CellFormatInfo.ChangedProperties.FontName | CellFormatInfo.ChangedProperties.FontSize | CellFormatInfo.ChangedProperties.FontColor | CellFormatInfo.ChangedProperties.FontWeight
+                | CellFormatInfo.ChangedProperties.FontItalic | CellFormatInfo.ChangedProperties.FontStrikeout | CellFormatInfo.ChangedProperties.FontUnderline | CellFormatInfo.ChangedProperties.FontScript;
         }
     }
 }
