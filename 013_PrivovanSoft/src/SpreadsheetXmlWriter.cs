@@ -78,7 +78,7 @@ internal sealed class SpreadsheetXmlWriter
     internal static String BuildStyleString(CellFormatInfo format, bool compareToDefault, object value)
     {
         // All flags start true, so with compareToDefault false every font property and both
-        // alignments are written. Background, the format.t check and borders are never compared to
+        // alignments are written. Background, the format.rotation check and borders are never compared to
         // the default; they depend on format alone.
         StringBuilder sb = new StringBuilder();
         bool fontColor = true;
@@ -89,10 +89,10 @@ internal sealed class SpreadsheetXmlWriter
         bool verticalAlign = true;
         bool textAlign = true;
         bool underline = true;
-        SKColor color = format.b;
+        SKColor color = format.fillBackColor;
 
 
-        FontFormat fonts = format.O;
+        FontFormat fonts = format.font;
         SKColor color_2 = fonts.y;
         String fontFamily2 = fonts.u;
         // The font size is divided by fontSizeDivisor (15) using integer division: 165 gives 11,
@@ -108,16 +108,16 @@ internal sealed class SpreadsheetXmlWriter
         {
             // Only properties that differ from the style returned by format.Z().Z() are kept.
             CellFormatInfo td_default_style = (CellFormatInfo)format.Z().Z();
-            fonts = td_default_style.O;
+            fonts = td_default_style.font;
             fontColor = color_2 != fonts.y;
             fontFamily = fontFamily2 != fonts.u;
             fontSize = fontSize2 != fonts.C;
             bold = fontWeight != fonts.U;
-            verticalAlign = format.C != td_default_style.C;
+            verticalAlign = format.verticalAlignment != td_default_style.verticalAlignment;
             // General alignment is always written, because its output depends on the value and not
             // on the style alone.
-            if (format.u != td_default_style.u
-                    || format.u == HorizontalAlignmentStyle.General)
+            if (format.horizontalAlignment != td_default_style.horizontalAlignment
+                    || format.horizontalAlignment == HorizontalAlignmentStyle.General)
                 textAlign = true;
             else
                 textAlign = false;
@@ -133,7 +133,7 @@ internal sealed class SpreadsheetXmlWriter
         /*
          * Background Color
          */
-        if ((int)format.y != 0)
+        if ((int)format.fillPattern != 0)
             sb.Append(StringTable.Z(401774650) + ArrayHelper.Z(color) + StringTable.Z(401671498));
         /*
          * Font Color
@@ -181,13 +181,13 @@ internal sealed class SpreadsheetXmlWriter
          * Text Alignment
          */
         if (textAlign)
-            sb.Append(StringTable.Z(401774871) + SpreadsheetXmlWriter.GetHorizontalAlignmentName(format.u, value) + StringTable.Z(401671498));
+            sb.Append(StringTable.Z(401774871) + SpreadsheetXmlWriter.GetHorizontalAlignmentName(format.horizontalAlignment, value) + StringTable.Z(401671498));
         /*
          * Vertical Alignment
          */
         if (verticalAlign)
-            sb.Append(StringTable.Z(401774885) + SpreadsheetXmlWriter.GetVerticalAlignmentName(format.C) + StringTable.Z(401671498));
-        if (format.t == 255)
+            sb.Append(StringTable.Z(401774885) + SpreadsheetXmlWriter.GetVerticalAlignmentName(format.verticalAlignment) + StringTable.Z(401671498));
+        if (format.rotation == 255)
             sb.Append(StringTable.Z(401774911));
         /*
          * Borders
@@ -201,8 +201,8 @@ internal sealed class SpreadsheetXmlWriter
     private static String BuildBorderString(CellFormatInfo format)
     {
         // Sides are visited in SingleBorder order 0..3, and that index is used for borderSides,
-        // format.d and format.I alike, so all three must share the order.
-        MultipleBorders borders = format.x;
+        // format.lineStyles and format.lineColors alike, so all three must share the order.
+        MultipleBorders borders = format.borders;
         if (borders != MultipleBorders.None)
         {
             StringBuilder sb = new StringBuilder();
@@ -215,7 +215,7 @@ internal sealed class SpreadsheetXmlWriter
                     // Several line styles collapse to one written value: Dashed with DashDot;
                     // Dotted, Hair and DashDotDot; and the three medium dash styles. A style not
                     // listed writes no style text, but its color is still appended.
-                    switch (format.d[x])
+                    switch (format.lineStyles[x])
                     {
                         case LineStyle.Thin:
                         {
@@ -263,7 +263,7 @@ internal sealed class SpreadsheetXmlWriter
                             break;
                         }
                     }
-                    sb.Append(StringTable.Z(401775225) + ArrayHelper.Z(format.I[x]) + StringTable.Z(401671498));
+                    sb.Append(StringTable.Z(401775225) + ArrayHelper.Z(format.lineColors[x]) + StringTable.Z(401671498));
                 }
             }
             return sb.ToString();

@@ -115,7 +115,7 @@ internal sealed class BorderCollection
 		CellFormatInfo merged = style.GetStyleData();
 		CellFormatInfo defaults = (CellFormatInfo)((WorkbookStyles)worksheet.jly().jlf()).Z();
 		// Merged borders are written only when they differ from the workbook default.
-		if (!CellFormatInfo.Z(merged.I, merged.d, merged.x, defaults.I, defaults.d, defaults.x))
+		if (!CellFormatInfo.Z(merged.lineColors, merged.lineStyles, merged.borders, defaults.lineColors, defaults.lineStyles, defaults.borders))
 		{
 			range.Style.Borders = style.Borders;
 		}

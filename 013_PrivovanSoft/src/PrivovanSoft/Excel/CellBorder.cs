@@ -23,32 +23,32 @@ namespace PrivovanSoft.Excel
             get
             {
                 // A diagonal shows only where its own direction was set.
-                if ((style.GetStyleData().x & Z(border)) == 0 && slot == 4)
+                if ((style.GetStyleData().borders & Z(border)) == 0 && slot == 4)
                 {
                     return LineStyle.None;
                 }
-                return style.GetStyleData().d[slot];
+                return style.GetStyleData().lineStyles[slot];
             }
         }
 
         public SKColor LineColor
         {
-            get { return style.GetStyleData().I[slot]; }
+            get { return style.GetStyleData().lineColors[slot]; }
         }
 
         internal void Z(SKColor lineColor, LineStyle lineStyle)
         {
             style.EnsureOwnStyle();
             CellFormatInfo data = style.GetStyleData();
-            data.I[slot] = lineColor;
-            data.d[slot] = lineStyle;
+            data.lineColors[slot] = lineColor;
+            data.lineStyles[slot] = lineStyle;
             if (lineStyle == LineStyle.None)
             {
-                data.x &= ~Z(border);
+                data.borders &= ~Z(border);
             }
             else
             {
-                data.x |= Z(border);
+                data.borders |= Z(border);
             }
         }
 

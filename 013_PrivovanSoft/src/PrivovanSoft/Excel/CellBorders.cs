@@ -51,13 +51,13 @@ public sealed class CellBorders
 	{
 		CellFormatInfo dstRecord = targetStyle.GetStyleData();
 		CellFormatInfo srcRecord = style.GetStyleData();
-		// Copies the first five entries of both per-border arrays plus the x mask, so the target
+		// Copies the first five entries of both per-border arrays plus the borders mask, so the target
 		// takes the source's border mask too.
 		for (int i = 0; i < 5; i++)
 		{
-			dstRecord.I[i] = srcRecord.I[i];
-			dstRecord.d[i] = srcRecord.d[i];
+			dstRecord.lineColors[i] = srcRecord.lineColors[i];
+			dstRecord.lineStyles[i] = srcRecord.lineStyles[i];
 		}
-		dstRecord.x = srcRecord.x;
+		dstRecord.borders = srcRecord.borders;
 	}
 }

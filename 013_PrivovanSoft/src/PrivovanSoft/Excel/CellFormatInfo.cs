@@ -75,33 +75,33 @@ namespace PrivovanSoft.Excel
         private WorkbookStyles owner;
         private bool shared;
 
-        internal HorizontalAlignmentStyle u;
-        internal VerticalAlignmentStyle C = VerticalAlignmentStyle.Bottom;
-        internal FillPattern y;
-        internal SKColor U = SKColors.White;
-        internal SKColor b = SKColors.White;
-        internal int D;
-        internal int t;
-        internal bool M = true;
-        internal bool e;
-        internal bool m;
-        internal bool k;
-        internal string p = string.Empty;
-        internal FontInfo O = new FontInfo();
-        internal FormatId dqo = new FormatId();
+        internal HorizontalAlignmentStyle horizontalAlignment;
+        internal VerticalAlignmentStyle verticalAlignment = VerticalAlignmentStyle.Bottom;
+        internal FillPattern fillPattern;
+        internal SKColor fillPatternColor = SKColors.White;
+        internal SKColor fillBackColor = SKColors.White;
+        internal int indent;
+        internal int rotation;
+        internal bool locked = true;
+        internal bool formulaHidden;
+        internal bool wrapText;
+        internal bool shrinkToFit;
+        internal string formatString = string.Empty;
+        internal FontInfo font = new FontInfo();
+        internal FormatId formatId = new FormatId();
         /// <summary>Border colours: top, bottom, left, right, diagonal.</summary>
-        internal SKColor[] I = new SKColor[] { SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black };
-        /// <summary>Border line styles, in the order of I.</summary>
-        internal LineStyle[] d = new LineStyle[5];
+        internal SKColor[] lineColors = new SKColor[] { SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black, SKColors.Black };
+        /// <summary>Border line styles, in the order of lineColors.</summary>
+        internal LineStyle[] lineStyles = new LineStyle[5];
         /// <summary>Borders set on this record.</summary>
-        internal MultipleBorders x;
+        internal MultipleBorders borders;
 
         internal CellFormatInfo(WorkbookStyles owner, bool shared, string fontName, int fontSizeTwips)
         {
             this.owner = owner;
             this.shared = shared;
-            O.u = fontName;
-            O.y = fontSizeTwips;
+            font.u = fontName;
+            font.y = fontSizeTwips;
         }
 
         internal WorkbookStyles Z()
@@ -122,10 +122,10 @@ namespace PrivovanSoft.Excel
             CellFormatInfo copy = (CellFormatInfo)MemberwiseClone();
             copy.owner = styles;
             copy.shared = false;
-            copy.O = O.Clone();
-            copy.dqo = new FormatId { b = dqo.b };
-            copy.I = (SKColor[])I.Clone();
-            copy.d = (LineStyle[])d.Clone();
+            copy.font = font.Clone();
+            copy.formatId = new FormatId { b = formatId.b };
+            copy.lineColors = (SKColor[])lineColors.Clone();
+            copy.lineStyles = (LineStyle[])lineStyles.Clone();
             return copy;
         }
 
@@ -150,14 +150,14 @@ namespace PrivovanSoft.Excel
 
         internal bool SameAs(CellFormatInfo other)
         {
-            if (u != other.u || C != other.C || y != other.y || U != other.U || b != other.b || D != other.D || t != other.t
-                || M != other.M || e != other.e || m != other.m || k != other.k || p != other.p || dqo.b != other.dqo.b || x != other.x || !O.SameAs(other.O))
+            if (horizontalAlignment != other.horizontalAlignment || verticalAlignment != other.verticalAlignment || fillPattern != other.fillPattern || fillPatternColor != other.fillPatternColor || fillBackColor != other.fillBackColor || indent != other.indent || rotation != other.rotation
+                || locked != other.locked || formulaHidden != other.formulaHidden || wrapText != other.wrapText || shrinkToFit != other.shrinkToFit || formatString != other.formatString || formatId.b != other.formatId.b || borders != other.borders || !font.SameAs(other.font))
             {
                 return false;
             }
-            for (int i = 0; i < d.Length; i++)
+            for (int i = 0; i < lineStyles.Length; i++)
             {
-                if (d[i] != other.d[i] || I[i] != other.I[i])
+                if (lineStyles[i] != other.lineStyles[i] || lineColors[i] != other.lineColors[i])
                 {
                     return false;
                 }

@@ -94,7 +94,7 @@ public sealed class CellStyle
 
 	/// <summary>
 	/// Fills only the fields this style has not set itself, so its own values win. Side borders 0
-	/// to 3 are guarded by their own bits in x, and entry 4 by the Diagonal bit. Afterwards both
+	/// to 3 are guarded by their own bits in borders, and entry 4 by the Diagonal bit. Afterwards both
 	/// the mask and the flags take the other style's bits, so a later merge cannot overwrite values
 	/// taken here.
 	/// </summary>
@@ -106,98 +106,98 @@ public sealed class CellStyle
 		CellFormatInfo tq2 = other.data;
 		if ((changedFlags & CellFormatInfo.ChangedProperties.HorizontalAlignment) == 0)
 		{
-			tq.u = tq2.u;
+			tq.horizontalAlignment = tq2.horizontalAlignment;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.VerticalAlignment) == 0)
 		{
-			tq.C = tq2.C;
+			tq.verticalAlignment = tq2.verticalAlignment;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPattern) == 0)
 		{
-			tq.y = tq2.y;
+			tq.fillPattern = tq2.fillPattern;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternForeground) == 0)
 		{
-			tq.U = tq2.U;
+			tq.fillPatternColor = tq2.fillPatternColor;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternBackground) == 0)
 		{
-			tq.b = tq2.b;
+			tq.fillBackColor = tq2.fillBackColor;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Indentation) == 0)
 		{
-			tq.D = tq2.D;
+			tq.indent = tq2.indent;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Rotation) == 0)
 		{
-			tq.t = tq2.t;
+			tq.rotation = tq2.rotation;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Locked) == 0)
 		{
-			tq.M = tq2.M;
+			tq.locked = tq2.locked;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Hidden) == 0)
 		{
-			tq.e = tq2.e;
+			tq.formulaHidden = tq2.formulaHidden;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.WrapText) == 0)
 		{
-			tq.m = tq2.m;
+			tq.wrapText = tq2.wrapText;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.AdjustToSize) == 0)
 		{
-			tq.k = tq2.k;
+			tq.shrinkToFit = tq2.shrinkToFit;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.NumberFormat) == 0)
 		{
-			tq.p = tq2.p;
+			tq.formatString = tq2.formatString;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontName) == 0)
 		{
-			tq.O.u = tq2.O.u;
+			tq.font.u = tq2.font.u;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontSize) == 0)
 		{
-			tq.O.y = tq2.O.y;
+			tq.font.y = tq2.font.y;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontColor) == 0)
 		{
-			tq.O.U = tq2.O.U;
+			tq.font.U = tq2.font.U;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontWeight) == 0)
 		{
-			tq.O.C = tq2.O.C;
+			tq.font.C = tq2.font.C;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontItalic) == 0)
 		{
-			tq.O.b = tq2.O.b;
+			tq.font.b = tq2.font.b;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontStrikeout) == 0)
 		{
-			tq.O.D = tq2.O.D;
+			tq.font.D = tq2.font.D;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontUnderline) == 0)
 		{
-			tq.O.t = tq2.O.t;
+			tq.font.t = tq2.font.t;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontScript) == 0)
 		{
-			tq.O.M = tq2.O.M;
+			tq.font.M = tq2.font.M;
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			if ((tq.x & CellBorder.Z((SingleBorder)i)) == 0)
+			if ((tq.borders & CellBorder.Z((SingleBorder)i)) == 0)
 			{
-				tq.I[i] = tq2.I[i];
-				tq.d[i] = tq2.d[i];
+				tq.lineColors[i] = tq2.lineColors[i];
+				tq.lineStyles[i] = tq2.lineStyles[i];
 			}
 		}
-		if ((tq.x & MultipleBorders.Diagonal) == 0)
+		if ((tq.borders & MultipleBorders.Diagonal) == 0)
 		{
-			tq.I[4] = tq2.I[4];
-			tq.d[4] = tq2.d[4];
+			tq.lineColors[4] = tq2.lineColors[4];
+			tq.lineStyles[4] = tq2.lineStyles[4];
 		}
-		tq.x |= tq2.x;
+		tq.borders |= tq2.borders;
 		changedFlags |= other.changedFlags;
 	}
 
@@ -220,12 +220,12 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.u;
+			return data.horizontalAlignment;
 		}
 		set
 		{
 			EnsureOwnStyle();
-			data.u = value;
+			data.horizontalAlignment = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.HorizontalAlignment;
 		}
 	}
@@ -237,12 +237,12 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.C;
+			return data.verticalAlignment;
 		}
 		set
 		{
 			EnsureOwnStyle();
-			data.C = value;
+			data.verticalAlignment = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.VerticalAlignment;
 		}
 	}
@@ -270,7 +270,7 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.D;
+			return data.indent;
 		}
 		set
 		{
@@ -281,7 +281,7 @@ public sealed class CellStyle
 				throw new ArgumentOutOfRangeException(StringTable.Z(401762065), value, StringTable.Z(401762076));
 			}
 			EnsureOwnStyle();
-			data.D = value;
+			data.indent = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.Indentation;
 		}
 	}
@@ -297,12 +297,12 @@ public sealed class CellStyle
 			{
 				return 0;
 			}
-			return data.t;
+			return data.rotation;
 		}
 		set
 		{
 			// Setting the current value returns without cloning or flagging.
-			if (value == data.t)
+			if (value == data.rotation)
 			{
 				return;
 			}
@@ -313,7 +313,7 @@ public sealed class CellStyle
 				throw new ArgumentOutOfRangeException(StringTable.Z(401762248), value, StringTable.Z(401762263));
 			}
 			EnsureOwnStyle();
-			data.t = value;
+			data.rotation = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.Rotation;
 		}
 	}
@@ -325,7 +325,7 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.t == 255;
+			return data.rotation == 255;
 		}
 		set
 		{
@@ -342,7 +342,7 @@ public sealed class CellStyle
 			else if (value)
 			{
 				EnsureOwnStyle();
-				data.t = byte.MaxValue;
+				data.rotation = byte.MaxValue;
 				changedFlags |= CellFormatInfo.ChangedProperties.Rotation;
 			}
 		}
@@ -355,25 +355,25 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.M;
+			return data.locked;
 		}
 		set
 		{
 			EnsureOwnStyle();
-			data.M = value;
+			data.locked = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.Locked;
 		}
 	}
 
 	internal bool GetHidden()
 	{
-		return data.e;
+		return data.formulaHidden;
 	}
 
 	internal void SetHidden(bool hidden)
 	{
 		EnsureOwnStyle();
-		data.e = hidden;
+		data.formulaHidden = hidden;
 		changedFlags |= CellFormatInfo.ChangedProperties.Hidden;
 	}
 
@@ -384,12 +384,12 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.m;
+			return data.wrapText;
 		}
 		set
 		{
 			EnsureOwnStyle();
-			data.m = value;
+			data.wrapText = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.WrapText;
 		}
 	}
@@ -401,12 +401,12 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.k;
+			return data.shrinkToFit;
 		}
 		set
 		{
 			EnsureOwnStyle();
-			data.k = value;
+			data.shrinkToFit = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.AdjustToSize;
 		}
 	}
@@ -418,7 +418,7 @@ public sealed class CellStyle
 	{
 		get
 		{
-			return data.p;
+			return data.formatString;
 		}
 		set
 		{
@@ -429,7 +429,7 @@ public sealed class CellStyle
 			{
 				value = string.Empty;
 			}
-			data.p = value;
+			data.formatString = value;
 			changedFlags |= CellFormatInfo.ChangedProperties.NumberFormat;
 		}
 	}
@@ -533,10 +533,10 @@ public sealed class CellStyle
 	{
 		if (style != null && (value is double || value is int))
 		{
-			int formatId = style.GetStyleData().dqo.b;
+			int formatId = style.GetStyleData().formatId.b;
 			// Built-in format ids 14 to 22, or a format string the importer takes as a date, turn
 			// the number into a DateTime.
-			if ((formatId >= 14 && formatId <= 22) || SpreadsheetImporter.IsDateFormat(style.GetStyleData().p))
+			if ((formatId >= 14 && formatId <= 22) || SpreadsheetImporter.IsDateFormat(style.GetStyleData().formatString))
 			{
 				// A boxed int cannot be unboxed straight to double (that throws
 				// InvalidCastException), so it is widened first.

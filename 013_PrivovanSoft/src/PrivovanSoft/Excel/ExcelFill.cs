@@ -24,20 +24,20 @@ namespace PrivovanSoft.Excel
 
         public FillPattern FillStyle
         {
-            get { return style.GetStyleData().y; }
-            set { Change(CellFormatInfo.ChangedProperties.FillPattern).y = value; }
+            get { return style.GetStyleData().fillPattern; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPattern).fillPattern = value; }
         }
 
         public SKColor ForegroundColor
         {
-            get { return style.GetStyleData().U; }
-            set { Change(CellFormatInfo.ChangedProperties.FillPatternForeground).U = value; }
+            get { return style.GetStyleData().fillPatternColor; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPatternForeground).fillPatternColor = value; }
         }
 
         public SKColor BackgroundColor
         {
-            get { return style.GetStyleData().b; }
-            set { Change(CellFormatInfo.ChangedProperties.FillPatternBackground).b = value; }
+            get { return style.GetStyleData().fillBackColor; }
+            set { Change(CellFormatInfo.ChangedProperties.FillPatternBackground).fillBackColor = value; }
         }
 
         /// <summary>
@@ -47,9 +47,9 @@ namespace PrivovanSoft.Excel
         {
             CellFormatInfo source = style.GetStyleData();
             CellFormatInfo data = target.GetStyleData();
-            data.y = source.y;
-            data.U = source.U;
-            data.b = source.b;
+            data.fillPattern = source.fillPattern;
+            data.fillPatternColor = source.fillPatternColor;
+            data.fillBackColor = source.fillBackColor;
             target.changedFlags |= CellFormatInfo.ChangedProperties.FillPattern | CellFormatInfo.ChangedProperties.FillPatternForeground | CellFormatInfo.ChangedProperties.FillPatternBackground;
         }
     }

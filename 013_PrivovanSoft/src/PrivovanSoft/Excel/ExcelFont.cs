@@ -16,14 +16,14 @@ namespace PrivovanSoft.Excel
 
         private CellFormatInfo.FontInfo Data
         {
-            get { return style.GetStyleData().O; }
+            get { return style.GetStyleData().font; }
         }
 
         private CellFormatInfo.FontInfo Change(CellFormatInfo.ChangedProperties flag)
         {
             style.EnsureOwnStyle();
             style.changedFlags |= flag;
-            return style.GetStyleData().O;
+            return style.GetStyleData().font;
         }
 
         public string Name
@@ -80,7 +80,7 @@ namespace PrivovanSoft.Excel
         internal void Z(CellStyle target)
         {
             CellFormatInfo.FontInfo source = Data;
-            target.GetStyleData().O = source.Clone();
+            target.GetStyleData().font = source.Clone();
             target.changedFlags |= CellFormatInfo.ChangedProperties.FontName | CellFormatInfo.ChangedProperties.FontSize | CellFormatInfo.ChangedProperties.FontColor | CellFormatInfo.ChangedProperties.FontWeight
                 | CellFormatInfo.ChangedProperties.FontItalic | CellFormatInfo.ChangedProperties.FontStrikeout | CellFormatInfo.ChangedProperties.FontUnderline | CellFormatInfo.ChangedProperties.FontScript;
         }
