@@ -44,14 +44,14 @@ namespace PrivovanSoft.Excel
         /// </summary>
         internal sealed class FontInfo
         {
-            internal string u;
-            internal int y;
-            internal SKColor U = SKColors.Black;
-            internal int C = 400;
-            internal bool b;
-            internal bool D;
-            internal UnderlineStyle t;
-            internal int M;
+            internal string name;
+            internal int size;
+            internal SKColor color = SKColors.Black;
+            internal int weight = 400;
+            internal bool italic;
+            internal bool strikeout;
+            internal UnderlineStyle underline;
+            internal int script;
 
             internal FontInfo Clone()
             {
@@ -60,7 +60,7 @@ namespace PrivovanSoft.Excel
 
             internal bool SameAs(FontInfo other)
             {
-                return u == other.u && y == other.y && U == other.U && C == other.C && b == other.b && D == other.D && t == other.t && M == other.M;
+                return name == other.name && size == other.size && color == other.color && weight == other.weight && italic == other.italic && strikeout == other.strikeout && underline == other.underline && script == other.script;
             }
         }
 
@@ -100,8 +100,8 @@ namespace PrivovanSoft.Excel
         {
             this.owner = owner;
             this.shared = shared;
-            font.u = fontName;
-            font.y = fontSizeTwips;
+            font.name = fontName;
+            font.size = fontSizeTwips;
         }
 
         internal WorkbookStyles Z()

@@ -154,35 +154,35 @@ public sealed class CellStyle
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontName) == 0)
 		{
-			tq.font.u = tq2.font.u;
+			tq.font.name = tq2.font.name;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontSize) == 0)
 		{
-			tq.font.y = tq2.font.y;
+			tq.font.size = tq2.font.size;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontColor) == 0)
 		{
-			tq.font.U = tq2.font.U;
+			tq.font.color = tq2.font.color;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontWeight) == 0)
 		{
-			tq.font.C = tq2.font.C;
+			tq.font.weight = tq2.font.weight;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontItalic) == 0)
 		{
-			tq.font.b = tq2.font.b;
+			tq.font.italic = tq2.font.italic;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontStrikeout) == 0)
 		{
-			tq.font.D = tq2.font.D;
+			tq.font.strikeout = tq2.font.strikeout;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontUnderline) == 0)
 		{
-			tq.font.t = tq2.font.t;
+			tq.font.underline = tq2.font.underline;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontScript) == 0)
 		{
-			tq.font.M = tq2.font.M;
+			tq.font.script = tq2.font.script;
 		}
 		for (int i = 0; i < 4; i++)
 		{

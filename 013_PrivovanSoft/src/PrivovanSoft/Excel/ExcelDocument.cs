@@ -1610,7 +1610,7 @@ namespace PrivovanSoft.Excel
                 // The new name is also pushed into the style table's default cell format, so both
                 // places keep the same value.
                 this.defaultFontName = value;
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.u = value;
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.name = value;
             }
         }
 
@@ -1626,7 +1626,7 @@ namespace PrivovanSoft.Excel
                 // back as 10.5. The value is also pushed into the style table's default cell
                 // format.
                 this.defaultFontSizeTwips = (int)(value * 20d);
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.y = (int)(value * 20d);
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.size = (int)(value * 20d);
             }
         }
 

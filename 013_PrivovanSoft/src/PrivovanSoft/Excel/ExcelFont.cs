@@ -28,8 +28,8 @@ namespace PrivovanSoft.Excel
 
         public string Name
         {
-            get { return Data.u; }
-            set { Change(CellFormatInfo.ChangedProperties.FontName).u = value; }
+            get { return Data.name; }
+            set { Change(CellFormatInfo.ChangedProperties.FontName).name = value; }
         }
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace PrivovanSoft.Excel
         /// </summary>
         public double Size
         {
-            get { return Data.y / 20.0; }
-            set { Change(CellFormatInfo.ChangedProperties.FontSize).y = (int)(value * 20); }
+            get { return Data.size / 20.0; }
+            set { Change(CellFormatInfo.ChangedProperties.FontSize).size = (int)(value * 20); }
         }
 
         /// <summary>
@@ -46,32 +46,32 @@ namespace PrivovanSoft.Excel
         /// </summary>
         public int Weight
         {
-            get { return Data.C; }
-            set { Change(CellFormatInfo.ChangedProperties.FontWeight).C = value; }
+            get { return Data.weight; }
+            set { Change(CellFormatInfo.ChangedProperties.FontWeight).weight = value; }
         }
 
         public bool Italic
         {
-            get { return Data.b; }
-            set { Change(CellFormatInfo.ChangedProperties.FontItalic).b = value; }
+            get { return Data.italic; }
+            set { Change(CellFormatInfo.ChangedProperties.FontItalic).italic = value; }
         }
 
         public bool Strikeout
         {
-            get { return Data.D; }
-            set { Change(CellFormatInfo.ChangedProperties.FontStrikeout).D = value; }
+            get { return Data.strikeout; }
+            set { Change(CellFormatInfo.ChangedProperties.FontStrikeout).strikeout = value; }
         }
 
         public UnderlineStyle UnderlineStyle
         {
-            get { return Data.t; }
-            set { Change(CellFormatInfo.ChangedProperties.FontUnderline).t = value; }
+            get { return Data.underline; }
+            set { Change(CellFormatInfo.ChangedProperties.FontUnderline).underline = value; }
         }
 
         public SKColor Color
         {
-            get { return Data.U; }
-            set { Change(CellFormatInfo.ChangedProperties.FontColor).U = value; }
+            get { return Data.color; }
+            set { Change(CellFormatInfo.ChangedProperties.FontColor).color = value; }
         }
 
         /// <summary>
