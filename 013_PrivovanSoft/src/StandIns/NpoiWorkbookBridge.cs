@@ -167,7 +167,7 @@ internal static class NpoiWorkbookBridge
         if (source.DataFormat != 0)
         {
             style.NumberFormat = source.GetDataFormatString();
-            style.GetStyleData().formatId.b = source.DataFormat;
+            style.GetStyleData().formatId.value = source.DataFormat;
         }
         NPOI.SS.UserModel.FillPattern pattern = ReadFillPattern(source);
         if (pattern != NPOI.SS.UserModel.FillPattern.NoFill)

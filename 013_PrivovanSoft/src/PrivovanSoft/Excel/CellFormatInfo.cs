@@ -69,7 +69,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         internal sealed class FormatId
         {
-            internal int b;
+            internal int value;
         }
 
         private WorkbookStyles owner;
@@ -123,7 +123,7 @@ namespace PrivovanSoft.Excel
             copy.owner = styles;
             copy.shared = false;
             copy.font = font.Clone();
-            copy.formatId = new FormatId { b = formatId.b };
+            copy.formatId = new FormatId { value = formatId.value };
             copy.lineColors = (SKColor[])lineColors.Clone();
             copy.lineStyles = (LineStyle[])lineStyles.Clone();
             return copy;
@@ -151,7 +151,7 @@ namespace PrivovanSoft.Excel
         internal bool SameAs(CellFormatInfo other)
         {
             if (horizontalAlignment != other.horizontalAlignment || verticalAlignment != other.verticalAlignment || fillPattern != other.fillPattern || fillPatternColor != other.fillPatternColor || fillBackColor != other.fillBackColor || indent != other.indent || rotation != other.rotation
-                || locked != other.locked || formulaHidden != other.formulaHidden || wrapText != other.wrapText || shrinkToFit != other.shrinkToFit || formatString != other.formatString || formatId.b != other.formatId.b || borders != other.borders || !font.SameAs(other.font))
+                || locked != other.locked || formulaHidden != other.formulaHidden || wrapText != other.wrapText || shrinkToFit != other.shrinkToFit || formatString != other.formatString || formatId.value != other.formatId.value || borders != other.borders || !font.SameAs(other.font))
             {
                 return false;
             }

@@ -533,7 +533,7 @@ public sealed class CellStyle
 	{
 		if (style != null && (value is double || value is int))
 		{
-			int formatId = style.GetStyleData().formatId.b;
+			int formatId = style.GetStyleData().formatId.value;
 			// Built-in format ids 14 to 22, or a format string the importer takes as a date, turn
 			// the number into a DateTime.
 			if ((formatId >= 14 && formatId <= 22) || SpreadsheetImporter.IsDateFormat(style.GetStyleData().formatString))
