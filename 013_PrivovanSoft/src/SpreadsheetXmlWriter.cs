@@ -106,8 +106,8 @@ internal sealed class SpreadsheetXmlWriter
 
         if (compareToDefault)
         {
-            // Only properties that differ from the style returned by format.Z().Z() are kept.
-            CellFormatInfo td_default_style = (CellFormatInfo)format.Z().Z();
+            // Only properties that differ from the style returned by format.GetOwner().Z() are kept.
+            CellFormatInfo td_default_style = (CellFormatInfo)format.GetOwner().Z();
             fonts = td_default_style.font;
             fontColor = color_2 != fonts.y;
             fontFamily = fontFamily2 != fonts.u;

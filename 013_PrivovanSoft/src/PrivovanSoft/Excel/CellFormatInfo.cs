@@ -5,7 +5,7 @@ namespace PrivovanSoft.Excel
 {
     /// <summary>
     /// One cell format record: alignment, fill, protection, number format, font and borders. A
-    /// shared record (isl()) sits in the workbook's style table and may be used by many cells, so
+    /// shared record (IsShared()) sits in the workbook's style table and may be used by many cells, so
     /// it is cloned before a change.
     /// </summary>
     internal sealed class CellFormatInfo
@@ -104,12 +104,12 @@ namespace PrivovanSoft.Excel
             font.size = fontSizeTwips;
         }
 
-        internal WorkbookStyles Z()
+        internal WorkbookStyles GetOwner()
         {
             return owner;
         }
 
-        internal bool isl()
+        internal bool IsShared()
         {
             return shared;
         }
@@ -117,7 +117,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// An unshared copy that belongs to styles.
         /// </summary>
-        internal CellFormatInfo KqFgZ(WorkbookStyles styles)
+        internal CellFormatInfo CloneUnshared(WorkbookStyles styles)
         {
             CellFormatInfo copy = (CellFormatInfo)MemberwiseClone();
             copy.owner = styles;
@@ -132,7 +132,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// The shared record of the style table equal to this one.
         /// </summary>
-        internal CellFormatInfo ism()
+        internal CellFormatInfo GetShared()
         {
             if (shared || owner == null)
             {
@@ -143,7 +143,7 @@ namespace PrivovanSoft.Excel
 
         internal CellFormatInfo MakeShared()
         {
-            CellFormatInfo copy = KqFgZ(owner);
+            CellFormatInfo copy = CloneUnshared(owner);
             copy.shared = true;
             return copy;
         }

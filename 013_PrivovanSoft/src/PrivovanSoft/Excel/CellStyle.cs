@@ -9,7 +9,7 @@ namespace PrivovanSoft.Excel;
 public sealed class CellStyle
 {
 	/// <summary>
-	/// Setters call EnsureOwnStyle before writing. That clones data while data.isl() holds, so a
+	/// Setters call EnsureOwnStyle before writing. That clones data while data.IsShared() holds, so a
 	/// write never lands in the record held at that moment.
 	/// </summary>
 	private CellFormatInfo data;
@@ -29,7 +29,7 @@ public sealed class CellStyle
 	/// Compares by reference, so an equal-valued copy of the default record does not count as
 	/// default.
 	/// </summary>
-	public bool IsDefault => data == data.Z().Z();
+	public bool IsDefault => data == data.GetOwner().Z();
 
 	internal CellStyle(DocumentStyleTable styles)
 	{
@@ -37,13 +37,13 @@ public sealed class CellStyle
 	}
 
 	/// <summary>
-	/// Keeps the source's record only when isl() holds and it belongs to the same WorkbookStyles.
+	/// Keeps the source's record only when IsShared() holds and it belongs to the same WorkbookStyles.
 	/// Otherwise the record is cloned into the target workbook and queued.
 	/// </summary>
 	internal CellStyle(CellStyle source, WorkbookStyles styles)
 	{
 		data = source.data;
-		if (!data.isl() || data.Z() != styles)
+		if (!data.IsShared() || data.GetOwner() != styles)
 		{
 			this.CloneData(styles);
 			this.RegisterInQueue();
@@ -65,16 +65,16 @@ public sealed class CellStyle
 
 	internal void EnsureOwnStyle()
 	{
-		if (data.isl())
+		if (data.IsShared())
 		{
-			CloneData(data.Z());
+			CloneData(data.GetOwner());
 			RegisterInQueue();
 		}
 	}
 
 	private void CloneData(WorkbookStyles styles)
 	{
-		data = (CellFormatInfo)data.KqFgZ(styles);
+		data = (CellFormatInfo)data.CloneUnshared(styles);
 	}
 
 	/// <summary>
@@ -83,7 +83,7 @@ public sealed class CellStyle
 	/// </summary>
 	private void RegisterInQueue()
 	{
-		WorkbookStyles styles = data.Z();
+		WorkbookStyles styles = data.GetOwner();
 		Queue queue = styles.jfn();
 		if (queue.Count >= styles.U)
 		{
@@ -100,7 +100,7 @@ public sealed class CellStyle
 	/// </summary>
 	internal void MergeFrom(CellStyle other)
 	{
-		// Clones first so merged values are not written into a record that isl() marks.
+		// Clones first so merged values are not written into a record that IsShared() marks.
 		EnsureOwnStyle();
 		CellFormatInfo tq = data;
 		CellFormatInfo tq2 = other.data;
@@ -206,7 +206,7 @@ public sealed class CellStyle
 		try
 		{
 			// Any failure is swallowed and the current record is kept.
-			data = (CellFormatInfo)data.ism();
+			data = (CellFormatInfo)data.GetShared();
 		}
 		catch
 		{
@@ -492,9 +492,9 @@ public sealed class CellStyle
 		{
 			return first;
 		}
-		// A record marked by isl() is merged into a new copy, so first keeps its record. Otherwise
+		// A record marked by IsShared() is merged into a new copy, so first keeps its record. Otherwise
 		// first itself is changed and returned.
-		CellStyle cellStyle = (first.GetStyleData().isl() ? new CellStyle(first, first.GetStyleData().Z()) : first);
+		CellStyle cellStyle = (first.GetStyleData().IsShared() ? new CellStyle(first, first.GetStyleData().GetOwner()) : first);
 		cellStyle.MergeFrom(second);
 		return cellStyle;
 	}
@@ -504,7 +504,7 @@ public sealed class CellStyle
 		ExcelDocument document = worksheet.jly();
 		style = CellStyle.ResolveStyle(document.GetStylePriority(), worksheet.Rows[rowIndex], worksheet.Columns[columnIndex], range, style);
 		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
-		if (style != null && !style.GetStyleData().isl())
+		if (style != null && !style.GetStyleData().IsShared())
 		{
 			document.GetStyleTable().Z();
 		}
@@ -514,16 +514,16 @@ public sealed class CellStyle
 	private static void ApplyDefaultDateFormat(object value, ref CellStyle style, ExcelDocument document)
 	{
 		// A DateTime with no number format gets a default one. A missing style is created, and one
-		// whose record isl() marks is copied before the format is set.
+		// whose record IsShared() marks is copied before the format is set.
 		if (value is DateTime && (style == null || style.NumberFormat == null || style.NumberFormat.Length == 0))
 		{
 			if (style == null)
 			{
 				style = new CellStyle(document.GetStyleTable());
 			}
-			else if (style.GetStyleData().isl())
+			else if (style.GetStyleData().IsShared())
 			{
-				style = new CellStyle(style, style.GetStyleData().Z());
+				style = new CellStyle(style, style.GetStyleData().GetOwner());
 			}
 			style.NumberFormat = StringTable.Z(401762178);
 		}
