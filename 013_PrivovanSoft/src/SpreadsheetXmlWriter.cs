@@ -106,8 +106,8 @@ internal sealed class SpreadsheetXmlWriter
 
         if (compareToDefault)
         {
-            // Only properties that differ from the style returned by format.GetOwner().Z() are kept.
-            CellFormatInfo td_default_style = (CellFormatInfo)format.GetOwner().Z();
+            // Only properties that differ from the style returned by format.GetOwner().GetDefaultRecord() are kept.
+            CellFormatInfo td_default_style = (CellFormatInfo)format.GetOwner().GetDefaultRecord();
             fonts = td_default_style.font;
             fontColor = color_2 != fonts.y;
             fontFamily = fontFamily2 != fonts.u;
@@ -608,7 +608,7 @@ internal sealed class SpreadsheetXmlWriter
         XmlDocument xmlDocument = context.mdu();
         XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676240), null);
         // The sheet's default style, written in full because compareToDefault is false.
-        String text = StringTable.Z(401775237) + SpreadsheetXmlWriter.BuildStyleString((CellFormatInfo)((WorkbookStyles)ecl_document.GetStyleTable()).Z(), false, null);
+        String text = StringTable.Z(401775237) + SpreadsheetXmlWriter.BuildStyleString((CellFormatInfo)((WorkbookStyles)ecl_document.GetStyleTable()).GetDefaultRecord(), false, null);
         int num4;
         int i;
 

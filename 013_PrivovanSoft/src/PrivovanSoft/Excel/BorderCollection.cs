@@ -113,7 +113,7 @@ internal sealed class BorderCollection
 			range.Style = firstStyle;
 		}
 		CellFormatInfo merged = style.GetStyleData();
-		CellFormatInfo defaults = (CellFormatInfo)((WorkbookStyles)worksheet.jly().jlf()).Z();
+		CellFormatInfo defaults = (CellFormatInfo)((WorkbookStyles)worksheet.jly().jlf()).GetDefaultRecord();
 		// Merged borders are written only when they differ from the workbook default.
 		if (!CellFormatInfo.Z(merged.lineColors, merged.lineStyles, merged.borders, defaults.lineColors, defaults.lineStyles, defaults.borders))
 		{

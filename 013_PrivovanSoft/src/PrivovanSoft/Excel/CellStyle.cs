@@ -29,11 +29,11 @@ public sealed class CellStyle
 	/// Compares by reference, so an equal-valued copy of the default record does not count as
 	/// default.
 	/// </summary>
-	public bool IsDefault => data == data.GetOwner().Z();
+	public bool IsDefault => data == data.GetOwner().GetDefaultRecord();
 
 	internal CellStyle(DocumentStyleTable styles)
 	{
-		data = (CellFormatInfo)((WorkbookStyles)styles).Z();
+		data = (CellFormatInfo)((WorkbookStyles)styles).GetDefaultRecord();
 	}
 
 	/// <summary>
@@ -78,14 +78,14 @@ public sealed class CellStyle
 	}
 
 	/// <summary>
-	/// The queue holds at most styles.U entries. When it is full, the oldest queued style is
+	/// The queue holds at most styles.queueCapacity entries. When it is full, the oldest queued style is
 	/// compacted before this one is added.
 	/// </summary>
 	private void RegisterInQueue()
 	{
 		WorkbookStyles styles = data.GetOwner();
-		Queue queue = styles.jfn();
-		if (queue.Count >= styles.U)
+		Queue queue = styles.GetQueue();
+		if (queue.Count >= styles.queueCapacity)
 		{
 			((CellStyle)queue.Dequeue()).CompactStyle();
 		}
@@ -506,7 +506,7 @@ public sealed class CellStyle
 		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
 		if (style != null && !style.GetStyleData().IsShared())
 		{
-			document.GetStyleTable().Z();
+			document.GetStyleTable().GetDefaultRecord();
 		}
 		return style;
 	}

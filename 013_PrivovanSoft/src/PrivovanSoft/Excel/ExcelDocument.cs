@@ -1610,7 +1610,7 @@ namespace PrivovanSoft.Excel
                 // The new name is also pushed into the style table's default cell format, so both
                 // places keep the same value.
                 this.defaultFontName = value;
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.name = value;
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).GetDefaultRecord()).font.name = value;
             }
         }
 
@@ -1626,7 +1626,7 @@ namespace PrivovanSoft.Excel
                 // back as 10.5. The value is also pushed into the style table's default cell
                 // format.
                 this.defaultFontSizeTwips = (int)(value * 20d);
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).Z()).font.size = (int)(value * 20d);
+                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).GetDefaultRecord()).font.size = (int)(value * 20d);
             }
         }
 
@@ -1679,7 +1679,7 @@ namespace PrivovanSoft.Excel
                 throw new ArgumentOutOfRangeException("value", value, "The value must be at least 5.");
             }
             this.cacheSize = value;
-            this.styleTable.U = GetStyleQueueCapacity(value);
+            this.styleTable.queueCapacity = GetStyleQueueCapacity(value);
         }
 
         internal DocumentProperties GetSettings()

@@ -5,7 +5,7 @@ namespace PrivovanSoft.Excel
 {
     /// <summary>
     /// Style table of a workbook: the default record and the shared records that cell styles fold
-    /// into. Unshared styles wait in a queue of at most U entries before they are folded in.
+    /// into. Unshared styles wait in a queue of at most queueCapacity entries before they are folded in.
     /// </summary>
     internal class WorkbookStyles
     {
@@ -13,24 +13,24 @@ namespace PrivovanSoft.Excel
         private List<CellFormatInfo> records = new List<CellFormatInfo>();
         private Queue queue = new Queue();
 
-        internal int U;
+        internal int queueCapacity;
 
         internal WorkbookStyles(string fontName, int fontSizeTwips, int capacity)
         {
             defaultRecord = new CellFormatInfo(this, true, fontName, fontSizeTwips);
             records.Add(defaultRecord);
-            U = capacity;
+            queueCapacity = capacity;
         }
 
         /// <summary>
         /// The default record.
         /// </summary>
-        internal CellFormatInfo Z()
+        internal CellFormatInfo GetDefaultRecord()
         {
             return defaultRecord;
         }
 
-        internal Queue jfn()
+        internal Queue GetQueue()
         {
             return queue;
         }
