@@ -692,14 +692,14 @@ internal class ExcelSheetExporter : ExportStepBase
     // Sides use index 0 top, 1 bottom, 2 left and 3 right. They are set only where the cell has no
     // line, so an existing border is kept.
     if ((format.r.C & MultipleBorders.Top) != 0 && cell.Style.Borders[SingleBorder.Top].LineStyle == LineStyle.None)
-      cell.Style.Borders[SingleBorder.Top].Z(format.r.Z[0], format.r.u[0]);
+      cell.Style.Borders[SingleBorder.Top].SetLine(format.r.Z[0], format.r.u[0]);
     if ((format.r.C & MultipleBorders.Bottom) != 0 && cell.Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
-      cell.Style.Borders[SingleBorder.Bottom].Z(format.r.Z[1], format.r.u[1]);
+      cell.Style.Borders[SingleBorder.Bottom].SetLine(format.r.Z[1], format.r.u[1]);
     if ((format.r.C & MultipleBorders.Left) != 0 && cell.Style.Borders[SingleBorder.Left].LineStyle == LineStyle.None)
-      cell.Style.Borders[SingleBorder.Left].Z(format.r.Z[2], format.r.u[2]);
+      cell.Style.Borders[SingleBorder.Left].SetLine(format.r.Z[2], format.r.u[2]);
     if ((format.r.C & MultipleBorders.Right) == 0 || cell.Style.Borders[SingleBorder.Right].LineStyle != LineStyle.None)
       return;
-    cell.Style.Borders[SingleBorder.Right].Z(format.r.Z[3], format.r.u[3]);
+    cell.Style.Borders[SingleBorder.Right].SetLine(format.r.Z[3], format.r.u[3]);
   }
 
   /// <summary>

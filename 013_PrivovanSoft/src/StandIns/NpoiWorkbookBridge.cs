@@ -205,7 +205,7 @@ internal static class NpoiWorkbookBridge
     {
         if (lineStyle != BorderStyle.None)
         {
-            style.Borders.SetBorders(CellBorder.Z(border), ToSkColor(workbook, color, colorIndex, SKColors.Black), (LineStyle)(int)lineStyle);
+            style.Borders.SetBorders(CellBorder.ToMultipleBorders(border), ToSkColor(workbook, color, colorIndex, SKColors.Black), (LineStyle)(int)lineStyle);
         }
     }
 

@@ -23,7 +23,7 @@ namespace PrivovanSoft.Excel
             get
             {
                 // A diagonal shows only where its own direction was set.
-                if ((style.GetStyleData().borders & Z(border)) == 0 && slot == 4)
+                if ((style.GetStyleData().borders & ToMultipleBorders(border)) == 0 && slot == 4)
                 {
                     return LineStyle.None;
                 }
@@ -36,7 +36,7 @@ namespace PrivovanSoft.Excel
             get { return style.GetStyleData().lineColors[slot]; }
         }
 
-        internal void Z(SKColor lineColor, LineStyle lineStyle)
+        internal void SetLine(SKColor lineColor, LineStyle lineStyle)
         {
             style.EnsureOwnStyle();
             CellFormatInfo data = style.GetStyleData();
@@ -44,18 +44,18 @@ namespace PrivovanSoft.Excel
             data.lineStyles[slot] = lineStyle;
             if (lineStyle == LineStyle.None)
             {
-                data.borders &= ~Z(border);
+                data.borders &= ~ToMultipleBorders(border);
             }
             else
             {
-                data.borders |= Z(border);
+                data.borders |= ToMultipleBorders(border);
             }
         }
 
         /// <summary>
         /// The MultipleBorders bit of a single border.
         /// </summary>
-        internal static MultipleBorders Z(SingleBorder border)
+        internal static MultipleBorders ToMultipleBorders(SingleBorder border)
         {
             return (MultipleBorders)(1 << (int)border);
         }

@@ -40,9 +40,9 @@ public sealed class CellBorders
 		for (int i = 0; i < 6; i++)
 		{
 			SingleBorder border = (SingleBorder)i;
-			if ((multipleBorders & CellBorder.Z(border)) != 0)
+			if ((multipleBorders & CellBorder.ToMultipleBorders(border)) != 0)
 			{
-				this[border].Z(lineColor, lineStyle);
+				this[border].SetLine(lineColor, lineStyle);
 			}
 		}
 	}

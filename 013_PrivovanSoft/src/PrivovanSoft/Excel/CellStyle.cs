@@ -186,7 +186,7 @@ public sealed class CellStyle
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			if ((tq.borders & CellBorder.Z((SingleBorder)i)) == 0)
+			if ((tq.borders & CellBorder.ToMultipleBorders((SingleBorder)i)) == 0)
 			{
 				tq.lineColors[i] = tq2.lineColors[i];
 				tq.lineStyles[i] = tq2.lineStyles[i];
