@@ -423,7 +423,7 @@ internal sealed class SpreadsheetXmlWriter
         // Hidden rows are left out, returning null, unless context.C() is true.
         if (!(row.Hidden && !context.C()))
         {
-            int num = row.jlp().Count;
+            int num = row.GetCells().Count;
             ExcelColumnCollection ecc_columns = ((ExcelRange)range).Z().Columns;
             XmlDocument xmlDocument = context.mdu();
             XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676584), null);
@@ -453,7 +453,7 @@ internal sealed class SpreadsheetXmlWriter
                     // delegate still emits a node for them.
                     if (i < num)
                     {
-                        ecc_cell = row.jlp()[i];
+                        ecc_cell = row.GetCells()[i];
                     }
                     XmlNode newChild = context.mdy().Invoke(context, ecc_cell, position);
                     ArrayHelper.Z(xmlNode, newChild);

@@ -423,7 +423,7 @@ internal static class NpoiWorkbookBridge
         for (int r = 0; r < worksheet.Rows.Count; r++)
         {
             ExcelRow excelRow = worksheet.Rows[r];
-            ExcelCellCollection cells = excelRow.jlp();
+            ExcelCellCollection cells = excelRow.GetCells();
             IRow row = null;
             if (excelRow.Height != ExcelRow.DefaultHeight || excelRow.Hidden)
             {

@@ -103,7 +103,7 @@ namespace PrivovanSoft.Excel
                 {
                     throw new ArgumentOutOfRangeException("rowOffset", "The cell lies outside the range.");
                 }
-                return GetWorksheet().Rows[row].jlp()[column];
+                return GetWorksheet().Rows[row].GetCells()[column];
             }
         }
 
@@ -199,7 +199,7 @@ namespace PrivovanSoft.Excel
                         borders |= MultipleBorders.Right;
                     if (borders != MultipleBorders.None)
                     {
-                        GetWorksheet().Rows[row].jlp()[column].SetBorders(borders, lineColor, lineStyle);
+                        GetWorksheet().Rows[row].GetCells()[column].SetBorders(borders, lineColor, lineStyle);
                     }
                 }
             }
@@ -301,7 +301,7 @@ namespace PrivovanSoft.Excel
             {
                 for (int column = firstColumn; column <= lastColumn; column++)
                 {
-                    yield return GetWorksheet().Rows[row].jlp()[column];
+                    yield return GetWorksheet().Rows[row].GetCells()[column];
                 }
             }
         }

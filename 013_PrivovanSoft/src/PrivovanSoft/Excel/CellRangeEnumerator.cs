@@ -81,7 +81,7 @@ public class CellRangeEnumerator : IEnumerator
 			{
 				throw new InvalidOperationException(StringTable.Z(401761933));
 			}
-			return rows[currentRow].jlp()[currentColumn];
+			return rows[currentRow].GetCells()[currentColumn];
 		}
 	}
 
@@ -100,7 +100,7 @@ public class CellRangeEnumerator : IEnumerator
 			{
 				// Each row is also capped at its own cell count. A row with no cells gives -1 and
 				// is skipped.
-				num = Math.Min(rows[currentRow].jlp().Count - 1, range.LastColumnIndex);
+				num = Math.Min(rows[currentRow].GetCells().Count - 1, range.LastColumnIndex);
 			}
 			else
 			{

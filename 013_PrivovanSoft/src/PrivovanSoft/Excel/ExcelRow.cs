@@ -68,7 +68,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// The row as a range of cells, from the first column to the last.
         /// </summary>
-        internal CellRange Z()
+        internal CellRange GetCellRange()
         {
             return new CellRange(worksheet, index, 0, index, ExcelDocument.maxColumns - 1);
         }
@@ -76,7 +76,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// The cells created so far in this row.
         /// </summary>
-        internal ExcelCellCollection jlp()
+        internal ExcelCellCollection GetCells()
         {
             return cells;
         }

@@ -66,7 +66,7 @@ namespace PrivovanSoft.Excel
             int lastColumn = -1;
             for (int row = 0; row < rows.Count; row++)
             {
-                ExcelCellCollection rowCells = rows[row].jlp();
+                ExcelCellCollection rowCells = rows[row].GetCells();
                 for (int column = 0; column < rowCells.Count; column++)
                 {
                     ExcelCell cell = rowCells[column];
@@ -106,7 +106,7 @@ namespace PrivovanSoft.Excel
         {
             for (int row = 0; row < rows.Count; row++)
             {
-                ExcelCellCollection rowCells = rows[row].jlp();
+                ExcelCellCollection rowCells = rows[row].GetCells();
                 for (int column = 0; column < rowCells.Count; column++)
                 {
                     if (object.ReferenceEquals(rowCells[column], cell))
@@ -146,7 +146,7 @@ namespace PrivovanSoft.Excel
                 }
             }
             // The top-left cell goes first, so its value and style move into the range.
-            rows[range.FirstRowIndex].jlp()[range.FirstColumnIndex].AttachMergedRange(range);
+            rows[range.FirstRowIndex].GetCells()[range.FirstColumnIndex].AttachMergedRange(range);
             foreach (ExcelCell cell in range)
             {
                 if (cell.MergedRange == null)
@@ -167,7 +167,7 @@ namespace PrivovanSoft.Excel
             {
                 cell.SetMergedRange(null);
             }
-            ExcelCell first = rows[range.FirstRowIndex].jlp()[range.FirstColumnIndex];
+            ExcelCell first = rows[range.FirstRowIndex].GetCells()[range.FirstColumnIndex];
             first.SetMergedRange(range);
             first.DetachMergedRange();
         }
