@@ -111,7 +111,7 @@ namespace PrivovanSoft.Excel
         /// Cell by its index in row-major order: with 3 columns, index 7 is row offset 2, column
         /// offset 1.
         /// </summary>
-        internal ExcelCell Z(int index)
+        internal ExcelCell GetCellAt(int index)
         {
             return this[index / Width, index % Width];
         }

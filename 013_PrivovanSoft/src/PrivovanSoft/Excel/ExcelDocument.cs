@@ -436,9 +436,9 @@ namespace PrivovanSoft.Excel
             {
                 // The first call adds the sheet with this fixed name; later calls write to it again.
                 ExcelWorksheet sheet = document.Worksheets.Add("Free_Version");
-                sheet.Rows[0].GetCellRange().Z(0).Value = rows[0];
-                sheet.Rows[1].GetCellRange().Z(1).Value = rows[1];
-                sheet.Rows[2].GetCellRange().Z(2).Value = rows[2];
+                sheet.Rows[0].GetCellRange().GetCellAt(0).Value = rows[0];
+                sheet.Rows[1].GetCellRange().GetCellAt(1).Value = rows[1];
+                sheet.Rows[2].GetCellRange().GetCellAt(2).Value = rows[2];
 
                 try
                 {
@@ -446,7 +446,7 @@ namespace PrivovanSoft.Excel
                     // catch then leaves the cell as plain text without a hyperlink.
                     if (new Uri(rows[2]) != null)
                     {
-                        sheet.Rows[2].GetCellRange().Z(2).Hyperlink = new ExcelHyperlink()
+                        sheet.Rows[2].GetCellRange().GetCellAt(2).Hyperlink = new ExcelHyperlink()
                         {
                             Location = rows[2],
                         };
