@@ -46,7 +46,7 @@ internal class ExcelSheetExporter : ExportStepBase
           {
           }
           // Only tables whose parent is this sheet are rendered here.
-          foreach (PivotTable pivotTable in worksheet.jly().PivotTableCollection)
+          foreach (PivotTable pivotTable in worksheet.GetWorkbook().PivotTableCollection)
           {
             if (pivotTable.Parent == worksheet)
               CellStyler.RenderRows(pivotTable);
@@ -610,7 +610,7 @@ internal class ExcelSheetExporter : ExportStepBase
     ExcelWorksheet worksheet = pivotTable.Parent;
     if (pivotTable.u != null)
     {
-      foreach (PivotFieldInfo candidate in worksheet.jly().U)
+      foreach (PivotFieldInfo candidate in worksheet.GetWorkbook().U)
       {
         if (pivotTable.u == candidate.Z)
         {

@@ -205,7 +205,7 @@ sealed class FormulaEvaluator
                 // try to find a defined name (workbook level)
                 if (!isName)
                 {
-                    IEnumerator names = _currentSheet.jly().jlg().Z();
+                    IEnumerator names = _currentSheet.GetWorkbook().jlg().Z();
                     try
                     {
                         while (names.MoveNext())
@@ -233,7 +233,7 @@ sealed class FormulaEvaluator
                 //try to find a Pivot Table name
                 if (!isName)
                 {
-                    foreach (PivotTable pTable in _currentSheet.jly().PivotTableCollection)
+                    foreach (PivotTable pTable in _currentSheet.GetWorkbook().PivotTableCollection)
                     {
                         if (pTable.Name == token)
                         {
@@ -2885,7 +2885,7 @@ sealed class FormulaEvaluator
 
         if (type.ToString().ToLower() == "filename")
         {
-            string workbookStr = _currentSheet.jly().dmm;
+            string workbookStr = _currentSheet.GetWorkbook().dmm;
             if (workbookStr != StringTable.Z(401841691))
                 return Path.GetDirectoryName(workbookStr) + StringTable.Z(401841700) + Path.GetFileName(workbookStr) + "]" + _currentSheet.Name;
             else

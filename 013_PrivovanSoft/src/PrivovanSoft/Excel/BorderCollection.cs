@@ -89,7 +89,7 @@ internal sealed class BorderCollection
 			throw new ArgumentException(StringTable.Z(401782936));
 		}
 		AddRange(range);
-		CellStyle style = new CellStyle(worksheet.jly());
+		CellStyle style = new CellStyle(worksheet.GetWorkbook());
 		MergeEdge(style, range, SingleBorder.Top, 0, 0, 0, 1);
 		MergeEdge(style, range, SingleBorder.Left, 0, 0, 1, 0);
 		MergeEdge(style, range, SingleBorder.Bottom, range.Height - 1, 0, 0, 1);
@@ -113,7 +113,7 @@ internal sealed class BorderCollection
 			range.Style = firstStyle;
 		}
 		CellFormatInfo merged = style.GetStyleData();
-		CellFormatInfo defaults = (CellFormatInfo)((WorkbookStyles)worksheet.jly().jlf()).GetDefaultRecord();
+		CellFormatInfo defaults = (CellFormatInfo)((WorkbookStyles)worksheet.GetWorkbook().jlf()).GetDefaultRecord();
 		// Merged borders are written only when they differ from the workbook default.
 		if (!CellFormatInfo.Z(merged.lineColors, merged.lineStyles, merged.borders, defaults.lineColors, defaults.lineStyles, defaults.borders))
 		{

@@ -501,7 +501,7 @@ public sealed class CellStyle
 
 	internal static CellStyle ResolveCellStyle(ExcelWorksheet worksheet, int rowIndex, int columnIndex, CellRange2 range, object value, CellStyle style)
 	{
-		ExcelDocument document = worksheet.jly();
+		ExcelDocument document = worksheet.GetWorkbook();
 		style = CellStyle.ResolveStyle(document.GetStylePriority(), worksheet.Rows[rowIndex], worksheet.Columns[columnIndex], range, style);
 		CellStyle.ApplyDefaultDateFormat(value, ref style, document);
 		if (style != null && !style.GetStyleData().IsShared())

@@ -94,7 +94,7 @@ namespace PrivovanSoft.Excel
             return parent.GetDocument();
         }
 
-        internal ExcelDocument jly()
+        internal ExcelDocument GetWorkbook()
         {
             return parent.GetDocument();
         }
