@@ -39,7 +39,7 @@ internal sealed partial class CellStyler {
 	}
 
 	private static void ApplyRowBorders(CellRange range, int level, bool highlight, SKColor strongColor, SKColor lightColor) {
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		// Only the range's first row is styled; any further rows are left as they are.
 		int row = range.FirstRowIndex;
 		// Level 1 rows and highlighted rows take the strong colour; all other levels take the
@@ -52,7 +52,7 @@ internal sealed partial class CellStyler {
 	}
 
 	private static void ApplyThickRowBorders(CellRange range, int level, bool highlight, SKColor lineColor, SKColor lightColor) {
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		int row = range.FirstRowIndex;
 		// Level 1 or highlighted rows get a thick frame in lineColor and return early.
 		if (level == 1 || highlight) {

@@ -11,7 +11,7 @@ internal sealed partial class CellStyler
 	{
 		// The cast throws InvalidCastException when range is not an ExcelRange, so callers must
 		// pass that concrete type.
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		// When FirstColumnIndex is greater than LastColumnIndex the loop body never runs and
 		// nothing is styled.
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -51,7 +51,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyGreyStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (i == range.LastColumnIndex && sheet.Cells[range.FirstRowIndex, i].Style.Fill.FillStyle == FillStyle.NoFill)
@@ -81,7 +81,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyYellowStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (i == range.LastColumnIndex && sheet.Cells[range.FirstRowIndex, i].Style.Fill.FillStyle == FillStyle.NoFill)
@@ -111,7 +111,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyBlueStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (i == range.LastColumnIndex && sheet.Cells[range.FirstRowIndex, i].Style.Fill.FillStyle == FillStyle.NoFill)
@@ -141,7 +141,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyGreenStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (i == range.LastColumnIndex && sheet.Cells[range.FirstRowIndex, i].Style.Fill.FillStyle == FillStyle.NoFill)
@@ -172,7 +172,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyMidGreyStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		// The non-short-circuit | evaluates both operands. Both are plain values, so the result is
 		// the same as ||.
 		if (level == 1 | emphasize)
@@ -243,7 +243,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyNavyStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 | emphasize)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -298,7 +298,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyRustStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 | emphasize)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -353,7 +353,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyDarkGreyStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 | emphasize)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -408,7 +408,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void ApplyGoldStyle(CellRange range, int level, bool emphasize)
 	{
-		var sheet = ((ExcelRange)range).Z();
+		var sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 | emphasize)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)

@@ -12,7 +12,7 @@ internal sealed partial class CellStyler
     {
         // The explicit cast needs range to be an ExcelRange; any other CellRange throws
         // InvalidCastException before anything is styled.
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         // rowKind 1 is tested before isTotalRow and returns. A row with rowKind 1 and isTotalRow
         // true is styled as a header only.
         if (rowKind == 1)
@@ -72,7 +72,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGoldHeaderStyle2(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -118,7 +118,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlueHeaderStyle3(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -164,7 +164,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGreenHeaderStyle3(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -210,7 +210,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderGreyBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         // Both conditions lead to the same output, so which one holds, or whether both do, makes
         // no difference.
         if (rowKind == 1 || isTotalRow)
@@ -251,7 +251,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderLightBlueBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -287,7 +287,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderPeachBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -323,7 +323,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderGreyBorderBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -359,7 +359,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderGoldBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -395,7 +395,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderBlueBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -431,7 +431,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlackHeaderGreenBodyStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowKind == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -467,7 +467,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGreyBandedRowsStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             // The last column gets a lighter gray (217) than the others (191). A last-column cell
@@ -504,7 +504,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlueBandedRowsStyle(CellRange range, int rowKind, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (column == range.LastColumnIndex && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle == FillStyle.None)

@@ -11,7 +11,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatBlueHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 || emphasized)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -77,7 +77,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatGreenHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		if (level == 1 || emphasized)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -133,7 +133,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatGreyGridHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (emphasized && sheet.Cells[range.FirstRowIndex, i].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -192,7 +192,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatLightBlueHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (emphasized && sheet.Cells[range.FirstRowIndex, i].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -243,7 +243,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatOrangeHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (emphasized && sheet.Cells[range.FirstRowIndex, i].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -294,7 +294,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatLightGreyHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (emphasized && sheet.Cells[range.FirstRowIndex, i].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -345,7 +345,7 @@ internal sealed partial class CellStyler
 	/// </summary>
 	private static void FormatYellowHeaderRow(CellRange range, int level, bool emphasized)
 	{
-		ExcelWorksheet sheet = ((ExcelRange)range).Z();
+		ExcelWorksheet sheet = ((ExcelRange)range).GetSheet();
 		for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
 		{
 			if (emphasized && sheet.Cells[range.FirstRowIndex, i].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)

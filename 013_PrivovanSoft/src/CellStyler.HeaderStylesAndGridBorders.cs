@@ -13,7 +13,7 @@ internal sealed partial class CellStyler
     {
         // The cast throws InvalidCastException when range is not an ExcelRange, before any cell is
         // changed.
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowType == 1 || isTotalRow)
         {
             // When LastColumnIndex is below FirstColumnIndex the loop runs zero times and the row
@@ -50,7 +50,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyLightGreyHeaderStyle(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowType == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -78,7 +78,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGoldHeaderStyle3(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowType == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -106,7 +106,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlueHeaderStyle(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowType == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -134,7 +134,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGreenHeaderStyle(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         if (rowType == 1 || isTotalRow)
         {
             for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
@@ -165,7 +165,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGreyGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             // Unlike the header styles, rowType 1 and a total row are treated alike here, with
@@ -199,7 +199,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyBlueGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -230,7 +230,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyOrangeGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -261,7 +261,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplySilverGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -292,7 +292,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGoldGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -323,7 +323,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyDarkBlueGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -354,7 +354,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyGreenGridBorders(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if ((rowType == 1 || isTotalRow) && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Bottom].LineStyle == LineStyle.None)
@@ -387,7 +387,7 @@ internal sealed partial class CellStyler
     /// </summary>
     private static void ApplyStripedTableStyle(CellRange range, int rowType, bool isTotalRow)
     {
-        ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+        ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
         // rowType 1 gets a solid fill only, with no borders.
         if (rowType == 1)
         {

@@ -14,7 +14,7 @@ internal sealed partial class TableHeaderStyler
     {
         // The explicit cast throws InvalidCastException when range is a CellRange that is not an
         // ExcelRange. That happens before any cell is changed.
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         // Even rowNumber values get the band fill. This includes 0 and negative even values,
         // because the C# remainder of those is 0. Odd values keep whatever fill the cell has.
         if (rowNumber % 2 == 0)
@@ -91,7 +91,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyGreenLightHeader(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         if (rowNumber % 2 == 0)
         {
             for (int column = range.FirstColumnIndex;
@@ -158,7 +158,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyBlackGridHeader(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             // Only rowNumber 1 gets the solid fill. Other rows keep their fill but still get all
@@ -220,7 +220,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent1Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -275,7 +275,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent2Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -330,7 +330,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent3Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -385,7 +385,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent4Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -441,7 +441,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent5Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -497,7 +497,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyAccent6Header(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++)
         {
             if (rowNumber == 1 && worksheet.Cells[range.FirstRowIndex, column].Style.Fill.FillStyle ==
@@ -554,7 +554,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     static void ApplyPlainGridHeader(PrivovanSoft.Excel.CellRange range, int rowNumber, bool withBottomBorder)
     {
-        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).Z();
+        PrivovanSoft.Excel.ExcelWorksheet worksheet = ((PrivovanSoft.Excel.ExcelRange)range).GetSheet();
         if (rowNumber % 2 == 0)
         {
             for (int column = range.FirstColumnIndex;

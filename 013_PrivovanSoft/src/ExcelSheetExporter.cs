@@ -643,7 +643,7 @@ internal class ExcelSheetExporter : ExportStepBase
   /// </summary>
   private void ApplyDifferentialFormat(ExcelCell cell, int formatIndex)
   {
-    BorderFormat format = ((ExcelRange) cell).Z().jlx().jmh().b[formatIndex];
+    BorderFormat format = ((ExcelRange) cell).GetSheet().jlx().jmh().b[formatIndex];
     if (format == null)
       return;
     if (format.M())

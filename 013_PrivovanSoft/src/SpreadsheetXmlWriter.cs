@@ -62,7 +62,7 @@ internal sealed class SpreadsheetXmlWriter
             // GetHorizontalAlignmentName.
             if (!cell.Style.IsDefault || (cell.Value != null && ArrayHelper.Z(cell.Value.GetType())))
             {
-                CellStyle ecc_style = CellStyle.ResolveStyle(((ExcelRange)position.GetRange()).Z().jlx().jmh().GetStylePriority(), position.GetRow(), position.GetColumn(), null, cell.Style);
+                CellStyle ecc_style = CellStyle.ResolveStyle(((ExcelRange)position.GetRange()).GetSheet().jlx().jmh().GetStylePriority(), position.GetRow(), position.GetColumn(), null, cell.Style);
                 String tmp = SpreadsheetXmlWriter.BuildStyleString(ecc_style.GetStyleData(), true, cell.Value);
                 // result stays empty when nothing was produced.
                 if (!String.IsNullOrEmpty(tmp))
@@ -418,13 +418,13 @@ internal sealed class SpreadsheetXmlWriter
 
     internal static XmlNode CreateRowNode(XmlExportOptions context, ExcelRow row, CellRange range, int rowNumber)
     {
-        ExcelWorksheet parentSheet = ((ExcelRange)range).Z();
+        ExcelWorksheet parentSheet = ((ExcelRange)range).GetSheet();
         ExcelDocument ecd_document = parentSheet.jlx().jmh();
         // Hidden rows are left out, returning null, unless context.C() is true.
         if (!(row.Hidden && !context.C()))
         {
             int num = row.GetCells().Count;
-            ExcelColumnCollection ecc_columns = ((ExcelRange)range).Z().Columns;
+            ExcelColumnCollection ecc_columns = ((ExcelRange)range).GetSheet().Columns;
             XmlDocument xmlDocument = context.mdu();
             XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676584), null);
             // The position starts at the range's first column, and its row offset is relative to
@@ -476,8 +476,8 @@ internal sealed class SpreadsheetXmlWriter
         CellRange mergedRange = cell.MergedRange;
         int num = 0;
         int num2 = 0;
-        ExcelRowCollection ecr_rows = ((ExcelRange)range).Z().Rows;
-        ExcelColumnCollection ecc_columns = ((ExcelRange)range).Z().Columns;
+        ExcelRowCollection ecr_rows = ((ExcelRange)range).GetSheet().Rows;
+        ExcelColumnCollection ecc_columns = ((ExcelRange)range).GetSheet().Columns;
         rowSpan = 0;
         columnSpan = 0;
         int firstRowIndex;
@@ -604,7 +604,7 @@ internal sealed class SpreadsheetXmlWriter
         int num2 = -1;
         int num3 = 0;
         ExcelColumnCollection eco_columns;
-        ExcelDocument ecl_document = ((ExcelRange)range).Z().jlx().jmh();
+        ExcelDocument ecl_document = ((ExcelRange)range).GetSheet().jlx().jmh();
         XmlDocument xmlDocument = context.mdu();
         XmlNode xmlNode = xmlDocument.CreateNode(XmlNodeType.Element, StringTable.Z(401676240), null);
         // The sheet's default style, written in full because compareToDefault is false.
@@ -616,7 +616,7 @@ internal sealed class SpreadsheetXmlWriter
         {
             int firstColumnIndex = range.FirstColumnIndex;
             int lastColumnIndex = range.LastColumnIndex;
-            ExcelWorksheet ecw_worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet ecw_worksheet = ((ExcelRange)range).GetSheet();
             eco_columns = ecw_worksheet.Columns;
             ExcelRowCollection ecr_rows = ecw_worksheet.Rows;
             if (context.mdv())
@@ -732,7 +732,7 @@ internal sealed class SpreadsheetXmlWriter
         // empty root.
         if (range != null)
         {
-            xmlNode3.InnerText = ((ExcelRange)range).Z().Name;
+            xmlNode3.InnerText = ((ExcelRange)range).GetSheet().Name;
             xmlNode2.AppendChild(xmlNode3);
             xmlNode2.AppendChild(xmlNode5);
             // The body content is built through the med delegate.

@@ -11,7 +11,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyGreenBandedHeader(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		// The C# remainder keeps the sign of rowIndex, so a negative odd rowIndex gives -1 and
 		// matches neither band. Such a row gets borders only.
 		if (rowIndex % 2 == 0)
@@ -69,7 +69,7 @@ internal sealed partial class TableHeaderStyler
 	private static void ApplyBlackHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
 		// The cast throws InvalidCastException when the range is not an ExcelRange.
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		// This must run before the odd-row block. Row 1 is also odd, and the odd-row check skips
 		// it only because this fill lands first and the cells are no longer unfilled. Moving this
 		// block below the band blocks would give the header the band color.
@@ -118,7 +118,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyBlueHeaderStyle3(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -162,7 +162,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyOrangeHeaderStyle2(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -206,7 +206,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyGrayHeaderStyle2(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -250,7 +250,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyGoldHeaderStyle3(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -294,7 +294,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyDarkBlueHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -338,7 +338,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyDarkGreenHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -382,7 +382,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplySilverHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -421,7 +421,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyLightBlueHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -460,7 +460,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyYellowHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -499,7 +499,7 @@ internal sealed partial class TableHeaderStyler
 	/// </summary>
 	private static void ApplyLightGreenHeaderStyle(CellRange range, int rowIndex, bool option)
 	{
-		ExcelWorksheet excelWorksheet = ((ExcelRange)range).Z();
+		ExcelWorksheet excelWorksheet = ((ExcelRange)range).GetSheet();
 		if (rowIndex == 1)
 		{
 			for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)

@@ -452,7 +452,7 @@ internal sealed partial class TableHeaderStyler
     {
         // This cast throws InvalidCastException if the CellRange passed in is not an ExcelRange.
         // Cells are then addressed by absolute sheet row and column through the returned object.
-        var currentWorksheet = ((ExcelRange)range).Z();
+        var currentWorksheet = ((ExcelRange)range).GetSheet();
         // Banding is keyed on position within the table. Rows 2, 4, 6 and so on are shaded. Row 1
         // is odd, so it is never shaded by this block.
         if (rowNumber % 2 == 0)
@@ -513,7 +513,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     private static void ApplyBlueRowStyle(CellRange range, int rowNumber, bool isLastRow)
     {
-        var currentWorksheet = ((ExcelRange)range).Z();
+        var currentWorksheet = ((ExcelRange)range).GetSheet();
         // Even rowNumber values only, so the shading never starts on the table's first row.
         if (rowNumber % 2 == 0)
         {
@@ -564,7 +564,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     private static void ApplyOrangeRowStyle(CellRange range, int rowNumber, bool isLastRow)
     {
-        var currentWorksheet = ((ExcelRange)range).Z();
+        var currentWorksheet = ((ExcelRange)range).GetSheet();
         // Shading is applied only to cells whose FillStyle is None.
         if (rowNumber % 2 == 0)
         {
@@ -614,7 +614,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     private static void ApplyLightGrayRowStyle(CellRange range, int rowNumber, bool isLastRow)
     {
-        var currentWorksheet = ((ExcelRange)range).Z();
+        var currentWorksheet = ((ExcelRange)range).GetSheet();
         if (rowNumber % 2 == 0)
         {
             for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)
@@ -662,7 +662,7 @@ internal sealed partial class TableHeaderStyler
     /// </summary>
     private static void ApplyYellowRowStyle(CellRange range, int rowNumber, bool isLastRow)
     {
-        var currentWorksheet = ((ExcelRange)range).Z();
+        var currentWorksheet = ((ExcelRange)range).GetSheet();
         if (rowNumber % 2 == 0)
         {
             for (int i = range.FirstColumnIndex; i <= range.LastColumnIndex; i++)

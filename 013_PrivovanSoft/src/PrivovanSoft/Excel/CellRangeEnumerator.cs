@@ -40,7 +40,7 @@ public class CellRangeEnumerator : IEnumerator
 	{
 		this.range = range;
 		this.onlyExisting = onlyExisting;
-		this.rows = ((ExcelRange)this.range).Z().Rows;
+		this.rows = ((ExcelRange)this.range).GetSheet().Rows;
 		if (this.onlyExisting)
 		{
 			// Caps the range at the rows that exist in the collection. With no rows this is -1.

@@ -11,7 +11,7 @@ namespace PrivovanSoft.Excel {
         /// reach a border or fill keeps it.
         /// </summary>
         private static void ApplyOrangeHeaderStyle(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             // Row 1 or a total row gets the header look. Every other rowNumber gets the body look,
             // including 0 or a negative value. The non-short-circuit | evaluates both operands,
             // but neither has side effects, so the result matches ||.
@@ -98,7 +98,7 @@ namespace PrivovanSoft.Excel {
         /// body fill and rule colour (237, 237, 237).
         /// </summary>
         private static void ApplyGrayHeaderStyle2(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             // Only rowNumber 1 or a total row takes the header branch. Every other value falls to
             // the body branch.
             if (rowNumber == 1 | isTotalRow) {
@@ -166,7 +166,7 @@ namespace PrivovanSoft.Excel {
         /// fill and rule colour (255, 242, 204).
         /// </summary>
         private static void ApplyGoldHeaderStyle(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             if (rowNumber == 1 | isTotalRow) {
                 for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++) {
                     if (column == range.FirstColumnIndex && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Left].LineStyle == LineStyle.None) {
@@ -232,7 +232,7 @@ namespace PrivovanSoft.Excel {
         /// body fill and rule colour (217, 225, 242).
         /// </summary>
         private static void ApplyBlueHeaderStyle2(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             if (rowNumber == 1 | isTotalRow) {
                 for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++) {
                     if (column == range.FirstColumnIndex && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Left].LineStyle == LineStyle.None) {
@@ -298,7 +298,7 @@ namespace PrivovanSoft.Excel {
         /// body fill and rule colour (226, 239, 218).
         /// </summary>
         private static void ApplyGreenHeaderStyle2(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             if (rowNumber == 1 | isTotalRow) {
                 for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++) {
                     if (column == range.FirstColumnIndex && worksheet.Cells[range.FirstRowIndex, column].Style.Borders[SingleBorder.Left].LineStyle == LineStyle.None) {
@@ -365,7 +365,7 @@ namespace PrivovanSoft.Excel {
         /// and writes only borders and fills that are still empty.
         /// </summary>
         private static void ApplyLightGrayRowStyle(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             if (rowNumber == 1 | isTotalRow) {
                 for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++) {
                     // The rule under the row applies only to row 1, separating the header from the
@@ -399,7 +399,7 @@ namespace PrivovanSoft.Excel {
         /// 230) and fill (221, 235, 247). Rows other than row 1 and total rows are left untouched.
         /// </summary>
         private static void ApplyLightBlueRowStyle(CellRange range, int rowNumber, bool isTotalRow) {
-            ExcelWorksheet worksheet = ((ExcelRange)range).Z();
+            ExcelWorksheet worksheet = ((ExcelRange)range).GetSheet();
             if (rowNumber == 1 | isTotalRow) {
                 for (int column = range.FirstColumnIndex; column <= range.LastColumnIndex; column++) {
                     // The rule under the row applies only to row 1.

@@ -986,7 +986,7 @@ namespace PrivovanSoft.Excel
                                 // A new static list is assigned before every evaluation, so no
                                 // state carries over from the previous cell.
                                 FormulaEvaluator.EvaluatingFormulas = new List<string>();
-                                FormulaEvaluator evaluator = new FormulaEvaluator(((ExcelRange)cell).Z(), cell.GetFormula().hyu(), row + 1, column + 1);
+                                FormulaEvaluator evaluator = new FormulaEvaluator(((ExcelRange)cell).GetSheet(), cell.GetFormula().hyu(), row + 1, column + 1);
                                 value = evaluator.Evaluate(-1, false);
                                 cell.Formula = null;
                                 cell.Value = value;

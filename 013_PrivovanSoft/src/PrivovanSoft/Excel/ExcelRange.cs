@@ -49,7 +49,7 @@ namespace PrivovanSoft.Excel
             return worksheet;
         }
 
-        internal ExcelWorksheet Z()
+        internal ExcelWorksheet GetSheet()
         {
             return worksheet;
         }
