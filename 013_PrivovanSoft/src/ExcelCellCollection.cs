@@ -26,7 +26,7 @@ internal sealed class ExcelCellCollection : ExcelCollectionBase
 	{
 		foreach (ExcelCell cell in source)
 		{
-			this.Items.Add(new ExcelCell(this.Z(), cell));
+			this.Items.Add(new ExcelCell(this.GetWorksheet(), cell));
 		}
 	}
 
@@ -38,7 +38,7 @@ internal sealed class ExcelCellCollection : ExcelCollectionBase
 			int missing = index - (this.Items.Count - 1);
 			for (int i = 0; i < missing; i++)
 			{
-				this.Items.Add(new ExcelCell(this.Z()));
+				this.Items.Add(new ExcelCell(this.GetWorksheet()));
 			}
 		}
 	}
@@ -72,7 +72,7 @@ internal sealed class ExcelCellCollection : ExcelCollectionBase
 		}
 		for (int i = 0; i < count; i++)
 		{
-			ExcelCell value = ((template != null) ? new ExcelCell(this.Z(), template) : new ExcelCell(this.Z()));
+			ExcelCell value = ((template != null) ? new ExcelCell(this.GetWorksheet(), template) : new ExcelCell(this.GetWorksheet()));
 			this.Items.Insert(index, value);
 		}
 	}

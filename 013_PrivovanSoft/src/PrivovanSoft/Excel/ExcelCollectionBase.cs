@@ -29,7 +29,7 @@ namespace PrivovanSoft.Excel
             return Items.GetEnumerator();
         }
 
-        internal ExcelWorksheet Z()
+        internal ExcelWorksheet GetWorksheet()
         {
             return worksheet;
         }

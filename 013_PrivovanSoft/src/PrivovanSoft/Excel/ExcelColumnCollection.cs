@@ -19,7 +19,7 @@ namespace PrivovanSoft.Excel
                 jky(index);
                 while (Items.Count <= index)
                 {
-                    Items.Add(new ExcelColumn(Z(), Items.Count));
+                    Items.Add(new ExcelColumn(GetWorksheet(), Items.Count));
                 }
                 return (ExcelColumn)Items[index];
             }

@@ -22,7 +22,7 @@ namespace PrivovanSoft.Excel
                 }
                 while (Items.Count <= index)
                 {
-                    Items.Add(new ExcelRow(Z(), Items.Count));
+                    Items.Add(new ExcelRow(GetWorksheet(), Items.Count));
                 }
                 return (ExcelRow)Items[index];
             }
