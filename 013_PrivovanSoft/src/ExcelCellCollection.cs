@@ -34,7 +34,7 @@ internal sealed class ExcelCellCollection : ExcelCollectionBase
 	{
 		if (index > this.Items.Count - 1)
 		{
-			ExcelColumnCollection.jky(index);
+			ExcelColumnCollection.CheckColumnIndex(index);
 			int missing = index - (this.Items.Count - 1);
 			for (int i = 0; i < missing; i++)
 			{

@@ -16,7 +16,7 @@ namespace PrivovanSoft.Excel
         {
             get
             {
-                jky(index);
+                CheckColumnIndex(index);
                 while (Items.Count <= index)
                 {
                     Items.Add(new ExcelColumn(GetWorksheet(), Items.Count));
@@ -28,7 +28,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// Throws for a column index outside the sheet.
         /// </summary>
-        internal static void jky(int index)
+        internal static void CheckColumnIndex(int index)
         {
             if (index < 0 || index >= ExcelDocument.maxColumns)
             {
