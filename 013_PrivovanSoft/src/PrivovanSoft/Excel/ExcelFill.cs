@@ -43,7 +43,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// Copies this fill into target.
         /// </summary>
-        internal void Z(CellStyle target)
+        internal void CopyTo(CellStyle target)
         {
             CellFormatInfo source = style.GetStyleData();
             CellFormatInfo data = target.GetStyleData();
