@@ -446,7 +446,7 @@ public sealed class CellStyle
 		set
 		{
 			EnsureOwnStyle();
-			value.Z(this);
+			value.CopyTo(this);
 		}
 	}
 

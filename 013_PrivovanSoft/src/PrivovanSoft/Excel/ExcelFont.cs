@@ -77,7 +77,7 @@ namespace PrivovanSoft.Excel
         /// <summary>
         /// Copies this font into target.
         /// </summary>
-        internal void Z(CellStyle target)
+        internal void CopyTo(CellStyle target)
         {
             CellFormatInfo.FontInfo source = Data;
             target.GetStyleData().font = source.Clone();
