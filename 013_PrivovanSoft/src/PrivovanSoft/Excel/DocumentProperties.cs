@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace PrivovanSoft.Excel
 {
     /// <summary>
-    /// Properties kept with a workbook: the summary properties (Z) and the custom ones (ivn). Both
+    /// Properties kept with a workbook: the summary properties (GetSummary) and the custom ones (GetCustom). Both
     /// are emptied whenever a document is loaded.
     /// </summary>
     internal sealed class DocumentProperties
@@ -11,12 +11,12 @@ namespace PrivovanSoft.Excel
         private Dictionary<string, object> summary = new Dictionary<string, object>();
         private Dictionary<string, object> custom = new Dictionary<string, object>();
 
-        internal Dictionary<string, object> Z()
+        internal Dictionary<string, object> GetSummary()
         {
             return summary;
         }
 
-        internal Dictionary<string, object> ivn()
+        internal Dictionary<string, object> GetCustom()
         {
             return custom;
         }

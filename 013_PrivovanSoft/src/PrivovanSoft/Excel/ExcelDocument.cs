@@ -796,8 +796,8 @@ namespace PrivovanSoft.Excel
 
             this.dataCache = new DocumentDataCache();
 
-            this.settings.Z().Clear();
-            this.settings.ivn().Clear();
+            this.settings.GetSummary().Clear();
+            this.settings.GetCustom().Clear();
 
             DrawingParser.SchemeColors.Clear();
         }
@@ -1244,8 +1244,8 @@ namespace PrivovanSoft.Excel
             }
             catch (Exception)
             {
-                this.GetSettings().Z().Clear();
-                this.GetSettings().ivn().Clear();
+                this.GetSettings().GetSummary().Clear();
+                this.GetSettings().GetCustom().Clear();
             }
             // Protection data is read from the records before the workbook import.
             this.ReadProtection(records);
@@ -1276,8 +1276,8 @@ namespace PrivovanSoft.Excel
             }
             catch (Exception)
             {
-                this.GetSettings().Z().Clear();
-                this.GetSettings().ivn().Clear();
+                this.GetSettings().GetSummary().Clear();
+                this.GetSettings().GetCustom().Clear();
             }
             this.ReadProtection(records);
             SpreadsheetImporter importer = new SpreadsheetImporter(this, flags, string.Empty);
