@@ -793,7 +793,7 @@ sealed class FormulaEvaluator
             value = sheet.Cells[row - 1, col - 1].Value;
             try
             {
-                FormulaEvaluator evaluator = new FormulaEvaluator(sheet, sheet.Cells[row - 1, col - 1].jkv().hyu(), row, col);
+                FormulaEvaluator evaluator = new FormulaEvaluator(sheet, sheet.Cells[row - 1, col - 1].jkv().GetText(), row, col);
                 value = EvaluateOnce(evaluator);
                 if (value != null)
                 {

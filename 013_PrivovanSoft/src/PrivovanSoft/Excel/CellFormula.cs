@@ -21,7 +21,7 @@ namespace PrivovanSoft.Excel
             return text;
         }
 
-        internal string hyu()
+        internal string GetText()
         {
             return text;
         }

@@ -979,14 +979,14 @@ namespace PrivovanSoft.Excel
                         // result, so after a CSV save the in-memory document no longer holds those
                         // formulas. If evaluation throws, the empty catch leaves both the formula
                         // and the stored value as they were.
-                        if (cell.GetFormula() != null && cell.GetFormula().hyu() != string.Empty)
+                        if (cell.GetFormula() != null && cell.GetFormula().GetText() != string.Empty)
                         {
                             try
                             {
                                 // A new static list is assigned before every evaluation, so no
                                 // state carries over from the previous cell.
                                 FormulaEvaluator.EvaluatingFormulas = new List<string>();
-                                FormulaEvaluator evaluator = new FormulaEvaluator(((ExcelRange)cell).GetSheet(), cell.GetFormula().hyu(), row + 1, column + 1);
+                                FormulaEvaluator evaluator = new FormulaEvaluator(((ExcelRange)cell).GetSheet(), cell.GetFormula().GetText(), row + 1, column + 1);
                                 value = evaluator.Evaluate(-1, false);
                                 cell.Formula = null;
                                 cell.Value = value;
