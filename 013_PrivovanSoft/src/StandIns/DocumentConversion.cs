@@ -4,9 +4,9 @@
 using PrivovanSoft;
 
 /// <summary>Scale type that a page-style value selects.</summary>
-internal static class Jf
+internal static class ScaleTypeSelector
 {
-    internal static ScaleTypeEnum Z(object value)
+    internal static ScaleTypeEnum Select(object value)
     {
         return value is int ? ScaleTypeEnum.ScaleValue : ScaleTypeEnum.NoScale;
     }

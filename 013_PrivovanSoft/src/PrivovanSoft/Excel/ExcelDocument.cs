@@ -566,7 +566,7 @@ namespace PrivovanSoft.Excel
         private void ConvertToDocument(Stream output, SaveOptions options)
         {
             WorkbookPageLayout layout = new WorkbookPageLayout();
-            layout.ScaleType = Jf.Z(options.PageStyle.PageScale.Value);
+            layout.ScaleType = ScaleTypeSelector.Select(options.PageStyle.PageScale.Value);
             if (layout.ScaleType == ScaleTypeEnum.ScaleValue)
             {
                 layout.Scale = options.PageStyle.PageScale.Value / 100.0;
@@ -575,7 +575,7 @@ namespace PrivovanSoft.Excel
             {
                 layout.CultureInfo = options.Options.CultureInfo;
             }
-            layout.ScaleType = Jf.Z(options.PageStyle.PageOrientation.Value);
+            layout.ScaleType = ScaleTypeSelector.Select(options.PageStyle.PageOrientation.Value);
             // -1 selects landscape, 1 selects portrait, and any other value keeps the layout's
             // default, portrait.
             if (options.PageStyle.PageOrientation.Value == -1)
