@@ -102,102 +102,102 @@ public sealed class CellStyle
 	{
 		// Clones first so merged values are not written into a record that IsShared() marks.
 		EnsureOwnStyle();
-		CellFormatInfo tq = data;
-		CellFormatInfo tq2 = other.data;
+		CellFormatInfo record = data;
+		CellFormatInfo otherRecord = other.data;
 		if ((changedFlags & CellFormatInfo.ChangedProperties.HorizontalAlignment) == 0)
 		{
-			tq.horizontalAlignment = tq2.horizontalAlignment;
+			record.horizontalAlignment = otherRecord.horizontalAlignment;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.VerticalAlignment) == 0)
 		{
-			tq.verticalAlignment = tq2.verticalAlignment;
+			record.verticalAlignment = otherRecord.verticalAlignment;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPattern) == 0)
 		{
-			tq.fillPattern = tq2.fillPattern;
+			record.fillPattern = otherRecord.fillPattern;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternForeground) == 0)
 		{
-			tq.fillPatternColor = tq2.fillPatternColor;
+			record.fillPatternColor = otherRecord.fillPatternColor;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FillPatternBackground) == 0)
 		{
-			tq.fillBackColor = tq2.fillBackColor;
+			record.fillBackColor = otherRecord.fillBackColor;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Indentation) == 0)
 		{
-			tq.indent = tq2.indent;
+			record.indent = otherRecord.indent;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Rotation) == 0)
 		{
-			tq.rotation = tq2.rotation;
+			record.rotation = otherRecord.rotation;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Locked) == 0)
 		{
-			tq.locked = tq2.locked;
+			record.locked = otherRecord.locked;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.Hidden) == 0)
 		{
-			tq.formulaHidden = tq2.formulaHidden;
+			record.formulaHidden = otherRecord.formulaHidden;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.WrapText) == 0)
 		{
-			tq.wrapText = tq2.wrapText;
+			record.wrapText = otherRecord.wrapText;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.AdjustToSize) == 0)
 		{
-			tq.shrinkToFit = tq2.shrinkToFit;
+			record.shrinkToFit = otherRecord.shrinkToFit;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.NumberFormat) == 0)
 		{
-			tq.formatString = tq2.formatString;
+			record.formatString = otherRecord.formatString;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontName) == 0)
 		{
-			tq.font.name = tq2.font.name;
+			record.font.name = otherRecord.font.name;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontSize) == 0)
 		{
-			tq.font.size = tq2.font.size;
+			record.font.size = otherRecord.font.size;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontColor) == 0)
 		{
-			tq.font.color = tq2.font.color;
+			record.font.color = otherRecord.font.color;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontWeight) == 0)
 		{
-			tq.font.weight = tq2.font.weight;
+			record.font.weight = otherRecord.font.weight;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontItalic) == 0)
 		{
-			tq.font.italic = tq2.font.italic;
+			record.font.italic = otherRecord.font.italic;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontStrikeout) == 0)
 		{
-			tq.font.strikeout = tq2.font.strikeout;
+			record.font.strikeout = otherRecord.font.strikeout;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontUnderline) == 0)
 		{
-			tq.font.underline = tq2.font.underline;
+			record.font.underline = otherRecord.font.underline;
 		}
 		if ((changedFlags & CellFormatInfo.ChangedProperties.FontScript) == 0)
 		{
-			tq.font.script = tq2.font.script;
+			record.font.script = otherRecord.font.script;
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			if ((tq.borders & CellBorder.ToMultipleBorders((SingleBorder)i)) == 0)
+			if ((record.borders & CellBorder.ToMultipleBorders((SingleBorder)i)) == 0)
 			{
-				tq.lineColors[i] = tq2.lineColors[i];
-				tq.lineStyles[i] = tq2.lineStyles[i];
+				record.lineColors[i] = otherRecord.lineColors[i];
+				record.lineStyles[i] = otherRecord.lineStyles[i];
 			}
 		}
-		if ((tq.borders & MultipleBorders.Diagonal) == 0)
+		if ((record.borders & MultipleBorders.Diagonal) == 0)
 		{
-			tq.lineColors[4] = tq2.lineColors[4];
-			tq.lineStyles[4] = tq2.lineStyles[4];
+			record.lineColors[4] = otherRecord.lineColors[4];
+			record.lineStyles[4] = otherRecord.lineStyles[4];
 		}
-		tq.borders |= tq2.borders;
+		record.borders |= otherRecord.borders;
 		changedFlags |= other.changedFlags;
 	}
 
