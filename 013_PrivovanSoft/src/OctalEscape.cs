@@ -8,7 +8,7 @@ internal readonly struct OctalEscape
   public OctalEscape(byte value)
   {
     // The three octal digits come from bits 8-6, 5-3 and 2-0. For example, 65 gives 1, 0, 1.
-    this.display = string.Format(StringTable.Z(401956454), (object) value, (object) value, (object) Convert.ToString(value >> 6 & 7, 8), (object) Convert.ToString(value >> 3 & 7, 8), (object) Convert.ToString(value & 7, 8), (object) OctalEscape.Describe((char) value));
+    this.display = string.Format(StringTable.Z(401956454), value, value, Convert.ToString(value >> 6 & 7, 8), Convert.ToString(value >> 3 & 7, 8), Convert.ToString(value & 7, 8), OctalEscape.Describe((char) value));
   }
 
   private static string Describe(char value)
@@ -34,7 +34,7 @@ internal readonly struct OctalEscape
       default:
         // Characters below space, and U+009C, are shown by their numeric value instead of as the
         // raw character.
-        return value >= ' ' && value != '\u009C' ? value.ToString() : string.Format(StringTable.Z(401956389), (object) (int) value);
+        return value >= ' ' && value != '\u009C' ? value.ToString() : string.Format(StringTable.Z(401956389), (int) value);
     }
   }
 }

@@ -100,7 +100,7 @@ namespace PrivovanSoft.Excel
             }
             set
             {
-                style = new CellStyle(value, (WorkbookStyles)GetWorksheet().GetDocument().GetStyleTable());
+                style = new CellStyle(value, GetWorksheet().GetDocument().GetStyleTable());
             }
         }
 

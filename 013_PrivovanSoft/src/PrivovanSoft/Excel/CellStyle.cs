@@ -33,7 +33,7 @@ public sealed class CellStyle
 
 	internal CellStyle(DocumentStyleTable styles)
 	{
-		data = (CellFormatInfo)((WorkbookStyles)styles).GetDefaultRecord();
+		data = styles.GetDefaultRecord();
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ public sealed class CellStyle
 
 	private void CloneData(WorkbookStyles styles)
 	{
-		data = (CellFormatInfo)data.CloneUnshared(styles);
+		data = data.CloneUnshared(styles);
 	}
 
 	/// <summary>
@@ -206,7 +206,7 @@ public sealed class CellStyle
 		try
 		{
 			// Any failure is swallowed and the current record is kept.
-			data = (CellFormatInfo)data.GetShared();
+			data = data.GetShared();
 		}
 		catch
 		{

@@ -155,7 +155,7 @@ namespace PrivovanSoft.Excel
                 }
 
                 // Stores a new CellStyle built from value, not the passed object itself.
-                _style = new CellStyle(value, (WorkbookStyles) GetWorksheet().GetDocument().GetStyleTable());
+                _style = new CellStyle(value, GetWorksheet().GetDocument().GetStyleTable());
             }
         }
 
@@ -224,7 +224,7 @@ namespace PrivovanSoft.Excel
             }
 
             _value = cellRange.GetContent();
-            _style = new CellStyle(cellRange.Style, (WorkbookStyles) GetWorksheet().GetDocument().GetStyleTable());
+            _style = new CellStyle(cellRange.Style, GetWorksheet().GetDocument().GetStyleTable());
         }
 
 
@@ -349,7 +349,7 @@ namespace PrivovanSoft.Excel
                 if (_comment != null)
                 {
                     // Remove the comment and opposite comment link.
-                    GetWorksheet().GetComments().Remove((CellBase) _comment.GetAnchor());
+                    GetWorksheet().GetComments().Remove(_comment.GetAnchor());
                 }
                 else
                 {

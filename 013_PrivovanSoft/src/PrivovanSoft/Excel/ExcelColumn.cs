@@ -54,7 +54,7 @@ namespace PrivovanSoft.Excel
             }
             set
             {
-                style = new CellStyle(value, (WorkbookStyles)worksheet.GetDocument().GetStyleTable());
+                style = new CellStyle(value, worksheet.GetDocument().GetStyleTable());
             }
         }
 

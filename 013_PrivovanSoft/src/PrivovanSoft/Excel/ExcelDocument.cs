@@ -601,10 +601,10 @@ namespace PrivovanSoft.Excel
                 layout.PageWidth = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Height : options.PageStyle.PageSize.Width);
                 layout.PageHeight = (double)((layout.PaperType == PaperType.A4) ? options.PageStyle.PageSize.Width : options.PageStyle.PageSize.Height);
             }
-            layout.PageMargins.Top = (double)options.PageStyle.PageMarginTop.Value;
-            layout.PageMargins.Bottom = (double)options.PageStyle.PageMarginBottom.Value;
-            layout.PageMargins.Left = (double)options.PageStyle.PageMarginLeft.Value;
-            layout.PageMargins.Right = (double)options.PageStyle.PageMarginRight.Value;
+            layout.PageMargins.Top = options.PageStyle.PageMarginTop.Value;
+            layout.PageMargins.Bottom = options.PageStyle.PageMarginBottom.Value;
+            layout.PageMargins.Left = options.PageStyle.PageMarginLeft.Value;
+            layout.PageMargins.Right = options.PageStyle.PageMarginRight.Value;
             layout.ColumnsToConvertLimit = options.ColumnsToConvertLimit;
             if (options.Sheets.Indexes != null)
             {
@@ -692,7 +692,7 @@ namespace PrivovanSoft.Excel
                 placeholder.ParagraphFormat.Alignment = HorizontalAlignment.Right;
                 CharacterFormat format = new CharacterFormat();
                 format.FontName = options.PageStyle.PageNumFormat.FontFace;
-                format.Size = (double)options.PageStyle.PageNumFormat.FontSize;
+                format.Size = options.PageStyle.PageNumFormat.FontSize;
                 format.FontColor = (new PrivovanSoft.Document.Color(options.PageStyle.PageNumFormat.FontColor.Alpha, options.PageStyle.PageNumFormat.FontColor.Red, options.PageStyle.PageNumFormat.FontColor.Green, options.PageStyle.PageNumFormat.FontColor.Blue));                
                 
                 string[] pageNumberFormatting;
@@ -878,7 +878,7 @@ namespace PrivovanSoft.Excel
         /// </summary>
         private byte[] GetHeaderStream(CompoundFileStream stream)
         {
-            string name = ((CompoundFileEntry)stream).GetName();
+            string name = stream.GetName();
             if (name != null)
             {
                 if (!(name == "PackageEncryptionChannelInfo"))
@@ -986,7 +986,7 @@ namespace PrivovanSoft.Excel
                                 // A new static list is assigned before every evaluation, so no
                                 // state carries over from the previous cell.
                                 FormulaEvaluator.EvaluatingFormulas = new List<string>();
-                                FormulaEvaluator evaluator = new FormulaEvaluator(((ExcelRange)cell).GetSheet(), cell.GetFormula().GetText(), row + 1, column + 1);
+                                FormulaEvaluator evaluator = new FormulaEvaluator(cell.GetSheet(), cell.GetFormula().GetText(), row + 1, column + 1);
                                 value = evaluator.Evaluate(-1, false);
                                 cell.Formula = null;
                                 cell.Value = value;
@@ -1320,7 +1320,7 @@ namespace PrivovanSoft.Excel
                     stream = (object)entry as CompoundFileStream;
                     if (stream != null)
                     {
-                        name = ((CompoundFileEntry)stream).GetName();
+                        name = stream.GetName();
                         // If both Workbook and EncryptionInfo are present, the one enumerated last
                         // is used.
                         if (name == "Workbook" || name == "EncryptionInfo")
@@ -1361,7 +1361,7 @@ namespace PrivovanSoft.Excel
                     else
                     {
                         CompoundFileStorage storageEntry = (object)entry as CompoundFileStorage;
-                        if (((CompoundFileEntry)storageEntry).GetName() == "KeyInfo")
+                        if (storageEntry.GetName() == "KeyInfo")
                         {
                             if (readKeys)
                             {
@@ -1610,7 +1610,7 @@ namespace PrivovanSoft.Excel
                 // The new name is also pushed into the style table's default cell format, so both
                 // places keep the same value.
                 this.defaultFontName = value;
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).GetDefaultRecord()).font.name = value;
+                this.styleTable.GetDefaultRecord().font.name = value;
             }
         }
 
@@ -1626,7 +1626,7 @@ namespace PrivovanSoft.Excel
                 // back as 10.5. The value is also pushed into the style table's default cell
                 // format.
                 this.defaultFontSizeTwips = (int)(value * 20d);
-                ((CellFormatInfo)(object)((WorkbookStyles)this.styleTable).GetDefaultRecord()).font.size = (int)(value * 20d);
+                this.styleTable.GetDefaultRecord().font.size = (int)(value * 20d);
             }
         }
 
@@ -1701,7 +1701,7 @@ namespace PrivovanSoft.Excel
             // The product is taken in long so it cannot overflow. For example, 65536 × 256 =
             // 16,777,216 cells, which exceeds the default limit of 5000 and throws.
             long count = (long)rows * (long)columns;
-            long limit = (long)this.cacheSize;
+            long limit = this.cacheSize;
             if (count > limit)
             {
                 throw new InvalidOperationException("Too many cells will be created via this operation (" + count.ToString() + " cells). Excel limitations for this File Format and document settings allow the document to have " + limit.ToString() + " cells.");
