@@ -49,8 +49,7 @@ internal sealed class ColorConverter2
 		}
 		// Separate planes are accepted only for RGB output, which the green-subtract routine
 		// relies on.
-		bool flag = compressor.z != wm.PLANARCONFIG_CONTIG && compressor.lre() != sm.Rgb && compressor.lre() != sm.BgRgb;
-		if (flag)
+		if (compressor.z != wm.PLANARCONFIG_CONTIG && compressor.lre() != sm.Rgb && compressor.lre() != sm.BgRgb)
 		{
 			((ChunkStoreFactory)compressor).Z(BufferError.BadPhotometric);
 		}

@@ -18,11 +18,9 @@ internal abstract class Describable : IBinaryRecord
 		RecordAttribute attribute = (from o in GetType().GetCustomAttributes()
 		                             where o is RecordAttribute
 		                             select o).FirstOrDefault() as RecordAttribute;
-		bool flag = attribute != null;
-		if (flag)
+		if (attribute != null)
 		{
-			bool flag2 = attribute.y;
-			if (flag2)
+			if (attribute.y)
 			{
 				// A type flagged this way has no version to report, so the call fails instead of
 				// returning a value.

@@ -62,8 +62,7 @@ internal sealed class SectionBlock : ElementGroup
 		}
 		// Only the first block of a run builds columns from section setup; later ones copy the
 		// previous block's columns so edges stay aligned.
-		bool flag2 = this.PreviousAligned() == null;
-		if (flag2)
+		if (this.PreviousAligned() == null)
 		{
 			TextColumnCollection textColumns = this.section.PageSetup.TextColumns;
 			bool evenlySpaced = textColumns.EvenlySpaced;
@@ -120,13 +119,11 @@ internal sealed class SectionBlock : ElementGroup
 					columnContext.y = this.section.Blocks;
 					result = column.GetPlacement(columnContext);
 					flag3 |= column.HasChildren();
-					bool flag5 = result == LayoutResult.Abort;
-					if (flag5)
+					if (result == LayoutResult.Abort)
 					{
 						return LayoutResult.Abort;
 					}
-					bool flag6 = result == LayoutResult.Break;
-					if (flag6)
+					if (result == LayoutResult.Break)
 					{
 						break;
 					}
@@ -156,13 +153,11 @@ internal sealed class SectionBlock : ElementGroup
 			while (!flag3);
 			// Balancing runs only when all content fit, no break was requested and the block is
 			// not full.
-			bool flag7 = !(result == LayoutResult.Break | flag4) && (object)base.Bounds() != (object)this.PreviousInGroup() && !columnContext.KeepTogether && !this.GetDefaultPadding();
-			if (flag7)
+			if (!(result == LayoutResult.Break | flag4) && (object)base.Bounds() != (object)this.PreviousInGroup() && !columnContext.KeepTogether && !this.GetDefaultPadding())
 			{
 				// Balance only when more content or endnotes follow on the page; otherwise columns
 				// fill to the bottom.
-				bool flag8 = this.GetPadding().NextSibling != null || context.Pages.Any(this.IsEndnoteTarget);
-				if (flag8)
+				if (this.GetPadding().NextSibling != null || context.Pages.Any(this.IsEndnoteTarget))
 				{
 					double num4 = 0.0;
 					// Binary search on height, starting at half: if the columns fit, lower the
@@ -170,8 +165,7 @@ internal sealed class SectionBlock : ElementGroup
 					// or less.
 					double num5 = ((LayoutNode)this).Bounds().Height / 2.0;
 					double height = ((LayoutNode)this).Bounds().Height;
-					bool flag9 = num5 - num4 > 2.0;
-					if (flag9)
+					if (num5 - num4 > 2.0)
 					{
 						for (;;)
 						{
@@ -183,11 +177,9 @@ internal sealed class SectionBlock : ElementGroup
 								columnContext.y = this.section.Blocks;
 								column.GetPlacement(columnContext);
 							}
-							bool flag10 = this.GetDefaultPadding();
-							if (flag10)
+							if (this.GetDefaultPadding())
 							{
-								bool flag11 = num5 - num4 <= 2.0;
-								if (flag11)
+								if (num5 - num4 <= 2.0)
 								{
 									((LayoutNode)this).Bounds(new Rectangle(((LayoutNode)this).Bounds().Left, ((LayoutNode)this).Bounds().Top, ((LayoutNode)this).Bounds().Width, height));
 									foreach (ColumnSeparatorElement2 column in this.Descendants())
@@ -204,8 +196,7 @@ internal sealed class SectionBlock : ElementGroup
 							}
 							else
 							{
-								bool flag12 = num5 - num4 <= 2.0;
-								if (flag12)
+								if (num5 - num4 <= 2.0)
 								{
 									break;
 								}
@@ -219,13 +210,11 @@ internal sealed class SectionBlock : ElementGroup
 		}
 		// The final height follows the columns actually used, not the probed height.
 		this.FitHeightToColumns();
-		bool flag13 = !this.GetDefaultPadding();
-		if (flag13)
+		if (!this.GetDefaultPadding())
 		{
 			// Endnotes chain after the previous aligned block's endnotes, keeping their order, or
 			// start fresh from the page references.
-			bool flag14 = this.PreviousAligned() != null && ((SectionBlock)this.PreviousAligned()).Bounds() != null;
-			if (flag14)
+			if (this.PreviousAligned() != null && ((SectionBlock)this.PreviousAligned()).Bounds() != null)
 			{
 				EndnoteLayout previous = ((SectionBlock)this.PreviousAligned()).Bounds();
 				this.endnotes = new EndnoteLayout(this, previous);
@@ -253,8 +242,7 @@ internal sealed class SectionBlock : ElementGroup
 		matrix.Z(((LayoutNode)this).Bounds().Left, ((LayoutNode)this).Bounds().Top);
 		options = options.Z();
 		options.U = (this.GetPadding() as Section);
-		bool flag = this.endnotes != null;
-		if (flag)
+		if (this.endnotes != null)
 		{
 			// Endnotes are drawn before the columns.
 			this.endnotes.Render(canvas, options, matrix);
@@ -269,8 +257,7 @@ internal sealed class SectionBlock : ElementGroup
 	public override bool CanAttach(LayoutNode other)
 	{
 		SectionBlock block = (SectionBlock)other;
-		bool flag = this.Descendants().Count<LayoutNode>() != block.Descendants().Count<LayoutNode>();
-		if (flag)
+		if (this.Descendants().Count<LayoutNode>() != block.Descendants().Count<LayoutNode>())
 		{
 			return false;
 		}
@@ -278,8 +265,7 @@ internal sealed class SectionBlock : ElementGroup
 		ColumnSeparatorElement2 otherColumn = (ColumnSeparatorElement2)((ElementGroup)block).Bounds();
 		while (column != null)
 		{
-			bool flag2 = ((LayoutNode)column).Bounds() != ((LayoutNode)otherColumn).Bounds();
-			if (flag2)
+			if (((LayoutNode)column).Bounds() != ((LayoutNode)otherColumn).Bounds())
 			{
 				return false;
 			}
@@ -288,19 +274,16 @@ internal sealed class SectionBlock : ElementGroup
 		}
 		column = (this.Descendants().LastOrDefault((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2);
 		otherColumn = (block.Descendants().LastOrDefault((LayoutNode st) => (st as ColumnSeparatorElement2).HasChildren()) as ColumnSeparatorElement2);
-		bool flag3 = column == null && otherColumn == null;
-		if (flag3)
+		if (column == null && otherColumn == null)
 		{
 			// Two blocks that are both empty are treated as joinable.
 			return true;
 		}
-		bool flag4 = column == null || otherColumn == null;
-		if (flag4)
+		if (column == null || otherColumn == null)
 		{
 			return false;
 		}
-		bool flag5 = (object)column.PreviousInGroup().GetPadding() != (object)otherColumn.PreviousInGroup().GetPadding();
-		if (flag5)
+		if ((object)column.PreviousInGroup().GetPadding() != (object)otherColumn.PreviousInGroup().GetPadding())
 		{
 			return false;
 		}

@@ -17,8 +17,7 @@ internal sealed class SelectionEventArgs : EventArgs
 	/// </summary>
 	public bool Matches(string name)
 	{
-		bool flag = name == null;
-		if (flag)
+		if (name == null)
 		{
 			throw new ArgumentNullException();
 		}

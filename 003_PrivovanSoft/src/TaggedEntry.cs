@@ -53,8 +53,7 @@ internal sealed class TaggedEntry : LazyNode
 
 	internal void SetPageNumber(int? pageNumber)
 	{
-		bool flag = pageNumber == null;
-		if (flag)
+		if (pageNumber == null)
 		{
 			// Null removes the key so the entry stays absent instead of holding an empty value.
 			this.store.Remove(CurveProperties.kx);
@@ -94,8 +93,7 @@ internal sealed class TaggedEntry : LazyNode
 
 	public void SetCreatedAt(DateTimeOffset? createdAt)
 	{
-		bool flag = createdAt == null;
-		if (flag)
+		if (createdAt == null)
 		{
 			this.store.Remove(CurveProperties.Cg);
 		}
@@ -128,8 +126,7 @@ internal sealed class TaggedEntry : LazyNode
 	{
 		// An empty title is treated like null and removes the key, so GetTitle never returns an
 		// empty string it stored.
-		bool flag = string.IsNullOrEmpty(title);
-		if (flag)
+		if (string.IsNullOrEmpty(title))
 		{
 			this.store.Remove(CurveProperties.Tg);
 		}
@@ -170,8 +167,7 @@ internal sealed class TaggedEntry : LazyNode
 
 	public void SetUpdatedAt(DateTimeOffset? updatedAt)
 	{
-		bool flag = updatedAt == null;
-		if (flag)
+		if (updatedAt == null)
 		{
 			this.store.Remove(CurveProperties.q2);
 		}
@@ -194,8 +190,7 @@ internal sealed class TaggedEntry : LazyNode
 	public void SetName(string name)
 	{
 		// The name is required, so null or empty is rejected rather than removing the key.
-		bool flag = string.IsNullOrEmpty(name);
-		if (flag)
+		if (string.IsNullOrEmpty(name))
 		{
 			throw new ArgumentNullException(StringTable.Z(-1807016793));
 		}
@@ -249,8 +244,7 @@ internal sealed class TaggedEntry : LazyNode
 
 	public void SetContent(dO content)
 	{
-		bool flag = content == null;
-		if (flag)
+		if (content == null)
 		{
 			this.store.Remove(CurveProperties.Qw);
 		}
@@ -290,8 +284,7 @@ internal sealed class TaggedEntry : LazyNode
 			{
 				DataTag.Dictionary
 			}) as CurveContext;
-			bool flag = parent == null;
-			if (flag)
+			if (parent == null)
 			{
 				break;
 			}
@@ -301,8 +294,7 @@ internal sealed class TaggedEntry : LazyNode
 		if (document != null)
 		{
 			DocumentAnnotation annotation = document.idz();
-			bool flag2 = annotation != null && annotation.StateDictionary() == current;
-			if (flag2)
+			if (annotation != null && annotation.StateDictionary() == current)
 			{
 				return annotation;
 			}
