@@ -17,15 +17,13 @@ internal sealed class CellConverter : ElementConverterBase
 		((ShapeStyle)shape.kza()).Z(ShapeType.TextBox);
 		shape.jrq().Z(item.M.mbv().lvh() * scale);
 		shape.jrq().Z((TextAlignment2)item.M.mbv().lve());
-		bool flag = item.M.mbv().Z() is ArgbColor2;
-		if (flag)
+		if (item.M.mbv().Z() is ArgbColor2)
 		{
 			shape.jrq().Z().Z(ToColor(item.M.mbv().Z()));
 		}
 		else
 		{
-			bool flag2 = item.M.mbv().Z().caFgZ();
-			if (flag2)
+			if (item.M.mbv().Z().caFgZ())
 			{
 				shape.jrq().Z().Z();
 			}
@@ -38,24 +36,21 @@ internal sealed class CellConverter : ElementConverterBase
 		shape.jrq().u((TextEffect)item.M.mbv().lvm());
 		shape.jrq().y((LineFormat)item.M.mbv().y());
 		shape.jrq().C((LineFormat)item.M.mbv().C());
-		bool flag3 = item.M.mcc() is ImageData;
-		if (flag3)
+		if (item.M.mcc() is ImageData)
 		{
 			MemoryStream stream = new MemoryStream((item.M.mcc() as ImageData).Z().mre().ToArray());
 			shape.kzd().Z(stream, PrivovanSoft.Document.Drawing.PictureFormat.Png);
 		}
 		else
 		{
-			bool flag4 = item.M.mcc() is ArgbColor2;
-			if (flag4)
+			if (item.M.mcc() is ArgbColor2)
 			{
 				shape.kzd().Z(ToColor(item.M.mcc()));
 			}
 		}
 		try
 		{
-			bool flag5 = item.M.Z().jgb();
-			if (flag5)
+			if (item.M.Z().jgb())
 			{
 				int num = (int)(item.M.Z() as NumericCell).Z();
 				shape.Z().Z((FontWeight2)num);
@@ -77,8 +72,7 @@ internal sealed class CellConverter : ElementConverterBase
 		shape.jrr().Z((TextDirection)item.M.mcb().olh());
 		shape.jrr().Z((TextAnchor)item.M.mcb().olf());
 		shape.jrr().Z((BorderStyle)item.M.mcb().old());
-		bool flag6 = item.M.mcb().olj().Count > 0;
-		if (flag6)
+		if (item.M.mcb().olj().Count > 0)
 		{
 			foreach (WorksheetCell cell in item.M.mcb().olj())
 			{
@@ -91,15 +85,13 @@ internal sealed class CellConverter : ElementConverterBase
 				}
 				else
 				{
-					bool flag7 = horizontalAlignment == PrivovanSoft.Excel.HorizontalAlignmentStyle.Right;
-					if (flag7)
+					if (horizontalAlignment == PrivovanSoft.Excel.HorizontalAlignmentStyle.Right)
 					{
 						paragraph.nco().Z(CellAlignment.Right);
 					}
 					else
 					{
-						bool flag8 = horizontalAlignment == PrivovanSoft.Excel.HorizontalAlignmentStyle.Left;
-						if (flag8)
+						if (horizontalAlignment == PrivovanSoft.Excel.HorizontalAlignmentStyle.Left)
 						{
 							paragraph.nco().Z(CellAlignment.Left);
 						}
@@ -201,15 +193,13 @@ internal sealed class CellConverter : ElementConverterBase
 					num3++;
 					continue;
 			}
-			bool flag = templateType == default(ListTemplateType);
-			if (flag)
+			if (templateType == default(ListTemplateType))
 			{
 				listItem.Z(num2);
 				listItem.kez().Z(num2);
 				num2 += num2;
 				listItem.Z(ListNumbering.Custom);
-				bool flag2 = num3 > 3;
-				if (flag2)
+				if (num3 > 3)
 				{
 					listItem.key().U("Wingdings");
 					listItem.Z("ò");
@@ -217,12 +207,10 @@ internal sealed class CellConverter : ElementConverterBase
 			}
 			num3++;
 		}
-		bool flag3 = !name.Contains("Symbol");
-		if (flag3)
+		if (!name.Contains("Symbol"))
 		{
 			FontInfo2 cellFont = new FontInfo2();
-			bool flag4 = cell.nsm().u() != null;
-			if (flag4)
+			if (cell.nsm().u() != null)
 			{
 				cellFont.U(cell.nsm().u());
 			}

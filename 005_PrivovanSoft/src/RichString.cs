@@ -26,28 +26,24 @@ internal class RichString : SerializableValue
 
     protected void ReadFromExtended(BinaryReader reader, ref int remaining, ref int charCount, ref ushort runCount, ref uint extLength)
     {
-        bool flag = charCount > 0 || (runCount == 0 && extLength == 0);
-        if (flag)
+        if (charCount > 0 || (runCount == 0 && extLength == 0))
         {
             Flags = (TextFlags)reader.ReadByte();
             remaining--;
         }
-        bool flag2 = runCount == 0 && (Flags & TextFlags.RichText) != 0;
-        if (flag2)
+        if (runCount == 0 && (Flags & TextFlags.RichText) != 0)
         {
             runCount = reader.ReadUInt16();
             remaining -= 2;
         }
-        bool flag3 = extLength == 0 && (Flags & TextFlags.ExtendedData) != 0;
-        if (flag3)
+        if (extLength == 0 && (Flags & TextFlags.ExtendedData) != 0)
         {
             extLength = reader.ReadUInt32();
             remaining -= 4;
         }
         int num;
         char[] chars = new char[charCount];
-        bool flag4 = (Flags & TextFlags.HighByte) != 0;
-        if (flag4)
+        if ((Flags & TextFlags.HighByte) != 0)
         {
             num = 0;
             while (charCount > 0 && remaining > 0)
@@ -87,8 +83,7 @@ internal class RichString : SerializableValue
     public override int GetByteCount()
     {
         int num = 1;
-        bool flag = (Flags & TextFlags.HighByte) != 0;
-        if (flag)
+        if ((Flags & TextFlags.HighByte) != 0)
         {
             num += Text.Length * 2;
         }
@@ -102,8 +97,7 @@ internal class RichString : SerializableValue
     public override void WriteTo(BinaryWriter writer)
     {
         writer.Write((byte)Flags);
-        bool flag = (Flags & TextFlags.HighByte) != 0;
-        if (flag)
+        if ((Flags & TextFlags.HighByte) != 0)
         {
             foreach (char c in Text)
             {
@@ -138,8 +132,7 @@ internal class RichString : SerializableValue
         while (i < stringBuilder.Length)
         {
             char c = stringBuilder[i];
-            bool flag = !char.IsLetterOrDigit(c) && c != ' ';
-            if (flag)
+            if (!char.IsLetterOrDigit(c) && c != ' ')
             {
                 stringBuilder[i] = 'X';
             }
