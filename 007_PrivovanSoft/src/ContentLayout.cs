@@ -19,16 +19,14 @@ internal sealed class ContentLayout : LayoutItem2
 		// The first child that is not a container and whose own check passes supplies the starting
 		// offset.
 		LayoutItem2 first = (LayoutItem2)this.GetChildren(false).FirstOrDefault((LinkedNode node) => !(node is ContainerElement) && ((LinkedNode)(node as LayoutItem2)).GetDefaultValue());
-		bool flag = first != null;
-		if (flag)
+		if (first != null)
 		{
 			num = ((LinkedNode)first).GetBounds().u();
 			Border2? wq = this.GetVisualModel().U;
 			Border2? wq2 = first.GetVisualModel().U;
 			// Border spacing is added only when the two borders differ (one set and the other not,
 			// or both set and unequal) or the private flags disagree.
-			bool flag2 = ((wq.HasValue == wq2.HasValue) ? (wq.HasValue && wq.GetValueOrDefault() != wq2.GetValueOrDefault()) : true) || first.IsPrivate() != this.IsPrivate();
-			if (flag2)
+			if (((wq.HasValue == wq2.HasValue) ? (wq.HasValue && wq.GetValueOrDefault() != wq2.GetValueOrDefault()) : true) || first.IsPrivate() != this.IsPrivate())
 			{
 				Border2 wc = first.GetVisualModel().U.GetValueOrDefault();
 				double firstWidth = wc.u();
@@ -44,8 +42,7 @@ internal sealed class ContentLayout : LayoutItem2
 			num = wc.u();
 		}
 		ChoiceList jw = this.formField as ChoiceList;
-		bool flag5 = jw != null;
-		if (flag5)
+		if (jw != null)
 		{
 			// A choice list is as wide as its widest measured item plus 20; with no items the
 			// width is 0.
@@ -55,14 +52,12 @@ internal sealed class ContentLayout : LayoutItem2
 		else
 		{
 			FormattedField nw = this.formField as FormattedField;
-			bool flag6 = nw != null;
-			if (flag6)
+			if (nw != null)
 			{
 				// One extra unit is added when the count is above 1, and the height is multiplied
 				// by that count.
 				double num3 = (nw.IsReadOnly() <= 1) ? 0.0 : 1.0;
-				bool flag7 = !string.IsNullOrEmpty(nw.IsEnabled());
-				if (flag7)
+				if (!string.IsNullOrEmpty(nw.IsEnabled()))
 				{
 					this.SetBounds(new Bounds(num, this.GetLayout().u(), 0.0 + state.filter.ndq(nw.IsEnabled(), this.GetVisualModel()) + this.GetVisualModel().P.Value + num3, this.GetLayout().y() * (double)nw.IsReadOnly()));
 				}

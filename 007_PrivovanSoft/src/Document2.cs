@@ -92,12 +92,10 @@ internal sealed class Document2 : DocumentContext, PU, IDocument, CompletionOpti
 	protected override void SetTargetName(string name)
 	{
 		lt lt = TreeExtensions.C<lt>((CompletionOption)((DocumentContext)this).DSFgZ());
-		bool flag = lt == null;
-		if (flag)
+		if (lt == null)
 		{
 			IRecordLike wu = ((DocumentContext)this).DSFgZ();
-			bool flag2 = wu == null;
-			if (flag2)
+			if (wu == null)
 			{
 				return;
 			}

@@ -8,28 +8,23 @@ internal static class HslConverter
 	/// </summary>
 	private static double HueToChannel(double low, double high, double hue)
 	{
-		bool flag = hue < 0.0;
-		if (flag)
+		if (hue < 0.0)
 		{
 			hue += 1.0;
 		}
-		bool flag2 = hue > 1.0;
-		if (flag2)
+		if (hue > 1.0)
 		{
 			hue -= 1.0;
 		}
-		bool flag3 = hue < 0.16666666666666666;
-		if (flag3)
+		if (hue < 0.16666666666666666)
 		{
 			return low + (high - low) * 6.0 * hue;
 		}
-		bool flag4 = hue < 0.5;
-		if (flag4)
+		if (hue < 0.5)
 		{
 			return high;
 		}
-		bool flag5 = hue < 0.6666666666666666;
-		if (flag5)
+		if (hue < 0.6666666666666666)
 		{
 			return low + (high - low) * (0.6666666666666666 - hue) * 6.0;
 		}
@@ -42,8 +37,7 @@ internal static class HslConverter
 		double num2;
 		double num3;
 		// Zero saturation is grey: all three channels equal the lightness.
-		bool flag = saturation == 0.0;
-		if (flag)
+		if (saturation == 0.0)
 		{
 			num2 = (num = (num3 = lightness));
 		}
@@ -71,8 +65,7 @@ internal static class HslConverter
 		hue = 0.0;
 		lightness = (num4 + num5) / 2.0;
 		// Equal max and min means grey, which has no hue or saturation.
-		bool flag = num4 == num5;
-		if (flag)
+		if (num4 == num5)
 		{
 			saturation = (hue = 0.0);
 		}
@@ -80,8 +73,7 @@ internal static class HslConverter
 		{
 			double num6 = num4 - num5;
 			saturation = ((lightness > 0.5) ? (num6 / (2.0 - num4 - num5)) : (num6 / (num4 + num5)));
-			bool flag2 = num4 == num;
-			if (flag2)
+			if (num4 == num)
 			{
 				// Adding 6 when green is below blue keeps the red-sector hue non-negative before
 				// dividing by 6.
@@ -89,15 +81,13 @@ internal static class HslConverter
 			}
 			else
 			{
-				bool flag3 = num4 == num2;
-				if (flag3)
+				if (num4 == num2)
 				{
 					hue = (num3 - num) / num6 + 2.0;
 				}
 				else
 				{
-					bool flag4 = num4 == num3;
-					if (flag4)
+					if (num4 == num3)
 					{
 						hue = (num - num2) / num6 + 4.0;
 					}

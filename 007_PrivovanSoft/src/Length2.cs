@@ -19,8 +19,7 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 		}
 		else
 		{
-			bool flag2 = this.Equals(Length2.Unset);
-			if (flag2)
+			if (this.Equals(Length2.Unset))
 			{
 				result = EasingNames.b;
 			}
@@ -146,16 +145,13 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 	/// </summary>
 	public int CompareTo(Length2 other)
 	{
-		bool flag = this.value != 0.0 || other.value != 0.0;
-		if (flag)
+		if (this.value != 0.0 || other.value != 0.0)
 		{
-			bool flag2 = this.unit == other.unit;
-			if (flag2)
+			if (this.unit == other.unit)
 			{
 				return this.value.CompareTo(other.value);
 			}
-			bool flag3 = this.IsAbsolute() && other.IsAbsolute();
-			if (flag3)
+			if (this.IsAbsolute() && other.IsAbsolute())
 			{
 				// Both sides are absolute, so null options are never dereferenced here.
 				return this.ToPixels(null, 0).CompareTo(other.ToPixels(null, 0));
@@ -181,8 +177,7 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 		}
 		else
 		{
-			bool flag2 = num == 0.0;
-			if (flag2)
+			if (num == 0.0)
 			{
 				result = Length2.Zero;
 				success = true;
@@ -198,8 +193,7 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 
 	public static MeasureUnit ParseUnit(string text)
 	{
-		bool flag = text != null;
-		if (flag)
+		if (text != null)
 		{
 			// Branches on length and one distinguishing character before the full string compare,
 			// so each candidate is compared only when it could match.
@@ -428,8 +422,7 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 	/// </summary>
 	private void ReadViewportSize(IRenderOptions options, AggregateKind kind)
 	{
-		bool flag = options != null && kind != 0;
-		if (flag)
+		if (options != null && kind != 0)
 		{
 			double size = (kind != AggregateKind.WIDTH) ? options.QTFgu() : options.QTFgZ();
 		}
@@ -441,8 +434,7 @@ internal partial struct Length2 : IEquatable<Length2>, IComparable<Length2>, ICo
 	/// </summary>
 	private void EnsureFontSize(IRenderOptions options)
 	{
-		bool flag = options == null || options.QTFgC() <= 0.0;
-		if (flag)
+		if (options == null || options.QTFgC() <= 0.0)
 		{
 			throw new ArgumentException(EmbeddedStrings.GetString(-1352024307));
 		}

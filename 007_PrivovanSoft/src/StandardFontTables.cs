@@ -46,14 +46,12 @@ internal static class StandardFontTables
 			}
 			else
 			{
-				bool flag2 = first != null || second != null;
-				if (flag2)
+				if (first != null || second != null)
 				{
 					// The fourth slot takes precedence over the fifth when building the list part
 					// of a CompositeLabel.
 					ArrayDefinition definition = (fourth ?? fifth) as ArrayDefinition;
-					bool flag3 = definition != null;
-					if (flag3)
+					if (definition != null)
 					{
 						return new CompositeLabel(first, second, definition.Z(), sixth != null);
 					}
@@ -94,8 +92,7 @@ internal static class StandardFontTables
 			}
 			else
 			{
-				bool flag2 = value is CompositeLabel;
-				if (flag2)
+				if (value is CompositeLabel)
 				{
 					CompositeLabel label = (CompositeLabel)value;
 					string name = (label.First() != null) ? EasingNames.yA : EasingNames.uA;
@@ -151,19 +148,15 @@ internal static class StandardFontTables
 		public INode ResolveFont(TokenReader2 reader)
 		{
 			INode result = ExpressionParser2.ParseExpression(reader);
-			bool flag = result == null;
-			if (flag)
+			if (result == null)
 			{
 				INode node = ExpressionParser2.ParseTerm(reader) ?? ExpressionParser2.ParseWrappedSequence(reader);
-				bool flag2 = node != null;
-				if (flag2)
+				if (node != null)
 				{
-					bool flag3 = CharReader.u(reader) == '/';
-					if (flag3)
+					if (CharReader.u(reader) == '/')
 					{
 						CharReader.C(reader);
-						bool flag4 = CssValueParser.ReadKeywordMatch(reader, EasingNames.i);
-						if (flag4)
+						if (CssValueParser.ReadKeywordMatch(reader, EasingNames.i))
 						{
 							CharReader.u(reader);
 							List<INode> list = new List<INode>();
@@ -174,8 +167,7 @@ internal static class StandardFontTables
 							while (!reader.njy())
 							{
 								INode item = ExpressionParser2.ParseFunctionOrGroup(reader);
-								bool flag5 = item == null;
-								if (flag5)
+								if (item == null)
 								{
 									break;
 								}
@@ -188,8 +180,7 @@ internal static class StandardFontTables
 				}
 				else
 				{
-					bool flag6 = CssValueParser.ReadKeywordMatch(reader, EasingNames.i);
-					if (flag6)
+					if (CssValueParser.ReadKeywordMatch(reader, EasingNames.i))
 					{
 						CharReader.u(reader);
 						List<INode> list2 = new List<INode>();
@@ -198,21 +189,18 @@ internal static class StandardFontTables
 						while (!reader.njy())
 						{
 							INode item2 = ExpressionParser2.ParseFunctionOrGroup(reader);
-							bool flag7 = item2 == null;
-							if (flag7)
+							if (item2 == null)
 							{
 								break;
 							}
 							CharReader.u(reader);
 							list2.Add(item2);
 						}
-						bool flag8 = reader.Z() == '/';
-						if (flag8)
+						if (reader.Z() == '/')
 						{
 							CharReader.C(reader);
 							INode tail = ExpressionParser2.ParseTerm(reader) ?? ExpressionParser2.ParseWrappedSequence(reader);
-							bool flag9 = tail != null;
-							if (flag9)
+							if (tail != null)
 							{
 								return new CompositeLabel(null, tail, list2, bracketed2);
 							}

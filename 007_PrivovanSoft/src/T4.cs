@@ -16,8 +16,7 @@ internal sealed class MarkupSerializer : IElementFormatter
 		string text;
 		string prefix = element.Prefix;
 		string localName = element.LocalName;
-		bool flag = !string.IsNullOrEmpty(prefix);
-		if (flag)
+		if (!string.IsNullOrEmpty(prefix))
 		{
 			text = prefix + EmbeddedStrings.GetString(-1352013753) + localName;
 		}
@@ -78,8 +77,7 @@ internal sealed class MarkupSerializer : IElementFormatter
 		string prefix = element.Prefix;
 		System.Text.StringBuilder stringBuilder = BuilderPool.RentBuilder();
 		stringBuilder.Append('<');
-		bool flag = !string.IsNullOrEmpty(prefix);
-		if (flag)
+		if (!string.IsNullOrEmpty(prefix))
 		{
 			stringBuilder.Append(prefix).Append(':');
 		}
@@ -90,8 +88,7 @@ internal sealed class MarkupSerializer : IElementFormatter
 		}
 		// This is the complement of the condition in FormatElementText, so an element gets either
 		// a self-closing start tag or a separate closing tag, never both.
-		bool flag2 = selfClosing || !((CompletionOption)element).HasChildNodes;
-		if (flag2)
+		if (selfClosing || !((CompletionOption)element).HasChildNodes)
 		{
 			stringBuilder.Append(EmbeddedStrings.GetString(-1352093647));
 		}
@@ -130,29 +127,25 @@ internal sealed class MarkupSerializer : IElementFormatter
 		string localName = attribute.LocalName;
 		string value = attribute.Value;
 		System.Text.StringBuilder stringBuilder = BuilderPool.RentBuilder();
-		bool flag = string.IsNullOrEmpty(namespaceUri);
-		if (flag)
+		if (string.IsNullOrEmpty(namespaceUri))
 		{
 			stringBuilder.Append(localName);
 		}
 		else
 		{
-			bool flag2 = StringUtil.Is(namespaceUri, NameScopes.KeyFour);
-			if (flag2)
+			if (StringUtil.Is(namespaceUri, NameScopes.KeyFour))
 			{
 				stringBuilder.Append(NameScopes.KeyNine).Append(':').Append(localName);
 			}
 			else
 			{
-				bool flag3 = StringUtil.Is(namespaceUri, NameScopes.KeyThree);
-				if (flag3)
+				if (StringUtil.Is(namespaceUri, NameScopes.KeyThree))
 				{
 					stringBuilder.Append(NameScopes.KeyEight).Append(':').Append(localName);
 				}
 				else
 				{
-					bool flag4 = StringUtil.Is(namespaceUri, NameScopes.KeyTwo);
-					if (flag4)
+					if (StringUtil.Is(namespaceUri, NameScopes.KeyTwo))
 					{
 						stringBuilder.Append(MarkupSerializer.NormalizeNamespace(localName));
 					}
@@ -170,29 +163,25 @@ internal sealed class MarkupSerializer : IElementFormatter
 		{
 			// '&' is tested first so the text it produces is not re-escaped. Each character is
 			// handled exactly once.
-			bool flag5 = value[i] == '&';
-			if (flag5)
+			if (value[i] == '&')
 			{
 				stringBuilder.Append(EmbeddedStrings.GetString(-1352067636));
 			}
 			else
 			{
-				bool flag6 = value[i] == '\u00a0';
-				if (flag6)
+				if (value[i] == '\u00a0')
 				{
 					stringBuilder.Append(EmbeddedStrings.GetString(-1352093658));
 				}
 				else
 				{
-					bool flag7 = value[i] == '<';
-					if (flag7)
+					if (value[i] == '<')
 					{
 						stringBuilder.Append(EmbeddedStrings.GetString(-1352067608));
 					}
 					else
 					{
-						bool flag8 = value[i] == '"';
-						if (flag8)
+						if (value[i] == '"')
 						{
 							stringBuilder.Append(EmbeddedStrings.GetString(-1352067648));
 						}
@@ -217,29 +206,25 @@ internal sealed class MarkupSerializer : IElementFormatter
 		System.Text.StringBuilder stringBuilder = BuilderPool.RentBuilder();
 		for (int i = 0; i < content.Length; i++)
 		{
-			bool flag = content[i] == '&';
-			if (flag)
+			if (content[i] == '&')
 			{
 				stringBuilder.Append(EmbeddedStrings.GetString(-1352067636));
 			}
 			else
 			{
-				bool flag2 = content[i] == '\u00a0';
-				if (flag2)
+				if (content[i] == '\u00a0')
 				{
 					stringBuilder.Append(EmbeddedStrings.GetString(-1352093658));
 				}
 				else
 				{
-					bool flag3 = content[i] == '>';
-					if (flag3)
+					if (content[i] == '>')
 					{
 						stringBuilder.Append(EmbeddedStrings.GetString(-1352067595));
 					}
 					else
 					{
-						bool flag4 = content[i] == '<';
-						if (flag4)
+						if (content[i] == '<')
 						{
 							stringBuilder.Append(EmbeddedStrings.GetString(-1352067608));
 						}
@@ -358,8 +343,7 @@ internal static class NodeKeyExtensions
 	internal static ClonableNode AssignKeyToNode(this ClonableNode node, Document4 document)
 	{
 		Document4 current = node.ValidateWritable();
-		bool flag = current == null;
-		if (flag)
+		if (current == null)
 		{
 			node.ApplyValue(document);
 		}
@@ -367,8 +351,7 @@ internal static class NodeKeyExtensions
 		{
 			// A node already bound to another document is cloned with remapped references rather
 			// than reparented. A node bound to the same document is returned unchanged.
-			bool flag2 = current != document;
-			if (flag2)
+			if (current != document)
 			{
 				NodeKeyExtensions.KeyRemapper remapper = new NodeKeyExtensions.KeyRemapper(document);
 				node = node.CloneWith(new Func<LazyNode, VisitableNode>(remapper.Remap));
@@ -400,11 +383,9 @@ internal static class NodeKeyExtensions
 			// shared or cyclic references map to one copy.
 			Dictionary<Document4, LazyNode> dictionary = node.GetEmpty();
 			LazyNode copy;
-			bool flag = dictionary != null;
-			if (flag)
+			if (dictionary != null)
 			{
-				bool flag2 = dictionary.TryGetValue(this.document, out copy);
-				if (flag2)
+				if (dictionary.TryGetValue(this.document, out copy))
 				{
 					return copy;
 				}
@@ -655,8 +636,7 @@ internal sealed class TransparentBltRecord : RecordBase5
 		this.SourceHeight(reader.ReadInt32());
 		// A zero value here means there is no bitmap, so BitmapData stays null. Consumers must
 		// check it for null.
-		bool flag = this.UsageSource() != 0U;
-		if (flag)
+		if (this.UsageSource() != 0U)
 		{
 			this.BitmapData(new IconImage(this.BackgroundColor(), this.UsageSource(), this.BitmapOffset(), this.BitmapSize(), this.RecordOffset()));
 			this.BitmapData().ReadFrom(reader);
@@ -711,8 +691,7 @@ internal sealed class ColumnRangeEnumerator : System.Collections.IEnumerator
 		// In used-only mode the walk is limited to rows and cells that actually exist. This keeps
 		// the rows[...] and GetCells()[...] indexing within the collections' counts.
 		this.rows = ((Renderer)this.range).Context().GetRows();
-		bool flag = this.usedOnly;
-		if (flag)
+		if (this.usedOnly)
 		{
 			// If the row collection is empty this gives -1, so MoveNext returns false at once, as
 			// long as the first row is not negative.
@@ -760,8 +739,7 @@ internal sealed class ColumnRangeEnumerator : System.Collections.IEnumerator
 	{
 		// Current is only valid after MoveNext has returned true. Before that, the column index
 		// sits one before the range.
-		bool flag = this.range.IsOutOfBounds(this.rowIndex, this.columnIndex);
-		if (flag)
+		if (this.range.IsOutOfBounds(this.rowIndex, this.columnIndex))
 		{
 			throw new InvalidOperationException(EmbeddedStrings.GetString(-1351977604));
 		}
@@ -773,8 +751,7 @@ internal sealed class ColumnRangeEnumerator : System.Collections.IEnumerator
 		while (this.rowIndex <= this.lastRow)
 		{
 			int num;
-			bool flag = this.usedOnly;
-			if (flag)
+			if (this.usedOnly)
 			{
 				// The last column is recomputed for each row in used-only mode, because each row
 				// can hold a different number of cells.
@@ -785,8 +762,7 @@ internal sealed class ColumnRangeEnumerator : System.Collections.IEnumerator
 				num = this.range.LastColumn();
 			}
 			this.columnIndex++;
-			bool flag2 = this.columnIndex <= num;
-			if (flag2)
+			if (this.columnIndex <= num)
 			{
 				return true;
 			}
@@ -842,8 +818,7 @@ internal sealed class LayoutBuilder
 		System.Collections.Generic.List<Element3> children = new System.Collections.Generic.List<Element3>();
 		foreach (CompletionOption child in ((CompletionOption)element).ChildNodes)
 		{
-			bool flag = child is SplittableText;
-			if (flag)
+			if (child is SplittableText)
 			{
 				children.Add(this.RenderText(child as SplittableText, sequence));
 			}
@@ -851,8 +826,7 @@ internal sealed class LayoutBuilder
 			{
 				// Child nodes that are neither text nor elements are skipped and get no layout
 				// node.
-				bool flag2 = child is IMeasurable;
-				if (flag2)
+				if (child is IMeasurable)
 				{
 					children.Add(this.RenderElement(child as IMeasurable, sequence, style));
 				}
@@ -910,8 +884,7 @@ internal sealed class IntegerMath
 	{
 		// Zero and negative input are rejected, because the shift loop would never run and -1
 		// would be returned.
-		bool flag = value <= 0;
-		if (flag)
+		if (value <= 0)
 		{
 			throw new System.ArgumentException(value.ToString() + EmbeddedStrings.GetString(-1351897989));
 		}
@@ -928,15 +901,13 @@ internal sealed class IntegerMath
 
 	public static int LeastCommonMultiple(int first, int second)
 	{
-		bool flag = first <= 0 || second <= 0;
-		if (flag)
+		if (first <= 0 || second <= 0)
 		{
 			throw new System.ArgumentException(EmbeddedStrings.GetString(-1351898001));
 		}
 		int num;
 		int num2;
-		bool flag2 = first > second;
-		if (flag2)
+		if (first > second)
 		{
 			num = first;
 			num2 = second;
@@ -955,8 +926,7 @@ internal sealed class IntegerMath
 		{
 			// The product is computed in int without a checked context. Large inputs can wrap
 			// around before the modulo is taken.
-			bool flag3 = num * i % num2 == 0;
-			if (flag3)
+			if (num * i % num2 == 0)
 			{
 				return i * num;
 			}
@@ -967,8 +937,7 @@ internal sealed class IntegerMath
 
 	public static int LeastCommonMultiple(int[] values)
 	{
-		bool flag = values.Length < 2;
-		if (flag)
+		if (values.Length < 2)
 		{
 			throw new System.Exception(EmbeddedStrings.GetString(-1351897317));
 		}
@@ -979,8 +948,7 @@ internal sealed class IntegerMath
 		{
 			// Entries before the last two are checked here. The last two are checked inside the
 			// pairwise overload.
-			bool flag2 = values[i] <= 0;
-			if (flag2)
+			if (values[i] <= 0)
 			{
 				throw new System.ArgumentException(EmbeddedStrings.GetString(-1351897256));
 			}
@@ -993,15 +961,13 @@ internal sealed class IntegerMath
 	{
 		// Zero is allowed here, unlike in LeastCommonMultiple. Only negative operands are
 		// rejected.
-		bool flag = first < 0 || second < 0;
-		if (flag)
+		if (first < 0 || second < 0)
 		{
 			throw new System.ArgumentException(EmbeddedStrings.GetString(-1351897161));
 		}
 		int num;
 		int num2;
-		bool flag2 = first > second;
-		if (flag2)
+		if (first > second)
 		{
 			num = first;
 			num2 = second;
@@ -1037,8 +1003,7 @@ internal sealed class IntegerMath
 
 	public static int GreatestCommonDivisor(int[] values)
 	{
-		bool flag = values.Length < 2;
-		if (flag)
+		if (values.Length < 2)
 		{
 			throw new System.Exception(EmbeddedStrings.GetString(-1351897317));
 		}
@@ -1046,8 +1011,7 @@ internal sealed class IntegerMath
 		for (int i = values.Length - 3; i >= 0; i--)
 		{
 			// Zero entries pass this check, the same way the pairwise overload allows them.
-			bool flag2 = values[i] < 0;
-			if (flag2)
+			if (values[i] < 0)
 			{
 				throw new System.ArgumentException(EmbeddedStrings.GetString(-1351897256));
 			}

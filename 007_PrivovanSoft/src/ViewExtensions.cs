@@ -459,8 +459,7 @@ internal sealed class PixelConverter
 	/// </summary>
 	public void Prepare()
 	{
-		bool flag = !this.skipTables;
-		if (flag)
+		if (!this.skipTables)
 		{
 			this.BuildTables();
 		}

@@ -105,8 +105,7 @@ namespace cyvera.Core
             {
                 bool result;
                 bool flag = topMode != 0;
-                bool flag2 = !flag && firstCondition != null;
-                if (flag2)
+                if (!flag && firstCondition != null)
                 {
                     flag = (firstCondition.DataType != 0);
                 }

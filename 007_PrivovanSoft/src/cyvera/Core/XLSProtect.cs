@@ -14,8 +14,7 @@ namespace cyvera.Core
             ushort result;
 
             ushort hash = 0;
-            bool flag = password.Length == 0;
-            if (flag)
+            if (password.Length == 0)
 			{
                 result = hash;
 			}
@@ -39,8 +38,7 @@ namespace cyvera.Core
         public void Protect(string Password)
         {
             protectedFlag = true;
-            bool flag = Password != string.Empty;
-            if (flag)
+            if (Password != string.Empty)
             {
                 passwordHash = this.HashPassword(Password);
             }

@@ -35,15 +35,13 @@ namespace cyvera.Core
                 UInt16 sheetCount = data.GetWord(offset);
                 offset += 2U;
                 UInt16 word = data.GetWord(offset);
-                bool flag = (int)sheetCount == 1 && (int)word == 14849;
-                if (flag)
+                if ((int)sheetCount == 1 && (int)word == 14849)
                 {
                     _addinfunc = true;
                     int result = 1;
                     return result;
                 }
-                bool flag2 = (int)word == 1025;
-                if (flag2)
+                if ((int)word == 1025)
                 {
                     isSelfDoc = true;
                     offset += 2U;
@@ -78,14 +76,12 @@ namespace cyvera.Core
         {
             int count = externNames.Count;
             int size = 0;
-            bool flag = count > 0;
-            if (flag)
+            if (count > 0)
             {
                 for (int i = 0; i < count; i++)
                 {
                     SBExternName sbexternName = (SBExternName)externNames[i];
-                    bool flag2 = sbexternName != null;
-                    if (flag2)
+                    if (sbexternName != null)
                     {
                         size += 4 + sbexternName.DataSize;
                     }
@@ -118,8 +114,7 @@ namespace cyvera.Core
             }
             else
             {
-                bool flag = isSelfDoc;
-                if (flag)
+                if (isSelfDoc)
                 {
                     blob = new Blob(8);
                     blob.AddBiffHeader(430, 4);
@@ -130,8 +125,7 @@ namespace cyvera.Core
                 {
                     int size = 9 + documentName.Length * 2;
                     int count = sheetNames.Count;
-                    bool flag2 = count > 0;
-                    if (flag2)
+                    if (count > 0)
                     {
                         for (int i = 0; i < count; i++)
                         {
@@ -144,8 +138,7 @@ namespace cyvera.Core
                     blob.AddWord(documentName.Length);
                     blob.AddByte(1);
                     blob.AddWideString(documentName);
-                    bool flag3 = count > 0;
-                    if (flag3)
+                    if (count > 0)
                     {
                         for (int j = 0; j < count; j++)
                         {
@@ -156,14 +149,12 @@ namespace cyvera.Core
                         }
                     }
                     count = externNames.Count;
-                    bool flag4 = count > 0;
-                    if (flag4)
+                    if (count > 0)
                     {
                         for (int k = 0; k < count; k++)
                         {
                             SBExternName sbexternName = (SBExternName)externNames[k];
-                            bool flag5 = sbexternName != null;
-                            if (flag5)
+                            if (sbexternName != null)
                             {
                                 sbexternName.Store(blob);
                             }

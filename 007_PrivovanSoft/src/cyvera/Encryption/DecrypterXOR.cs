@@ -21,8 +21,7 @@ namespace cyvera.Encryption
             byte[] bytes = Decrypter.UnicodeToAnsi(password);
             int length = bytes.Length;
             UInt16 hash = 0;
-            bool flag = length > 0;
-            if (flag)
+            if (length > 0)
             {
                 for (int i = 0; i < length; i++)
                 {
@@ -61,14 +60,12 @@ namespace cyvera.Encryption
             int length = bytes.Length;
             byte lowByte = (byte)keyValue;
             byte highByte = (byte)(keyValue >> 8);
-            bool flag = length > 16;
-            if (flag)
+            if (length > 16)
             {
                 length = 16;
             }
             Buffer.BlockCopy(bytes, 0, key, 0, length);
-            bool flag2 = length < 16;
-            if (flag2)
+            if (length < 16)
             {
                 Buffer.BlockCopy(array, 0, key, length, 16 - length);
             }
@@ -91,16 +88,14 @@ namespace cyvera.Encryption
             UInt16 storedHash = 0;
             UInt16 keyValue = 0;
             int length = header.Length;
-            bool flag = length == 4;
-            if (flag)
+            if (length == 4)
             {
                 keyValue = (UInt16)((int)header[0] | (int)header[1] << 8);
                 storedHash = (UInt16)((int)header[2] | (int)header[3] << 8);
             }
             else
             {
-                bool flag2 = length > 4;
-                if (flag2)
+                if (length > 4)
                 {
                     keyValue = (UInt16)((int)header[2] | (int)header[3] << 8);
                     storedHash = (UInt16)((int)header[4] | (int)header[5] << 8);
@@ -110,13 +105,11 @@ namespace cyvera.Encryption
                     result = -1001;
                 }
             }
-            bool flag3 = result == 1 && (int)storedHash != (int)hash;
-            if (flag3)
+            if (result == 1 && (int)storedHash != (int)hash)
             {
                 result = -1005;
             }
-            bool flag4 = result == 1;
-            if (flag4)
+            if (result == 1)
             {
                 this.BuildKey(keyValue, currentPassword);
             }
@@ -130,8 +123,7 @@ namespace cyvera.Encryption
 
         public override void Decrypt(byte[] data, int count)
         {
-            bool flag = count == 0;
-            if (flag)
+            if (count == 0)
             {
                 return;
             }
