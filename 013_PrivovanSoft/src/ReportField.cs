@@ -41,8 +41,7 @@ internal sealed class ReportField : ElementBase2, qd, IRenderContext, IChildNode
 		get
 		{
 			string objA = PropertyStore.Z(this, PropertyKey.Gh);
-			bool flag = !string.IsNullOrEmpty(objA);
-			if (flag)
+			if (!string.IsNullOrEmpty(objA))
 			{
 				return this.lai()?.bSFgZ(objA) as IRenderContext;
 			}

@@ -46,8 +46,7 @@ internal sealed class ShapeConverter : ShapeBase
 		result.mfy().y((Xk)excelShape.M.Outline.TailEndLength);
 		result.mfy().C((Xk)excelShape.M.Outline.TailEndWidth);
 		PictureFillBrush pictureFillBrush = excelShape.M.Fill as PictureFillBrush;
-		bool flag = pictureFillBrush != null;
-		if (flag)
+		if (pictureFillBrush != null)
 		{
 			// The image bytes are copied into a new stream, so the shape does not hold on to the
 			// source stream.
@@ -56,8 +55,7 @@ internal sealed class ShapeConverter : ShapeBase
 		}
 		else
 		{
-			bool flag2 = excelShape.M.Fill is SolidColorBrush;
-			if (flag2)
+			if (excelShape.M.Fill is SolidColorBrush)
 			{
 				result.lws().Z(this.ToColor(excelShape.M.Fill));
 			}
@@ -94,8 +92,7 @@ internal sealed class ShapeConverter : ShapeBase
 		result.mfz().Z((vj)excelShape.M.Text.TextDirection);
 		result.mfz().Z((yW)excelShape.M.Text.VerticalOverflow);
 		result.mfz().Z((CW)excelShape.M.Text.HorizontalOverflow);
-		bool flag3 = excelShape.M.Text.Blocks.Count > 0;
-		if (flag3)
+		if (excelShape.M.Text.Blocks.Count > 0)
 		{
 			foreach (Block block in excelShape.M.Text.Blocks)
 			{
