@@ -21,12 +21,12 @@ namespace PrivovanSoft.Document
         /// <summary>
         /// Returns the length of the common prefix, for example "arial" and "arimo" give 3.
         /// </summary>
-        private static int CompareStrings(string str1, string str2)
+        private static int CompareStrings(string first, string second)
         {
             int idx = 0;
-            for (; idx < str1.Length && idx < str2.Length; idx++)
+            for (; idx < first.Length && idx < second.Length; idx++)
             {
-                if (str1[idx] != str2[idx]) break;
+                if (first[idx] != second[idx]) break;
             }
             return idx;
         }
