@@ -235,12 +235,12 @@ namespace PrivovanSoft.Document.Pagination
 					right = right + base.Metrics.Font.GetKerning(((CharFrame)frameBase).charStorage, this.charStorage) / 1000.0 * base.Metrics.HScale;
 				}
 				SingleBorder? border = this.CharacterFormat.Border;
-				SingleBorder? nullable1 = ((CharFrame)frameBase).CharacterFormat.Border;
+				SingleBorder? previousBorder = ((CharFrame)frameBase).CharacterFormat.Border;
 				// Where the border changes between characters, both borders' widths are added as a
 				// gap.
-				if ((border.HasValue != nullable1.HasValue ? true : (!border.HasValue ? false : border.GetValueOrDefault() != nullable1.GetValueOrDefault())))
+				if ((border.HasValue != previousBorder.HasValue ? true : (!border.HasValue ? false : border.GetValueOrDefault() != previousBorder.GetValueOrDefault())))
 				{
-					right = (right + nullable1.GetValueOrDefault(SingleBorder.None).RenderedWidth) + border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
+					right = (right + previousBorder.GetValueOrDefault(SingleBorder.None).RenderedWidth) + border.GetValueOrDefault(SingleBorder.None).RenderedWidth;
 				}
 			}
 			else
@@ -294,25 +294,25 @@ namespace PrivovanSoft.Document.Pagination
 			{
 				Point[] point = new Point[4];
 				Point[] pointArray1 = point;
-				int num = 0;
+				int topLeftIndex = 0;
 				bounds = this.Bounds;
-				pointArray1[num] = new Point(bounds.Left, 0);
+				pointArray1[topLeftIndex] = new Point(bounds.Left, 0);
 				Point[] numArray = point;
-				int num1 = 1;
+				int topRightIndex = 1;
 				bounds = this.Bounds;
-				numArray[num1] = new Point(bounds.Right, 0);
+				numArray[topRightIndex] = new Point(bounds.Right, 0);
 				Point[] pointArray2 = point;
-				int num2 = 2;
+				int bottomRightIndex = 2;
 				bounds = this.Bounds;
 				double right = bounds.Right;
 				bounds = this.Parent.Bounds;
-				pointArray2[num2] = new Point(right, bounds.Height);
+				pointArray2[bottomRightIndex] = new Point(right, bounds.Height);
 				Point[] numArray1 = point;
-				int num3 = 3;
+				int bottomLeftIndex = 3;
 				bounds = this.Bounds;
 				double left = bounds.Left;
 				bounds = this.Parent.Bounds;
-				numArray1[num3] = new Point(left, bounds.Height);
+				numArray1[bottomLeftIndex] = new Point(left, bounds.Height);
 				pointArray = point;
 				brush.SetSolid(value);
 				renderer.DrawPolygon(pointArray, null, brush, matrix);
@@ -333,8 +333,8 @@ namespace PrivovanSoft.Document.Pagination
 						// luma 166 or less becomes white, and on lighter cells dark gray. For
 						// example, a cell of (100,100,100) has luma 100, so the text is white.
 						// This writes the color into the character format.
-						double num4 = (color.R * 0.299 + color.G * 0.587 + color.B * 0.114);
-						if (num4 <= 166)
+						double luma = (color.R * 0.299 + color.G * 0.587 + color.B * 0.114);
+						if (luma <= 166)
 						{
 							this.CharacterFormat.FontColor = new Color("#FFFFFF");
 						}
