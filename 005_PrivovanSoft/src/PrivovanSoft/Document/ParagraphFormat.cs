@@ -975,14 +975,14 @@ namespace PrivovanSoft.Document
                     return false;
                 }
             }
-            TabStop[] array = tabs.GetCustomTabs().ToArray();
-			TabStop[] array2 = paragraphFormat.tabs.GetCustomTabs().ToArray();
+            TabStop[] customTabs = tabs.GetCustomTabs().ToArray();
+			TabStop[] otherCustomTabs = paragraphFormat.tabs.GetCustomTabs().ToArray();
 			// Tabs must match in count and in order, position by position.
-			if (array.Length == array2.Length)
+			if (customTabs.Length == otherCustomTabs.Length)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < customTabs.Length; i++)
 				{
-					if (!array[i].Equals(array2[i]))
+					if (!customTabs[i].Equals(otherCustomTabs[i]))
 					{
 						return false;
 					}
