@@ -53,10 +53,10 @@ namespace PrivovanSoft.Document.Pagination
 		/// </summary>
 		private static NumberStyle? NumeralStyleFromString(string s)
 		{
-			string text = s;
-			if (text != null)
+			string styleName = s;
+			if (styleName != null)
 			{
-				switch (text)
+				switch (styleName)
 				{
 					case "Ordinal":
 						{
@@ -98,58 +98,58 @@ namespace PrivovanSoft.Document.Pagination
 		/// </summary>
 		public static string FormatNumber(int number, NumberStyle style)
 		{
-			string str;
+			string formatted;
 			switch (style)
 			{
 				case NumberStyle.UpperLetter:
 				case NumberStyle.LowerLetter:
 				{
-					string str1 = string.Concat(new string((char)(97 + (number - 1) % 26), (number - 1) / 26 + 1));
+					string letters = string.Concat(new string((char)(97 + (number - 1) % 26), (number - 1) / 26 + 1));
 					if (style == NumberStyle.UpperLetter)
 					{
-						str1 = str1.ToUpperInvariant();
+						letters = letters.ToUpperInvariant();
 					}
-					str = str1;
+					formatted = letters;
 					break;
 				}
 
 				case NumberStyle.LowerRoman:
 				{
-					str = NumeralConverter.ToLowerRoman(number);
+					formatted = NumeralConverter.ToLowerRoman(number);
 					break;
 				}
 
 				case NumberStyle.UpperRoman:
 				{
-					str = NumeralConverter.ToUpperRoman(number);
+					formatted = NumeralConverter.ToUpperRoman(number);
 					break;
 				}
 
 				case NumberStyle.Ordinal:
 				{
-					str = NumeralConverter.ToOrdinalSuffix(number);
+					formatted = NumeralConverter.ToOrdinalSuffix(number);
 					break;
 				}
 
 				case NumberStyle.OrdinalText:
 				{
-					str = NumeralConverter.ToOrdinalWords(number);
+					formatted = NumeralConverter.ToOrdinalWords(number);
 					break;
 				}
 
 				case NumberStyle.CardinalText:
 				{
-					str = NumeralConverter.ToCardinalWords(number);
+					formatted = NumeralConverter.ToCardinalWords(number);
 					break;
 				}
 
 				default:
 				{
-					str = number.ToString();
+					formatted = number.ToString();
 					break;
 				}
 			}
-			return str;
+			return formatted;
 		}
 
 		/// <summary>
@@ -162,8 +162,8 @@ namespace PrivovanSoft.Document.Pagination
 			int i;
 			MatchCollection matchCollections;
 			string instructionText = f.GetInstructionText();
-			bool flag = false;
-            NumberStyle? nullable = null;
+			bool mergeFormat = false;
+            NumberStyle? switchStyle = null;
 			if (!string.IsNullOrWhiteSpace(instructionText))
 			{
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
@@ -176,20 +176,20 @@ namespace PrivovanSoft.Document.Pagination
 						i++;
 						if (matchCollections[i].Value.Equals("MERGEFORMAT", StringComparison.OrdinalIgnoreCase))
 						{
-							flag = true;
+							mergeFormat = true;
 						}
-						else if (!nullable.HasValue)
+						else if (!switchStyle.HasValue)
 						{
 							// Quotes and any MERGEFORMAT text are stripped before mapping, so a
 							// token such as "ROMAN" still resolves.
-							nullable = AutoUpdateFields.NumeralStyleFromString(matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty));
+							switchStyle = AutoUpdateFields.NumeralStyleFromString(matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty));
 						}
 					}
 				}
 			}
-			CharacterFormat characterFormat = (!flag ? f.CharacterFormat : f.GetCharacterFormat());
+			CharacterFormat characterFormat = (!mergeFormat ? f.CharacterFormat : f.GetCharacterFormat());
 			f.ResultInlines.Clear();
-            Run run = new Run(f.Document, AutoUpdateFields.FormatNumber(value, nullable.GetValueOrDefault(style)))
+            Run run = new Run(f.Document, AutoUpdateFields.FormatNumber(value, switchStyle.GetValueOrDefault(style)))
             {
                  CharacterFormat = characterFormat.Clone()
             };
@@ -204,11 +204,11 @@ namespace PrivovanSoft.Document.Pagination
 		public static void UpdateDateTimeField(Field f, DateTime date, bool convertUTC)
 		{
 			int i;
-			string str;
+			string formatted;
 			MatchCollection matchCollections;
 			string instructionText = f.GetInstructionText();
-			bool flag = false;
-			string str1 = null;
+			bool mergeFormat = false;
+			string picture = null;
 			if (!string.IsNullOrWhiteSpace(instructionText))
 			{
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
@@ -219,25 +219,25 @@ namespace PrivovanSoft.Document.Pagination
 						i++;
 						if (matchCollections[i].Value.Equals("MERGEFORMAT", StringComparison.OrdinalIgnoreCase))
 						{
-							flag = true;
+							mergeFormat = true;
 						}
 					}
 					else if ((string.Equals(matchCollections[i].Value, "\\@") || string.Equals(matchCollections[i].Value, "@")) && i < matchCollections.Count - 1)
 					{
 						i++;
-						str1 = matchCollections[i].Value.Trim(new char[] { '\"' });
+						picture = matchCollections[i].Value.Trim(new char[] { '\"' });
 					}
 				}
 			}
 			CultureInfo cultureInfo;
-			CharacterFormat characterFormat = (!flag ? f.CharacterFormat : f.GetCharacterFormat());
+			CharacterFormat characterFormat = (!mergeFormat ? f.CharacterFormat : f.GetCharacterFormat());
 			f.ResultInlines.Clear();
-			if (!string.IsNullOrWhiteSpace(str1))
+			if (!string.IsNullOrWhiteSpace(picture))
 			{
-				str1 = str1.Replace("am/pm", "tt");
-				str1 = str1.Replace("AM/PM", "tt");
+				picture = picture.Replace("am/pm", "tt");
+				picture = picture.Replace("AM/PM", "tt");
 			}
-			str = string.Empty;
+			formatted = string.Empty;
 			// The culture comes from the last instruction run that has a language set. If none has
 			// one, the field's own language is used, and failing that en-US.
 			cultureInfo = f.CharacterFormat.Language ?? new CultureInfo("en-US");
@@ -251,17 +251,17 @@ namespace PrivovanSoft.Document.Pagination
 			}
 			try
 			{
-				if (string.IsNullOrWhiteSpace(str1))
+				if (string.IsNullOrWhiteSpace(picture))
 				{
-					str1 = (convertUTC ? "dddd, MMMM dd, yyyy hh:mm:ss tt" : "dddd, MMMM yyyy");
+					picture = (convertUTC ? "dddd, MMMM dd, yyyy hh:mm:ss tt" : "dddd, MMMM yyyy");
 				}
-				str = (convertUTC ? date.ToString(str1, cultureInfo) : date.ToString(str1, cultureInfo));
+				formatted = (convertUTC ? date.ToString(picture, cultureInfo) : date.ToString(picture, cultureInfo));
 			}
 			catch
 			{
-				str = date.ToString();
+				formatted = date.ToString();
 			}
-            Run run = new Run(f.Document, str)
+            Run run = new Run(f.Document, formatted)
             {
                 CharacterFormat = characterFormat.Clone()
             };
@@ -277,7 +277,7 @@ namespace PrivovanSoft.Document.Pagination
 			int i;
 			MatchCollection matchCollections;
 			string instructionText = f.GetInstructionText();
-			bool flag = false;
+			bool mergeFormat = false;
 			if (!string.IsNullOrWhiteSpace(instructionText))
 			{
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
@@ -288,12 +288,12 @@ namespace PrivovanSoft.Document.Pagination
 						i++;
 						if (matchCollections[i].Value.Equals("MERGEFORMAT", StringComparison.OrdinalIgnoreCase))
 						{
-							flag = true;
+							mergeFormat = true;
 						}
 					}
 				}
 			}
-			CharacterFormat characterFormat = (!flag ? f.CharacterFormat : f.GetCharacterFormat());
+			CharacterFormat characterFormat = (!mergeFormat ? f.CharacterFormat : f.GetCharacterFormat());
 			f.ResultInlines.Clear();
             Run run = new Run(f.Document, text)
 			{
@@ -316,11 +316,11 @@ namespace PrivovanSoft.Document.Pagination
 			string instructionText = f.GetInstructionText();
 			if (!string.IsNullOrWhiteSpace(instructionText))
 			{
-				bool flag = false;
-				string str = string.Empty;
+				bool mergeFormat = false;
+				string fontName = string.Empty;
 				startIndex = 0;
-				double num = 0;
-				bool flag1 = false;
+				double fontSize = 0;
+				bool hasFontSize = false;
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
 				for (i = 0; i < matchCollections.Count; i++)
 				{
@@ -329,41 +329,41 @@ namespace PrivovanSoft.Document.Pagination
 						i++;
 						if (matchCollections[i].Value.Equals("MERGEFORMAT", StringComparison.OrdinalIgnoreCase))
 						{
-							flag = true;
+							mergeFormat = true;
 						}
 					}
 					else if (matchCollections[i].Value == "\\f" && i < matchCollections.Count - 1)
 					{
 						i++;
-						str = matchCollections[i].Value.Trim(new char[] { '\"' });
+						fontName = matchCollections[i].Value.Trim(new char[] { '\"' });
 					}
 					else if (matchCollections[i].Value == "\\s" && i < matchCollections.Count - 1)
 					{
 						i++;
-						// If the size fails to parse, num is left at 0, and that 0 becomes the run
+						// If the size fails to parse, fontSize is left at 0, and that 0 becomes the run
 						// size.
-						double.TryParse(matchCollections[i].Value, out num);
-						flag1 = true;
+						double.TryParse(matchCollections[i].Value, out fontSize);
+						hasFontSize = true;
 					}
 					else
 					{
-						int num1;
-						if (int.TryParse(matchCollections[i].Value, out num1))
+						int code;
+						if (int.TryParse(matchCollections[i].Value, out code))
 						{
-							startIndex = num1;
+							startIndex = code;
 						}
 					}
 				}
 				if (startIndex >= 32)
 				{
-					CharacterFormat characterFormat = (!flag ? f.CharacterFormat : f.GetCharacterFormat());
+					CharacterFormat characterFormat = (!mergeFormat ? f.CharacterFormat : f.GetCharacterFormat());
 					f.ResultInlines.Clear();
                     run = new Run(f.Document, (char)startIndex);
 					run.CharacterFormat = characterFormat.Clone();
-					run.CharacterFormat.FontName = str;
-					if (flag1)
+					run.CharacterFormat.FontName = fontName;
+					if (hasFontSize)
 					{
-						run.CharacterFormat.Size = num;
+						run.CharacterFormat.Size = fontSize;
 					}
 					f.ResultInlines.Add(run);
 				}
@@ -379,13 +379,13 @@ namespace PrivovanSoft.Document.Pagination
 		{
 			int i;
 			MatchCollection matchCollections;
-			string str;
+			string bookmarkName;
 			string instructionText = f.GetInstructionText();
 			Page item;
 			Run run;
 			Run run1;
-			NumberStyle? nullable = null;
-			str = string.Empty;
+			NumberStyle? switchStyle = null;
+			bookmarkName = string.Empty;
 			if (!string.IsNullOrWhiteSpace(instructionText))
 			{
 				matchCollections = AutoUpdateFields.pattern.Matches(instructionText);
@@ -397,21 +397,21 @@ namespace PrivovanSoft.Document.Pagination
 						if (string.Equals(matchCollections[i].Value, "\\*") && i < matchCollections.Count - 1)
 						{
 							i++;
-							if (!nullable.HasValue)
+							if (!switchStyle.HasValue)
 							{
-								nullable = AutoUpdateFields.NumeralStyleFromString(matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty));
+								switchStyle = AutoUpdateFields.NumeralStyleFromString(matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty));
 							}
 						}
-						else if (string.IsNullOrWhiteSpace(str))
+						else if (string.IsNullOrWhiteSpace(bookmarkName))
 						{
-							str = matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty);
+							bookmarkName = matchCollections[i].Value.Trim(new char[] { '\"' }).Replace("MERGEFORMAT", string.Empty);
 						}
 					}
 				}
 			}
 			// For an unknown bookmark, any existing visible result text is kept. Only an empty
 			// result is replaced with "?".
-			if (string.IsNullOrWhiteSpace(str) || !this.bookmarksStorage.TryGetValue(str, out item))
+			if (string.IsNullOrWhiteSpace(bookmarkName) || !this.bookmarksStorage.TryGetValue(bookmarkName, out item))
 			{
 				if (!f.ResultInlines.Any<Inline>((Inline el) => {
                     if (el is Run)
@@ -435,7 +435,7 @@ namespace PrivovanSoft.Document.Pagination
 				// A page whose numbering style is None is shown in decimal.
 				NumberStyle numberStyle = (item.PageSetup.PageNumberStyle == NumberStyle.None ? NumberStyle.Decimal : item.PageSetup.PageNumberStyle);
 				f.ResultInlines.Clear();
-                run = new Run(f.Document, AutoUpdateFields.FormatNumber(item.PageNumber, nullable.GetValueOrDefault(numberStyle)))
+                run = new Run(f.Document, AutoUpdateFields.FormatNumber(item.PageNumber, switchStyle.GetValueOrDefault(numberStyle)))
 				{
 					CharacterFormat = f.CharacterFormat.Clone()
 				};
@@ -463,7 +463,7 @@ namespace PrivovanSoft.Document.Pagination
 					key.PageIndex = paginator.Pages.TakeWhile<Page>((Page p) => p != page).Count<Page>() + 1;
 				}
 			}
-			int num = paginator.Pages.Count<Page>();
+			int pageCount = paginator.Pages.Count<Page>();
 			foreach (KeyValuePair<Field, object> keyValuePair1 in this.fieldsStorage)
 			{
 				Field key1 = keyValuePair1.Key;
@@ -477,7 +477,7 @@ namespace PrivovanSoft.Document.Pagination
 
 					case FieldType.NumPages:
 					{
-						AutoUpdateFields.UpdateNumericField(key1, num, NumberStyle.Decimal);
+						AutoUpdateFields.UpdateNumericField(key1, pageCount, NumberStyle.Decimal);
 						continue;
 					}
 
