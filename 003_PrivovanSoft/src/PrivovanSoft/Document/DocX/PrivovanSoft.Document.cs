@@ -286,8 +286,8 @@ namespace PrivovanSoft.Document.DocX
 			if (!SimpleWriters.TryGetValue(typeof(T), out method))
 				throw new NotImplementedException();
 
-			string str = ((XValueToString<T>)method)(value);
-			element.SetAttributeValue(XName.Get(attribute, ns.NamespaceName), str);
+			string attributeValue = ((XValueToString<T>)method)(value);
+			element.SetAttributeValue(XName.Get(attribute, ns.NamespaceName), attributeValue);
 		}
 
 		public static void SetAttr<T>(XElement element, string attribute, T value)
@@ -296,8 +296,8 @@ namespace PrivovanSoft.Document.DocX
 			if (!SimpleWriters.TryGetValue(typeof(T), out method))
 				throw new NotImplementedException();
 
-			string str = ((XValueToString<T>)method)(value);
-			element.SetAttributeValue(XName.Get(attribute), str);
+			string attributeValue = ((XValueToString<T>)method)(value);
+			element.SetAttributeValue(XName.Get(attribute), attributeValue);
 		}
 
 		public static void SetValAttr<T>(XElement element, XNamespace ns, T value)
@@ -1596,11 +1596,11 @@ namespace PrivovanSoft.Document.DocX
 		/// </summary>
 		private static string ST_Figure_W(PrivovanSoft.Document.Drawing.Figure? value)
 		{
-			string str = Figures.GetName(value.GetValueOrDefault(PrivovanSoft.Document.Drawing.Figure.Rectangle));
-			if (string.IsNullOrEmpty(str))
-				str = Figures.GetName(PrivovanSoft.Document.Drawing.Figure.Rectangle);
+			string figureName = Figures.GetName(value.GetValueOrDefault(PrivovanSoft.Document.Drawing.Figure.Rectangle));
+			if (string.IsNullOrEmpty(figureName))
+				figureName = Figures.GetName(PrivovanSoft.Document.Drawing.Figure.Rectangle);
 
-			return str;
+			return figureName;
 		}
 
 		/// <summary>
@@ -2582,21 +2582,21 @@ namespace PrivovanSoft.Document.DocX
 					break;
 				case TableWidthUnit.Percentage:
 					{
-						string str = GetAttr<string>(element, ns, "w");
-						if (!string.IsNullOrEmpty(str))
+						string widthText = GetAttr<string>(element, ns, "w");
+						if (!string.IsNullOrEmpty(widthText))
 						{
 							double divider = 1d;
 							// A "%" suffix means the text is already a percentage. Without it the
 							// number is in fiftieths of a percent, so "2500" gives 50, and "50%"
 							// also gives 50. Text that does not parse as an integer, such as
 							// "12.5%", leaves the value at 0.
-							if (str.EndsWith("%"))
-								str = str.TrimEnd('%');
+							if (widthText.EndsWith("%"))
+								widthText = widthText.TrimEnd('%');
 							else
 								divider = 50;
 
 							int tmp;
-							if (int.TryParse(str, out tmp))
+							if (int.TryParse(widthText, out tmp))
 								value = tmp / divider;
 						}
 					}
