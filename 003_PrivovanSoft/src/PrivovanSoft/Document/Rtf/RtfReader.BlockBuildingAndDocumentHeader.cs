@@ -49,14 +49,14 @@ namespace PrivovanSoft.Document.Rtf
 			{
 				if (base.Reader.GS.ParagraphState._intbl)
 				{
-					int num = System.Math.Max(1, base.Reader.GS.ParagraphState._itap ?? 1);
+					int nestingDepth = System.Math.Max(1, base.Reader.GS.ParagraphState._itap ?? 1);
 					// The nesting depth comes from the current \itap value and is never less than
 					// 1. Missing levels are pushed together on all four stacks so they stay the
 					// same height. A depth lower than the number of open row levels is rejected as
 					// malformed input.
-					if (num >= this._rowCells.Count)
+					if (nestingDepth >= this._rowCells.Count)
 					{
-						while (this._rowCells.Count < num)
+						while (this._rowCells.Count < nestingDepth)
 						{
 							this._rowCells.Push(new List<TableCell>());
 							this._levels.Push(new List<Block>());
@@ -121,11 +121,11 @@ namespace PrivovanSoft.Document.Rtf
 					{
 						using (IEnumerator<Inline> enumerator = paragraph2.Inlines.GetEnumerator())
 						{
-							int num = 0;
+							int insertIndex = 0;
 							while (enumerator.MoveNext())
 							{
 								Inline current = enumerator.Current;
-								paragraph.Inlines.Insert(num++, current.Clone(true));
+								paragraph.Inlines.Insert(insertIndex++, current.Clone(true));
 							}
 						}
 					}
@@ -172,7 +172,7 @@ namespace PrivovanSoft.Document.Rtf
 				RtfReader.GroupState gs = base.Reader.GS;
 				List<TableCell> tableCells = this._rowCells.Peek();
 				gs.Cells.Sort((RtfReader.GroupState.CellXItem x, RtfReader.GroupState.CellXItem y) => x.CellState._cellx.CompareTo(y.CellState._cellx));
-				int num = System.Math.Min(tableCells.Count, gs.Cells.Count);
+				int cellCount = System.Math.Min(tableCells.Count, gs.Cells.Count);
 				// The row's level is popped before the parent is looked at. The table is therefore
 				// added to, or continued in, the enclosing level.
 				this._rowCells.Pop();
@@ -203,7 +203,7 @@ namespace PrivovanSoft.Document.Rtf
 				Array.Sort<int>(origTableGrid);
 
 				tableGrid.Add(0);
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < cellCount; i++)
 				{
 					tableGrid.Add(gs.Cells[i].CellState._cellx);
 				}
@@ -228,47 +228,47 @@ namespace PrivovanSoft.Document.Rtf
 					}
 					foreach (TableRow current in table.Rows)
 					{
-						int num2 = 0;
-						int num3 = 0;
- 						int num4 = current.RowFormat.GridBefore;
-						num2 = 0;
+						int newGridIndex = 0;
+						int newGridAfter = 0;
+ 						int oldGridIndex = current.RowFormat.GridBefore;
+						newGridIndex = 0;
 						// This moves forward to the new grid index of the row's old starting edge.
-						while(origTableGrid[num4] > tableGrid2[num2])
-							num2++;
+						while(origTableGrid[oldGridIndex] > tableGrid2[newGridIndex])
+							newGridIndex++;
 						
- 						int num5 = origTableGrid[origTableGrid.Length - current.RowFormat.GridAfter - 1];
-						num3 = 0;
+ 						int oldEndEdge = origTableGrid[origTableGrid.Length - current.RowFormat.GridAfter - 1];
+						newGridAfter = 0;
 						// This counts how many new edges lie to the right of the row's old ending
 						// edge, which becomes the new GridAfter.
-						while (num5 < tableGrid2[tableGrid2.Length - num3 - (1)])
-							num3++;
+						while (oldEndEdge < tableGrid2[tableGrid2.Length - newGridAfter - (1)])
+							newGridAfter++;
                             
-							current.RowFormat.GridBefore = num2;
-							current.RowFormat.GridAfter = num3;
+							current.RowFormat.GridBefore = newGridIndex;
+							current.RowFormat.GridAfter = newGridAfter;
 							foreach (TableCell current2 in current.Cells)
 							{
 								// Walks along the old grid by each cell's span and counts the new
 								// grid steps covered. Example: a span of 1 over old edges 0..5000,
 								// with a new edge at 2000 inserted, becomes a span of 2.
-								num4 += current2.ColumnSpan;
-								int num6 = 0;
+								oldGridIndex += current2.ColumnSpan;
+								int newSpan = 0;
 								// A span that runs past the old grid is clamped to the last old
 								// edge.
-								if (num4 >= origTableGrid.Count())
+								if (oldGridIndex >= origTableGrid.Count())
 								{
-									int num7 = origTableGrid.Count() - 1;
+									int lastOldIndex = origTableGrid.Count() - 1;
 									if (current2.ColumnSpan < 1)
 									{
 										current2.ColumnSpan = 1;
 									}
-									num4 = num7;
+									oldGridIndex = lastOldIndex;
 								}
-								while (tableGrid2[num2] < origTableGrid[num4])
+								while (tableGrid2[newGridIndex] < origTableGrid[oldGridIndex])
 								{
-									num2++;
-									num6++;
+									newGridIndex++;
+									newSpan++;
 								}
-								current2.ColumnSpan = Math.Max(1,num6);
+								current2.ColumnSpan = Math.Max(1,newSpan);
 							}
 
 					}
@@ -277,23 +277,23 @@ namespace PrivovanSoft.Document.Rtf
 				TableRow tableRow = new TableRow(base.Reader._document);
 				table.Rows.Add(tableRow);
 				tableRow.RowFormat = gs.GetRowFormat();
-				int num8 = 0;
-				if (num > 0)
+				int gridPosition = 0;
+				if (cellCount > 0)
 				{
 					int gridAfter = 0;
 					// GridAfter counts the grid edges to the right of this row's last cell edge.
 					// Rows always start at grid index 0 here.
-					int lastCellX = gs.Cells[num - 1].CellState._cellx;
+					int lastCellX = gs.Cells[cellCount - 1].CellState._cellx;
 					int gridIndex = tableGrid2.Length - 1;
 					while (lastCellX < tableGrid2[gridIndex])
 					{
 						gridIndex--;
 						gridAfter++;
 					}
-					tableRow.RowFormat.GridBefore = num8;
+					tableRow.RowFormat.GridBefore = gridPosition;
 					tableRow.RowFormat.GridAfter = gridAfter;
 				}
-				for (int k = 0; k < num; k++)
+				for (int k = 0; k < cellCount; k++)
 				{
 					RtfReader.GroupState.CellXItem cxi = gs.Cells[k];
 					TableCell tableCell = tableCells[k];
@@ -304,13 +304,13 @@ namespace PrivovanSoft.Document.Rtf
 					// format come from the first cell of the run.
 					if (cxi.CellState._clmgf)
 					{
-						int num10;
+						int nextIndex;
 						do
 						{
-							num10 = k + 1;
-							k = num10;
+							nextIndex = k + 1;
+							k = nextIndex;
 						}
-						while (num10 < num && gs.Cells[k].CellState._clmrg);
+						while (nextIndex < cellCount && gs.Cells[k].CellState._clmrg);
 						k--;
 					}
 					int cellx = gs.Cells[k].CellState._cellx;
@@ -318,18 +318,18 @@ namespace PrivovanSoft.Document.Rtf
 				    // Example: edges 2000 to 5000 give 150 pt.
 				    if (tableCell.CellFormat.PreferredWidth.Unit == TableWidthUnit.Auto)
 					{
-						double width2 = LengthUnitConverter.ToPoint(cellx - tableGrid2[num8], LengthUnit.Twip);
+						double width2 = LengthUnitConverter.ToPoint(cellx - tableGrid2[gridPosition], LengthUnit.Twip);
 						tableCell.CellFormat.PreferredWidth = new TableWidth(width2, TableWidthUnit.Point);
 					}
-					int num12 = 0;
+					int span = 0;
 					// The column span is the number of grid edges between the current grid
 					// position and this cell's right edge, with a minimum of 1.
-					while (tableGrid2[num8] < cellx)
+					while (tableGrid2[gridPosition] < cellx)
 					{
-						num8++;
-						num12++;
+						gridPosition++;
+						span++;
 					}
-					tableCell.ColumnSpan = System.Math.Max(1, num12);
+					tableCell.ColumnSpan = System.Math.Max(1, span);
 					// Vertical merges are matched by the cell's right edge. A continuation cell
 					// (\clvmrg) drops its content and extends the starting cell's RowSpan; it is
 					// still added to the row. A new start (\clvmgf) registers itself under that
@@ -383,14 +383,14 @@ namespace PrivovanSoft.Document.Rtf
 				// The count before and after BeforeRelease shows whether pending inlines became a
 				// paragraph. If a forced break added none, or the section does not end in a
 				// paragraph, an empty paragraph with the current formatting is appended.
-				int num = this.GetBlocks().Count<Block>();
+				int blockCountBefore = this.GetBlocks().Count<Block>();
 				this.BeforeRelease();
 				IEnumerable<Block> blocks = this.GetBlocks();
 				foreach (Block current2 in blocks)
 				{
 					section.Blocks.Add(current2);
 				}
-				if (forceSectionBreak && (num == blocks.Count<Block>() || !(section.Blocks.LastOrDefault<Block>() is Paragraph)))
+				if (forceSectionBreak && (blockCountBefore == blocks.Count<Block>() || !(section.Blocks.LastOrDefault<Block>() is Paragraph)))
 				{
 					Paragraph paragraph = new Paragraph(base.Reader._document);
 					paragraph.ParagraphFormat = gs.GetParagraphFormat(true);
@@ -445,12 +445,12 @@ namespace PrivovanSoft.Document.Rtf
 				{
 					return encodingInfo.GetEncoding().GetChars(data, offs, length);
 				}
-				char[] array = new char[length];
+				char[] decoded = new char[length];
 				for (int i = 0; i < length; i++)
 				{
-					array[i] = (char)data[offs + i];
+					decoded[i] = (char)data[offs + i];
 				}
-				return array;
+				return decoded;
 			}
 			public override void HandleData(byte[] data, int length)
 			{
@@ -463,40 +463,40 @@ namespace PrivovanSoft.Document.Rtf
 				int? chrun = gs.CharacterState._chrun;
 				if (chrun == null)
 				{
-					int num = 0;
+					int runStart = 0;
 					do
 					{
-						int num2;
-						for (num2 = num; num2 < length && data[num2] < 128; num2++)
+						int runEnd;
+						for (runEnd = runStart; runEnd < length && data[runEnd] < 128; runEnd++)
 						{
 						}
-						if (num2 != num)
+						if (runEnd != runStart)
 						{
-							this.NewRun(this.DecodeData(data, num, num2 - num, gs.CharacterState._lochcpg));
-							num = num2;
+							this.NewRun(this.DecodeData(data, runStart, runEnd - runStart, gs.CharacterState._lochcpg));
+							runStart = runEnd;
 						}
 						// A lead byte at the last position has no trail, so it falls through to
 						// the high code page.
-						while (num2 < length - 1 && ((data[num2] >= 129 && data[num2] <= 159) || (data[num2] >= 224 && data[num2] <= 239)) && ((data[num2 + 1] >= 64 && data[num2 + 1] <= 126) || (data[num2 + 1] >= 128 && data[num2 + 1] <= 252)))
+						while (runEnd < length - 1 && ((data[runEnd] >= 129 && data[runEnd] <= 159) || (data[runEnd] >= 224 && data[runEnd] <= 239)) && ((data[runEnd + 1] >= 64 && data[runEnd + 1] <= 126) || (data[runEnd + 1] >= 128 && data[runEnd + 1] <= 252)))
 						{
-							num2 += 2;
+							runEnd += 2;
 						}
-						if (num2 != num)
+						if (runEnd != runStart)
 						{
-							this.NewRun(this.DecodeData(data, num, num2 - num, gs.CharacterState._dbchcpg));
-							num = num2;
+							this.NewRun(this.DecodeData(data, runStart, runEnd - runStart, gs.CharacterState._dbchcpg));
+							runStart = runEnd;
 						}
-						while (num2 < length && data[num2] >= 128)
+						while (runEnd < length && data[runEnd] >= 128)
 						{
-							num2++;
+							runEnd++;
 						}
-						if (num2 != num)
+						if (runEnd != runStart)
 						{
-							this.NewRun(this.DecodeData(data, num, num2 - num, gs.CharacterState._hichcpg));
-							num = num2;
+							this.NewRun(this.DecodeData(data, runStart, runEnd - runStart, gs.CharacterState._hichcpg));
+							runStart = runEnd;
 						}
 					}
-					while (num < length);
+					while (runStart < length);
 				}
 				else
 				{
@@ -509,29 +509,29 @@ namespace PrivovanSoft.Document.Rtf
 					}
 					else
 					{
-						int num3 = 0;
+						int runStart = 0;
 						do
 						{
-							int num4;
-							for (num4 = num3; num4 < length && data[num4] < 128; num4++)
+							int runEnd;
+							for (runEnd = runStart; runEnd < length && data[runEnd] < 128; runEnd++)
 							{
 							}
-							if (num4 != num3)
+							if (runEnd != runStart)
 							{
-								this.NewRun(this.DecodeData(data, num3, num4 - num3, gs.CharacterState._lochcpg));
-								num3 = num4;
+								this.NewRun(this.DecodeData(data, runStart, runEnd - runStart, gs.CharacterState._lochcpg));
+								runStart = runEnd;
 							}
-							while (num4 < length && data[num4] >= 128)
+							while (runEnd < length && data[runEnd] >= 128)
 							{
-								num4++;
+								runEnd++;
 							}
-							if (num4 != num3)
+							if (runEnd != runStart)
 							{
-								this.NewRun(this.DecodeData(data, num3, num4 - num3, gs.CharacterState._hichcpg));
-								num3 = num4;
+								this.NewRun(this.DecodeData(data, runStart, runEnd - runStart, gs.CharacterState._hichcpg));
+								runStart = runEnd;
 							}
 						}
-						while (num3 < length);
+						while (runStart < length);
 					}
 				}
 
@@ -609,15 +609,15 @@ namespace PrivovanSoft.Document.Rtf
 			public override void HandleData(byte[] data, int length)
 			{
 				base.HandleData(data, length);
-				string text = base.GetText().Trim(new char[]
+				string fontName = base.GetText().Trim(new char[]
 				{
 					' ', ';'
 				});
 				this.Clear();
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(fontName))
 				{
 					RtfReader.Font font = new RtfReader.Font();
-					font.Name = text;
+					font.Name = fontName;
 					font.CodePage = (base.Reader.GS.CharacterState._cpg ?? base.Reader._ansicpg);
 					this.Reader._fontTable[base.Reader.GS.CharacterState._f] = font;
 				}
@@ -626,11 +626,11 @@ namespace PrivovanSoft.Document.Rtf
 			{
 				if (dest is RtfReader.dest_falt)
 				{
-					string text = (dest as RtfReader.dest_falt).GetText().Trim(new char[]
+					string altName = (dest as RtfReader.dest_falt).GetText().Trim(new char[]
 					{
 						' ', ';'
 					});
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(altName))
 					{
 						RtfReader.Font font;
 						// The alternate name (\falt) replaces the font entry only when the primary
@@ -640,7 +640,7 @@ namespace PrivovanSoft.Document.Rtf
 							return;
 						}
 						font = new RtfReader.Font();
-						font.Name = text;
+						font.Name = altName;
 						font.CodePage = (base.Reader.GS.CharacterState._cpg ?? base.Reader._ansicpg);
 						this.Reader._fontTable[base.Reader.GS.CharacterState._f] = font;
 					}
@@ -789,21 +789,21 @@ namespace PrivovanSoft.Document.Rtf
 			public override void HandleData(byte[] data, int length)
 			{
 				base.HandleData(data, length);
-				string text = base.GetText().Trim(new char[]
+				string styleName = base.GetText().Trim(new char[]
 				{
 					' ', ';'
 				});
 				this.Clear();
 				RtfReader.GroupState gS = this.Reader.GS;
                 Style TStyle;
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(styleName))
 				{
 					switch (gS.Style._style)
 					{
 					case 1:
 						if (!this.Reader._styles.TryGetValue(gS.Style._id, out TStyle))
 						{
-							TStyle = new CharacterStyle(text);
+							TStyle = new CharacterStyle(styleName);
 							this.Reader._document.Styles.AddInternal(TStyle, true);
 							this.Reader._styles[gS.Style._id] = TStyle;
 						}
@@ -817,7 +817,7 @@ namespace PrivovanSoft.Document.Rtf
 
 							if (!this.Reader._styles.TryGetValue(gS.Style._id, out TStyle))
 							{
-								TStyle = new TableStyle(text);
+								TStyle = new TableStyle(styleName);
 								this.Reader._document.Styles.AddInternal(TStyle, true);
 								this.Reader._styles[gS.Style._id] = TStyle;
 							}
@@ -869,7 +869,7 @@ namespace PrivovanSoft.Document.Rtf
 					default:
 						if (!this.Reader._styles.TryGetValue(gS.Style._id, out TStyle))
 						{
-							TStyle = new ParagraphStyle(text);
+							TStyle = new ParagraphStyle(styleName);
 							this.Reader._document.Styles.AddInternal(TStyle, true);
 							this.Reader._styles[gS.Style._id] = TStyle;
 						}
