@@ -112,24 +112,20 @@ internal sealed class TextFormatState : IEquatable<TextFormatState>
 
     public override int GetHashCode()
     {
-        unchecked
-        {
-            int hash = 17;
-            hash = hash * 31 + H(this.Properties);
-            hash = hash * 31 + H(this.FontSize);
-            hash = hash * 31 + H(this.FontWeight);
-            hash = hash * 31 + H(this.Shadows);
-            hash = hash * 31 + H(this.Outlines);
-            hash = hash * 31 + H(this.Reflections);
-            hash = hash * 31 + H(this.Glows);
-            hash = hash * 31 + H(this.ForegroundFill);
-            hash = hash * 31 + H(this.BackgroundFill);
-            hash = hash * 31 + H(this.Opacity);
-            hash = hash * 31 + H(this.OutlineFill);
-            hash = hash * 31 + H(this.Emphasis);
-            hash = hash * 31 + H(this.StrikeFill);
-            return hash;
-        }
+        return HashCombiner.Combine(
+            H(this.Properties),
+            H(this.FontSize),
+            H(this.FontWeight),
+            H(this.Shadows),
+            H(this.Outlines),
+            H(this.Reflections),
+            H(this.Glows),
+            H(this.ForegroundFill),
+            H(this.BackgroundFill),
+            H(this.Opacity),
+            H(this.OutlineFill),
+            H(this.Emphasis),
+            H(this.StrikeFill));
     }
 
     private static int H(object o)

@@ -95,24 +95,20 @@ namespace PrivovanSoft.Excel
         }
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hash = 17;
-                hash = hash * 31 + H(Core);
-                hash = hash * 31 + H(Background);
-                hash = hash * 31 + H(Foreground);
-                hash = hash * 31 + H(Margin);
-                hash = hash * 31 + H(Padding);
-                hash = hash * 31 + H(Spacing);
-                hash = hash * 31 + H(Offsets);
-                hash = hash * 31 + H(Left);
-                hash = hash * 31 + H(Top);
-                hash = hash * 31 + H(Right);
-                hash = hash * 31 + H(Bottom);
-                hash = hash * 31 + H(Pattern);
-                hash = hash * 31 + H(Width);
-                return hash;
-            }
+            return HashCombiner.Combine(
+                H(Core),
+                H(Background),
+                H(Foreground),
+                H(Margin),
+                H(Padding),
+                H(Spacing),
+                H(Offsets),
+                H(Left),
+                H(Top),
+                H(Right),
+                H(Bottom),
+                H(Pattern),
+                H(Width));
         }
         private static int H(object o)
         {
