@@ -138,26 +138,15 @@ internal sealed class Pkcs11Signer : CertificateSource
         throw new InvalidOperationException(EmbeddedStrings.GetString(-1351781414));
     }
 
+    /// <summary>
+    /// Hashes the data for the raw DSA and ECDSA mechanisms with the SHA-2 algorithm their
+    /// hash-and-sign mechanism would have used; with any other algorithm the raw mechanism was
+    /// already chosen, so the data stays as given.
+    /// </summary>
     private static byte[] Digest(byte[] data, HashAlgorithm hashAlgorithm)
     {
-        System.Security.Cryptography.HashAlgorithm digest;
-        switch (hashAlgorithm)
-        {
-            case HashAlgorithm.SHA256:
-                digest = System.Security.Cryptography.SHA256.Create();
-                break;
-            case HashAlgorithm.SHA384:
-                digest = System.Security.Cryptography.SHA384.Create();
-                break;
-            case HashAlgorithm.SHA512:
-                digest = System.Security.Cryptography.SHA512.Create();
-                break;
-            default:
-                return data;
-        }
-        using (digest)
-        {
-            return digest.ComputeHash(data);
-        }
+        if (hashAlgorithm != HashAlgorithm.SHA256 && hashAlgorithm != HashAlgorithm.SHA384 && hashAlgorithm != HashAlgorithm.SHA512)
+            return data;
+        return DigestHelper.FinishDigest(DigestHelper.ComputeDigest(data, hashAlgorithm));
     }
 }
