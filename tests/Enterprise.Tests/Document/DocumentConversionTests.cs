@@ -222,8 +222,7 @@ namespace Enterprise.Tests.Document
             string rtf = @"{\rtf1\ansi\ansicpg1252\deff0{\fonttbl{\f0 Arial;}}\pard\b Hello\b0  world\par" +
                 @"\trowd\cellx2000\cellx4000 A1\cell B1\cell\row\trowd\cellx2000\cellx4000 A2\cell B2\cell\row\pard End\par}";
 
-            var document = PrivovanSoft.Document.DocumentCore.Load(
-                new MemoryStream(System.Text.Encoding.ASCII.GetBytes(rtf)), PrivovanSoft.Document.LoadOptions.RtfDefault);
+            var document = LoadRtf(rtf);
 
             var blocks = new List<PrivovanSoft.Document.Block>(document.Sections[0].Blocks);
             var first = (PrivovanSoft.Document.Paragraph)blocks[0];
@@ -277,10 +276,14 @@ namespace Enterprise.Tests.Document
             Assert.DoesNotContain(copy.Columns, c => table.Columns.Contains(c));
         }
 
+        private static PrivovanSoft.Document.DocumentCore LoadRtf(string rtf)
+        {
+            return PrivovanSoft.Document.DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), new PrivovanSoft.Document.RtfLoadOptions());
+        }
+
         private static List<PrivovanSoft.Document.Run> LoadRtfRuns(string rtf)
         {
-            var document = PrivovanSoft.Document.DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), new PrivovanSoft.Document.RtfLoadOptions());
-            return document.GetChildElements(true, PrivovanSoft.Document.ElementType.Run).Cast<PrivovanSoft.Document.Run>().ToList();
+            return LoadRtf(rtf).GetChildElements(true, PrivovanSoft.Document.ElementType.Run).Cast<PrivovanSoft.Document.Run>().ToList();
         }
 
         [Fact]
@@ -304,7 +307,7 @@ namespace Enterprise.Tests.Document
         public void FlowingHtmlWritesTableShadingAndWidthsAsCss()
         {
             string rtf = @"{\rtf1\ansi{\colortbl;\red255\green255\blue0;}\trowd\trftsWidth3\trwWidth6000\clcbpat1\cellx3000\cellx6000 North\cell South\cell\row\pard\par}";
-            var document = PrivovanSoft.Document.DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), new PrivovanSoft.Document.RtfLoadOptions());
+            var document = LoadRtf(rtf);
             var stream = new MemoryStream();
 
             document.Save(stream, new PrivovanSoft.Document.HtmlFlowingSaveOptions());
