@@ -293,26 +293,18 @@ namespace PrivovanSoft.Document.Pagination
 			if (!value.IsEmpty && !value.IsAuto)
 			{
 				Point[] point = new Point[4];
-				Point[] pointArray1 = point;
-				int topLeftIndex = 0;
 				bounds = this.Bounds;
-				pointArray1[topLeftIndex] = new Point(bounds.Left, 0);
-				Point[] numArray = point;
-				int topRightIndex = 1;
+				point[0] = new Point(bounds.Left, 0);
 				bounds = this.Bounds;
-				numArray[topRightIndex] = new Point(bounds.Right, 0);
-				Point[] pointArray2 = point;
-				int bottomRightIndex = 2;
+				point[1] = new Point(bounds.Right, 0);
 				bounds = this.Bounds;
 				double right = bounds.Right;
 				bounds = this.Parent.Bounds;
-				pointArray2[bottomRightIndex] = new Point(right, bounds.Height);
-				Point[] numArray1 = point;
-				int bottomLeftIndex = 3;
+				point[2] = new Point(right, bounds.Height);
 				bounds = this.Bounds;
 				double left = bounds.Left;
 				bounds = this.Parent.Bounds;
-				numArray1[bottomLeftIndex] = new Point(left, bounds.Height);
+				point[3] = new Point(left, bounds.Height);
 				pointArray = point;
 				brush.SetSolid(value);
 				renderer.DrawPolygon(pointArray, null, brush, matrix);
