@@ -719,8 +719,9 @@ internal sealed class DocumentPainter : Canvas
     {
         this.elements.Push(element);
         // Form fields and content controls that are exported as interactive fields are not painted
-        // as content. EndRendering replaces them with widgets.
-        this.skipContent = this.content is PdfPage && this.ShouldSkipContent(element);
+        // as content. EndRendering replaces them with widgets. Once set, the flag stays on for
+        // nested elements.
+        this.skipContent = this.skipContent || (this.content is PdfPage && this.ShouldSkipContent(element));
     }
 
     private bool ShouldSkipContent(Element element)
