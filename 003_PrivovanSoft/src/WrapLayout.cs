@@ -324,15 +324,15 @@ internal sealed class WrapLayout : Dictionary<ElementKey, FloatLock>
             return qk.NoLinespace;
         }
 
-        if (this.SameZones(layout, normal))
-        {
-            return qk.NotChanged; //no changes
-        }
-
         // For right-to-left paragraphs the areas are reversed so text fills them from the right.
         if (((ParagraphLayout)layout.Group()).Bounds().p.Value)
         {
             normal.Reverse();
+        }
+
+        if (this.SameZones(layout, normal))
+        {
+            return qk.NotChanged; //no changes
         }
         
         //Update layout

@@ -308,14 +308,14 @@ internal sealed class SnapLayoutMap : Dictionary<CacheKey2, LayoutBlock>
 		{
 			return SnapResult.None;
 		}
-		if (this.MatchesChildren(container, free))
-		{
-			return SnapResult.Unchanged;
-		}
 		// In right-to-left flow the spans are added right to left.
 		if (((FlowLayoutNode)container.GetOwner()).GetBounds().RightToLeft.Value)
 		{
 			free.Reverse();
+		}
+		if (this.MatchesChildren(container, free))
+		{
+			return SnapResult.Unchanged;
 		}
 		container.InvalidateFirstChild();
 		foreach (Bounds bounds in free)
