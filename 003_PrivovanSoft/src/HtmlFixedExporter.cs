@@ -68,11 +68,11 @@ internal sealed class HtmlFixedExporter : HtmlExporter, IPageExporter, RtfWriter
         }
         if (!string.IsNullOrEmpty(Options.SingleFontFamily))
         {
-            htmlOutput.Write("font-family:'" + Options.SingleFontFamily + "';");
+            htmlOutput.Write("font-family:'" + PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(Options.SingleFontFamily) + "';");
         }
         else
         {
-            htmlOutput.Write("font-family:'" + (textFont.GetFace().IsSystem() ? textFont.GetFace().GetName() : textFont.GetFace().GetFamilyName()) + "';");
+            htmlOutput.Write("font-family:'" + PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(textFont.GetFace().IsSystem() ? textFont.GetFace().GetName() : textFont.GetFace().GetFamilyName()) + "';");
         }
 
         string color;

@@ -75,11 +75,11 @@ internal sealed class HtmlBookWriter : DocumentWriterBase, IStreamSerializer
 		}
 		if (!string.IsNullOrEmpty(options.GetFontFamily()))
 		{
-			buffer.Append(options.GetFontFamily() + EmbeddedStrings.GetString(-1351949236));
+			buffer.Append(PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(options.GetFontFamily()) + EmbeddedStrings.GetString(-1351949236));
 		}
 		else
 		{
-			buffer.Append(format.PrimaryKey + EmbeddedStrings.GetString(-1351949236));
+			buffer.Append(PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(format.PrimaryKey) + EmbeddedStrings.GetString(-1351949236));
 		}
 		if ((!format.ExpiryPolicy.Value.IsTransparent() && !format.ExpiryPolicy.Value.IsAutomatic()) || options.GetTextColor().HasValue)
 		{

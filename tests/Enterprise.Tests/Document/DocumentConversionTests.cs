@@ -318,6 +318,20 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void FlowingHtmlCentresACentredTableAndEscapesQuotesAndMarkupInTheFontName()
+        {
+            var document = LoadRtf(@"{\rtf1\ansi{\fonttbl{\f0 A'B""C<D>;}}\trowd\trqc\cellx3000\f0 North\cell\row\pard\par}");
+            var stream = new MemoryStream();
+
+            document.Save(stream, new PrivovanSoft.Document.HtmlFlowingSaveOptions());
+
+            string html = Encoding.UTF8.GetString(stream.ToArray());
+            Assert.Contains("margin-left:auto;margin-right:auto;", html);
+            Assert.Contains("'A\\27 B\\22 C\\3c D\\3e ';", html);
+            Assert.DoesNotContain("C<D>", html);
+        }
+
+        [Fact]
         public void RtfSaveMarksEveryParagraphOfAStyledHeaderCellWithItsConditionalFormat()
         {
             var document = new PrivovanSoft.Document.DocumentCore();

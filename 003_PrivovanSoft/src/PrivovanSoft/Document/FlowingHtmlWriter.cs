@@ -101,8 +101,8 @@ namespace PrivovanSoft.Document
             if (Options.SingleFontSize.HasValue) buffer.Append("font-size:" + FormatLength(Options.SingleFontSize.Value) + "pt;");
             else buffer.Append("font-size:" + FormatLength(style.Kerning.Value) + "pt;");
 
-            if (!string.IsNullOrEmpty(Options.SingleFontFamily)) buffer.Append(Options.SingleFontFamily + ";");
-            else buffer.Append(style.FontName + ";");
+            if (!string.IsNullOrEmpty(Options.SingleFontFamily)) buffer.Append(PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(Options.SingleFontFamily) + ";");
+            else buffer.Append(PrivovanSoft.Document.Html.HtmlWriter.CssStringEncode(style.FontName) + ";");
 
             if (!style.BackColor.Value.IsEmpty && !style.BackColor.Value.IsAuto || Options.SingleFontColor.HasValue)
             {

@@ -798,10 +798,10 @@ namespace PrivovanSoft.Document.Html
             switch (htmlAlignment)
             {
                 case HorizontalAlignment.Center:
-                    _bodyStream.Append("align=center;");
+                    _bodyStream.Append("margin-left:auto;margin-right:auto;");
                     break;
                 case HorizontalAlignment.Right:
-                    _bodyStream.Append("align=right;");
+                    _bodyStream.Append("margin-left:auto;margin-right:0;");
                     break;
             }
 

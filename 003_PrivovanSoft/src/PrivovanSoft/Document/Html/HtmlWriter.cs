@@ -212,7 +212,7 @@ namespace PrivovanSoft.Document.Html
         /// Escapes quotes, backslashes, markup characters and controls as CSS hex escapes, so a
         /// name fits inside a quoted CSS string in a style attribute or a style sheet.
         /// </summary>
-        protected static string CssStringEncode(string value)
+        internal static string CssStringEncode(string value)
         {
             if (string.IsNullOrEmpty(value))
                 return string.Empty;
