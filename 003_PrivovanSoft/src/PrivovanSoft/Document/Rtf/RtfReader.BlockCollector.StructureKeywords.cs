@@ -611,6 +611,18 @@ namespace PrivovanSoft.Document.Rtf
             }
 
             /// <summary>
+            /// Skips the first group of an upr group, which holds the ANSI form of the text. The
+            /// Unicode form that follows in the nested ud group is then read as usual.
+            /// </summary>
+            private static void kw_upr(RtfReader.BlockCollector bc, int? p)
+            {
+                if (bc.Reader._tokenizer.GetNextToken() == Token.GroupBegin)
+                    bc.Reader._tokenizer.SkipGroup();
+                else
+                    bc.Reader._tokenizer.PushBack();
+            }
+
+            /// <summary>
             /// Reads and discards the number of bytes given by the parameter. If the parameter is
             /// missing, zero bytes are read.
             /// </summary>

@@ -510,10 +510,10 @@ namespace PrivovanSoft.Document.Rtf
                 // A shape result group is skipped entirely. Shapes are built from the shp and
                 // shpinst groups, so reading this fallback too would add the content twice.
                 _kh.Add("shprslt", new KeywordHandler(SkipGroup));
-                // The "upr" group is skipped with SkipGroup. "ud" is registered on its own further
-                // down, so a "ud" destination met outside a skipped group is still read through
-                // DefaultHandler.
-                _kh.Add("upr", new KeywordHandler(SkipGroup));
+                // Only the ANSI part of an "upr" group is skipped, by kw_upr. Its nested "ud"
+                // group, registered on its own further down, holds the Unicode form and is read
+                // through DefaultHandler.
+                _kh.Add("upr", new KeywordHandler(kw_upr));
                 // "nesttableprops" goes to DefaultHandler rather than SkipGroup so its row and
                 // cell keywords still reach the table handlers. Nested tables depend on these
                 // properties, which is why this group is not grouped with "nonesttables".
@@ -601,8 +601,8 @@ namespace PrivovanSoft.Document.Rtf
 
 
 
-                // "ud" is registered separately from "upr" so that a "ud" destination reached on
-                // its own is still read with DefaultHandler rather than being dropped.
+                // "ud" is registered separately from "upr" so that a "ud" destination, inside an
+                // "upr" group or on its own, is read with DefaultHandler rather than being dropped.
                 _kh.Add("ud", new KeywordHandler(DefaultHandler));
 
                 _kh.Add("shppict", new KeywordHandler(DefaultHandler));
