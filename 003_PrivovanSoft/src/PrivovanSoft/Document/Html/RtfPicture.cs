@@ -140,10 +140,10 @@ namespace PrivovanSoft.Document.Html
                         pictureType = PictureType.OS2Metafile_HIMETRIC;
                         break;
                     case 20:
-                        pictureType = PictureType.OS2Metafile_HIENGLISH;
+                        pictureType = PictureType.OS2Metafile_LOENGLISH;
                         break;
                     case 24:
-                        pictureType = PictureType.OS2Metafile_LOENGLISH;
+                        pictureType = PictureType.OS2Metafile_HIENGLISH;
                         break;
                     case 28:
                         pictureType = PictureType.OS2Metafile_TWIPS;
