@@ -105,10 +105,10 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 		switch (endnote.NoteLocation)
 		{
 		case NoteLocation.EndOfDocument:
-			AppendControlWord("endnotes");
+			AppendControlWord("aenddoc");
 			break;
 		case NoteLocation.EndOfSection:
-			AppendControlWord("enddoc");
+			AppendControlWord("aendnotes");
 			break;
 		}
 		// A start number of 1 is the default and is not written. Any other value, including 0 or a

@@ -3534,11 +3534,11 @@ namespace PrivovanSoft.Document.Rtf
             switch (note2.NoteLocation)
             {
                 case NoteLocation.EndOfSection:
-                    this.WriteControl("endnotesect");
+                    this.WriteControl("aendnotes");
                     break;
 
                 case NoteLocation.EndOfDocument:
-                    this.WriteControl("endnotes");
+                    this.WriteControl("aenddoc");
                     break;
             }
             if (note.StartAt != 1)

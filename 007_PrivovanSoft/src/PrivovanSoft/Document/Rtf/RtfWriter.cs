@@ -3460,10 +3460,10 @@ namespace PrivovanSoft.Document.Rtf
             switch (notesEndnote.NoteLocation)
             {
                 case NoteLocation.EndOfDocument:
-                    Write(@"ftnbj");
+                    Write(@"aenddoc");
                     break;
                 case NoteLocation.EndOfSection:
-                    Write(@"aftnbj");
+                    Write(@"aendnotes");
                     break;
             }
 
