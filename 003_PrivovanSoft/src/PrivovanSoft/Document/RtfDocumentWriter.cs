@@ -124,7 +124,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 		switch (note.NoteNumbering)
 		{
 		case NoteNumbering.RestartEachSection:
-			AppendControlWord("ftnrstcont");
+			AppendControlWord("ftnrestart");
 			break;
 		case NoteNumbering.RestartEachPage:
 			AppendControlWord("ftnrstpg");
@@ -132,7 +132,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 		}
 		if (endnote.NoteNumbering == NoteNumbering.RestartEachSection)
 		{
-			AppendControlWord("aftnrstcont");
+			AppendControlWord("aftnrestart");
 		}
 		switch (note.NumberStyle)
 		{
@@ -375,7 +375,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 			switch (footnoteSettings.NoteNumbering)
 			{
 			case NoteNumbering.RestartEachSection:
-				AppendControlWord("sftnrstcont");
+				AppendControlWord("sftnrestart");
 				break;
 			case NoteNumbering.RestartEachPage:
 				AppendControlWord("sftnrstpg");
@@ -383,7 +383,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 			}
 			if (endnoteSettings.NoteNumbering == NoteNumbering.RestartEachSection)
 			{
-				AppendControlWord("saftnrstcont");
+				AppendControlWord("saftnrestart");
 			}
 			switch (footnoteSettings.NumberStyle)
 			{

@@ -3552,16 +3552,16 @@ namespace PrivovanSoft.Document.Rtf
             switch (note.NoteNumbering)
             {
                 case NoteNumbering.RestartEachPage:
-                    this.WriteControl("ftnrestart");
+                    this.WriteControl("ftnrstpg");
                     break;
 
                 case NoteNumbering.RestartEachSection:
-                    this.WriteControl("ftnrstcont");
+                    this.WriteControl("ftnrestart");
                     break;
             }
             if (note2.NoteNumbering == NoteNumbering.RestartEachSection)
             {
-                this.WriteControl("aftnrstcont");
+                this.WriteControl("aftnrestart");
             }
             switch (note.NumberStyle)
             {
@@ -3805,7 +3805,7 @@ namespace PrivovanSoft.Document.Rtf
                 switch (footnote.NoteNumbering)
                 {
                     case NoteNumbering.RestartEachSection:
-                        this.WriteControl("sftnrstcont");
+                        this.WriteControl("sftnrestart");
                         break;
 
                     case NoteNumbering.RestartEachPage:
@@ -3814,7 +3814,7 @@ namespace PrivovanSoft.Document.Rtf
                 }
                 if (endnote.NoteNumbering == NoteNumbering.RestartEachSection)
                 {
-                    this.WriteControl("saftnrstcont");
+                    this.WriteControl("saftnrestart");
                 }
                 switch (footnote.NumberStyle)
                 {

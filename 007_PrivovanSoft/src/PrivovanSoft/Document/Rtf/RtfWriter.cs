@@ -3476,14 +3476,14 @@ namespace PrivovanSoft.Document.Rtf
             switch (notesFootnote.NoteNumbering)
             {
                 case NoteNumbering.RestartEachSection:
-                    Write(@"ftnrstcont");
+                    Write(@"ftnrestart");
                     break;
                 case NoteNumbering.RestartEachPage:
                     Write(@"ftnrstpg");
                     break;
             }
             if (notesEndnote.NoteNumbering == NoteNumbering.RestartEachSection)
-                Write(@"aftnrstcont");
+                Write(@"aftnrestart");
 
             switch (notesFootnote.NumberStyle)
             {
@@ -3714,14 +3714,14 @@ namespace PrivovanSoft.Document.Rtf
                 switch (notesSectionFootnote.NoteNumbering)
                 {
                     case NoteNumbering.RestartEachSection:
-                        Write(@"sftnrstcont");
+                        Write(@"sftnrestart");
                         break;
                     case NoteNumbering.RestartEachPage:
                         Write(@"sftnrstpg");
                         break;
                 }
                 if (notesSectionEndnote.NoteNumbering == NoteNumbering.RestartEachSection)
-                    Write(@"saftnrstcont");
+                    Write(@"saftnrestart");
 
                 switch (notesSectionFootnote.NumberStyle)
                 {
