@@ -295,6 +295,15 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void RtfUprGroupLoadsTheUnicodePartAndNotTheAnsiPart()
+        {
+            string text = string.Concat(LoadRtfRuns(@"{\rtf1\ansi Before {\upr{Caf? ansi}{\*\ud{Caf\u233? unicode}}} after\par}").Select(r => r.Text));
+
+            Assert.Contains("Caf\u00E9 unicode", text);
+            Assert.DoesNotContain("ansi", text);
+        }
+
+        [Fact]
         public void RtfColourTableEntryWithoutRedDoesNotKeepThePreviousRed()
         {
             var runs = LoadRtfRuns(@"{\rtf1\ansi{\colortbl;\red255\green0\blue0;\blue255;}\cf2 Blue}");
