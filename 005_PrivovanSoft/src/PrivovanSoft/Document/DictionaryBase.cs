@@ -6,7 +6,7 @@ namespace PrivovanSoft.Document
 {
     /// <summary>
     /// Dictionary wrapper that rejects null keys and values, lets subclasses veto pairs, and blocks
-    /// changes when read-only.
+    /// changes to its keys when read-only.
     /// </summary>
     internal abstract class DictionaryBase<TKey, TValue> : IDictionary<TKey, TValue>
     {
@@ -82,11 +82,12 @@ namespace PrivovanSoft.Document
             {
                 return innerDictionary[key];
             }
-            // The setter does not check isReadOnly, so a read-only dictionary can still replace or
-            // add entries through the indexer.
+            // A read-only dictionary keeps its key set, but the values of its keys can still be
+            // replaced through the indexer (the built-in properties are set this way).
             set
             {
                 if (key == null || value == null) throw new ArgumentNullException();
+                if (this.isReadOnly && !innerDictionary.ContainsKey(key)) throw new NotSupportedException("This dictionary is read only.");
                 if (!this.ValidateKeyValue(key, value)) throw new ArgumentException("Invalid combination of key and value.");
                 innerDictionary[key] = value;
             }
