@@ -10,7 +10,7 @@ internal sealed class ThresholdCondition : ICondition
 	/// </summary>
 	public bool Matches(ComparisonSpec spec, RecordPosition position)
 	{
-		ParseResult result = ResourceLookup.Lookup(ResourceKind.c, spec.fxFgu());
+		ParseResult result = ResourceLookup.Lookup(ResourceKind.c, spec.GetValue());
 		if (result != null)
 		{
 			// The limit is resolved in absolute mode against this position before comparing.
