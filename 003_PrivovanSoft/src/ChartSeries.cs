@@ -328,13 +328,13 @@ internal sealed class ChartSeries : SelectableControl
 			{
 				throw new ArgumentOutOfRangeException(Messages.qrh(-835454866));
 			}
-			// Existing in-range indices plus the new one, deduplicated and written back as
-			// strings; adding an index already chosen leaves the selection unchanged. Example:
-			// chosen {1,3}, Add(3) stores ["1","3"].
+			// Existing in-range indices plus the new one, deduplicated and written back as the
+			// items' export values; adding an index already chosen leaves the selection unchanged.
+			// Example: items a..d, chosen {1,3}, Add(3) stores ["b","d"].
 			this.owner.ApplyValueSelection(this.SelectedIndices().Where((int index) => index >= 0 && index < count).Concat(new int[]
 			{
 				item
-			}).Distinct<int>().Select((int index) => index.ToString()).ToArray<string>());
+			}).Distinct<int>().Select((int index) => this.owner.Items()[index].GetExportValue()).ToArray<string>());
 		}
 
 		public void Clear()
@@ -374,9 +374,9 @@ internal sealed class ChartSeries : SelectableControl
 			if (this.Contains(item))
 			{
 				int count = this.owner.Items().Count;
-				// The remaining indices are rewritten in the same string form, so Remove also
+				// The remaining indices are rewritten in the same export-value form, so Remove also
 				// drops any stale out-of-range entries.
-				this.owner.ApplyValueSelection(this.SelectedIndices().Where((int index) => index != item && index >= 0 && index < count).Distinct<int>().Select((int index) => index.ToString()).ToArray<string>());
+				this.owner.ApplyValueSelection(this.SelectedIndices().Where((int index) => index != item && index >= 0 && index < count).Distinct<int>().Select((int index) => this.owner.Items()[index].GetExportValue()).ToArray<string>());
 				return true;
 			}
 			return false;
