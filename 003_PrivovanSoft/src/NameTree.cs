@@ -99,7 +99,7 @@ internal sealed class NameTree<TValue> : TagMapBase<StringValue, TValue> where T
             var kids = PropertyLookup.acds(node, PropertyKey.ikc, true, new ValueKind[] { ValueKind.Array }) as TokenArray;
             if (kids != null)
             {
-                foreach (var kid in kids.Select(item => item.GetParent()).OfType<ChainedHashMap>())
+                foreach (var kid in Enumerable.Range(0, kids.Count).Select(index => TagHelpers.mht(kids, index, true, new ValueKind[] { ValueKind.Dictionary })).OfType<ChainedHashMap>())
                 {
                     if (RemoveName(kid, name))
                     {

@@ -91,7 +91,7 @@ internal sealed class NameTree : PairCollectionBase<PdfString, FileItem>, System
             {
                 // Kid references are resolved before the type test, and entries that are not
                 // dictionaries are skipped.
-                foreach (ChainedDictionary kid in kidsArray.Select<PdfObject, PdfObject>(item => item.rIFgZ()).OfType<ChainedDictionary>())
+                foreach (ChainedDictionary kid in Enumerable.Range(0, kidsArray.Count).Select(index => PdfArrayHelper.C(kidsArray, index, true, new PdfTypeKind[] { PdfTypeKind.Dictionary })).OfType<ChainedDictionary>())
                 {
                     if (RemoveName(kid, name))
                         return true;
