@@ -569,7 +569,7 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
                 break;
             // Every revision type other than Insertion, Deletion and MovedFrom falls here.
             default:
-                wEle = WordNamespaces.Z("dstrf");
+                wEle = WordNamespaces.Z("moveTo");
                 break;
         }
         Element.Add(wEle);
