@@ -63,11 +63,11 @@ internal sealed partial class DocumentPartWriter : RtfWriterBase
 					// parent is a paragraph border set or a table or cell border set.
 					if (parent.Name.LocalName == "pBdr")
 					{
-						borderElement = WordNamespaces.Z("insideH");
+						borderElement = WordNamespaces.Z("between");
 					}
 					else
 					{
-						borderElement = WordNamespaces.Z("between");
+						borderElement = WordNamespaces.Z("insideH");
 					}
 					break;
 				case PrivovanSoft.Document.SingleBorderType.InsideVertical:
