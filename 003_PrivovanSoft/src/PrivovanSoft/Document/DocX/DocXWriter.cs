@@ -975,9 +975,9 @@ namespace PrivovanSoft.Document.DocX
             // Page Setup
             PageSetup pageSetup = _currentSection.PageSetup;
 
-            // Continuous is left out and other starts are written. An omitted type is read as a
-            // new page, so continuous would not round-trip here.
-            if (pageSetup.SectionStart != SectionStart.Continuous)
+            // New page is left out and other starts are written. An omitted type is read as a
+            // new page, so every start round-trips.
+            if (pageSetup.SectionStart != SectionStart.NewPage)
             {
                 DocXProperty.AddValProperty(sectPr, xmlns.w, "type", (SectionStart?)pageSetup.SectionStart);
             }
