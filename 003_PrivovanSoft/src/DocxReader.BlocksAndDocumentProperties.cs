@@ -507,6 +507,9 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                     case string name when name == StringTable.Z(-1806849527):
                         {
                             var destinationDocument = LoadEmbeddedDocument(blockElem);
+                            // A chunk that did not load adds nothing.
+                            if (destinationDocument == null)
+                                break;
                             var pushCollection = r.Peek();
                             // Imported blocks are limited to the types the current collection can
                             // hold.

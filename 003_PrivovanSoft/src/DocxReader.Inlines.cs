@@ -263,6 +263,12 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                     // collection without revision or formatting from this run.
                     parent = null;
                     DocumentCore tempDocument = this.LoadEmbeddedDocument(xelement);
+                    // A chunk that did not load adds nothing.
+                    if (tempDocument == null)
+                    {
+                        reader.Advance();
+                        continue;
+                    }
                     // The supported types are taken from inlines, the root collection, and not
                     // from the current stack top.
                     var elementTypes = inlines.SupportedElementTypes.ToArray();

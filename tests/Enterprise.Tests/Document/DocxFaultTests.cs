@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.IO.Compression;
+using System.IO.Packaging;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
@@ -17,6 +19,28 @@ namespace Enterprise.Tests.Document
     public class DocxFaultTests
     {
         private static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+        private const string R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+
+        /// <summary>
+        /// A package with one paragraph and, after it, an altChunk whose relationship is made by
+        /// addChunk on the main part.
+        /// </summary>
+        private static MemoryStream MakeDocxWithAltChunk(Action<PackagePart> addChunk)
+        {
+            var stream = new MemoryStream();
+            using (Package package = Package.Open(stream, FileMode.Create))
+            {
+                PackagePart main = package.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
+                package.CreateRelationship(main.Uri, TargetMode.Internal, R + "/officeDocument");
+                addChunk(main);
+                using (var writer = new StreamWriter(main.GetStream()))
+                    writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:r=\"" + R + "\"><w:body>"
+                        + "<w:p><w:r><w:t>Quarterly report</w:t></w:r></w:p><w:altChunk r:id=\"rIdChunk\"/>"
+                        + "<w:p><w:altChunk r:id=\"rIdChunk\"/></w:p><w:sectPr/></w:body></w:document>");
+            }
+            stream.Position = 0;
+            return stream;
+        }
 
         private static XDocument SaveDocx(DocumentCore document)
         {
@@ -40,6 +64,23 @@ namespace Enterprise.Tests.Document
             // The last section's properties close the body.
             XElement sectPr = saved.Root.Element(W + "body").Elements(W + "sectPr").Single();
             Assert.Equal("continuous", (string)sectPr.Element(W + "type")?.Attribute(W + "val"));
+        }
+
+        [Fact]
+        public void AltChunkThatDoesNotLoadLeavesTheRestOfTheDocumentLoading()
+        {
+            // An RTF chunk kept in the package, at block level and inside a paragraph.
+            MemoryStream docx = MakeDocxWithAltChunk(main =>
+            {
+                PackagePart chunk = main.Package.CreatePart(new Uri("/word/chunk.rtf", UriKind.Relative), "application/rtf");
+                using (var writer = new StreamWriter(chunk.GetStream()))
+                    writer.Write(@"{\rtf1\ansi Linked text.\par}");
+                main.CreateRelationship(chunk.Uri, TargetMode.Internal, R + "/aFChunk", "rIdChunk");
+            });
+
+            DocumentCore document = DocumentCore.Load(docx, LoadOptions.DocxDefault);
+
+            Assert.Contains("Quarterly report", document.Content.ToString());
         }
     }
 }

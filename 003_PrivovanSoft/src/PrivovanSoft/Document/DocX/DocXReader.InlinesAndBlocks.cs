@@ -257,6 +257,12 @@ namespace PrivovanSoft.Document.DocX
                             // inline collection; paragraph boundaries and non-paragraph blocks are
                             // lost.
                             DocumentCore dc = ParseExternalContent(node);
+                            // A chunk that did not load adds nothing.
+                            if (dc == null)
+                            {
+                                iter.Next();
+                                continue;
+                            }
                             // Only element types this container accepts are imported.
                             ElementType[] elementTypes = inlines.SupportedElementTypes.ToArray();
                             foreach (Section section in dc.Sections)
@@ -1018,6 +1024,9 @@ namespace PrivovanSoft.Document.DocX
                         break;
                     case "altChunk":
                         DocumentCore dc = ParseExternalContent(node);
+                        // A chunk that did not load adds nothing.
+                        if (dc == null)
+                            break;
                         BlockCollection parentBlocks = _bcStack.Peek();
                         ElementType[] elementTypes = parentBlocks.SupportedElementTypes.ToArray();
                         foreach (Section section in dc.Sections)
