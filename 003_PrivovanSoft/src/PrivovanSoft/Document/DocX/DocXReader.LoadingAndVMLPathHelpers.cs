@@ -308,6 +308,7 @@ namespace PrivovanSoft.Document.DocX
 		{
 			// The cast throws if options is not a DocxLoadOptions.
 			_options = (DocxLoadOptions) options;
+			_folder = stream is FileStream file ? Path.GetDirectoryName(file.Name) : null;
 			_document = new DocumentCore();
 			// this compatibility mode is for DOCX and follows Word 2010
 			_document.Settings.CompatibilityMode = 14;

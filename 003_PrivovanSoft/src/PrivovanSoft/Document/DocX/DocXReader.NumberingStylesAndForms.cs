@@ -514,7 +514,10 @@ namespace PrivovanSoft.Document.DocX
                     {
                         try
                         {
-                            result = DocumentCore.Load(relation.TargetUri.OriginalString, loadOptions);
+                            // Only a file inside the folder of the document being read is opened.
+                            string path = Path.GetFullPath(relation.TargetUri.LocalPath);
+                            if (_folder != null && path.StartsWith(_folder + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                                result = DocumentCore.Load(path, loadOptions);
                         }
                         catch
                         {

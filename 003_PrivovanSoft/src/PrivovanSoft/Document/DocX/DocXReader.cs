@@ -19,6 +19,8 @@ namespace PrivovanSoft.Document.DocX
 		private DocxLoadOptions _options;
 		private DocumentCore _document;
 		private Package _package;
+		// The folder of the file being read; null when the stream is not a file.
+		private string _folder;
 		private PackagePart _mainPart;
 		private PackagePart _currentPart;
 		private bool _hasPreservedInlines;
