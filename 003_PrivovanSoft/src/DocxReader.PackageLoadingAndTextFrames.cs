@@ -553,6 +553,7 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 	{
 		ResetState();
 		this.loadOptions = (DocxLoadOptions)options;
+		this.documentFolder = stream is FileStream file ? Path.GetDirectoryName(file.Name) : null;
 		this.document = new DocumentCore();
 
 		this.document.Settings.CompatibilityMode = CompatibilityOption.Office2010; //Default value - Office2010 (14).

@@ -429,7 +429,10 @@ internal sealed partial class DocxReader : DocumentLoaderBase
                 {
                     try
                     {
-                        r = DocumentCore.Load(pr.TargetUri.OriginalString, lo);
+                        // Only a file inside the folder of the document being read is opened.
+                        string path = Path.GetFullPath(pr.TargetUri.LocalPath);
+                        if (documentFolder != null && path.StartsWith(documentFolder + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                            r = DocumentCore.Load(path, lo);
                     }
                     catch
                     {

@@ -16,6 +16,9 @@ internal sealed partial class DocxReader : DocumentLoaderBase
 
   private Package package;
 
+  // The folder of the file being read; null when the stream is not a file.
+  private string documentFolder;
+
   private PackagePart mainPart;
 
   private PackagePart documentPart;
