@@ -398,6 +398,7 @@ namespace PrivovanSoft.Document.DocX
 		{
 			this.BeginRead();
 			this.nai = (DocxLoadOptions)loadOptions;
+			this.documentFolder = stream is FileStream file ? Path.GetDirectoryName(file.Name) : null;
 			this.naj = new DocumentCore();
 			this.naj.Settings.CompatibilityMode = CompatibilitySettings.Word2010;
 

@@ -637,7 +637,10 @@ else if (relationship.TargetUri.IsAbsoluteUri && relationship.TargetUri.IsFile)
 {
 try
 {
-altChunk = DocumentCore.Load(relationship.TargetUri.OriginalString, opts);
+// Only a file inside the folder of the document being read is opened.
+string path = System.IO.Path.GetFullPath(relationship.TargetUri.LocalPath);
+if (documentFolder != null && path.StartsWith(documentFolder + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal))
+altChunk = DocumentCore.Load(path, opts);
 }
 catch { }
 }

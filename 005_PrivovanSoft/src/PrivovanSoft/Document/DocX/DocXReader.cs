@@ -15,6 +15,8 @@ namespace PrivovanSoft.Document.DocX
         private DocxLoadOptions loadOptions;
         private DocumentCore document;
         private Package package;
+        // The folder of the file being read; null when the stream is not a file.
+        private string documentFolder;
         private PackagePart mainPart;
         private PackagePart currentPart;
         private bool isLoading;
