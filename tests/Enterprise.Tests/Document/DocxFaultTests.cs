@@ -53,7 +53,7 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
-        public void ContinuousSectionStartSurvivesDocxSaveAndLoad()
+        public void ContinuousSectionStartIsWrittenToTheSavedDocx()
         {
             string rtf = @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\pard First section.\par\sect\sectd\sbknone\pard Second section.\par}";
             var document = DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault);
