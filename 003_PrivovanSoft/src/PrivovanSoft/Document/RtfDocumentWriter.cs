@@ -361,7 +361,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 				AppendControlWord("endnotes");
 				break;
 			case NoteLocation.BelowText:
-				AppendControlWord("ftntj");
+				AppendControlWord("sftntj");
 				break;
 			}
 			if (footnoteSettings.StartAt != 1)

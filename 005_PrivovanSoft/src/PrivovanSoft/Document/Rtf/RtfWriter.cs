@@ -3524,7 +3524,7 @@ namespace PrivovanSoft.Document.Rtf
             switch (note.NoteLocation)
             {
                 case NoteLocation.BottomOfPage:
-                    this.WriteControl("footnoteend");
+                    this.WriteControl("ftnbj");
                     break;
 
                 case NoteLocation.BelowText:
@@ -3543,11 +3543,11 @@ namespace PrivovanSoft.Document.Rtf
             }
             if (note.StartAt != 1)
             {
-                this.WriteControl("fet", note.StartAt);
+                this.WriteControl("ftnstart", note.StartAt);
             }
             if (note2.StartAt != 1)
             {
-                this.WriteControl("endnoters", note2.StartAt);
+                this.WriteControl("aftnstart", note2.StartAt);
             }
             switch (note.NoteNumbering)
             {
@@ -3787,11 +3787,11 @@ namespace PrivovanSoft.Document.Rtf
                 switch (footnote.NoteLocation)
                 {
                     case NoteLocation.BottomOfPage:
-                        this.WriteControl("sftntj");
+                        this.WriteControl("sftnbj");
                         break;
 
                     case NoteLocation.BelowText:
-                        this.WriteControl("sftnbj");
+                        this.WriteControl("sftntj");
                         break;
                 }
                 if (footnote.StartAt != 1)
@@ -3849,15 +3849,15 @@ namespace PrivovanSoft.Document.Rtf
                         break;
 
                     case NumberStyle.LowerLetter:
-                        this.WriteControl("saftnnrlc");
-                        break;
-
-                    case NumberStyle.UpperLetter:
                         this.WriteControl("saftnnalc");
                         break;
 
-                    case NumberStyle.LowerRoman:
+                    case NumberStyle.UpperLetter:
                         this.WriteControl("saftnnauc");
+                        break;
+
+                    case NumberStyle.LowerRoman:
+                        this.WriteControl("saftnnrlc");
                         break;
 
                     case NumberStyle.UpperRoman:

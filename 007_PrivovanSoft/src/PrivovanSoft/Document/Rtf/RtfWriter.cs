@@ -3450,7 +3450,7 @@ namespace PrivovanSoft.Document.Rtf
             switch (notesFootnote.NoteLocation)
             {
                 case NoteLocation.BottomOfPage:
-                    Write(@"fftnbj");
+                    Write(@"ftnbj");
                     break;
                 case NoteLocation.BelowText:
                     Write(@"ftntj");
