@@ -22,17 +22,20 @@ namespace Enterprise.Tests.Document
         private const string R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
 
         /// <summary>
-        /// A package with one paragraph and, after it, an altChunk whose relationship is made by
-        /// addChunk on the main part.
+        /// A package with one paragraph and, after it, an RTF chunk kept in the package, referred
+        /// to at block level and inside a paragraph.
         /// </summary>
-        private static MemoryStream MakeDocxWithAltChunk(Action<PackagePart> addChunk)
+        private static MemoryStream MakeDocxWithAltChunk()
         {
             var stream = new MemoryStream();
             using (Package package = Package.Open(stream, FileMode.Create))
             {
                 PackagePart main = package.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
                 package.CreateRelationship(main.Uri, TargetMode.Internal, R + "/officeDocument");
-                addChunk(main);
+                PackagePart chunk = package.CreatePart(new Uri("/word/chunk.rtf", UriKind.Relative), "application/rtf");
+                using (var writer = new StreamWriter(chunk.GetStream()))
+                    writer.Write(@"{\rtf1\ansi Linked text.\par}");
+                main.CreateRelationship(chunk.Uri, TargetMode.Internal, R + "/aFChunk", "rIdChunk");
                 using (var writer = new StreamWriter(main.GetStream()))
                     writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:r=\"" + R + "\"><w:body>"
                         + "<w:p><w:r><w:t>Quarterly report</w:t></w:r></w:p><w:altChunk r:id=\"rIdChunk\"/>"
@@ -69,16 +72,7 @@ namespace Enterprise.Tests.Document
         [Fact]
         public void AltChunkThatDoesNotLoadLeavesTheRestOfTheDocumentLoading()
         {
-            // An RTF chunk kept in the package, at block level and inside a paragraph.
-            MemoryStream docx = MakeDocxWithAltChunk(main =>
-            {
-                PackagePart chunk = main.Package.CreatePart(new Uri("/word/chunk.rtf", UriKind.Relative), "application/rtf");
-                using (var writer = new StreamWriter(chunk.GetStream()))
-                    writer.Write(@"{\rtf1\ansi Linked text.\par}");
-                main.CreateRelationship(chunk.Uri, TargetMode.Internal, R + "/aFChunk", "rIdChunk");
-            });
-
-            DocumentCore document = DocumentCore.Load(docx, LoadOptions.DocxDefault);
+            DocumentCore document = DocumentCore.Load(MakeDocxWithAltChunk(), LoadOptions.DocxDefault);
 
             Assert.Contains("Quarterly report", document.Content.ToString());
         }
