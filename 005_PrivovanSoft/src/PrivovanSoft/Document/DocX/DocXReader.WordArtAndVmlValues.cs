@@ -424,10 +424,10 @@ namespace PrivovanSoft.Document.DocX
                     case "parent-vr-lineanchor":
                         return verticalPositionRelativeLine ? 1 : 0;
 
-                    case "#width":
+                    case "pixelwidth":
                         return (int)LengthUnitConverter.Convert(shapeSize.Width, LengthUnit.Point, LengthUnit.Pixel);
 
-                    case "#height":
+                    case "pixelheight":
                         return (int)LengthUnitConverter.Convert(shapeSize.Height, LengthUnit.Point, LengthUnit.Pixel);
 
                     case "largestpixelsize":
