@@ -284,13 +284,13 @@ namespace PrivovanSoft.Document.DocX
             return sdtC;
         }
         /// <summary>
-        /// Reads a single inline object from an element. Null is returned as soon as any element in
-        /// the subtree, xe itself included, has a local name outside the listed run-level names.
+        /// Reads a single inline object from an element. Null is returned when every element in
+        /// the subtree, xe itself included, has a local name among the listed run-level names.
         /// Namespaces are ignored in this check.
         /// </summary>
         private Inline ReadInline(XElement xe)
         {
-            if (xe.DescendantsAndSelf().Any(x =>
+            if (!xe.DescendantsAndSelf().Any(x =>
                 !x.Name.LocalName.Equals("hyperlink")
                 && !x.Name.LocalName.Equals("r")
                 && !x.Name.LocalName.Equals("commentRangeEnd")
