@@ -1126,7 +1126,7 @@ namespace PrivovanSoft.Document.Rtf
             Color backgroundColor = format.BackgroundColor;
             if (!backgroundColor.IsEmpty)
             {
-                this.WriteControl("pagebb", this.WriteColorReference(backgroundColor));
+                this.WriteControl("cbpat", this.WriteColorReference(backgroundColor));
             }
             if (format.KeepLinesTogether)
             {
