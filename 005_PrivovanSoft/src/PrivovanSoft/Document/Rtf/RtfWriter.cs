@@ -361,7 +361,7 @@ namespace PrivovanSoft.Document.Rtf
             FloatingTablePositioning positioning;
             if (!backgroundColor.IsEmpty)
             {
-                this.WriteControl("shading", this.WriteColorReference(backgroundColor));
+                this.WriteControl("trcbpat", this.WriteColorReference(backgroundColor));
             }
 
             Padding padding = format.DefaultCellPadding;
@@ -654,7 +654,7 @@ namespace PrivovanSoft.Document.Rtf
             {
                 if (multilevel)
                 {
-                    this.WriteControl("tscellcfpat", this.WriteColorReference(backgroundColor));
+                    this.WriteControl("tscellcbpat", this.WriteColorReference(backgroundColor));
                 }
                 else
                 {
@@ -1343,7 +1343,7 @@ namespace PrivovanSoft.Document.Rtf
             Color backgroundColor = format.BackgroundColor;
             if (!backgroundColor.IsEmpty)
             {
-                this.WriteControl("ulc", this.WriteColorReference(backgroundColor));
+                this.WriteControl("chcbpat", this.WriteColorReference(backgroundColor));
             }
             Color fontColor = format.FontColor;
             if (!fontColor.IsEmpty)
