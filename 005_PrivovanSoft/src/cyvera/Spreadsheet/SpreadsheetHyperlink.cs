@@ -15,8 +15,7 @@ namespace cyvera.Spreadsheet
         private int columnIndex;
 
         /// <summary>
-        /// Copies the tool tip, location and external flag only. Row and column stay 0, so the
-        /// caller must set the cell position again.
+        /// Copies the tool tip, location, external flag and cell position.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal SpreadsheetHyperlink(SpreadsheetHyperlink hyperlink)
@@ -29,6 +28,8 @@ namespace cyvera.Spreadsheet
             this.ToolTip = hyperlink.ToolTip;
             this.Location = hyperlink.Location;
             this.IsExternal = hyperlink.IsExternal;
+            this.Row = hyperlink.Row;
+            this.Column = hyperlink.Column;
         }
 
         /// <summary>

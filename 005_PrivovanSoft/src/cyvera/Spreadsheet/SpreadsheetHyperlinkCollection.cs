@@ -36,8 +36,6 @@ namespace cyvera.Spreadsheet
             // owner.
             foreach (SpreadsheetHyperlink item in hyperlinkCollection)
             {
-                // The copy constructor drops Row and Column, so the copied links lose their cell
-                // positions unless these are set afterwards.
                 this.Hyperlinks.Add(new SpreadsheetHyperlink(item));
             }
         }
