@@ -169,9 +169,9 @@ namespace cyvera
 
 		public Cell	GetCell2 (int rr, int cc)
 		{
-			if ((rr >= 0) && (arTrow.Count <= 0))
+			if ((rr >= 0) && (arTrow.Count <= rr))
 				return tmpCell;
-			if ((cc >= 0) && (((System.Collections.ArrayList)arTrow[rr]).Count <= 0))
+			if ((cc >= 0) && (((System.Collections.ArrayList)arTrow[rr]).Count <= cc))
 				return tmpCell;
 			return (Cell)((System.Collections.ArrayList)arTrow[rr])[cc];
 		}
