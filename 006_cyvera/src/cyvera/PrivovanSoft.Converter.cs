@@ -939,7 +939,7 @@ namespace cyvera
             if (fromHtmlFileStr.Length > 6)
             {
                 if ((((fromHtmlFileStr[0] == 'h' || fromHtmlFileStr[0] == 'H')) && ((fromHtmlFileStr[1] == 't') || (fromHtmlFileStr[1] == 'T')) && ((fromHtmlFileStr[2] == 't' || fromHtmlFileStr[2] == 'T') && (fromHtmlFileStr[3] == 'p' || fromHtmlFileStr[3] == 'P')) &&
-                     ((fromHtmlFileStr[4] == ':') && (fromHtmlFileStr[5] == '/') && (fromHtmlFileStr[6] == '/'))))
+                     ((fromHtmlFileStr[4] == ':') && (fromHtmlFileStr[5] == '/') && (fromHtmlFileStr[6] == '/') || (fromHtmlFileStr[4] == 's' || fromHtmlFileStr[4] == 'S') && (fromHtmlFileStr[5] == ':') && (fromHtmlFileStr[6] == '/'))))
                 {
                     i = fromHtmlFileStr.Length - 1;
                     while (i > 0)
