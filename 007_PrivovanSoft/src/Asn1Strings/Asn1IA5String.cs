@@ -60,7 +60,7 @@ namespace Asn1Strings {
 	    internal override void Encode(
 		    DerOutputStream derOut)
 	    {
-		    derOut.WriteEncoded(27, GetOctets2());
+		    derOut.WriteEncoded(22, GetOctets2());
 	    }
 
 	    protected override bool Asn1Equals(
