@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// Growable byte list. A buffer built over an existing array is read-only and starts with a count
-/// of zero, so its items read as empty until the count changes.
+/// Growable byte list. A buffer built over an existing array is read-only and its count is the
+/// array's length.
 /// </summary>
 internal sealed class ByteBuffer2 : ICollection<byte>
 {
@@ -33,6 +33,7 @@ internal sealed class ByteBuffer2 : ICollection<byte>
     {
         isReadOnly = true;
         this.buffer = pData;
+        this.count = pData.Length;
     }
 
     public int Count => this.count;
