@@ -61,25 +61,22 @@ internal sealed class Crc32
 		int bufferSize = 8192;
 		this.totalBytes = 0L;
 		this.runningCrc = uint.MaxValue;
-		// The first chunk is read outside the loop so a copy to output and the byte count happen
-		// even when the stream is empty (read is 0).
+		// The first chunk is read outside the loop so a copy to output happens even when the
+		// stream is empty (read is 0).
 		int read = input.Read(buffer, 0, bufferSize);
 		if (output != null)
 		{
 			output.Write(buffer, 0, read);
 		}
-		this.totalBytes += read;
 		while (read > 0)
 		{
-			// Update also adds count to totalBytes, so each chunk is counted twice here;
-			// totalBytes is not a plain byte total.
+			// Update adds count to totalBytes, so each chunk is counted once.
 			this.Update(buffer, 0, read);
 			read = input.Read(buffer, 0, bufferSize);
 			if (output != null)
 			{
 				output.Write(buffer, 0, read);
 			}
-			this.totalBytes += read;
 		}
 		return ~(int)this.runningCrc;
 	}
