@@ -464,7 +464,7 @@ internal sealed class CanvasRenderer
                             {
                                 canvas.ResetMatrix();
                                 canvas.Scale(scale);
-                                SKMatrix units = new SKMatrix(((ModifyWorldTransformRecord)p).Transform().M11(), ((ModifyWorldTransformRecord)p).Transform().M12(), ((ModifyWorldTransformRecord)p).Transform().M21(), ((ModifyWorldTransformRecord)p).Transform().M22(), ((ModifyWorldTransformRecord)p).Transform().Dx(), ((ModifyWorldTransformRecord)p).Transform().Dy(), 0, 0, 1);
+                                SKMatrix units = new SKMatrix(((ModifyWorldTransformRecord)p).Transform().M11(), ((ModifyWorldTransformRecord)p).Transform().M21(), ((ModifyWorldTransformRecord)p).Transform().Dx(), ((ModifyWorldTransformRecord)p).Transform().M12(), ((ModifyWorldTransformRecord)p).Transform().M22(), ((ModifyWorldTransformRecord)p).Transform().Dy(), 0, 0, 1);
                                 canvas.Concat(ref units);
                             }
                             break;
@@ -472,7 +472,7 @@ internal sealed class CanvasRenderer
                             {
                                 canvas.ResetMatrix();
                                 canvas.Scale(scale);
-                                SKMatrix units = new SKMatrix(((ModifyWorldTransformRecord)p).Transform().M11(), ((ModifyWorldTransformRecord)p).Transform().M12(), ((ModifyWorldTransformRecord)p).Transform().M21(), ((ModifyWorldTransformRecord)p).Transform().M22(), ((ModifyWorldTransformRecord)p).Transform().Dx(), ((ModifyWorldTransformRecord)p).Transform().Dy(), 0, 0, 1);
+                                SKMatrix units = new SKMatrix(((ModifyWorldTransformRecord)p).Transform().M11(), ((ModifyWorldTransformRecord)p).Transform().M21(), ((ModifyWorldTransformRecord)p).Transform().Dx(), ((ModifyWorldTransformRecord)p).Transform().M12(), ((ModifyWorldTransformRecord)p).Transform().M22(), ((ModifyWorldTransformRecord)p).Transform().Dy(), 0, 0, 1);
                                 canvas.Concat(ref units);
                             }
                             break;
@@ -484,7 +484,7 @@ internal sealed class CanvasRenderer
                 {
                     canvas.ResetMatrix();
                     canvas.Scale(scale);
-                    SKMatrix units = new SKMatrix(((EmfSetWorldTransform)p).Transform().M11(), ((EmfSetWorldTransform)p).Transform().M12(), ((EmfSetWorldTransform)p).Transform().M21(), ((EmfSetWorldTransform)p).Transform().M22(), ((EmfSetWorldTransform)p).Transform().Dx(), ((EmfSetWorldTransform)p).Transform().Dy(), 0, 0, 1);
+                    SKMatrix units = new SKMatrix(((EmfSetWorldTransform)p).Transform().M11(), ((EmfSetWorldTransform)p).Transform().M21(), ((EmfSetWorldTransform)p).Transform().Dx(), ((EmfSetWorldTransform)p).Transform().M12(), ((EmfSetWorldTransform)p).Transform().M22(), ((EmfSetWorldTransform)p).Transform().Dy(), 0, 0, 1);
                     canvas.Concat(ref units);
                 }
             }
