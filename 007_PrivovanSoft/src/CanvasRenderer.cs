@@ -462,8 +462,7 @@ internal sealed class CanvasRenderer
                     {
                         case TransformMode.LeftMultiply:
                             {
-                                canvas.ResetMatrix();
-                                canvas.Scale(scale);
+                                // No reset here: Concat applies the record's transform on top of the current one.
                                 SKMatrix units = new SKMatrix(((ModifyWorldTransformRecord)p).Transform().M11(), ((ModifyWorldTransformRecord)p).Transform().M21(), ((ModifyWorldTransformRecord)p).Transform().Dx(), ((ModifyWorldTransformRecord)p).Transform().M12(), ((ModifyWorldTransformRecord)p).Transform().M22(), ((ModifyWorldTransformRecord)p).Transform().Dy(), 0, 0, 1);
                                 canvas.Concat(ref units);
                             }
