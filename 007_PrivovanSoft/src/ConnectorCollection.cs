@@ -108,11 +108,11 @@ internal sealed class ConnectorCollection : TypedNodeCollection<ContainerNode2>
         }
       }
     }
-    // The adko registration is undone before the base removal, mirroring InsertNode.
+    // The adko registration is undone before the base removal, mirroring InsertNode; the link
+    // stays on the node, so a later reinsert registers it again.
     if (node.aeak() != null)
     {
       node.ebk().adko().tqy(node.aeak());
-      node.jhp((arh)null);
     }
     base.RemoveNodeAt(index);
   }

@@ -135,10 +135,8 @@ internal sealed partial class ContentCollection : TypedNodeCollection<ElementBas
             ContentElement content = (ContentElement)element;
             if (content.afbh() != null)
             {
+                // The link stays on the element, so a later reinsert registers it again.
                 content.ebk().adko().tqy(content.afbh());
-                // The link is cleared so that a later reinsert does not try to register a stale
-                // entry.
-                content.onw((arh)null);
             }
         }
 
