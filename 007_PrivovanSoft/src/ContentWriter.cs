@@ -123,7 +123,8 @@ internal sealed partial class ContentWriter : BitPacker
     /// <summary>
     /// Writes only the state operators whose values differ between the previous and the current
     /// element and returns true if anything was written. The caller then treats the current
-    /// properties as the new baseline; on false the baseline is kept.
+    /// properties as the new baseline (for a non-text element, through KeepTextState); on false
+    /// the baseline is kept.
     /// </summary>
     private bool WriteStateChanges(ElementProperties previous, StyledObject2 element)
     {
@@ -294,6 +295,22 @@ internal sealed partial class ContentWriter : BitPacker
             flag = true;
         }
         return flag;
+    }
+
+    /// <summary>
+    /// A copy of current that keeps the text-state values of baseline, because WriteStateChanges
+    /// writes no text-state values for a non-text element.
+    /// </summary>
+    private static ElementProperties KeepTextState(ElementProperties current, ElementProperties baseline)
+    {
+        ElementProperties written = current.Z();
+        written.U = baseline.U;
+        written.b = baseline.b;
+        written.D = baseline.D;
+        written.t = baseline.t;
+        written.M = baseline.M;
+        written.e = baseline.e;
+        return written;
     }
 
     /// <summary>
@@ -701,9 +718,9 @@ internal sealed partial class ContentWriter : BitPacker
     /// text object is open, and the last text matrix. Every non-text child closes an open text
     /// object first, because graphics operators are written outside of text objects.
     /// </summary>
-    private void WriteGroup(ChartLayout group)
+    private void WriteGroup(ChartLayout group, ElementProperties outer)
     {
-        ElementProperties properties = ((StyledObject2)group).Key();
+        ElementProperties properties = KeepTextState(((StyledObject2)group).Key(), outer);
         Matrix2D current = Matrix2D.Identity();
         bool inText = false;
         System.Nullable<Matrix2D> lastTextMatrix = null;
@@ -773,14 +790,14 @@ internal sealed partial class ContentWriter : BitPacker
                     this.WriteLine(false);
                     this.WriteText(EmbeddedStrings.GetString(-1352034684));
                     this.WriteStateChanges(properties, child);
-                    this.WriteGroup(child);
+                    this.WriteGroup(child, properties);
                     this.WriteLine(false);
                     this.WriteText(EmbeddedStrings.GetString(-1351760068));
                     continue;
                 }
                 if (this.WriteStateChanges(properties, styled))
                 {
-                    properties = styled.Key();
+                    properties = KeepTextState(styled.Key(), properties);
                 }
                 switch (node.Refresh())
                 {
@@ -883,7 +900,7 @@ internal sealed partial class ContentWriter : BitPacker
             this.WriteText(EmbeddedStrings.GetString(-1351760111));
         }
         this.WriteStateChanges(new ElementProperties(), _document);
-        this.WriteGroup(_document);
+        this.WriteGroup(_document, new ElementProperties());
         // Each resource category goes into the page resources only if at least one name was handed
         // out, and the values are stored read-only.
         if (fvd.Count > 0)
