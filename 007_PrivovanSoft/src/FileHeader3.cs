@@ -119,59 +119,70 @@ internal sealed class FileHeader3
 	public void Save(FileStream targetStream)
 	{
 		targetStream.Seek((long) signatureOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Signature);
+		WriteBigEndianInt32(targetStream, this.Signature);
 
 		targetStream.Seek((long) revisionOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Revision);
+		WriteBigEndianInt32(targetStream, this.Revision);
 
 		targetStream.Seek((long) infoOffset, SeekOrigin.Begin);
 		this.Info.coFgZ(targetStream);
 
 		targetStream.Seek((long) checksumOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Checksum);
+		WriteBigEndianInt32(targetStream, this.Checksum);
 
 		targetStream.Seek((long) typeCodeOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.TypeCode);
+		WriteBigEndianInt32(targetStream, this.TypeCode);
 
 		targetStream.Seek((long) modeCodeOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.ModeCode);
+		WriteBigEndianInt32(targetStream, this.ModeCode);
 
 		targetStream.Seek((long) extraOffset, SeekOrigin.Begin);
 		this.Extra.WriteTo(targetStream);
 
 		targetStream.Seek((long) flagBitsOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.FlagBits);
+		WriteBigEndianInt32(targetStream, this.FlagBits);
 
 		targetStream.Seek((long) statusCodeOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.StatusCode);
+		WriteBigEndianInt32(targetStream, this.StatusCode);
 
 		targetStream.Seek((long) priorityOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Priority);
+		WriteBigEndianInt32(targetStream, this.Priority);
 
 		targetStream.Seek((long) optionBitsOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.OptionBits);
+		WriteBigEndianInt32(targetStream, this.OptionBits);
 
 		targetStream.Seek((long) channelCountOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.ChannelCount);
+		WriteBigEndianInt32(targetStream, this.ChannelCount);
 
 		targetStream.Seek((long) widthOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Width);
+		WriteBigEndianInt32(targetStream, this.Width);
 
 		targetStream.Seek((long) heightOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Height);
+		WriteBigEndianInt32(targetStream, this.Height);
 
 		targetStream.Seek((long) layerIndexOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.LayerIndex);
+		WriteBigEndianInt32(targetStream, this.LayerIndex);
 
 		targetStream.Seek((long) footerOffset, SeekOrigin.Begin);
 		this.Footer.WriteToStream(targetStream);
 
 		targetStream.Seek((long) weightOffset, SeekOrigin.Begin);
-		targetStream.WriteByte((byte)this.Weight);
+		WriteBigEndianInt32(targetStream, this.Weight);
 
 		targetStream.Seek((long) payloadOffset, SeekOrigin.Begin);
 		targetStream.Write(this.Payload, 0, this.Payload.Length);
 
+	}
+
+	/// <summary>
+	/// Writes all four bytes of a value in big-endian order, as the constructor reads it.
+	/// </summary>
+	private static void WriteBigEndianInt32(Stream stream, int value)
+	{
+		stream.WriteByte((byte)(value >> 24));
+		stream.WriteByte((byte)(value >> 16));
+		stream.WriteByte((byte)(value >> 8));
+		stream.WriteByte((byte)value);
 	}
 
 	public override string ToString()

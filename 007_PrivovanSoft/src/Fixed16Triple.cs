@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.IO;
 
 internal sealed class Fixed16Triple
@@ -35,13 +36,14 @@ internal sealed class Fixed16Triple
     }
 
     /// <summary>
-    /// Writes three little-endian ints. The writers are not disposed, so the stream stays open.
+    /// Writes three big-endian ints, as RecordHeader4.ReadRange reads them. The writers are not
+    /// disposed, so the stream stays open.
     /// </summary>
     public void WriteToStream(FileStream stream)
     {
-        new BinaryWriter(stream).Write(this.First);
-        new BinaryWriter(stream).Write(this.Second);
-        new BinaryWriter(stream).Write(this.Third);
+        new BinaryWriter(stream).Write(BinaryPrimitives.ReverseEndianness(this.First));
+        new BinaryWriter(stream).Write(BinaryPrimitives.ReverseEndianness(this.Second));
+        new BinaryWriter(stream).Write(BinaryPrimitives.ReverseEndianness(this.Third));
     }
 
     public override string ToString()

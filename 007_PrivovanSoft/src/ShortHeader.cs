@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.IO;
 
 internal sealed class ShortHeader
@@ -25,12 +26,12 @@ internal sealed class ShortHeader
     public void WriteTo(FileStream stream)
     {
         BinaryWriter writer = new BinaryWriter(stream);
-        writer.Write(FirstValue);
-        writer.Write(SecondValue);
-        writer.Write(ThirdValue);
-        writer.Write(FourthValue);
-        writer.Write(FifthValue);
-        writer.Write(SixthValue);
+        writer.Write(BinaryPrimitives.ReverseEndianness(FirstValue));
+        writer.Write(BinaryPrimitives.ReverseEndianness(SecondValue));
+        writer.Write(BinaryPrimitives.ReverseEndianness(ThirdValue));
+        writer.Write(BinaryPrimitives.ReverseEndianness(FourthValue));
+        writer.Write(BinaryPrimitives.ReverseEndianness(FifthValue));
+        writer.Write(BinaryPrimitives.ReverseEndianness(SixthValue));
     }
 
     public override string ToString()
