@@ -131,11 +131,11 @@ internal sealed class DateTimeValueConverter : FilterBase
 								int num4 = int.Parse(text.Substring(num + 1, 2), CultureInfo.InvariantCulture);
 								int num5 = int.Parse(text.Substring(num + 4, 2), CultureInfo.InvariantCulture);
 								TimeSpan value2 = new TimeSpan(num4, num5, 0);
-								// A '+' offset is added, not subtracted, so "+02:00" moves the
-								// value two hours later.
+								// The offset is taken back off to give UTC, so "+02:00" moves
+								// the value two hours earlier.
 								if (text[num] == '+')
 								{
-									value = value.Add(value2);
+									value = value.Subtract(value2);
 								}
 								else
 								{
@@ -143,7 +143,7 @@ internal sealed class DateTimeValueConverter : FilterBase
 									{
 										return null;
 									}
-									value = value.Subtract(value2);
+									value = value.Add(value2);
 								}
 							}
 							else
