@@ -5,7 +5,7 @@ using System.Text;
 /// <summary>
 /// Dictionary using the given key comparer. Add and the indexer setter reject null keys or values
 /// and entries failing IsValidEntry; Add, Clear and Remove throw NotSupportedException when
-/// read-only.
+/// read-only, and the indexer then replaces the values of existing keys but adds no new key.
 /// </summary>
 abstract class EqualityComparerBase<T0, T1>
        : IDictionary<T0, T1>
@@ -54,6 +54,8 @@ abstract class EqualityComparerBase<T0, T1>
         {
             if (key == null || value == null)
                 throw new ArgumentNullException();
+            if (ReadOnly && !Dictionary.ContainsKey(key))
+                throw new NotSupportedException(EmbeddedStrings.GetString(-1351909716));
             if (!IsValidEntry(key, value))
                 throw new ArgumentException(EmbeddedStrings.GetString(-1351909791));
 

@@ -7,7 +7,8 @@ namespace Enterprise.Tests.Document
 {
     /// <summary>
     /// The small data structures of the document library: ByteSequence's 3-bit split and the
-    /// DictionaryBase wrapper behind the document property and variable dictionaries.
+    /// DictionaryBase wrapper behind the document property and variable dictionaries, and its
+    /// EqualityComparerBase counterpart.
     /// </summary>
     public class CollectionFaultTests
     {
@@ -39,6 +40,28 @@ namespace Enterprise.Tests.Document
             Assert.Equal("Report", dictionary["Title"]);
             Assert.Throws<NotSupportedException>(() => dictionary["Author"] = "Ann");
             Assert.Equal(new[] { "Title" }, dictionary.Keys);
+        }
+
+        /// <summary>
+        /// The same fixed key set on the comparer-taking map the built-in property map derives from.
+        /// </summary>
+        private sealed class FixedKeyMap : EqualityComparerBase<string, string>
+        {
+            public FixedKeyMap() : base(true, new[] { "Title" }, string.Empty, null)
+            {
+            }
+        }
+
+        [Fact]
+        public void ReadOnlyMapIndexerReplacesAKnownKeyButAddsNoNewOne()
+        {
+            var map = new FixedKeyMap();
+
+            map["Title"] = "Report";
+
+            Assert.Equal("Report", map["Title"]);
+            Assert.Throws<NotSupportedException>(() => map["Author"] = "Ann");
+            Assert.Equal(new[] { "Title" }, map.Keys);
         }
     }
 }
