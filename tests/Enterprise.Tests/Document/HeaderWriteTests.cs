@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-namespace Enterprise.Tests.PdfFocus
+namespace Enterprise.Tests.Document
 {
     public class HeaderWriteTests
     {
