@@ -175,9 +175,9 @@ internal sealed class FileHeader3
 	}
 
 	/// <summary>
-	/// Writes all four bytes of a value in big-endian order, as the constructor reads it.
+	/// Writes all four bytes of a value in big-endian order, as the header and the tag table read it.
 	/// </summary>
-	private static void WriteBigEndianInt32(Stream stream, int value)
+	internal static void WriteBigEndianInt32(Stream stream, int value)
 	{
 		stream.WriteByte((byte)(value >> 24));
 		stream.WriteByte((byte)(value >> 16));

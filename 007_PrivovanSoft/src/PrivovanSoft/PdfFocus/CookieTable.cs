@@ -117,7 +117,7 @@ internal sealed class CookieTable : Hashtable
         int dataPosition = indexPosition + 3 * entryCount * 4;
         stream.Seek(sizePosition, SeekOrigin.Begin);
         // Values are written big-endian, matching what the constructor reads.
-        WriteBigEndianInt32(stream, entryCount);
+        FileHeader3.WriteBigEndianInt32(stream, entryCount);
 
         int entryPosition = indexPosition;
         int chunkPosition = dataPosition;
@@ -130,26 +130,15 @@ internal sealed class CookieTable : Hashtable
             // key when parsing.
             FourCcChunk chunk = (FourCcChunk)this[entry.Key];
             stream.Seek(entryPosition, SeekOrigin.Begin);
-            WriteBigEndianInt32(stream, chunk.TypeCode);
-            WriteBigEndianInt32(stream, chunkPosition);
-            WriteBigEndianInt32(stream, chunk.PayloadLength);
+            FileHeader3.WriteBigEndianInt32(stream, chunk.TypeCode);
+            FileHeader3.WriteBigEndianInt32(stream, chunkPosition);
+            FileHeader3.WriteBigEndianInt32(stream, chunk.PayloadLength);
             entryPosition += EntryRecord.RecordSize;//write 12 bytes ;
             stream.Seek(chunkPosition, SeekOrigin.Begin);
             stream.Write(chunk.Payload, chunk.PayloadOffset, chunk.PayloadLength);
             // Each payload follows the previous one with no padding.
             chunkPosition = chunkPosition + chunk.PayloadLength;
         }
-    }
-
-    /// <summary>
-    /// Writes a 32-bit value in big-endian byte order.
-    /// </summary>
-    private static void WriteBigEndianInt32(Stream stream, int value)
-    {
-        stream.WriteByte((byte)(value >> 24));
-        stream.WriteByte((byte)(value >> 16));
-        stream.WriteByte((byte)(value >> 8));
-        stream.WriteByte((byte)value);
     }
 
     /// <summary>
