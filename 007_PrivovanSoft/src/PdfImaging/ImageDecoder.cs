@@ -223,6 +223,7 @@ namespace PdfImaging
 							int num3 = (int)PdfFunctions.FENE3MwbuuFwtSTGlvO.DgiCFtpsV(i, 0f, height, 0f, maskDecoder.Height());
 							b = maskDecoder.GetSample(0, num2, num3);
 						}
+						b = (byte)(b * 255 / maskDecoder.maxValue);
 						if (!flag)
 						{
 							b = (byte)(255 - b);
