@@ -1051,9 +1051,9 @@ internal sealed class PdfWriter : BitPacker {
             Index = 65535
         };
         lastObjectNumber = 0;
-        // Numbers only nodes that already carry a number and are not yet registered under it. This
-        // prevents revisiting a shared node from assigning it a second slot.
-        NumberObjects((ClonableNode)ElementExtensions2.AsYhElement((DeferredBase)document), (LazyNode node) => !(node.Info() == Size2.Empty) && (session.GetWriter()[node.Info().GetWidth()] == null || session.GetWriter()[node.Info().GetWidth()].Value != (object)node));
+        // Numbers nodes that have never been numbered, and nodes that carry a number but are not yet
+        // registered under it. This prevents revisiting a shared node from assigning it a second slot.
+        NumberObjects((ClonableNode)ElementExtensions2.AsYhElement((DeferredBase)document), (LazyNode node) => node.Info() == Size2.Empty || (session.GetWriter()[node.Info().GetWidth()] == null || session.GetWriter()[node.Info().GetWidth()].Value != (object)node));
         // Object streams and cross-reference streams need version 1.5 or later.
         if (options.GetFormatMode() == Mr.Default)
         {
