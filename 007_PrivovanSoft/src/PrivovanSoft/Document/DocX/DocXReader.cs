@@ -337,7 +337,7 @@ internal partial class DocXReader : IDocumentReader
                 // namespace are ignored once a shape exists.
                 if (shape is null)
                 {
-                    var graphic = child.Elements(XName.Get("graphic", xmlns.a.NamespaceName))
+                    var graphic = child.Elements(XName.Get("graphicData", xmlns.a.NamespaceName))
                         .FirstOrDefault();
                     if (graphic is not null)
                     {
