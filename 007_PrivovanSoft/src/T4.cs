@@ -977,13 +977,12 @@ internal sealed class IntegerMath
 			num = second;
 			num2 = first;
 		}
-		// When the smaller operand is zero the result is 0, even for (0, 5). Callers cannot count
-		// on gcd(a, 0) == a here.
+		// When the smaller operand is zero the result is the larger one: gcd(0, 5) == 5.
 		bool flag3 = num2 == 0;
 		int result;
 		if (flag3)
 		{
-			result = 0;
+			result = num;
 		}
 		else
 		{
