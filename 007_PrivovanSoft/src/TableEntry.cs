@@ -87,6 +87,10 @@ internal sealed class TableEntry : BiffRecord
 		output.Write((ushort)this.Order);
 		output.Write((ushort)64);
 		output.Write((ushort)0);
+		if (this.isShort)
+		{
+			return;
+		}
 		output.Write((ushort)this.Length);
 		output.Write((ushort)this.Size);
 		output.Write(0);
