@@ -2,7 +2,7 @@ internal sealed class ValueComparer() : IVersionRule {
     public bool Compare(IVersionConstraint constraint, IVersion version) {
         // Without a node from the rule builder the version never matches the constraint, so the
         // result is false.
-        var node = RuleBuilder.Z(ColorDefaults.c, constraint.axFgu());
+        var node = RuleBuilder.Z(ColorDefaults.c, constraint.GetFeatureName());
         if (node != null) {
             double limit = EnumParser.Z(node, (IRenderSettings)version, WL.Default);
             double num = version.rTFgC();            

@@ -11,7 +11,7 @@ sealed class ComparisonRule : BaseMatcher {
 		Length2 gR = new Length2( double.MaxValue, Length2.MeasureUnit.lpz );
 		// Without either flag, a maximal length serves as the fallback value.
 		INode kV = QueryExtensions.Z( request.axFgZ() || request.axFgu() ? RuleSets.IntRuleB : QueryExtensions.WithFallback( RuleSets.IntRuleB, (INode)gR ),
-		  request.axFgu() );
+		  request.GetFeatureName() );
 		if ( kV != null ) {
 			int oid = ValueExtensions.ToInteger( kV );
 			int alg_oid = metrics.GetCenter();

@@ -1097,7 +1097,7 @@ internal sealed class ThresholdEvaluator : BaseMatcher
 {
     public bool Validate(AccessRequest request, IBoxMetrics metrics)
     {
-        INode limit = QueryExtensions.ExecuteQuery(RuleSets.WidthRuleA, request.axFgu());
+        INode limit = QueryExtensions.ExecuteQuery(RuleSets.WidthRuleA, request.GetFeatureName());
         if (limit != null)
         {
             double threshold = ValueExtensions.ToDoubleAt(limit, (IRenderOptions)metrics, AggregateKind.Vertical);

@@ -7,7 +7,7 @@ internal sealed class ThresholdRule2 : BaseMatcher
 	/// </summary>
 	public bool Evaluate(AccessRequest request, IBoxMetrics metrics)
 	{
-		INode node = QueryExtensions.ExecuteQuery(RuleSets.WidthRuleA, request.axFgu());
+		INode node = QueryExtensions.ExecuteQuery(RuleSets.WidthRuleA, request.GetFeatureName());
 		if (node != null)
 		{
 			double threshold = ValueExtensions.ToDoubleAt(node, (IRenderOptions)metrics, AggregateKind.Min);

@@ -385,7 +385,7 @@ internal sealed class CountMatcher : BaseMatcher
         Length2 one = new Length2(1.0, Length2.MeasureUnit.None);
         // Only the plain form falls back to a value of 1 when the rule has none; the two bounded
         // forms use the rule's value as is.
-        INode right = QueryExtensions.Z(request.axFgZ() || request.axFgu() ? RuleSets.IntRuleB : QueryExtensions.WithFallback(RuleSets.IntRuleB, one), request.axFgu());
+        INode right = QueryExtensions.Z(request.axFgZ() || request.axFgu() ? RuleSets.IntRuleB : QueryExtensions.WithFallback(RuleSets.IntRuleB, one), request.GetFeatureName());
         if (right != null)
         {
             int expected = ValueExtensions.ToInteger(right);

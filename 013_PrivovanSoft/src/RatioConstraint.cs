@@ -2,7 +2,7 @@ internal sealed class RatioConstraint : O2
 {
 	public bool MatchesRatio(ax feature, IMetrics metrics)
 	{
-		IKey value = WA.Z(StyleSource.dh, feature.axFgu());
+		IKey value = WA.Z(StyleSource.dh, feature.GetFeatureName());
 		if (value != null)
 		{
 			double expected = Ix.Z(value);

@@ -13,9 +13,9 @@ namespace PrivovanSoft
 
 		public bool Evaluate(AccessRequest request, IBoxMetrics metrics)
 		{
-			// IsMax() is passed as the fallback choice; if no node comes back the rule reports
+			// The rule is looked up by the feature name; if no node comes back the rule reports
 			// false rather than treating the box as unconstrained.
-			INode node = QueryExtensions.WithFallback(RuleSets.WidthRuleA, request.IsMax());
+			INode node = QueryExtensions.ExecuteQuery(RuleSets.WidthRuleA, request.GetFeatureName());
 			if (node != null)
 			{
 				double limit = ValueExtensions.ToDoubleAt(node, (IRenderOptions)metrics, AggregateKind.Height);
