@@ -163,8 +163,6 @@ internal static class ValueReader
 	{
 		byte? gray = ReadChannel(reader);
 		char separator = CharReader.ConsumeNextChar(reader);
-		double? alpha = ReadAlpha(reader);
-		char closing = CharReader.ConsumeNextChar(reader);
 		if (gray.HasValue)
 		{
 			// A ')' right after the gray value means opaque (alpha 1.0). Otherwise a comma, an
@@ -173,6 +171,8 @@ internal static class ValueReader
 			{
 				return Color2.FromGray(gray.Value, 1.0);
 			}
+			double? alpha = ReadAlpha(reader);
+			char closing = CharReader.ConsumeNextChar(reader);
 			if (alpha.HasValue && ValueReader.IsCommaClosed(closing, separator, ',', ','))
 			{
 				return Color2.FromGray(gray.Value, alpha.Value);
