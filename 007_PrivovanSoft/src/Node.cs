@@ -2,7 +2,7 @@ using System.Linq;
 
 /// <summary>
 /// Form control whose validity depends on a custom message, a locked property and a
-/// marked-descendant check.
+/// marked-enclosing-group check.
 /// </summary>
 internal abstract class Node : NodeBase3, IFolder, IFormValidity {
     private readonly NodeList4 items;
@@ -28,7 +28,7 @@ internal abstract class Node : NodeBase3, IFolder, IFormValidity {
     }
 
     public bool IsVisible {
-        // True when the stored property is set or a descendant qualifies in HasMarkedChild.
+        // True when the stored property is set or an enclosing group qualifies in HasMarkedChild.
         get { return PropertyStore.mti(this, PropertyKeys.p) || HasMarkedChild(); }
         set { PropertyStore.Z(this, PropertyKeys.p, value); }
     }
@@ -54,7 +54,7 @@ internal abstract class Node : NodeBase3, IFolder, IFormValidity {
     }
 
     public bool CanEdit {
-        // Editing needs both the property false and no marked descendant, and the subclass's own
+        // Editing needs both the property false and no marked enclosing group, and the subclass's own
         // check.
         get { return !IsVisible && IsEditable(); }
     }
@@ -88,8 +88,8 @@ internal abstract class Node : NodeBase3, IFolder, IFormValidity {
     }
 
     protected virtual bool HasMarkedChild() {
-        // Stops at the first match with Z set; later descendants are never checked.
-        foreach (gU group in TreeExtensions.DescendantNodes(this).OfType<gU>()) {
+        // Stops at the nearest enclosing group with Z set; outer ones are never checked.
+        foreach (gU group in TreeExtensions.Ancestors(this).OfType<gU>()) {
             if (group.Z) {
                 CompletionOption first = group.C.FirstOrDefault((CompletionOption child) => child is ed);
                 return !TreeExtensions.HasAncestor(this, first);
