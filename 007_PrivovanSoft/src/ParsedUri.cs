@@ -622,7 +622,8 @@ internal sealed class ParsedUri : IEquatable<ParsedUri>
 
     /// <summary>
     /// hostOnly stops after the host, keeping port and path. portOnly is passed through to
-    /// ParsePort so setting the port does not re-parse the path.
+    /// ParsePort so setting the port does not re-parse the path, and a host running to the end
+    /// then keeps port, path, query and fragment.
     /// </summary>
     bool ParseHost(string input, int index, int end, bool hostOnly, bool portOnly)
     {
@@ -669,8 +670,8 @@ internal sealed class ParsedUri : IEquatable<ParsedUri>
         if (!ParsedUri.TryConvertHost(input, start, index - start, out this.host))
             return false;
         // The host ran to the end, so any path, port, query and fragment from the base are
-        // cleared.
-        if (!hostOnly)
+        // cleared; setting host and port alone (portOnly) keeps them.
+        if (!hostOnly && !portOnly)
         {
             this.path = string.Empty;
             this.port = string.Empty;
