@@ -92,11 +92,11 @@ internal sealed class PageModel : NodeBase3, Config, StyledNode, IMeasurable, Co
         return this.valueNotifier;
     }
 
-    public string GetNotes() => PropertyStore.GetString((NodeBase)this, PropertyKeys.Language);
+    public string GetNotes() => PropertyStore.GetString((NodeBase)this, PropertyKeys.Note);
 
     public void SetNotes(string value)
     {
-        PropertyStore.SetString((NodeBase)this, PropertyKeys.Language, value, false);
+        PropertyStore.SetString((NodeBase)this, PropertyKeys.Note, value, false);
     }
 
     public bool GetFlag() => PropertyStore.GetBool((NodeBase)this, PropertyKeys.Flag);
