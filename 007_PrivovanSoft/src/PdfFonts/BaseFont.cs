@@ -24,6 +24,7 @@ namespace PdfFonts
 		
 #region Fields
 		private PrivateFontCollection privateFonts = null;
+		private GCHandle fontDataHandle;
 
 		protected Font LoadedFont = null;
 	    protected PdfDictionary FontDictionary = null;
@@ -284,10 +285,13 @@ namespace PdfFonts
 			    pointer = Marshal.UnsafeAddrOfPinnedArrayElement(fontData, 0);
 			    privateFonts.AddMemoryFont(pointer, fontData.Length);
 		    }
-		    finally
+		    catch
 		    {
 			    handle.Free();
+			    throw;
 		    }
+		    // GDI+ reads the font from this memory while the collection lives, so it stays pinned.
+		    fontDataHandle = handle;
 		
 		    FontFamily family = privateFonts.Families[0];
 
