@@ -76,5 +76,25 @@ namespace Enterprise.Tests.Document
 
             Assert.Contains("Quarterly report", document.Content.ToString());
         }
+
+        [Fact]
+        public void VmlShapeFlippedAlongXLoadsAsAHorizontalFlip()
+        {
+            var stream = new MemoryStream();
+            using (Package package = Package.Open(stream, FileMode.Create))
+            {
+                PackagePart main = package.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
+                package.CreateRelationship(main.Uri, TargetMode.Internal, R + "/officeDocument");
+                using (var writer = new StreamWriter(main.GetStream()))
+                    writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:v=\"urn:schemas-microsoft-com:vml\"><w:body>"
+                        + "<w:p><w:r><w:pict><v:shape style=\"width:100pt;height:50pt;flip:x\"/></w:pict></w:r></w:p></w:body></w:document>");
+            }
+            stream.Position = 0;
+
+            DocumentCore document = DocumentCore.Load(stream, LoadOptions.DocxDefault);
+
+            var shape = (PrivovanSoft.Document.Drawing.ShapeBase)document.GetChildElements(true, ElementType.Shape).Single();
+            Assert.Equal(PrivovanSoft.Document.Drawing.FlipOrientation.Horizontal, shape.FlipOrientation);
+        }
     }
 }

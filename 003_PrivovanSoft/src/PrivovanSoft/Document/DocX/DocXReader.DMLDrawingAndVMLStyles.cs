@@ -653,8 +653,8 @@ namespace PrivovanSoft.Document.DocX
                     case "flip":
                         switch (prop[1])
                         {
-                            case "x": shape.FlipOrientation = FlipOrientation.Vertical; break;
-                            case "y": shape.FlipOrientation = FlipOrientation.Horizontal; break;
+                            case "x": shape.FlipOrientation = FlipOrientation.Horizontal; break;
+                            case "y": shape.FlipOrientation = FlipOrientation.Vertical; break;
                             case "xy":
                             case "yx": shape.FlipOrientation = FlipOrientation.Both; break;
                         }

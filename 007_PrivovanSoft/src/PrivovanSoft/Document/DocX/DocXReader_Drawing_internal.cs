@@ -151,10 +151,10 @@ namespace PrivovanSoft.Document.DocX
                         switch (keyVal[1])
                         {
                             case StConstants.VALUE_FLIP_X:
-                                shape.FlipOrientation = Drawing.FlipOrientation.Vertical;
+                                shape.FlipOrientation = Drawing.FlipOrientation.Horizontal;
                                 break;
                             case StConstants.VALUE_FLIP_Y:
-                                shape.FlipOrientation = Drawing.FlipOrientation.Horizontal;
+                                shape.FlipOrientation = Drawing.FlipOrientation.Vertical;
                                 break;
                             case StConstants.VALUE_FLIP_X_Y:
                             case StConstants.VALUE_FLIP_Y_X:
