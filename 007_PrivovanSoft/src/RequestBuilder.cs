@@ -80,7 +80,7 @@ internal sealed class RequestBuilder : RequestBase
 		if (!string.IsNullOrEmpty(title))
 		{
 			IMeasurable titleElement = ((DocumentContext)document).CreateElement(KeyNames.Title);
-			((CompletionOption)titleElement).AppendChild((CompletionOption)((DocumentContext)document).CreateElement(title));
+			((CompletionOption)titleElement).AppendChild((CompletionOption)new RopeText(document, title));
 			((CompletionOption)headElement).AppendChild((CompletionOption)titleElement);
 		}
 
