@@ -75,7 +75,7 @@ internal abstract partial class StyleBase : PageElement
 			}
 			if (this.GetRoot() != null)
 			{
-				this.SetCached(FontFaceParser.FindBestFaceByName(PackageLocator.GetPrimaryLinks(), this.GetRoot().QsFgu(), this.GetRoot().QsFgy(), this.GetRoot().QsFgZ(), this.GetRoot().QsFgZ(), this.GetRoot().QsFgZ(), false)?.GetFontFace());
+				this.SetCached(FontFaceParser.FindBestFaceByName(PackageLocator.GetPrimaryLinks(), this.GetRoot().QsFgu(), this.GetRoot().QsFgy(), this.GetRoot().GetSlant(), this.GetRoot().GetWeight(), this.GetRoot().GetStretch(), false)?.GetFontFace());
 				if (this.Cached() != null)
 				{
 					return;
