@@ -257,40 +257,36 @@ namespace cyvera.Formula
         /// <returns>Истина, если значение удовлетворяет критерию.</returns>
         public bool CheckValue(object actualValue)
         {
-            // An equality criterion always passes, including for a value given as "=text". Only
-            // the other operators are checked.
+            // Every criterion, an equality one included, is checked against the value.
             bool ret = true;
-            if (cond != XLSCompCond.xlsCompEQ)
+            try
             {
-                try
+                int compareResult = calcEngine.CompareObjects(actualValue, value);
+                switch (cond)
                 {
-                    int compareResult = calcEngine.CompareObjects(actualValue, value);
-                    switch (cond)
-                    {
-                        case XLSCompCond.xlsCompEQ:
-                            ret = compareResult == 0;
-                            break;
-                        case XLSCompCond.xlsCompNE:
-                            ret = compareResult != 0;
-                            break;
-                        case XLSCompCond.xlsCompLT:
-                            ret = compareResult < 0;
-                            break;
-                        case XLSCompCond.xlsCompGT:
-                            ret = compareResult > 0;
-                            break;
-                        case XLSCompCond.xlsCompGE:
-                            ret = compareResult >= 0;
-                            break;
-                        case XLSCompCond.xlsCompLE:
-                            ret = compareResult <= 0;
-                            break;
-                    }
+                    case XLSCompCond.xlsCompEQ:
+                        ret = compareResult == 0;
+                        break;
+                    case XLSCompCond.xlsCompNE:
+                        ret = compareResult != 0;
+                        break;
+                    case XLSCompCond.xlsCompLT:
+                        ret = compareResult < 0;
+                        break;
+                    case XLSCompCond.xlsCompGT:
+                        ret = compareResult > 0;
+                        break;
+                    case XLSCompCond.xlsCompGE:
+                        ret = compareResult >= 0;
+                        break;
+                    case XLSCompCond.xlsCompLE:
+                        ret = compareResult <= 0;
+                        break;
                 }
-                catch
-                {
-                    ret = false;
-                }
+            }
+            catch
+            {
+                ret = false;
             }
             return ret;
         }
