@@ -65,11 +65,10 @@ namespace cyvera
                         {
                             if (((StuObject)arObj[k]).numObj == (int)arXObject[j])
                             {
-                                // Objects referenced from /XObject are marked with the Fonts type,
-                                // the same as font objects.
-                                if (((StuObject)arObj[k]).typeObj != eTypeObjectPdf.Fonts)
+                                // Objects referenced from /XObject are marked with the XObjects type.
+                                if (((StuObject)arObj[k]).typeObj != eTypeObjectPdf.XObjects)
                                 {
-                                    ((StuObject)arObj[k]).typeObj = eTypeObjectPdf.Fonts;
+                                    ((StuObject)arObj[k]).typeObj = eTypeObjectPdf.XObjects;
                                 }
                                 XObjects xobjects = new XObjects();
                                 xobjects.CreateXObjects(pdfFile, arObj, k);
