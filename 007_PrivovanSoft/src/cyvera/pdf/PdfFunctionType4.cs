@@ -593,7 +593,7 @@ namespace cyvera.pdf
 						                    {
 										num = GetTopNumber ();
 										num1 = GetTopNumber ();
-										RecordTopnumberInTheStack (num1 / num);
+										RecordTopnumberInTheStack ((float)Math.Truncate (num1 / num));
 									}
 									break;
 								#endregion
