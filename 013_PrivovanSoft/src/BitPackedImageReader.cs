@@ -440,7 +440,7 @@ internal sealed class BitPackedImageReader : Bz, oz
 
 
     /// <summary>
-    /// Return true if the data is signed.
+    /// Return true if the data is unsigned.
     /// </summary>
     public override bool IsUnsigned(int band)
     {
@@ -448,7 +448,7 @@ internal sealed class BitPackedImageReader : Bz, oz
         {
             throw new ArgumentException();
         }
-        return this.isSigned;
+        return !this.isSigned;
     }
 
     public override String ToString()
