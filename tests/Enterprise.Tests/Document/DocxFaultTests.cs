@@ -22,24 +22,26 @@ namespace Enterprise.Tests.Document
         private const string R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
 
         /// <summary>
-        /// A package with one paragraph and, after it, an RTF chunk kept in the package, referred
-        /// to at block level and inside a paragraph.
+        /// A package whose body holds the given markup (w, r and v prefixes declared) and, when
+        /// chunkRtf is given, an RTF chunk kept in the package under the id rIdChunk.
         /// </summary>
-        private static MemoryStream MakeDocxWithAltChunk()
+        private static MemoryStream MakeDocx(string body, string chunkRtf = null)
         {
             var stream = new MemoryStream();
             using (Package package = Package.Open(stream, FileMode.Create))
             {
                 PackagePart main = package.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
                 package.CreateRelationship(main.Uri, TargetMode.Internal, R + "/officeDocument");
-                PackagePart chunk = package.CreatePart(new Uri("/word/chunk.rtf", UriKind.Relative), "application/rtf");
-                using (var writer = new StreamWriter(chunk.GetStream()))
-                    writer.Write(@"{\rtf1\ansi Linked text.\par}");
-                main.CreateRelationship(chunk.Uri, TargetMode.Internal, R + "/aFChunk", "rIdChunk");
+                if (chunkRtf != null)
+                {
+                    PackagePart chunk = package.CreatePart(new Uri("/word/chunk.rtf", UriKind.Relative), "application/rtf");
+                    using (var writer = new StreamWriter(chunk.GetStream()))
+                        writer.Write(chunkRtf);
+                    main.CreateRelationship(chunk.Uri, TargetMode.Internal, R + "/aFChunk", "rIdChunk");
+                }
                 using (var writer = new StreamWriter(main.GetStream()))
-                    writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:r=\"" + R + "\"><w:body>"
-                        + "<w:p><w:r><w:t>Quarterly report</w:t></w:r></w:p><w:altChunk r:id=\"rIdChunk\"/>"
-                        + "<w:p><w:altChunk r:id=\"rIdChunk\"/></w:p><w:sectPr/></w:body></w:document>");
+                    writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:r=\"" + R + "\" xmlns:v=\"urn:schemas-microsoft-com:vml\"><w:body>"
+                        + body + "</w:body></w:document>");
             }
             stream.Position = 0;
             return stream;
@@ -72,7 +74,11 @@ namespace Enterprise.Tests.Document
         [Fact]
         public void AltChunkThatDoesNotLoadLeavesTheRestOfTheDocumentLoading()
         {
-            DocumentCore document = DocumentCore.Load(MakeDocxWithAltChunk(), LoadOptions.DocxDefault);
+            // An RTF chunk kept in the package, referred to at block level and inside a paragraph.
+            MemoryStream docx = MakeDocx("<w:p><w:r><w:t>Quarterly report</w:t></w:r></w:p><w:altChunk r:id=\"rIdChunk\"/>"
+                + "<w:p><w:altChunk r:id=\"rIdChunk\"/></w:p><w:sectPr/>", @"{\rtf1\ansi Linked text.\par}");
+
+            DocumentCore document = DocumentCore.Load(docx, LoadOptions.DocxDefault);
 
             Assert.Contains("Quarterly report", document.Content.ToString());
         }
@@ -80,18 +86,9 @@ namespace Enterprise.Tests.Document
         [Fact]
         public void VmlShapeFlippedAlongXLoadsAsAHorizontalFlip()
         {
-            var stream = new MemoryStream();
-            using (Package package = Package.Open(stream, FileMode.Create))
-            {
-                PackagePart main = package.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
-                package.CreateRelationship(main.Uri, TargetMode.Internal, R + "/officeDocument");
-                using (var writer = new StreamWriter(main.GetStream()))
-                    writer.Write("<w:document xmlns:w=\"" + W.NamespaceName + "\" xmlns:v=\"urn:schemas-microsoft-com:vml\"><w:body>"
-                        + "<w:p><w:r><w:pict><v:shape style=\"width:100pt;height:50pt;flip:x\"/></w:pict></w:r></w:p></w:body></w:document>");
-            }
-            stream.Position = 0;
+            MemoryStream docx = MakeDocx("<w:p><w:r><w:pict><v:shape style=\"width:100pt;height:50pt;flip:x\"/></w:pict></w:r></w:p>");
 
-            DocumentCore document = DocumentCore.Load(stream, LoadOptions.DocxDefault);
+            DocumentCore document = DocumentCore.Load(docx, LoadOptions.DocxDefault);
 
             var shape = (PrivovanSoft.Document.Drawing.ShapeBase)document.GetChildElements(true, ElementType.Shape).Single();
             Assert.Equal(PrivovanSoft.Document.Drawing.FlipOrientation.Horizontal, shape.FlipOrientation);
