@@ -662,8 +662,8 @@ new Dictionary<string, Dictionary<float, short>>(StringComparer.OrdinalIgnoreCas
         int lastRow;
         if (usedCellRange != null)
         {
-            // A maxColIndex no smaller than the range width returns the range unchanged.
-            if (maxColIndex >= usedCellRange.Width)
+            // A maxColIndex no smaller than the range's last column returns the range unchanged.
+            if (maxColIndex >= usedCellRange.LastColumnIndex)
             {
                 return usedCellRange;
             }
