@@ -683,7 +683,6 @@ namespace cyvera
 						{
 							ReadNextSelector(buffer, ref pos, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[styleIndex]).name);
 							ResolveSelectorTag(((CSSstyles)cssParams.CSS_style[styleIndex]).name, (CSSstyles)cssParams.CSS_style[styleIndex]);
-							count--;
 							nextPos=pos;
 							for (;buffer.b[pos]!=123&&pos<cssParams.buf_size;pos++)
 							{
@@ -697,9 +696,9 @@ namespace cyvera
 					}
 					if (count>1)
 					{
-						for (;count!=0;count--)
+						for (;count>1;count--)
 						{
-							if (styleIndex<cssParams.styles-1)
+							if (styleIndex<cssParams.styles)
 							{
 								((CSSstyles)cssParams.CSS_style[styleIndex-1]).CopyCSS_styles((CSSstyles)cssParams.CSS_style[styleIndex]);
 								ReadNextSelector(buffer, ref nextPos, cssParams.buf_size, ((CSSstyles)cssParams.CSS_style[styleIndex]).name);
