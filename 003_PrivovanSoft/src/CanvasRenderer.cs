@@ -116,7 +116,7 @@ internal sealed class CanvasRenderer
           case ImageDrawB _:
             continue;
           case StretchDibitsRecord stretch:
-            canvas.DrawBitmap(stretch.GetDibData().kam(), new SKRect((float) stretch.GetDestWidth(), (float) stretch.GetDestHeight(), (float) (stretch.GetSourceX() - stretch.GetDestWidth()), (float) (stretch.GetSourceY() - stretch.GetDestHeight())), SKRect.Create((float) stretch.GetDestX(), (float) stretch.ByteSize(), (float) stretch.GetSourceWidth(), (float) stretch.GetSourceHeight()));
+            canvas.DrawBitmap(stretch.GetDibData().kam(), SKRect.Create((float) stretch.GetDestWidth(), (float) stretch.GetDestHeight(), (float) stretch.GetSourceX(), (float) stretch.GetSourceY()), SKRect.Create((float) stretch.GetDestX(), (float) stretch.ByteSize(), (float) stretch.GetSourceWidth(), (float) stretch.GetSourceHeight()));
             continue;
           case TransparentBltRecord _:
           case MarkerA _:

@@ -61,8 +61,8 @@ internal sealed class CanvasRenderer
                 else if (p is DrawImageRecord bmp)
                 {
                     canvas.DrawBitmap(bmp.GetImage().GetBitmap(),
-                        new SKRect((float)bmp.SourceLeft(), (float)bmp.SourceTop(), (float)(bmp.SourceRight() - bmp.SourceLeft()), (float)(bmp.SourceBottom() - bmp.SourceTop())),
-                        new SKRect((float)bmp.DestLeft(), (float)bmp.DestTop(), (float)(bmp.DestRight() - bmp.DestLeft()), (float)(bmp.DestBottom() - bmp.DestTop())),
+                        new SKRect((float)bmp.SourceLeft(), (float)bmp.SourceTop(), (float)bmp.SourceRight(), (float)bmp.SourceBottom()),
+                        new SKRect((float)bmp.DestLeft(), (float)bmp.DestTop(), (float)bmp.DestRight(), (float)bmp.DestBottom()),
                         null);
                 }
                 else if (p is ImageHeader2 session)
