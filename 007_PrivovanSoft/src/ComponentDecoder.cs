@@ -78,7 +78,7 @@ internal abstract class ComponentDecoder : DelegatingNodeBase, ICellTransform, I
     /// </summary>
     protected internal static void EnsureBuffer(SampleFormat format)
     {
-        switch (format.VzFgZ())
+        switch (format.GetDataType())
         {
             default:
                 {

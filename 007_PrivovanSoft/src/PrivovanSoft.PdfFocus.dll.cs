@@ -265,7 +265,7 @@ internal sealed class BlockDecoder : Decoder
 	public override SampleFormat LoadBlockWithBuffer(SampleFormat format, int component)
 	{
 		object buffer = null;
-		switch (format.VzFgZ())
+		switch (format.GetDataType())
 		{
 		case 3:
 		{
