@@ -121,7 +121,7 @@ internal sealed class DocumentPainter : Canvas
             origin.Translate(x, 0d);
             foreach (var segment in segments)
             {
-                var position = origin;
+                var position = origin.Clone();
                 position.Translate(segment.GetOffsetX(), -segment.GetOffsetY());
                 this.RenderText(RunBuilder.Create(face.Encode(new[] { (char)segment.GetGlyph() })), style, font, face, position);
                 // In distributed layout the origin is not advanced. Each segment's own offset is
@@ -136,10 +136,13 @@ internal sealed class DocumentPainter : Canvas
             return;
         }
 
-        // For a single segment, its offset is folded into the matrix before the matrix is compared
-        // with the pending run's transform.
+        // For a single segment, its offset is folded into a copy of the matrix before the matrix is
+        // compared with the pending run's transform; the caller's matrix is left unchanged.
         if (segments[0].GetOffsetX() != 0d || segments[0].GetOffsetY() != 0d)
+        {
+            matrix = matrix.Clone();
             matrix.Translate(segments[0].GetOffsetX(), -segments[0].GetOffsetY());
+        }
 
         if (this.textCodes.Count > 0 || this.textBuilder.Count > 0)
         {
