@@ -255,7 +255,7 @@ internal sealed class ChartSeries : SelectableControl
 			if (names != null)
 			{
 				IEnumerable<DataPoint> byName = from name in names
-				select PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.Equals(name)) into index
+				select PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.GetExportValue() == name) into index
 				where index != -1
 				orderby index
 				select this.owner.Items()[index];
@@ -268,7 +268,7 @@ internal sealed class ChartSeries : SelectableControl
 			string single = value as string;
 			if (single != null)
 			{
-				int found = PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.Equals(single));
+				int found = PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.GetExportValue() == single);
 				if (found > -1)
 				{
 					yield return this.owner.Items()[found];
@@ -389,7 +389,7 @@ internal sealed class ChartSeries : SelectableControl
 			if (names != null)
 			{
 				IEnumerable<int> byName = from name in names
-				select PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.Equals(name)) into index
+				select PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.GetExportValue() == name) into index
 				where index != -1
 				orderby index
 				select index;
@@ -402,7 +402,7 @@ internal sealed class ChartSeries : SelectableControl
 			string single = value as string;
 			if (single != null)
 			{
-				int found = PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.Equals(single));
+				int found = PropertyAccess.mfi<DataPoint>(this.owner.Items(), (DataPoint point) => point.GetExportValue() == single);
 				if (found > -1)
 				{
 					yield return found;
