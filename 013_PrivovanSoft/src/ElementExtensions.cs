@@ -26,6 +26,7 @@ internal static class ElementExtensions
 		{
 			value = Xu.Z(value, ((yb)element.Z()).Z());
 			element.Z().UbFgZ(new Action<Ub, GraphicsState>((target, state) => accessors.Item2(state.Core, value)), true);
+			return true;
 		}
 		return false;
 	}
