@@ -46,7 +46,7 @@ internal sealed class KeyboardEvent : UiEvent
 		}
 	}
 
-	[DomName("")]
+	[DomName("ctrlKey")]
 	public bool LineNumber => Aw.Z(this.modifiers);
 
 	[DomName("shiftKey")]

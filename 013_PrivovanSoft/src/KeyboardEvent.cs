@@ -31,7 +31,7 @@ internal sealed class KeyboardEvent : nS
 		private set { location = value; }
 	}
 
-	[P("")]
+	[P("ctrlKey")]
 	public bool CtrlKey
 	{
 		get { return StringExtensions.IsEmptyText(modifiers); }
