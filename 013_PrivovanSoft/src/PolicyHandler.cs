@@ -84,7 +84,7 @@ internal abstract class PolicyHandler : ProcessingOptions
 		u7 current = GetSession();
 		if (current != null && !((IReadyCheck)current).mAFgZ())
 		{
-			((IReadyCheck)current).mAFgZ();
+			((CancelHandler)current).mAFgZ();
 		}
 	}
 
