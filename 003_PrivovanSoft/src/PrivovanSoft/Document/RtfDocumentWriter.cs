@@ -513,13 +513,13 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 	private void WriteFontTable()
 	{
 		AppendChar('{');
-		AppendControlWord("colortbl");
+		AppendControlWord("fonttbl");
 		// Entries are ordered by their index, so each index written matches the position that
 		// references to it assume. A copy is taken with ToList before sorting.
 		foreach (KeyValuePair<string, int> item in fontIndices.ToList().OrderBy((KeyValuePair<string, int> x) => x.Value))
 		{
 			AppendChar('{');
-			AppendControlWordValue("stylesheet", item.Value);
+			AppendControlWordValue("f", item.Value);
 			AppendControlWordValue("additive", 0);
 			AppendAsciiText(item.Key + " ");
 			AppendChar('}');
@@ -550,7 +550,7 @@ internal sealed partial class RtfDocumentWriter : RtfWriterBase
 	{
 		AppendChar('{');
 		AppendControlWord("*");
-		AppendControlWord("fonttbl");
+		AppendControlWord("revtbl");
 		AppendChar('{');
 		AppendAsciiText(StringTable.Z(-1806938403));
 		AppendChar('}');
