@@ -313,6 +313,15 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void RtfTableLookWordsSetTheTableStyleOptions()
+        {
+            var document = LoadRtf(@"{\rtf1\ansi\trowd\tbllkhdrrows\tbllknocolband\cellx3000 A\cell\row\pard\par}");
+
+            var table = (PrivovanSoft.Document.Tables.Table)document.Sections[0].Blocks[0];
+            Assert.Equal(PrivovanSoft.Document.Tables.TableStyleOptions.FirstRow | PrivovanSoft.Document.Tables.TableStyleOptions.BandedRows, table.TableFormat.StyleOptions);
+        }
+
+        [Fact]
         public void FlowingHtmlWritesTableShadingAndWidthsAsCss()
         {
             string rtf = @"{\rtf1\ansi{\colortbl;\red255\green255\blue0;}\trowd\trftsWidth3\trwWidth6000\clcbpat1\cellx3000\cellx6000 North\cell South\cell\row\pard\par}";

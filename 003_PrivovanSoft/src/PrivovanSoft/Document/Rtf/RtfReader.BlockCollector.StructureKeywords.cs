@@ -319,6 +319,7 @@ namespace PrivovanSoft.Document.Rtf
             /// Resets row and table formatting and empties the cell list, so cell definitions from
             /// the previous row do not carry over. By default a row may break across pages, has
             /// automatic height, and its table is left-aligned with automatic width and no padding.
+            /// Row and column banding are on until \tbllknorowband or \tbllknocolband turns them off.
             /// </summary>
             private static void kw_trowd(RtfReader.BlockCollector bc, int? p)
             {
@@ -336,6 +337,7 @@ namespace PrivovanSoft.Document.Rtf
                 gs.TableData.DefaultCellPadding = new Padding(0.0);
                 gs.TableData.IndentFromLeft = 0;
                 gs.TableData.PreferredWidth = new TableWidth(0, TableWidthUnit.Auto);
+                gs.TableData.StyleOptions = TableStyleOptions.BandedRows | TableStyleOptions.BandedColumns;
             }
 
             private static void kw_tcelld(RtfReader.BlockCollector bc, int? p)
