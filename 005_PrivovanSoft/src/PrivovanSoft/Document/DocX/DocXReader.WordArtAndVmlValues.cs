@@ -91,10 +91,10 @@ namespace PrivovanSoft.Document.DocX
 
                         case "mso-wrap-style":
                             // Only "square" is acted on. It turns text wrapping inside the shape
-                            // off. Any other value leaves the shape's current setting unchanged.
+                            // on. Any other value leaves the shape's current setting unchanged.
                             if (keyValue[1] == "square")
                             {
-                                shapeWrapText = false;
+                                shapeWrapText = true;
                             }
                             break;
 
