@@ -382,12 +382,9 @@ namespace PrivovanSoft.Document.DocX
 						//  store image in the package
 						var fileName = System.IO.Path.GetRandomFileName();
 						var ext = string.Empty;
-						// && binds tighter than ||, so the image becomes JPEG when the Png option
-						// is set and it has no transparent pixels, or whenever the Jpeg option is
-						// set; otherwise it keeps its format.
-						if (ngo.EmbeddedImagesFormat == DocxSaveOptions.EmbImagesFormat.Png && !imageData.HasTransparentPixels
-							||
-							ngo.EmbeddedImagesFormat == DocxSaveOptions.EmbImagesFormat.Jpeg) {
+						// The image becomes JPEG only when the Jpeg option is set; otherwise it
+						// keeps its format.
+						if (ngo.EmbeddedImagesFormat == DocxSaveOptions.EmbImagesFormat.Jpeg) {
 							imageData = imageData.ConvertToJpeg(ngo.EmbeddedJpegQuality);
 						}
 						// The extension is the lower-cased PictureFormat name and also sets the
