@@ -38,6 +38,18 @@ namespace Enterprise.Tests.Document
         }
 
         [Fact]
+        public void FootnoteIsLaidOutAtTheFootOfItsAnchorPage()
+        {
+            string rtf = @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\pard Body{\super\chftn}{\footnote\pard{\super\chftn} Note text.}\par}";
+            var document = DocumentCore.Load(new MemoryStream(Encoding.ASCII.GetBytes(rtf)), LoadOptions.RtfDefault);
+
+            Page page = Assert.Single(new DocumentPaginator(document, new PaginatorOptions(), 10).Pages).Page;
+
+            NoteText note = Assert.Single(page.Footnotes.GetNotes(false));
+            Assert.Contains("Note text.", new string(note.Descendants(false).OfType<CharFrame>().Select(c => c.Char).ToArray()));
+        }
+
+        [Fact]
         public void FontSubsetKeepsTheOutlinesOfTheUsedGlyphsOnly()
         {
             string path = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";

@@ -76,10 +76,9 @@ namespace PrivovanSoft.Document.Pagination
       }
       FormatSeparator(state, footnotes[0].NoteEntry.ParentPage != Parent ? state.Document.Settings.FootnoteContinuationSeparator : state.Document.Settings.FootnoteSeparator);
       CreateColumns(parentSection, parentSection.FootnoteSettings);
-      // The last footnote that already has a measured height is the one being fitted; all notes up
-      // to and including it are laid out each pass. FindLastIndex returns -1 when none has a
-      // height, so the indexing relies on at least one entry having one.
-      int estimatedIndex = footnotes.FindLastIndex(item => item.EstimatedHeight.HasValue);
+      // The last footnote that is not rejected is the one being fitted; all notes up to and
+      // including it are laid out each pass. The first entry is not rejected here, so one is found.
+      int estimatedIndex = footnotes.FindLastIndex(item => item.State != AnchorState.Rejected);
       FootnoteItem estimatedNote = footnotes[estimatedIndex];
       double height;
       double minHeight;
