@@ -157,7 +157,7 @@ namespace PrivovanSoft.Document.Pagination
 						i++;
 					}
 				}
-				if (!flag && state.AllowSingleParagraphMode)
+				if (!flag && state.AllowSingleParagraphMode && !formatState.SingleParagraphMode)
 				{
 					formatState.SingleParagraphMode = true;
 					continue;

@@ -171,8 +171,8 @@ namespace PrivovanSoft.Document.Pagination
           }
         }
         // When nothing fit at all, the next pass retries allowing a single paragraph to be placed,
-        // rather than giving up.
-        if (!hasNotes && state.AllowSingleParagraphMode)
+        // rather than giving up; if that pass placed nothing either, the search ends.
+        if (!hasNotes && state.AllowSingleParagraphMode && !noteState.SingleParagraphMode)
         {
           noteState.SingleParagraphMode = true;
         }
