@@ -77,40 +77,43 @@ internal sealed class FileHeader
 
 	public void WriteTo(FileStream stream)
 	{
+		// The writer is not disposed, so the stream stays open; it writes straight through, so the
+		// seeks and the parts' own writes in between stay in place.
+		BinaryWriter writer = new BinaryWriter(stream);
 		stream.Seek(FormatVersionOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(FormatVersion);
+		writer.Write(FormatVersion);
 		stream.Seek(RevisionOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(Revision);
+		writer.Write(Revision);
 		stream.Seek(ClassIdentifierOffset, SeekOrigin.Begin);
 		ClassIdentifier.qoFgZ(stream);
 		stream.Seek(ByteOrderOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(ByteOrder);
+		writer.Write(ByteOrder);
 		stream.Seek(SectorShiftOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(SectorShift);
+		writer.Write(SectorShift);
 		stream.Seek(MiniSectorShiftOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(MiniSectorShift);
+		writer.Write(MiniSectorShift);
 		stream.Seek(TimeStampsOffset, SeekOrigin.Begin);
 		TimeStamps.NoFgZ(stream);
 		stream.Seek(FatSectorCountOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(FatSectorCount);
+		writer.Write(FatSectorCount);
 		stream.Seek(DirectoryStartOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(DirectoryStart);
+		writer.Write(DirectoryStart);
 		stream.Seek(MiniStreamCutoffOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(MiniStreamCutoff);
+		writer.Write(MiniStreamCutoff);
 		stream.Seek(MiniFatStartOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(MiniFatStart);
+		writer.Write(MiniFatStart);
 		stream.Seek(MiniFatCountOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(MiniFatCount);
+		writer.Write(MiniFatCount);
 		stream.Seek(DifatStartOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(DifatStart);
+		writer.Write(DifatStart);
 		stream.Seek(DifatCountOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(DifatCount);
+		writer.Write(DifatCount);
 		stream.Seek(FlagsOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(Flags);
+		writer.Write(Flags);
 		stream.Seek(ExtraDataOffset, SeekOrigin.Begin);
 		ExtraData.Save(stream);
 		stream.Seek(ChecksumOffset, SeekOrigin.Begin);
-		new BinaryWriter(stream).Write(Checksum);
+		writer.Write(Checksum);
 		stream.Seek(ReservedOffset, SeekOrigin.Begin);
 		stream.Write(Reserved, 0, Reserved.Length);
 	}
